@@ -1,6 +1,6 @@
 using System.Xml;
 using System.Reflection;
-using WixToolset;
+using Microsoft.Tools.WindowsInstallerXml;
 using System.Xml.Schema;
 
 namespace ObroVik.Installer.WiXDesigner.WiXExtensions
@@ -28,7 +28,7 @@ namespace ObroVik.Installer.WiXDesigner.WiXExtensions
         }
     }
 
-    public class VDWCompilerExtension : WixToolset.CompilerExtension
+    public class VDWCompilerExtension : CompilerExtension
     {
         private XmlSchema _schema;
 
