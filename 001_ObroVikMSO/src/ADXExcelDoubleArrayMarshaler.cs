@@ -18,9 +18,9 @@ namespace ObroVik.MSO {
     /// </summary>
     public static unsafe ADXExcelType get_Type(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0)
-        return (ADXExcelType)*((UInt16*)pNative.ToPointer() + 4);
+        return (ADXExcelType)(*((UInt16*)pNative.ToPointer() + 4));
       else
-        return (ADXExcelType)*((UInt32*)pNative.ToPointer() + 6);
+        return (ADXExcelType)(*((UInt32*)pNative.ToPointer() + 6));
     }
     public static unsafe void set_Type(IntPtr pNative, ADXExcelType type) {
       if (ADXXLLModule._Version < 12.0)

@@ -432,7 +432,7 @@ namespace ObroVik.MSO
                                 refSize = Marshal.SizeOf(typeof(UInt16)) + lxr.Count * 6;
                             else
                                 refSize = Marshal.SizeOf(typeof(UInt32)) + lxr.Count * 16;
-                            XLtypeRef.set_Sheet((XLtypeRef*)pXLOPER, objval.SheetId);
+                            XLtypeRef.set_Sheet((XLtypeRef*)pXLOPER, objval._SheetId);
                             XLtypeRef.set_Array((XLtypeRef*)pXLOPER, ptr);
                             XLMRef.set_Count((XLMRef*)ptr, (UInt16)lxr.Count);
                             for (Int32 ixr = 0; ixr < lxr.Count; ++ixr)

@@ -75,8 +75,8 @@ namespace ObroVik.MSO
         [Browsable(true),
         DefaultValue("")]
         [Description("Returns the ProgID of the additional module.")]
-        [TypeConverter("ObroVik.Design.OBDELIXForCheckingPurposesConverter, ObroVik.Design.2005"),
-        Editor("ObroVik.Design.OBDELIXProgIdEditor, ObroVik.Design.2005", "System.Drawing.Design.UITypeEditor, System.Drawing")]
+        [TypeConverter("ObroVik.Design.ADXForCheckingPurposesConverter, ObroVik.Design.2005"),
+        Editor("ObroVik.Design.ADXProgIdEditor, ObroVik.Design.2005", "System.Drawing.Design.UITypeEditor, System.Drawing")]
 	    public string ModuleProgID
 	    {
             get { return this.moduleProgId; }

@@ -12,7 +12,7 @@ namespace ObroVik.MSO
 	/// then you should use functions that call the xlSet, xlSetValue or xlFormulaGoTo() functions.
 	/// </summary>
 	[ComVisible(false)]
-	public class OBDELIXExcelRef
+	public class ADXExcelRef
 	{
 		private UInt64 sheetId = 0;
 		private bool safeMode = false;
@@ -22,7 +22,7 @@ namespace ObroVik.MSO
 		/// </summary>
 		/// <param name="row">The reference row identifier.</param>
 		/// <param name="column">The reference column identifier.</param>
-		public OBDELIXExcelRef(int row, int column) : this(row, row, column, column)
+		public ADXExcelRef(int row, int column) : this(row, row, column, column)
 		{ }
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace ObroVik.MSO
 		/// <param name="rowLast">The last row identifier.</param>
 		/// <param name="columnFirst">The first column identifier.</param>
 		/// <param name="columnLast">The last column identifier.</param>
-		public OBDELIXExcelRef(
+		public ADXExcelRef(
 			int rowFirst,
 			int rowLast,
 			int columnFirst,
@@ -55,8 +55,8 @@ namespace ObroVik.MSO
         /// Setting safeMode to true, you can avoid data loss in cells because of which Excel was forced to re-enter the function (for example, because someone deleted a row or column of the workbook, or Excel had to recalculate
         /// a formula because one of the formula cells changed etc).</param>
         /// <remarks>Do not use this constructor when the CalculationState property of the IApplication (since Excel 2013 — IApplication2)
-        /// is set to xlCalculationStateAsynchronous. Use OBDELIXExcelRef(int rowFirst, int rowLast, int columnFirst, int columnLast, long sheetId, bool safeMode) instead</remarks>
-        public OBDELIXExcelRef(
+        /// is set to xlCalculationStateAsynchronous. Use ADXExcelRef(int rowFirst, int rowLast, int columnFirst, int columnLast, long sheetId, bool safeMode) instead</remarks>
+        public ADXExcelRef(
             int rowFirst,
             int rowLast,
             int columnFirst,
@@ -73,7 +73,7 @@ namespace ObroVik.MSO
 
 		private List<XlRectangle> rectangles = new List<XlRectangle>();
 
-        internal OBDELIXExcelRef(
+        internal ADXExcelRef(
 			int rowFirst,
 			int rowLast,
 			int columnFirst,
@@ -97,7 +97,7 @@ namespace ObroVik.MSO
         /// Pass true for the safeMode parameter that will be then used in the SetValue method. Setting safeMode
         /// to true, you can avoid data loss in cells because of which Excel was forced to re-enter the function (for example, because someone deleted a row or column of the workbook, or Excel had to recalculate
         /// a formula because one of the formula cells changed etc).</param>
-        public OBDELIXExcelRef(
+        public ADXExcelRef(
             int rowFirst,
             int rowLast,
             int columnFirst,
@@ -121,7 +121,7 @@ namespace ObroVik.MSO
         /// Pass true for the safeMode parameter that will be then used in the SetValue method. Setting safeMode
         /// to true, you can avoid data loss in cells because of which Excel was forced to re-enter the function (for example, because someone deleted a row or column of the workbook, or Excel had to recalculate
         /// a formula because one of the formula cells changed etc).</param>
-        public OBDELIXExcelRef(
+        public ADXExcelRef(
             int rowFirst,
             int rowLast,
             int columnFirst,
@@ -132,7 +132,7 @@ namespace ObroVik.MSO
 		{
 			this.safeMode = safeMode && ADXXLLModule._Version >= 12;
 
-			OBDELIXExcelRef sheetRef = (OBDELIXExcelRef)ExcelAPI.Excel(
+			ADXExcelRef sheetRef = (ADXExcelRef)ExcelAPI.Excel(
 					ExcelAPI.xlSheetId,
 					true,
 					sheetName);
@@ -155,7 +155,7 @@ namespace ObroVik.MSO
 
 			if (!String.IsNullOrEmpty(sheetName))
 			{
-				OBDELIXExcelRef sheetRef = (OBDELIXExcelRef)ExcelAPI.Excel(
+				ADXExcelRef sheetRef = (ADXExcelRef)ExcelAPI.Excel(
 							ExcelAPI.xlSheetId,
 							freeOperationMemory,
 							sheetName);
@@ -176,9 +176,9 @@ namespace ObroVik.MSO
 			unsafe
 			{
 				UInt64 sheetId = 0;
-				OBDELIXXlReturnValue xlres;
+				ADXXlReturnValue xlres;
 
-				XLOPER* xPtr = XLOPER.create_XLOPER(ExcelAPI.CREATE_NEW, OBDELIXExcelType.xlTypeEmpty);
+				XLOPER* xPtr = XLOPER.create_XLOPER(ExcelAPI.CREATE_NEW, ADXExcelType.xlTypeEmpty);
 
 				try
 				{
@@ -186,11 +186,11 @@ namespace ObroVik.MSO
 					// block must pick the same entry point by the same test, or xPtr is freed
 					// through the other API.
 					if (ADXXLLModule._Version >= 12 && ExcelAPI.Excel12v != null)
-						xlres = (OBDELIXXlReturnValue)ExcelAPI.Excel12v(ExcelAPI.xlfCaller, 0, null, xPtr);
+						xlres = (ADXXlReturnValue)ExcelAPI.Excel12v(ExcelAPI.xlfCaller, 0, null, xPtr);
 					else						
-						xlres = (OBDELIXXlReturnValue)ExcelAPI.Excel4v(ExcelAPI.xlfCaller, xPtr, 0, null);
+						xlres = (ADXXlReturnValue)ExcelAPI.Excel4v(ExcelAPI.xlfCaller, xPtr, 0, null);
 
-					if (xlres == OBDELIXXlReturnValue.xlretSuccess)
+					if (xlres == ADXXlReturnValue.xlReturnSuccess)
 					{
 						// The two masks clear flag bits 0x1000 and 0x4000 before the type test, so
 						// a flagged result still matches. The sheet is read as XLtypeRef only for
@@ -286,17 +286,17 @@ namespace ObroVik.MSO
         /// <summary>
         /// Obtains a set of wrappers that indicate references to cells. 
         /// </summary>
-        public List<OBDELIXExcelRef> References
+        public List<ADXExcelRef> References
         {
             get
             {
-                List<OBDELIXExcelRef> refs = new List<OBDELIXExcelRef>();
+                List<ADXExcelRef> refs = new List<ADXExcelRef>();
                 foreach (XlRectangle xlr in rectangles)
                 {
                     // Each area becomes a single-area reference on the same sheet. The internal
                     // constructor skips the sheet lookup, and safeMode is not copied, so every
                     // copy has it false.
-                    refs.Add(new OBDELIXExcelRef(xlr.RowFirst, xlr.RowLast, xlr.ColumnFirst, xlr.ColumnLast, this.sheetId));
+                    refs.Add(new ADXExcelRef(xlr.RowFirst, xlr.RowLast, xlr.ColumnFirst, xlr.ColumnLast, this.sheetId));
                 }
                 return refs;
             }
@@ -324,9 +324,9 @@ namespace ObroVik.MSO
                 // In safe mode a multi-cell caller makes the method return false before anything
                 // is written. A caller that is not a reference does not stop the write.
                 object obj = ExcelAPI.Excel(ExcelAPI.xlfCaller, true);
-                if (obj is OBDELIXExcelRef)
+                if (obj is ADXExcelRef)
                 {
-                    OBDELIXExcelRef excelRef = obj as OBDELIXExcelRef;
+                    ADXExcelRef excelRef = obj as ADXExcelRef;
                     if (excelRef.RowFirst != excelRef.RowLast || excelRef.ColumnFirst != excelRef.ColumnLast)
                         return false;
                 }
@@ -372,7 +372,7 @@ namespace ObroVik.MSO
                 catch (Exception ex)
                 {
                     // Any exception is traced and swallowed, so callers only ever see false.
-                    Trace.WriteLine("SetValue failed (OBDELIXExcelRef class). " + ex.Message);
+                    Trace.WriteLine("SetValue failed (ADXExcelRef class). " + ex.Message);
                 }
 
                 return false;

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests drive the internal marshalers on native memory.
+[assembly: InternalsVisibleTo("ObroVik.Tests")]
