@@ -40,16 +40,17 @@ namespace ObroVik.MSO
         /// <summary>
         /// Every callback releases the context and the control proxy in its finally block. Once
         /// released, neither may be used again, so any read of control.Context or control.Id must
-        /// happen before the release.
+        /// happen before the release. An object that is no COM proxy (a host's own .NET object)
+        /// holds no COM reference and is left alone.
         /// </summary>
         private static void ReleaseCallbackObjects(object context, IRibbonControl control)
         {
-            if (context != null)
+            if (context != null && Marshal.IsComObject(context))
             {
                 Marshal.ReleaseComObject(context);
             }
 
-            if (control != null)
+            if (control != null && Marshal.IsComObject(control))
             {
                 Marshal.ReleaseComObject(control);
             }

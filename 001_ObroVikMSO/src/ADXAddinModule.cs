@@ -517,7 +517,7 @@ namespace ObroVik.MSO {
         /// </summary>
         public void ribbonLoaded_Callback(IRibbonUI ribbon) {
 			if (null != ribbonUI) {
-				Marshal.ReleaseComObject(ribbonUI);
+				ReleaseCallbackObjects(ribbonUI, null);
 			}
             ribbonUI = ribbon;
 			// If the XML namespace has not been worked out yet, GetCustomUI is called with a null
@@ -594,7 +594,7 @@ namespace ObroVik.MSO {
 						RaiseShow(ADXRibbons.msrAccessDatabase, context);
 						break;
 					}
-				case ADXOfficeHostApp.ohaProject: {
+				case ADXOfficeHostApp.ohaMSProject: {
 						RaiseShow(ADXRibbons.msrProjectProject, context);
 						break;
 					}
@@ -673,7 +673,7 @@ namespace ObroVik.MSO {
 						RaiseHide(ADXRibbons.msrAccessDatabase, context);
 						break;
 					}
-				case ADXOfficeHostApp.ohaProject: {
+				case ADXOfficeHostApp.ohaMSProject: {
 						RaiseHide(ADXRibbons.msrProjectProject, context);
 						break;
 					}
@@ -727,7 +727,7 @@ namespace ObroVik.MSO {
                         // The item is released in all cases, because it is used only to read its
                         // message class.
                         if (null != item)
-                            Marshal.ReleaseComObject(item);
+                            ReleaseCallbackObjects(item, null);
                     }
                     for (int i = 0; i < msoRibbonIds.Count; i++) {
                         IADXRibbonComponent found = null;
@@ -892,10 +892,7 @@ namespace ObroVik.MSO {
                 }
             }
             finally {
-                if (null != context)
-                    Marshal.ReleaseComObject(context);
-                if (null != control)
-                    Marshal.ReleaseComObject(control);
+                ReleaseCallbackObjects(context, control);
             }
             return string.Empty;
         }
@@ -921,10 +918,7 @@ namespace ObroVik.MSO {
                 }
             }
             finally {
-                if (null != context)
-                    Marshal.ReleaseComObject(context);
-                if (null != control)
-                    Marshal.ReleaseComObject(control);
+                ReleaseCallbackObjects(context, control);
             }
             return string.Empty;
         }

@@ -191,7 +191,7 @@ namespace ObroVik.MSO
         /// collection. This throws if the item is not in a collection or that collection has no
         /// owner.
         /// </summary>
-        protected override ADXRibbonCustomControl GetRoot()
+        protected override IADXRibbonComponent GetRoot()
 		{
 			return AsRibbon.Collection.Owner.AsRibbon.Root;
 		}

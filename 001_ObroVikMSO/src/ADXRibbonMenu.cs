@@ -625,7 +625,7 @@ public class ADXRibbonMenu : ADXRibbonCustomControl
         }
     }
 
-    protected override ADXRibbonCustomControl GetRoot()
+    protected override IADXRibbonComponent GetRoot()
     {
         return this.AsRibbon.Collection.Owner.AsRibbon.Root;
     }

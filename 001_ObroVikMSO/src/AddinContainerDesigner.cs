@@ -14,7 +14,7 @@ namespace ObroVik.MSO
 	internal class AddinContainerDesigner: ComponentDocumentDesigner
 	{
 		#region --- Variables ---
-		OBDELIXAddinAdditionalModule instance;
+		ADXAddinAdditionalModule instance;
 		IComponentChangeService iComponentChangeService;
 		DesignerVerbCollection verbCollection;
 		string itemFullName = string.Empty;
@@ -30,7 +30,7 @@ namespace ObroVik.MSO
 		/// </summary>
 		public AddinContainerDesigner()
 		{
-			Type oType = Type.GetTypeFromProgID("OBDELIXUtils.DTTools", false);
+			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
 				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
@@ -122,7 +122,7 @@ namespace ObroVik.MSO
                 // Parent is the DTE. Its MainWindow.HWnd is compared with this process's window so
                 // that another running IDE instance is not picked.
                 if (Path.HasExtension(monikerDisplayName) && 
-                    Globals.CompareOBDELIXStrings(Path.GetExtension(monikerDisplayName), ".sln"))
+                    Globals.CompareADXStrings(Path.GetExtension(monikerDisplayName), ".sln"))
                 {
                     object dte = dteObj.GetType().InvokeMember("Parent", BindingFlags.GetProperty, null, dteObj, null);
                     object mw = dte.GetType().InvokeMember("MainWindow", BindingFlags.GetProperty, null, dte, null);
@@ -156,7 +156,7 @@ namespace ObroVik.MSO
                     {
                         projectItem = projectItems.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, projectItems, new object[] { i });
                         string sItemName = Convert.ToString(projectItem.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, projectItem, null));
-                        if (Globals.CompareOBDELIXStrings(Path.GetFileName(sItemName), itemName))
+                        if (Globals.CompareADXStrings(Path.GetFileName(sItemName), itemName))
                         {
                             // FileNames takes a 1-based index; 1 asks for the item's first file.
                             itemFullName = Convert.ToString(projectItem.GetType().InvokeMember("FileNames", BindingFlags.GetProperty, null, projectItem, new object[] { 1 }));
@@ -319,7 +319,7 @@ namespace ObroVik.MSO
 		{
 			base.Initialize(component);
 
-			instance = component as OBDELIXAddinAdditionalModule;
+			instance = component as ADXAddinAdditionalModule;
 			// The service may be missing; then none of the consistency handlers below run.
 			iComponentChangeService = (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
 			if (iComponentChangeService != null)
@@ -345,7 +345,7 @@ namespace ObroVik.MSO
 		private string GetTypeName(int index)
 		{
 			string typeName = "";
-			Type oType = Type.GetTypeFromProgID("OBDELIXUtils.DTTools", false);
+			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
 				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
@@ -366,11 +366,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(1)); // OBDELIXCommandBar
+				Type type = host.GetType(GetTypeName(1)); // ADXCommandBar
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							   "Creating new ObroVik.MSO.OBDELIXCommandBar...")
+							   "Creating new ObroVik.MSO.ADXCommandBar...")
 						) 
 					{
 						// CreateComponent sites the component with a unique name. That name
@@ -405,11 +405,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(2)); // OBDELIXOlExplorerCommandBar
+				Type type = host.GetType(GetTypeName(2)); // ADXOlExplorerCommandBar
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							 "Creating new ObroVik.MSO.OBDELIXOlExplorerCommandBar...")
+							 "Creating new ObroVik.MSO.ADXOlExplorerCommandBar...")
 						  ) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -449,11 +449,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(3)); // OBDELIXOlInspectorCommandBar
+				Type type = host.GetType(GetTypeName(3)); // ADXOlInspectorCommandBar
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							 "Creating new ObroVik.MSO.OBDELIXOlInspectorCommandBar...")
+							 "Creating new ObroVik.MSO.ADXOlInspectorCommandBar...")
 						 ) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -491,11 +491,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(4)); // OBDELIXBuiltInControl
+				Type type = host.GetType(GetTypeName(4)); // ADXBuiltInControl
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							   "Creating new ObroVik.MSO.OBDELIXBuiltInControl...")
+							   "Creating new ObroVik.MSO.ADXBuiltInControl...")
 						) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -515,11 +515,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(18)); // OBDELIXShortcut
+				Type type = host.GetType(GetTypeName(18)); // ADXShortcut
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							   "Creating new ObroVik.MSO.OBDELIXShortcut...")
+							   "Creating new ObroVik.MSO.ADXShortcut...")
 						) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -539,11 +539,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType(GetTypeName(19)); // OBDELIXOlBarShortcutManager
+				Type type = host.GetType(GetTypeName(19)); // ADXOlBarShortcutManager
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							   "Creating new ObroVik.MSO.OBDELIXOlBarShortcutManager...")
+							   "Creating new ObroVik.MSO.ADXOlBarShortcutManager...")
 						) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -569,11 +569,11 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
 			if (host != null)
 			{
-				Type type = host.GetType("ObroVik.MSO.OBDELIXRibbonTab");
+				Type type = host.GetType("ObroVik.MSO.ADXRibbonTab");
 				if (type != null)
 				{
 					using (DesignerTransaction transaction = host.CreateTransaction(
-							   "Creating a new ObroVik.MSO.OBDELIXRibbonTab...")
+							   "Creating a new ObroVik.MSO.ADXRibbonTab...")
 						) 
 					{
 						IComponent component = host.CreateComponent(type);
@@ -597,11 +597,11 @@ namespace ObroVik.MSO
             IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
             if (host != null)
             {
-                Type type = host.GetType("ObroVik.MSO.OBDELIXRibbonCommand");
+                Type type = host.GetType("ObroVik.MSO.ADXRibbonCommand");
                 if (type != null)
                 {
                     using (DesignerTransaction transaction = host.CreateTransaction(
-                               "Creating a new ObroVik.MSO.OBDELIXRibbonCommand...")
+                               "Creating a new ObroVik.MSO.ADXRibbonCommand...")
                         )
                     {
                         IComponent component = host.CreateComponent(type);
@@ -623,11 +623,11 @@ namespace ObroVik.MSO
             IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
             if (host != null)
             {
-                Type type = host.GetType("ObroVik.MSO.OBDELIXRibbonQuickAccessToolbar");
+                Type type = host.GetType("ObroVik.MSO.ADXRibbonQAT");
                 if (type != null)
                 {
                     using (DesignerTransaction transaction = host.CreateTransaction(
-                               "Creating a new ObroVik.MSO.OBDELIXRibbonQuickAccessToolbar...")
+                               "Creating a new ObroVik.MSO.ADXRibbonQAT...")
                         )
                     {
                         IComponent component = host.CreateComponent(type);
@@ -649,11 +649,11 @@ namespace ObroVik.MSO
             IDesignerHost host = (IDesignerHost)this.GetService(typeof(IDesignerHost));
             if (host != null)
             {
-                Type type = host.GetType("ObroVik.MSO.OBDELIXRibbonOfficeMenu");
+                Type type = host.GetType("ObroVik.MSO.ADXRibbonOfficeMenu");
                 if (type != null)
                 {
                     using (DesignerTransaction transaction = host.CreateTransaction(
-                               "Creating a new ObroVik.MSO.OBDELIXRibbonOfficeMenu...")
+                               "Creating a new ObroVik.MSO.ADXRibbonOfficeMenu...")
                         )
                     {
                         IComponent component = host.CreateComponent(type);
@@ -674,7 +674,7 @@ namespace ObroVik.MSO
 		private int IsRegistered()
 		{
 			int result = 0;
-			Type oType = Type.GetTypeFromProgID("OBDELIXUtils.DTTools", false);
+			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
 				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
@@ -720,7 +720,7 @@ namespace ObroVik.MSO
 		{ 
 			changingHandled = false;
 			if (e.Member != null)
-				if (e.Component is OBDELIXCommandBar)
+				if (e.Component is ADXCommandBar)
 				{
 					changingHandled = true;
 				}
@@ -738,9 +738,9 @@ namespace ObroVik.MSO
 				for (int j = 0; j < instance.Container.Components.Count; j++)
 				{
 					IComponent c = instance.Container.Components[j];
-					if (c is OBDELIXCommandBarButton)
+					if (c is ADXCommandBarButton)
 					{
-						OBDELIXCommandBarButton c1 = c as OBDELIXCommandBarButton;
+						ADXCommandBarButton c1 = c as ADXCommandBarButton;
 						if ((c1.ImageList != null) && (e.Component.Equals(c1.ImageList)))
 							if (c1.Image >= c1.ImageList.Images.Count) c1.Image = -1;
 					}
@@ -754,7 +754,7 @@ namespace ObroVik.MSO
 			}
             else if (e.Component is IADXRibbonComponent)
             {
-                if (Globals.CompareOBDELIXStrings(e.Member.Name, "Ribbons"))
+                if (Globals.CompareADXStrings(e.Member.Name, "Ribbons"))
                 {
                     // locked stops re-entry. Each SetValue in UpdateRibbonsProperty raises
                     // ComponentChanged for a child, which would otherwise start the propagation
@@ -776,7 +776,7 @@ namespace ObroVik.MSO
                         }
                     }
                 }
-                else if (Globals.CompareOBDELIXStrings(e.Member.Name, "Tag"))
+                else if (Globals.CompareADXStrings(e.Member.Name, "Tag"))
                 {
                     // Nonzero tags must be unique among ribbon components; 0 may be shared. On a
                     // clash the old value is restored, and locked keeps that restoring SetValue
@@ -813,7 +813,7 @@ namespace ObroVik.MSO
         /// Pushes the Ribbons value down through every nested Controls collection. Recursion depth
         /// equals the nesting depth of the ribbon controls.
         /// </summary>
-        private void UpdateRibbonsProperty(OBDELIXRibbonControlCollection collection, OBDELIXRibbons value)
+        private void UpdateRibbonsProperty(ADXRibbonControlCollection collection, ADXRibbons value)
         {
             for (int j = 0; j < collection.Count; j++)
             {
@@ -838,9 +838,9 @@ namespace ObroVik.MSO
 				for (int j = 0; j < instance.Container.Components.Count; j++)
 				{
 					IComponent c = instance.Container.Components[j];
-					if (c is OBDELIXCommandBarButton)
+					if (c is ADXCommandBarButton)
 					{
-						OBDELIXCommandBarButton c1 = c as OBDELIXCommandBarButton;
+						ADXCommandBarButton c1 = c as ADXCommandBarButton;
 						if ((c1.ImageList != null) && (e.Component.Equals(c1.ImageList)))
 							c1.ImageList = null;
 					}
@@ -856,18 +856,18 @@ namespace ObroVik.MSO
 		
 		/// <summary>
 		/// Throwing here cancels the add. Rejected are app-events components, anything whose
-		/// ToString text contains "OBDELIXControlAdapter", and a second qat or officeMenu ribbon
+		/// ToString text contains "ADXControlAdapter", and a second qat or officeMenu ribbon
 		/// component.
 		/// </summary>
 		protected virtual void ComponentAdding(object sender, ComponentEventArgs e)
 		{
-            if (e.Component is OBDELIXBaseAppEvents)
+            if (e.Component is ADXBaseAppEvents)
             {
-                throw new Exception("It isn't possible to place the ObroVik.MSO.OBDELIXBaseAppEvents based components here!");
+                throw new Exception("It isn't possible to place the ObroVik.MSO.ADXBaseAppEvents based components here!");
             }
-            else if (Globals.IndexOfOBDELIXString(e.Component.ToString(), "OBDELIXControlAdapter") >= 0)
+            else if (Globals.IndexOfADXString(e.Component.ToString(), "ADXControlAdapter") >= 0)
             {
-                throw new Exception("It isn't possible to place the OBDELIXControlAdapter based components here!");
+                throw new Exception("It isn't possible to place the ADXControlAdapter based components here!");
             }
             else if (e.Component is IADXRibbonComponent)
 			{
@@ -876,12 +876,12 @@ namespace ObroVik.MSO
                 // The count is taken before the new component joins the container, so one existing
                 // component with the same XmlType is enough to reject. A qat and an officeMenu may
                 // each exist once.
-                if (Globals.CompareOBDELIXStrings(xmlType, "qat") || Globals.CompareOBDELIXStrings(xmlType, "officeMenu"))
+                if (Globals.CompareADXStrings(xmlType, "qat") || Globals.CompareADXStrings(xmlType, "officeMenu"))
 				{
 	                for (int j = 0; j < instance.Container.Components.Count; j++)
 	                {
 		                IComponent c = instance.Container.Components[j];
-		                if ((c is IADXRibbonComponent) && Globals.CompareOBDELIXStrings(xmlType, (c as IADXRibbonComponent).XmlType))
+		                if ((c is IADXRibbonComponent) && Globals.CompareADXStrings(xmlType, (c as IADXRibbonComponent).XmlType))
                             qatOrOfficeMenuCount++;
 	                }
 				}
@@ -897,9 +897,9 @@ namespace ObroVik.MSO
 		/// </summary>
 		protected virtual void ComponentAdded(object sender, ComponentEventArgs e)
 		{
-			if (e.Component is OBDELIXCommandBar)
+			if (e.Component is ADXCommandBar)
 			{
-				OBDELIXCommandBar c1 = e.Component as OBDELIXCommandBar;
+				ADXCommandBar c1 = e.Component as ADXCommandBar;
 				string cTag = c1.CommandBarTag;
 				for (int j = 0; j < instance.Container.Components.Count; j++)
 				{
@@ -907,7 +907,7 @@ namespace ObroVik.MSO
 					// Tags are compared against every other command bar. On the first clash the
 					// new bar gets a fresh GUID tag, and its CommandBarName is reset to its site
 					// name.
-					if ((c is OBDELIXCommandBar) && (!c.Equals(c1)) && (Globals.CompareOBDELIXStrings(cTag, (c as OBDELIXCommandBar).CommandBarTag)))
+					if ((c is ADXCommandBar) && (!c.Equals(c1)) && (Globals.CompareADXStrings(cTag, (c as ADXCommandBar).CommandBarTag)))
 					{
 						c1.CommandBarTag = System.Guid.NewGuid().ToString();
 						c1.CommandBarName = c1.Site.Name;
@@ -917,14 +917,14 @@ namespace ObroVik.MSO
 			}
 			else
 			{
-				if (e.Component is OBDELIXCommandBarControl)
+				if (e.Component is ADXCommandBarControl)
 				{
-					OBDELIXCommandBarControl c2 = e.Component as OBDELIXCommandBarControl;
+					ADXCommandBarControl c2 = e.Component as ADXCommandBarControl;
 					string cTag = c2.ControlTag;
 					for (int j = 0; j < instance.Container.Components.Count; j++)
 					{
 						IComponent c = instance.Container.Components[j];
-						if ((c is OBDELIXCommandBarControl) && (!c.Equals(c2)) && (Globals.CompareOBDELIXStrings(cTag, (c as OBDELIXCommandBarControl).ControlTag)))
+						if ((c is ADXCommandBarControl) && (!c.Equals(c2)) && (Globals.CompareADXStrings(cTag, (c as ADXCommandBarControl).ControlTag)))
 						{
 							c2.ControlTag = System.Guid.NewGuid().ToString();
 							break;
@@ -940,11 +940,11 @@ namespace ObroVik.MSO
                         // it repeats.
                         if (c2.Id == string.Empty)
                         {
-                            // Example: a OBDELIXRibbonTab gets "obdelixRibbonTab_" followed by
+                            // Example: a ADXRibbonTab gets "adxRibbonTab_" followed by
                             // the GUID's 32 hex digits. The braces and hyphens of the "B" format
                             // are stripped below, so the Id holds only letters, digits and
                             // underscores.
-                            c2.Id = c2.GetType().Name.Replace("OBDELIX", "obdelix") + "_" + System.Guid.NewGuid().ToString("B");
+                            c2.Id = c2.GetType().Name.Replace("ADX", "adx") + "_" + System.Guid.NewGuid().ToString("B");
                             c2.Id = c2.Id.Replace("-", string.Empty);
                             c2.Id = c2.Id.Replace("{", string.Empty);
                             c2.Id = c2.Id.Replace("}", string.Empty);

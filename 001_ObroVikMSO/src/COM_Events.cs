@@ -125,7 +125,7 @@ namespace ObroVik.MSO
 
         //event index = 26
         [System.Runtime.InteropServices.DispId(28)]
-        void DocumentSync(/*VARIANT*/object document, OBDELIXSyncEventType syncEventType);
+        void DocumentSync(/*VARIANT*/object document, ADXSyncEventType syncEventType);
 
         //event index = 27
         [System.Runtime.InteropServices.DispId(29)]

@@ -22,7 +22,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 	/// Null until Initialize runs. The scan methods dereference it, so they must not be called
 	/// before the designer is initialized.
 	/// </summary>
-	private OBDELIXExcelSheetModule instance = null;
+	private ADXExcelSheetModule instance = null;
 	private System.ComponentModel.Design.DesignerVerbCollection verbCollection;
 
 	public MSFormsExcelDesigner() : base() {}
@@ -43,7 +43,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 	}
 
 	public override void Initialize(IComponent component) {			
-		this.instance = component as OBDELIXExcelSheetModule;
+		this.instance = component as ADXExcelSheetModule;
 		base.Initialize(component);
 	}
 
@@ -66,7 +66,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 				// fetched in this pass.
 				wk = collection.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, collection, new object[] { i });				
 				wkFullName = Convert.ToString(wk.GetType().InvokeMember("FullName", BindingFlags.GetProperty, null, wk, null));				
-				if (Globals.CompareOBDELIXStrings(wkFullName, docFullName)) {
+				if (Globals.CompareADXStrings(wkFullName, docFullName)) {
 					found = true;
 					// The matching workbook is returned unreleased, so the caller owns the
 					// reference. The found flag keeps the finally block from releasing it on the
@@ -104,7 +104,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		if (ItemFullName == String.Empty)
 			throw new ApplicationException("Error: The '" + instance.GetDocumentName() + "' document is not found.");
 
-		if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+		if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 			throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 		int i, n;
@@ -125,7 +125,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		oleFormat = null;	
 		ms = null;
 		host = null;			
-		shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			// Attaching to a running Excel is tried first. GetActiveObject throws when no instance
@@ -194,7 +194,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					
 					// This is a substring match on the ProgID, so versioned ProgIDs that share the
 					// independent prefix are accepted too.
-					if (Globals.IndexOfOBDELIXString(element, control.GetVersionIndependentProgID()) != -1) {
+					if (Globals.IndexOfADXString(element, control.GetVersionIndependentProgID()) != -1) {
 						shp = null;
 						try {
 							// OLEFormat.Object gives the OLE wrapper, and its own Object property
@@ -268,7 +268,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		if (ItemFullName == String.Empty)
 			throw new ApplicationException("Error: The '" + documentName + "' workbook is not found.");
 
-		if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+		if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 			throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 		int i, n;
@@ -284,7 +284,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		shps = null;
 		host = null;
 		oleFormat = null;	
-		shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			try {
@@ -377,7 +377,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		if (ItemFullName == String.Empty)
 			throw new ApplicationException("Error: The '" + documentName + "' workbook is not found.");
 
-		if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+		if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 			throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 		string element;			
@@ -393,7 +393,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		wks = null;
 		ws = null;
 		wss = null;		
-		shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 				
 		try {						
 			try {
@@ -436,7 +436,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					try {
 						ws = wss.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, wss, new object[] { i });
 						element = Convert.ToString(ws.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, ws, null));
-						if (Globals.CompareOBDELIXStrings(element, documentName))
+						if (Globals.CompareADXStrings(element, documentName))
 							element = String.Empty;						
 					}
 					catch {}
@@ -485,21 +485,21 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		if (e.Member == null)
 			return;								
 
-		if (!(e.Component is OBDELIXExcelSheetModule))
+		if (!(e.Component is ADXExcelSheetModule))
 			return;
 
 		// The flag is set before any SetValue call so that the nested change events return at the
 		// check above. Its reset is not done in this method.
 		this.changingHandled = true;
 
-		if (Globals.CompareOBDELIXStrings(e.Member.Name, "Document")) {					
+		if (Globals.CompareADXStrings(e.Member.Name, "Document")) {					
 			bool cancelDescriptor = true;
-			OBDELIXExcelWorkbookNameEditor nEditor = null;
-			OBDELIXForCheckingPurposesConverter vConverter = null;
+			ADXExcelWorkbookNameEditor nEditor = null;
+			ADXForCheckingPurposesConverter vConverter = null;
 
 			try {
-				nEditor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as OBDELIXExcelWorkbookNameEditor;
-				vConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as OBDELIXForCheckingPurposesConverter;				
+				nEditor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as ADXExcelWorkbookNameEditor;
+				vConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as ADXForCheckingPurposesConverter;				
 				string newValue = String.Empty;
 				
 				if (nEditor != null) {
@@ -519,11 +519,11 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 				// must end in .xls or .xlt, for example "Book1.xls".
 				if (newValue != String.Empty) {					
 					newValue = Path.GetFileName(newValue);					
-					if (!Globals.CompareOBDELIXStrings(Path.GetExtension(newValue), ".XLT") && !Globals.CompareOBDELIXStrings(Path.GetExtension(newValue), ".XLS"))
+					if (!Globals.CompareADXStrings(Path.GetExtension(newValue), ".XLT") && !Globals.CompareADXStrings(Path.GetExtension(newValue), ".XLS"))
 						throw new ApplicationException("Error: The '" + newValue + "' document doesn't match format of this property.");
 					// Re-typing the current document name skips the lookup. Any other name must
 					// resolve to a project item.
-					if (!Globals.CompareOBDELIXStrings(((OBDELIXExcelSheetModule)e.Component).Document, newValue)) {
+					if (!Globals.CompareADXStrings(((ADXExcelSheetModule)e.Component).Document, newValue)) {
 						GetDTE();							
 						if (DTEObj == null)
 							throw new ApplicationException("Error: The active process of Visual Studio is not found.");										
@@ -558,13 +558,13 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					vConverter.NewValue = String.Empty;
 			}
 		}			
-		else if (Globals.CompareOBDELIXStrings(e.Member.Name, "PropertyId")) {					
-			OBDELIXDocumentPropertiesEditor editor = null;
-			OBDELIXForCheckingPurposesConverter pConverter = null;
+		else if (Globals.CompareADXStrings(e.Member.Name, "PropertyId")) {					
+			ADXDocumentPropertiesEditor editor = null;
+			ADXForCheckingPurposesConverter pConverter = null;
 
 			try {
-				editor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as OBDELIXDocumentPropertiesEditor;			
-				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as OBDELIXForCheckingPurposesConverter;				
+				editor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as ADXDocumentPropertiesEditor;			
+				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as ADXForCheckingPurposesConverter;				
 				PropertyDescriptor descriptor = TypeDescriptor.GetProperties(e.Component)["Document"];
 				string docFileName = Convert.ToString(descriptor.GetValue(this.instance));					
 				
@@ -585,14 +585,14 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					// That keeps the value from outliving its property.
 					if (newValue != String.Empty) {
 					
-						if (!Globals.CompareOBDELIXStrings(((OBDELIXExcelSheetModule)e.Component).PropertyId, newValue)) {
+						if (!Globals.CompareADXStrings(((ADXExcelSheetModule)e.Component).PropertyId, newValue)) {
 							GetDTE();				
 							if (DTEObj == null)
 								throw new ApplicationException("Error: The active process of Visual Studio is not found.");										
 							GetFullItemName(docFileName);			
 							if (ItemFullName == String.Empty)
 								throw new ApplicationException("Error: The '" + docFileName + "' workbook is not found.");		
-							if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+							if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 								throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 							bool fNewInstance = true;
@@ -603,7 +603,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object shps = null;
 							object host = null;
 							object val = null;													
-							string shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
@@ -691,11 +691,11 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					pConverter.NewValue = String.Empty;
 			}
 		}						
-		else if (Globals.CompareOBDELIXStrings(e.Member.Name, "PropertyValue")) {					
-			OBDELIXForCheckingPurposesConverter pConverter = null;
+		else if (Globals.CompareADXStrings(e.Member.Name, "PropertyValue")) {					
+			ADXForCheckingPurposesConverter pConverter = null;
 
 			try {
-				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as OBDELIXForCheckingPurposesConverter;				
+				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as ADXForCheckingPurposesConverter;				
 				PropertyDescriptor descriptor = TypeDescriptor.GetProperties(e.Component)["Document"];
 				string docFileName = Convert.ToString(descriptor.GetValue(this.instance));					
 				descriptor = TypeDescriptor.GetProperties(e.Component)["PropertyId"];
@@ -711,7 +711,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 
 					if (newValue != String.Empty) {
 					
-						if (!Globals.CompareOBDELIXStrings(((OBDELIXExcelSheetModule)e.Component).PropertyValue, newValue)) {
+						if (!Globals.CompareADXStrings(((ADXExcelSheetModule)e.Component).PropertyValue, newValue)) {
 
 							GetDTE();				
 							if (DTEObj == null)
@@ -719,7 +719,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							GetFullItemName(docFileName);			
 							if (ItemFullName == String.Empty)
 								throw new ApplicationException("Error: The '" + docFileName + "' workbook is not found.");		
-							if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+							if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 								throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 							bool fNewInstance = true;
@@ -730,7 +730,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object shps = null;
 							object host = null;
 							object val = null;													
-							string shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
@@ -775,7 +775,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 									// The typed value must equal the property's current value in
 									// the workbook. It is compared as a string, for example a
 									// value of 5 only matches "5".
-									if (!Globals.CompareOBDELIXStrings(newValue, val.ToString()))
+									if (!Globals.CompareADXStrings(newValue, val.ToString()))
 										throw new ApplicationException("Error: The '" + newValue + "' value is not correct value for the '" + propId + "' property.");
 								}
 								else
@@ -804,13 +804,13 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					pConverter.NewValue = String.Empty;
 			}
 		}
-		else if (Globals.CompareOBDELIXStrings(e.Member.Name, "Worksheet")) {					
-			OBDELIXExcelWorksheetNameEditor editor = null;
-			OBDELIXForCheckingPurposesConverter pConverter = null;
+		else if (Globals.CompareADXStrings(e.Member.Name, "Worksheet")) {					
+			ADXExcelWorksheetNameEditor editor = null;
+			ADXForCheckingPurposesConverter pConverter = null;
 
 			try {
-				editor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as OBDELIXExcelWorksheetNameEditor;
-				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as OBDELIXForCheckingPurposesConverter;				
+				editor = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].GetEditor(typeof(UITypeEditor)) as ADXExcelWorksheetNameEditor;
+				pConverter = TypeDescriptor.GetProperties(e.Component)[e.Member.Name].Converter as ADXForCheckingPurposesConverter;				
 				PropertyDescriptor descriptor = TypeDescriptor.GetProperties(e.Component)["Document"];
 				string docFileName = Convert.ToString(descriptor.GetValue(this.instance));					
 				
@@ -827,7 +827,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 					if (newValue != String.Empty) {
 					
 						// Re-entering the current worksheet name skips the lookup.
-						if (!Globals.CompareOBDELIXStrings(((OBDELIXExcelSheetModule)e.Component).Worksheet, newValue)) {
+						if (!Globals.CompareADXStrings(((ADXExcelSheetModule)e.Component).Worksheet, newValue)) {
 
 							GetDTE();				
 							if (DTEObj == null)
@@ -835,7 +835,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							GetFullItemName(docFileName);			
 							if (ItemFullName == String.Empty)
 								throw new ApplicationException("Error: The '" + docFileName + "' workbook is not found.");		
-							if (!Globals.IsHostAppInstalled(OBDELIXOfficeHostApp.ohaExcel))
+							if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaExcel))
 								throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 							bool fNewInstance = true;
@@ -845,7 +845,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object wks = null;
 							object host = null;
 							object ws = null;													
-							string shpProgID = Consts.obdelixOfficeProgIDs[Globals.IndexOfApp(OBDELIXOfficeHostApp.ohaExcel)];
+							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
@@ -891,8 +891,8 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 			
 								// Comparing the returned Name, rather than only the lookup, also
 								// rejects a lookup that succeeded but gave a name differing from
-								// the input, as judged by CompareOBDELIXStrings.
-								if (!Globals.CompareOBDELIXStrings(sheetName, newValue))
+								// the input, as judged by CompareADXStrings.
+								if (!Globals.CompareADXStrings(sheetName, newValue))
 									throw new ApplicationException("Error: The '" + newValue + "' worksheet is not found.");
 							}
 							finally {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Reflection;
 
 namespace ObroVik.MSO {
-	internal class OBDELIXExcelCategoryEditorForm : OBDELIXCustomTreeViewCollectionEditor.OBDELIXCustomCollectionForm {
+	internal class ADXExcelCategoryEditorForm : ADXCustomTreeViewCollectionEditor.ADXCustomCollectionForm {
 	#region Designer
 
 		private System.Windows.Forms.ToolStrip controlToolStrip;
@@ -29,11 +29,11 @@ namespace ObroVik.MSO {
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.ComponentModel.IContainer components;
 
-		public OBDELIXExcelCategoryEditorForm() {
+		public ADXExcelCategoryEditorForm() {
 			InitializeComponent();
         }
 
-        public OBDELIXExcelCategoryEditorForm(OBDELIXCustomTreeViewCollectionEditor editor)
+        public ADXExcelCategoryEditorForm(ADXCustomTreeViewCollectionEditor editor)
             : base(editor) {
             InitializeComponent();
             // Moves the panel up and grows it by the same amount, so its bottom edge stays where
@@ -54,7 +54,7 @@ namespace ObroVik.MSO {
 
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OBDELIXExcelCategoryEditorForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ADXExcelCategoryEditorForm));
             this.controlToolStrip = new System.Windows.Forms.ToolStrip();
             this.addFunctionButton = new System.Windows.Forms.ToolStripButton();
             this.addParameterButton = new System.Windows.Forms.ToolStripButton();
@@ -238,11 +238,11 @@ namespace ObroVik.MSO {
 			this.downMenuItem.OwnerDraw = true;
             this.downMenuItem.Enabled = false;
 			// 
-			// OBDELIXExcelCategoryEditorForm
+			// ADXExcelCategoryEditorForm
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.Name = "OBDELIXExcelCategoryEditorForm";
-			this.Load += new System.EventHandler(this.OBDELIXTreeViewEditorForm_Load);
+			this.Name = "ADXExcelCategoryEditorForm";
+			this.Load += new System.EventHandler(this.ADXTreeViewEditorForm_Load);
             this.topPanel.ResumeLayout(false);
             this.topPanel.PerformLayout();
             this.controlToolStrip.ResumeLayout(false);
@@ -259,10 +259,10 @@ namespace ObroVik.MSO {
 		internal override void CreateDesigner() { }
 		internal override void DestroyDesigner() { }
 
-		private void ProcessSubNodes(TreeNode parent, OBDELIXExcelParameterDescriptors parameters) {
+		private void ProcessSubNodes(TreeNode parent, ADXExcelParameterDescriptors parameters) {
 			ListItem item;
 			TreeNode node;
-			OBDELIXExcelParameterDescriptor parameter;
+			ADXExcelParameterDescriptor parameter;
 			int i = 0;
 			while(i < parameters.Count) {
 				parameter = parameters[i];
@@ -288,8 +288,8 @@ namespace ObroVik.MSO {
 		protected override void OnEditValueChanged() {
 			ListItem item;
 			TreeNode node, node1;
-			OBDELIXExcelFunctionCategory functionCategory = null;
-			OBDELIXExcelFunctionDescriptor function = null;
+			ADXExcelFunctionCategory functionCategory = null;
+			ADXExcelFunctionDescriptor function = null;
 
 			collectionUpdated = false;
             if (originalItems == null)
@@ -301,13 +301,13 @@ namespace ObroVik.MSO {
 			if(EditValue != null) {
 				try {
 					listBox.BeginUpdate();
-					Text = "OBDELIXExcelFunctionCategory Controls Collection";
+					Text = "ADXExcelFunctionCategory Controls Collection";
 					propertyBrowser.Site = new PropertyGridSite(Context, propertyBrowser);
 					// Category
 					node1 = new TreeNode();
 					// The root node stands for the category being edited. Items holds only its
 					// functions.
-					functionCategory = Context.Instance as OBDELIXExcelFunctionCategory;
+					functionCategory = Context.Instance as ADXExcelFunctionCategory;
 					item = new ListItem(functionCategory);
 					node1.Tag = item;
 					node1.ImageIndex = SetImage(functionCategory);
@@ -319,7 +319,7 @@ namespace ObroVik.MSO {
 					listBox.Nodes.Add(node1);
 					// CategoryItems
 					foreach(object obj in Items) {
-						function = obj as OBDELIXExcelFunctionDescriptor;
+						function = obj as ADXExcelFunctionDescriptor;
 						node = new TreeNode();
 						item = new ListItem(function);
 						node.Tag = item;
@@ -349,11 +349,11 @@ namespace ObroVik.MSO {
 		/// and parameter. -1 means no image.
 		/// </summary>
 		private int SetImage(object component) {
-			if(component is OBDELIXExcelFunctionCategory)
+			if(component is ADXExcelFunctionCategory)
 				return 0;
-			if(component is OBDELIXExcelFunctionDescriptor)
+			if(component is ADXExcelFunctionDescriptor)
 				return 1;
-			if(component is OBDELIXExcelParameterDescriptor)
+			if(component is ADXExcelParameterDescriptor)
 				return 2;
 			return -1;
 		}
@@ -397,15 +397,15 @@ namespace ObroVik.MSO {
 				// A category only accepts new functions. A function accepts new parameters and can
 				// be deleted. A parameter can only be deleted. CreateAndAddInstance relies on this
 				// so the selected node always maps to a collection of the created type.
-				if(obj is OBDELIXExcelFunctionCategory) {
+				if(obj is ADXExcelFunctionCategory) {
 					controlToolStrip.Items[0].Enabled = CollectionEditable;
 					contextMenu.MenuItems[0].Enabled = CollectionEditable;
-				} else if(obj is OBDELIXExcelFunctionDescriptor) {
+				} else if(obj is ADXExcelFunctionDescriptor) {
 					controlToolStrip.Items[1].Enabled = CollectionEditable;
 					controlToolStrip.Items[3].Enabled = CollectionEditable;
 					contextMenu.MenuItems[1].Enabled = CollectionEditable;
 					contextMenu.MenuItems[3].Enabled = CollectionEditable;
-				} else if(obj is OBDELIXExcelParameterDescriptor) {
+				} else if(obj is ADXExcelParameterDescriptor) {
 					controlToolStrip.Items[3].Enabled = CollectionEditable;
 					contextMenu.MenuItems[3].Enabled = CollectionEditable;
 				}
@@ -413,12 +413,12 @@ namespace ObroVik.MSO {
 			base.UpdateEnabled();
 		}
 
-		private void OBDELIXTreeViewEditorForm_Load(object sender, System.EventArgs e) {
+		private void ADXTreeViewEditorForm_Load(object sender, System.EventArgs e) {
 			listBox.ImageList = imageList1;
 			listBox.ContextMenu = contextMenu;
 			controlToolStrip.ImageList = imageList1;
-			addFuncMenuItem.Tag = typeof(OBDELIXExcelFunctionDescriptor);
-			addParamMenuItem.Tag = typeof(OBDELIXExcelParameterDescriptor); 
+			addFuncMenuItem.Tag = typeof(ADXExcelFunctionDescriptor);
+			addParamMenuItem.Tag = typeof(ADXExcelParameterDescriptor); 
 			deleteMenuItem.Tag = "remove";
 			upMenuItem.Tag = "up";
 			downMenuItem.Tag = "down";
@@ -429,8 +429,8 @@ namespace ObroVik.MSO {
 			deleteItemButton.ImageIndex = 3;
 			moveUpButton.ImageIndex = 4;
 			moveDownButton.ImageIndex = 5;
-			addFunctionButton.Tag = typeof(OBDELIXExcelFunctionDescriptor);
-			addParameterButton.Tag = typeof(OBDELIXExcelParameterDescriptor); 
+			addFunctionButton.Tag = typeof(ADXExcelFunctionDescriptor);
+			addParameterButton.Tag = typeof(ADXExcelParameterDescriptor); 
 			deleteItemButton.Tag = "remove";
 			moveUpButton.Tag = "up";
 			moveDownButton.Tag = "down";
@@ -439,15 +439,15 @@ namespace ObroVik.MSO {
 		private void menuItem_Click(object sender, System.EventArgs e) {
 			MenuItem menu = (MenuItem)sender;
 			if(menu.Tag is string) {
-				if(Globals.CompareOBDELIXStrings((string)menu.Tag, "remove")) {
+				if(Globals.CompareADXStrings((string)menu.Tag, "remove")) {
 					RemoveButtonClick(menu, EventArgs.Empty);
 					return;
-				} else if(Globals.CompareOBDELIXStrings((string)menu.Tag, "up")) {
+				} else if(Globals.CompareADXStrings((string)menu.Tag, "up")) {
 					// The base handlers receive the base form's up and down buttons as sender, the
 					// same as when those buttons are clicked.
 					UpButtonClick(upButton, EventArgs.Empty);
 					return;
-				} else if(Globals.CompareOBDELIXStrings((string)menu.Tag, "down")) {
+				} else if(Globals.CompareADXStrings((string)menu.Tag, "down")) {
 					DownButtonClick(downButton, EventArgs.Empty);
 					return;
 				}
@@ -520,9 +520,9 @@ namespace ObroVik.MSO {
 								throw new Exception("The collection editor can't remove the '" + 
 									GetDisplayText(item) + "' item.");
 							DestroyInstance(item.Value);
-							OBDELIXExcelParameterDescriptors parameters;
-							if(parentObject is OBDELIXExcelFunctionDescriptor) {
-								parameters = (parentObject as OBDELIXExcelFunctionDescriptor).ParameterDescriptors;
+							ADXExcelParameterDescriptors parameters;
+							if(parentObject is ADXExcelFunctionDescriptor) {
+								parameters = (parentObject as ADXExcelFunctionDescriptor).ParameterDescriptors;
 								// The parameters collection is replaced by a copy through the
 								// property descriptor, so the removal is reported as a component
 								// change. The old instance is emptied before disposal, so it no
@@ -560,10 +560,10 @@ namespace ObroVik.MSO {
 			TreeNode parentNode = listBox.SelectedNode.Parent;
 			ListItem parentItem = (ListItem)parentNode.Tag;
 			IList list = null;
-			if(parentItem.Value is OBDELIXExcelFunctionCategory)
-				list = (parentItem.Value as OBDELIXExcelFunctionCategory).FunctionDescriptors;
-			else if (parentItem.Value is OBDELIXExcelFunctionDescriptor) 
-				list = (parentItem.Value as OBDELIXExcelFunctionDescriptor).ParameterDescriptors;
+			if(parentItem.Value is ADXExcelFunctionCategory)
+				list = (parentItem.Value as ADXExcelFunctionCategory).FunctionDescriptors;
+			else if (parentItem.Value is ADXExcelFunctionDescriptor) 
+				list = (parentItem.Value as ADXExcelFunctionDescriptor).ParameterDescriptors;
 			if(list != null && listBox.SelectedNode.PrevNode != null) {
 				TreeNode prevNode = listBox.SelectedNode.PrevNode;
 				ListItem prevItem = (ListItem)prevNode.Tag;
@@ -592,20 +592,20 @@ namespace ObroVik.MSO {
 					// descriptor so the change is reported as a component change. The old
 					// collection is then emptied and disposed.
 					if(!Context.Instance.Equals(parentItem.Value)) {
-						if(parentItem.Value is OBDELIXExcelFunctionCategory) {
+						if(parentItem.Value is ADXExcelFunctionCategory) {
 							TypeDescriptor.GetProperties(parentItem.Value)["FunctionDescriptors"].SetValue(
 								parentItem.Value, 
-								(list as OBDELIXExcelFunctionDescriptors).Copy()
+								(list as ADXExcelFunctionDescriptors).Copy()
 								);
 							list.Clear();
-							(list as OBDELIXExcelFunctionDescriptors).Dispose();
-						} else if(parentItem.Value is OBDELIXExcelFunctionDescriptor) {
+							(list as ADXExcelFunctionDescriptors).Dispose();
+						} else if(parentItem.Value is ADXExcelFunctionDescriptor) {
 							TypeDescriptor.GetProperties(parentItem.Value)["ParameterDescriptors"].SetValue(
 								parentItem.Value, 
-								(list as OBDELIXExcelParameterDescriptors).Copy()
+								(list as ADXExcelParameterDescriptors).Copy()
 							);
 							list.Clear();
-							(list as OBDELIXExcelParameterDescriptors).Dispose();
+							(list as ADXExcelParameterDescriptors).Dispose();
 						}
 					}
 					listBox.SelectedNode = currentNode;
@@ -620,10 +620,10 @@ namespace ObroVik.MSO {
 			TreeNode parentNode = listBox.SelectedNode.Parent;
 			ListItem parentItem = (ListItem)parentNode.Tag;
 			IList list = null;
-			if(parentItem.Value is OBDELIXExcelFunctionCategory)
-				list = (parentItem.Value as OBDELIXExcelFunctionCategory).FunctionDescriptors;
-			else if (parentItem.Value is OBDELIXExcelFunctionDescriptor) 
-				list = (parentItem.Value as OBDELIXExcelFunctionDescriptor).ParameterDescriptors;
+			if(parentItem.Value is ADXExcelFunctionCategory)
+				list = (parentItem.Value as ADXExcelFunctionCategory).FunctionDescriptors;
+			else if (parentItem.Value is ADXExcelFunctionDescriptor) 
+				list = (parentItem.Value as ADXExcelFunctionDescriptor).ParameterDescriptors;
 			if(list != null && listBox.SelectedNode.NextNode != null) {
 				TreeNode currentNode = listBox.SelectedNode;
 				ListItem currentItem = (ListItem)currentNode.Tag;
@@ -646,20 +646,20 @@ namespace ObroVik.MSO {
 					parentNode.Nodes.Insert(currentNode.Index, nextNode);
 					list.Insert(index, val);
 					if(!Context.Instance.Equals(parentItem.Value)) {
-						if(parentItem.Value is OBDELIXExcelFunctionCategory) {
+						if(parentItem.Value is ADXExcelFunctionCategory) {
 							TypeDescriptor.GetProperties(parentItem.Value)["FunctionDescriptors"].SetValue(
 								parentItem.Value, 
-								(list as OBDELIXExcelFunctionDescriptors).Copy()
+								(list as ADXExcelFunctionDescriptors).Copy()
 								);
 							list.Clear();
-							(list as OBDELIXExcelFunctionDescriptors).Dispose();
-						} else if(parentItem.Value is OBDELIXExcelFunctionDescriptor) {
+							(list as ADXExcelFunctionDescriptors).Dispose();
+						} else if(parentItem.Value is ADXExcelFunctionDescriptor) {
 							TypeDescriptor.GetProperties(parentItem.Value)["ParameterDescriptors"].SetValue(
 								parentItem.Value, 
-								(list as OBDELIXExcelParameterDescriptors).Copy()
+								(list as ADXExcelParameterDescriptors).Copy()
 								);
 							list.Clear();
-							(list as OBDELIXExcelParameterDescriptors).Dispose();
+							(list as ADXExcelParameterDescriptors).Dispose();
 						}
 					}
 					listBox.SelectedNode = currentNode;
@@ -679,19 +679,19 @@ namespace ObroVik.MSO {
 						dirty = true;
 						break;
 					}
-			if(e.Component is OBDELIXExcelFunctionDescriptor && 
-				Globals.CompareOBDELIXStrings(e.Member.Name, "FunctionName") && listBox.SelectedNode != null) {
+			if(e.Component is ADXExcelFunctionDescriptor && 
+				Globals.CompareADXStrings(e.Member.Name, "FunctionName") && listBox.SelectedNode != null) {
 				// The text is refreshed from the selected node's value rather than from
 				// e.Component.
-				OBDELIXExcelFunctionDescriptor function = ((ListItem)listBox.SelectedNode.Tag).Value as OBDELIXExcelFunctionDescriptor;
+				ADXExcelFunctionDescriptor function = ((ListItem)listBox.SelectedNode.Tag).Value as ADXExcelFunctionDescriptor;
 				if(function.FunctionName != string.Empty)
 					listBox.SelectedNode.Text = function.FunctionName;
 				else
 					listBox.SelectedNode.Text = function.Site.Name;
 			}
-			if(e.Component is OBDELIXExcelParameterDescriptor && 
-				Globals.CompareOBDELIXStrings(e.Member.Name, "ParameterName") && listBox.SelectedNode != null) {
-				OBDELIXExcelParameterDescriptor parameter = ((ListItem)listBox.SelectedNode.Tag).Value as OBDELIXExcelParameterDescriptor;
+			if(e.Component is ADXExcelParameterDescriptor && 
+				Globals.CompareADXStrings(e.Member.Name, "ParameterName") && listBox.SelectedNode != null) {
+				ADXExcelParameterDescriptor parameter = ((ListItem)listBox.SelectedNode.Tag).Value as ADXExcelParameterDescriptor;
 				if(parameter.ParameterName != string.Empty)
 					listBox.SelectedNode.Text = parameter.ParameterName;
 				else
@@ -701,7 +701,7 @@ namespace ObroVik.MSO {
 
 		private void controlToolStrip_ItemClicked(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e) {
             if (e.ClickedItem.Tag is string) {
-                if (Globals.CompareOBDELIXStrings((string)e.ClickedItem.Tag, "remove")) {
+                if (Globals.CompareADXStrings((string)e.ClickedItem.Tag, "remove")) {
                     RemoveButtonClick(e.ClickedItem, EventArgs.Empty);
                     return;
                 }
@@ -718,17 +718,17 @@ namespace ObroVik.MSO {
 			node.ImageIndex = SetImage(control);
 			node.SelectedImageIndex = node.ImageIndex;
 
-            if (control is OBDELIXExcelFunctionDescriptor)
+            if (control is ADXExcelFunctionDescriptor)
 			{
-				string strFName = (control as OBDELIXExcelFunctionDescriptor).FunctionName;
+				string strFName = (control as ADXExcelFunctionDescriptor).FunctionName;
 				if(strFName != string.Empty)
 					node.Text = strFName;
 				else
 					node.Text = control.Site.Name;
 			}
-            else if (control is OBDELIXExcelParameterDescriptor)
+            else if (control is ADXExcelParameterDescriptor)
 			{
-				string strPName = (control as OBDELIXExcelParameterDescriptor).ParameterName;
+				string strPName = (control as ADXExcelParameterDescriptor).ParameterName;
 				if(strPName != string.Empty)
 					node.Text = strPName;
 				else
@@ -758,12 +758,12 @@ namespace ObroVik.MSO {
 						if(createdItems == null)
 							createdItems = new ArrayList();
 						string property = string.Empty;
-						if(currentValue is OBDELIXExcelFunctionCategory) {
+						if(currentValue is ADXExcelFunctionCategory) {
 							property = "FunctionDescriptors";
-							list = (currentValue as OBDELIXExcelFunctionCategory).FunctionDescriptors;
-						} else if(currentValue is OBDELIXExcelFunctionDescriptor) {
+							list = (currentValue as ADXExcelFunctionCategory).FunctionDescriptors;
+						} else if(currentValue is ADXExcelFunctionDescriptor) {
 							property = "ParameterDescriptors";
-							list = (currentValue as OBDELIXExcelFunctionDescriptor).ParameterDescriptors;
+							list = (currentValue as ADXExcelFunctionDescriptor).ParameterDescriptors;
 						}
 						if(list != null) {
 							list.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, 
@@ -819,18 +819,18 @@ namespace ObroVik.MSO {
             // function (placed before it), a parameter onto a function (appended to it), and a
             // parameter onto another parameter (placed before it). The category itself is never a
             // drag source. DragDropCondition branches only on these combinations.
-            if (!(draggedObj is OBDELIXExcelFunctionCategory)) {
+            if (!(draggedObj is ADXExcelFunctionCategory)) {
                 object droppedObj = ((ListItem)dropNode.Tag).Value;
-                if (droppedObj is OBDELIXExcelFunctionCategory) {
-                    if (draggedObj is OBDELIXExcelFunctionDescriptor)
+                if (droppedObj is ADXExcelFunctionCategory) {
+                    if (draggedObj is ADXExcelFunctionDescriptor)
                         e.Effect = DragDropEffects.Move;
                 }
-                else if (droppedObj is OBDELIXExcelFunctionDescriptor) {
-                    if (draggedObj is OBDELIXExcelFunctionDescriptor || draggedObj is OBDELIXExcelParameterDescriptor)
+                else if (droppedObj is ADXExcelFunctionDescriptor) {
+                    if (draggedObj is ADXExcelFunctionDescriptor || draggedObj is ADXExcelParameterDescriptor)
                         e.Effect = DragDropEffects.Move;
                 }
-                else if (droppedObj is OBDELIXExcelParameterDescriptor)
-                    if (draggedObj is OBDELIXExcelParameterDescriptor)
+                else if (droppedObj is ADXExcelParameterDescriptor)
+                    if (draggedObj is ADXExcelParameterDescriptor)
                         e.Effect = DragDropEffects.Move;
             }
 		}
@@ -840,25 +840,25 @@ namespace ObroVik.MSO {
 			object draggedObj = ((ListItem)dragNode.Tag).Value;
 			TreeNode prevParentNode = dragNode.Parent;
             IList prevParentList = null;
-			if (draggedObj is OBDELIXExcelFunctionDescriptor)
-                prevParentList = ((((ListItem)prevParentNode.Tag).Value as OBDELIXExcelFunctionCategory).FunctionDescriptors) as IList;
-            else if (draggedObj is OBDELIXExcelParameterDescriptor)
-                prevParentList = ((((ListItem)prevParentNode.Tag).Value as OBDELIXExcelFunctionDescriptor).ParameterDescriptors) as IList;
+			if (draggedObj is ADXExcelFunctionDescriptor)
+                prevParentList = ((((ListItem)prevParentNode.Tag).Value as ADXExcelFunctionCategory).FunctionDescriptors) as IList;
+            else if (draggedObj is ADXExcelParameterDescriptor)
+                prevParentList = ((((ListItem)prevParentNode.Tag).Value as ADXExcelFunctionDescriptor).ParameterDescriptors) as IList;
 			// The dragged node and its item leave their old parent before any insertion, so an
 			// item is never held by two lists at once.
 			prevParentNode.Nodes.Remove(dragNode);
 			prevParentList.GetType().InvokeMember("Remove", BindingFlags.InvokeMethod, null, 
 				prevParentList, new object[]{draggedObj});
 			object droppedObj = ((ListItem)dropNode.Tag).Value;
-			if(droppedObj is OBDELIXExcelFunctionCategory) {
-				OBDELIXExcelFunctionDescriptors newParentList = (droppedObj as OBDELIXExcelFunctionCategory).FunctionDescriptors;
+			if(droppedObj is ADXExcelFunctionCategory) {
+				ADXExcelFunctionDescriptors newParentList = (droppedObj as ADXExcelFunctionCategory).FunctionDescriptors;
 				dropNode.Nodes.Add(dragNode);
-				newParentList.Add(draggedObj as OBDELIXExcelFunctionDescriptor);
-			}else if(droppedObj is OBDELIXExcelFunctionDescriptor) {
-                if (draggedObj is OBDELIXExcelFunctionDescriptor) {
-                    TreeNode prevNode = dropNode.Parent; OBDELIXExcelFunctionCategory c = (((ListItem)prevNode.Tag).Value as OBDELIXExcelFunctionCategory);
-                    OBDELIXExcelFunctionDescriptors newParentList = c.FunctionDescriptors;
-                    OBDELIXExcelFunctionDescriptor dropped = droppedObj as OBDELIXExcelFunctionDescriptor;
+				newParentList.Add(draggedObj as ADXExcelFunctionDescriptor);
+			}else if(droppedObj is ADXExcelFunctionDescriptor) {
+                if (draggedObj is ADXExcelFunctionDescriptor) {
+                    TreeNode prevNode = dropNode.Parent; ADXExcelFunctionCategory c = (((ListItem)prevNode.Tag).Value as ADXExcelFunctionCategory);
+                    ADXExcelFunctionDescriptors newParentList = c.FunctionDescriptors;
+                    ADXExcelFunctionDescriptor dropped = droppedObj as ADXExcelFunctionDescriptor;
 					// The index is taken after the dragged item has left its old list, so dropping
 					// onto a later sibling in the same category lands directly before the drop
 					// target. For [A, B, C], dragging A onto C gives [B, C], index 1, and the
@@ -868,10 +868,10 @@ namespace ObroVik.MSO {
 						prevNode.Nodes.Insert(dropNode.Index, dragNode);
 						((IList)newParentList).Insert(newIndex, draggedObj);
 					}
-				} else if (draggedObj is OBDELIXExcelParameterDescriptor) {
-					OBDELIXExcelParameterDescriptors newParentList = (droppedObj as OBDELIXExcelFunctionDescriptor).ParameterDescriptors;
+				} else if (draggedObj is ADXExcelParameterDescriptor) {
+					ADXExcelParameterDescriptors newParentList = (droppedObj as ADXExcelFunctionDescriptor).ParameterDescriptors;
 					dropNode.Nodes.Add(dragNode);
-					newParentList.Add(draggedObj as OBDELIXExcelParameterDescriptor);
+					newParentList.Add(draggedObj as ADXExcelParameterDescriptor);
 					TypeDescriptor.GetProperties(droppedObj)["ParameterDescriptors"].SetValue(droppedObj, 
 						newParentList.Copy()
 						);
@@ -880,9 +880,9 @@ namespace ObroVik.MSO {
 				}
 			} else {
 				TreeNode prevNode = dropNode.Parent;
-				OBDELIXExcelFunctionDescriptor c = ((ListItem)prevNode.Tag).Value as OBDELIXExcelFunctionDescriptor;
-				OBDELIXExcelParameterDescriptors newParentList = c.ParameterDescriptors;
-                OBDELIXExcelParameterDescriptor dropped = droppedObj as OBDELIXExcelParameterDescriptor; 
+				ADXExcelFunctionDescriptor c = ((ListItem)prevNode.Tag).Value as ADXExcelFunctionDescriptor;
+				ADXExcelParameterDescriptors newParentList = c.ParameterDescriptors;
+                ADXExcelParameterDescriptor dropped = droppedObj as ADXExcelParameterDescriptor; 
 				int newIndex = newParentList.IndexOf( dropped );
 				if(newIndex > -1) {
 					prevNode.Nodes.Insert(dropNode.Index, dragNode);

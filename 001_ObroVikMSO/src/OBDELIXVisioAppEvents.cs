@@ -8,9 +8,9 @@ using ObroVik.MSO;
 using ObroVik.Projects.Common;
 
 /// <summary>
-/// Represents the OBDELIX Visio Events component for handling Microsoft Office Visio application (Visio) events. 
+/// Represents the ADX Visio Events component for handling Microsoft Office Visio application (Visio) events. 
 /// That is, you can programmatically manipulate the Visio application in response to its events.
-/// You should add an OBDELIX Visio Events component to your project to respond to Microsoft Office Visio events.
+/// You should add an ADX Visio Events component to your project to respond to Microsoft Office Visio events.
 /// Instead of dealing with the IDTExtensibility2 OnConnection, OnStartupComplete, OnDisconnection, OnAddInsUpdate and OnBeginShutdown events,
 /// you can respond to the higher-level application component AppObjActivated and AppObjDeactivated events
 /// and the BeforeQuit event thus providing an easy way to work with a valid Microsoft Office Visio application object.
@@ -18,8 +18,8 @@ using ObroVik.Projects.Common;
 [System.ComponentModel.ToolboxItem(false)]
 [System.Runtime.InteropServices.ComVisible(false)]
 [System.ComponentModel.DesignTimeVisible(true)]
-[ObroVik.Projects.Common.OBDELIXToolBoxItem(typeof(ObroVik.MSO.OBDELIXVisioAppEvents), new string[] {"Visio.bmp", "Visio-11.bmp"})]
-public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
+[ObroVik.Projects.Common.ADXToolBoxItem(typeof(ObroVik.MSO.ADXVisioAppEvents), new string[] {"Visio.bmp", "Visio-11.bmp"})]
+public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 {
 		/// <summary>
 		/// Required designer variable.
@@ -30,641 +30,641 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a Microsoft Office Visio instance becomes active.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AppActivated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AppActivated;
 		/// <summary>
 		/// Occurs after a Microsoft Office Visio instance becomes inactive.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a Microsoft Office Visio instance becomes inactive.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AppDeactivated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AppDeactivated;
 		/// <summary>
 		/// Occurs after a Microsoft Office Visio instance becomes active.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a Microsoft Office Visio instance becomes active.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AppObjActivated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AppObjActivated;
 		/// <summary>
 		/// Occurs after a Microsoft Office Visio instance becomes inactive.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a Microsoft Office Visio instance becomes inactive.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AppObjDeactivated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AppObjDeactivated;
 		/// <summary>
 		/// Occurs before a Microsoft Office Visio instance terminates.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a Microsoft Office Visio instance terminates.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeQuit;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeQuit;
 		/// <summary>
 		/// Occurs before a Microsoft Office Visio instance enters a modal state.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a Microsoft Office Visio instance enters a modal state.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeModal;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeModal;
 		/// <summary>
 		/// Occurs after the Microsoft Office Visio instance leaves a modal state.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the Microsoft Office Visio instance leaves a modal state.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AfterModal;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AfterModal;
 		/// <summary>
 		/// Occurs after a window is opened.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a window is opened.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler WindowOpened;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler WindowOpened;
 		/// <summary>
 		/// Occurs after a set of shapes selected in a window changes.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a set of shapes selected in a window changes.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler SelectionChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler SelectionChanged;
 		/// <summary>
 		/// Occurs before a window is closed.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a window is closed.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeWindowClosed;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeWindowClosed;
 		/// <summary>
 		/// Occurs after the active window changes in a Microsoft Office Visio instance.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the active window changes in a Microsoft Office Visio instance.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler WindowActivated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler WindowActivated;
 		/// <summary>
 		/// Occurs before the shapes in the selection of a window are deleted.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the shapes in the selection of a window are deleted.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeWindowSelDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeWindowSelDelete;
 		/// <summary>
 		/// Occurs before a window is about to show a different page.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a window is about to show a different page.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeWindowPageTurn;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeWindowPageTurn;
 		/// <summary>
 		/// Occurs after a window shows a different page.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a window shows a different page.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler WindowTurnedToPage;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler WindowTurnedToPage;
 		/// <summary>
 		/// Occurs after a document is opened.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a document is opened.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentOpened;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentOpened;
 		/// <summary>
 		/// Occurs after a document is created.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a document is created.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentCreated;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentCreated;
 		/// <summary>
 		/// Occurs after a document is saved.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a document is saved.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentSaved;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentSaved;
 		/// <summary>
 		/// Occurs after a document is saved by using the Save As command.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a document is saved by using the Save As command.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentSavedAs;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentSavedAs;
 		/// <summary>
 		/// Occurs after certain properties of a document are changed.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after certain properties of a document are changed.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentChanged;
 		/// <summary>
 		/// Occurs before a document is closed.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a document is closed.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeDocumentClose;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeDocumentClose;
 		/// <summary>
 		/// Occurs after a new style is added to a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a new style is added to a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler StyleAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler StyleAdded;
 		/// <summary>
 		/// Occurs after the name of a style is changed or a change to the style propagates to objects to which the style is applied.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the name of a style is changed or a change to the style propagates to objects to which the style is applied.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler StyleChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler StyleChanged;
 		/// <summary>
 		/// Occurs before a style is deleted.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a style is deleted.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeStyleDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeStyleDelete;
 		/// <summary>
 		/// Occurs after a new master is added to a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a new master is added to a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler MasterAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler MasterAdded;
 		/// <summary>
 		/// Occurs after properties of a master are changed and propagated to its instances.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after properties of a master are changed and propagated to its instances.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler MasterChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler MasterChanged;
 		/// <summary>
 		/// Occurs before a master is deleted from a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a master is deleted from a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeMasterDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeMasterDelete;
 		/// <summary>
 		/// Occurs after a new page is added to a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a new page is added to a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler PageAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler PageAdded;
 		/// <summary>
 		/// Occurs after the name of a page, the background page associated with a page, or the page type (foreground or background) changes.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the name of a page, the background page associated with a page, or the page type (foreground or background) changes.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler PageChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler PageChanged;
 		/// <summary>
 		/// Occurs before a page is deleted.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a page is deleted.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforePageDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforePageDelete;
 		/// <summary>
 		/// Occurs after one or more shapes are added to a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after one or more shapes are added to a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ShapeAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ShapeAdded;
 		/// <summary>
 		/// Occurs before selected objects are deleted.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before selected objects are deleted.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeSelectionDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeSelectionDelete;
 		/// <summary>
 		/// Occurs after a property of a shape that is not stored in a cell is changed in a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a property of a shape that is not stored in a cell is changed in a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ShapeChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ShapeChanged;
 		/// <summary>
 		/// Occurs after one or more shapes are added to a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after one or more shapes are added to a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler SelectionAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler SelectionAdded;
 		/// <summary>
 		/// Occurs before a shape is deleted.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a shape is deleted.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeShapeDelete;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeShapeDelete;
 		/// <summary>
 		/// Occurs after the text of a shape is changed in a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the text of a shape is changed in a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler TextChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler TextChanged;
 		/// <summary>
 		/// Occurs after the value changes in a cell in a document.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the value changes in a cell in a document.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler CellChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler CellChanged;
 		/// <summary>
 		/// Caused by calling the QueueMarkerEvent method.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Caused by calling the QueueMarkerEvent method.")]
-		public event ObroVik.MSO.OBDELIXVisioMarker_EventHandler MarkerEvent;
+		public event ObroVik.MSO.ADXVisioMarker_EventHandler MarkerEvent;
 		/// <summary>
 		/// Occurs after the Microsoft Office Visio instance flushes its event queue.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the Microsoft Office Visio instance flushes its event queue.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler NoEventsPending;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler NoEventsPending;
 		/// <summary>
 		/// Occurs after the application empties its message queue.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the application empties its message queue.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler VisioIsIdle;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler VisioIsIdle;
 		/// <summary>
 		/// Occurs before the Microsoft Office Visio instance is forced to flush its event queue.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the Microsoft Office Visio instance is forced to flush its event queue.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler MustFlushScopeBeginning;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler MustFlushScopeBeginning;
 		/// <summary>
 		/// Occurs after the Microsoft Office Visio instance forces a flush of its event queue.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the Microsoft Office Visio instance forces a flush of its event queue.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler MustFlushScopeEnded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler MustFlushScopeEnded;
 		/// <summary>
 		/// Occurs after a document enters run mode.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a document enters run mode.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler RunModeEntered;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler RunModeEntered;
 		/// <summary>
 		/// Occurs before a document enters design mode.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a document enters design mode.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DesignModeEntered;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DesignModeEntered;
 		/// <summary>
 		/// Occurs before a document is saved.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a document is saved.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeDocumentSave;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeDocumentSave;
 		/// <summary>
 		/// Occurs just before a document is saved using the Save As command.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs just before a document is saved using the Save As command.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeDocumentSaveAs;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeDocumentSaveAs;
 		/// <summary>
 		/// Occurs after a formula changes in a cell in the object that receives the event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a formula changes in a cell in the object that receives the event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler FormulaChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler FormulaChanged;
 		/// <summary>
 		/// Occurs after connections have been established between shapes.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after connections have been established between shapes.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ConnectionsAdded;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ConnectionsAdded;
 		/// <summary>
 		/// Occurs after connections between shapes have been removed.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after connections between shapes have been removed.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ConnectionsDeleted;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ConnectionsDeleted;
 		/// <summary>
 		/// Queued when an internal command begins, or when an Automation client opens a scope by using the BeginUndoScope method.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Queued when an internal command begins, or when an Automation client opens a scope by using the BeginUndoScope method.")]
-		public event ObroVik.MSO.OBDELIXVisioEnterScope_EventHandler EnterScope;
+		public event ObroVik.MSO.ADXVisioEnterScope_EventHandler EnterScope;
 		/// <summary>
 		/// Queued when an internal command ends, or when an Automation client exits a scope using the EndUndoScope method.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Queued when an internal command ends, or when an Automation client exits a scope using the EndUndoScope method.")]
-		public event ObroVik.MSO.OBDELIXVisioExitScope_EventHandler ExitScope;
+		public event ObroVik.MSO.ADXVisioExitScope_EventHandler ExitScope;
 		/// <summary>
 		/// Occurs before the application terminates in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application terminates in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelQuit;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelQuit;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelQuit event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelQuit event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler QuitCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler QuitCanceled;
 		/// <summary>
 		/// Occurs when the size or position of a window changes.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when the size or position of a window changes.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler WindowChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler WindowChanged;
 		/// <summary>
 		/// Occurs when the zoom level or scroll position of a drawing window changes.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when the zoom level or scroll position of a drawing window changes.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ViewChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ViewChanged;
 		/// <summary>
 		/// Occurs before the application closes a window in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application closes a window in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelWindowClose;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelWindowClose;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelWindowClose event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelWindowClose event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler WindowCloseCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler WindowCloseCanceled;
 		/// <summary>
 		/// Occurs before the application closes a document in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application closes a document in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelDocumentClose;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelDocumentClose;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelDocumentClose event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelDocumentClose event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler DocumentCloseCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler DocumentCloseCanceled;
 		/// <summary>
 		/// Occurs before the application deletes a style in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application deletes a style in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelStyleDelete;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelStyleDelete;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelStyleDelete event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelStyleDelete event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler StyleDeleteCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler StyleDeleteCanceled;
 		/// <summary>
 		/// Occurs before the application deletes a master in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application deletes a master in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelMasterDelete;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelMasterDelete;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelMasterDelete event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelMasterDelete event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler MasterDeleteCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler MasterDeleteCanceled;
 		/// <summary>
 		/// Occurs before the application deletes a page in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application deletes a page in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelPageDelete;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelPageDelete;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelPageDelete event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelPageDelete event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler PageDeleteCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler PageDeleteCanceled;
 		/// <summary>
 		/// Occurs after shapes are grouped or a group is ungrouped.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after shapes are grouped or a group is ungrouped.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ShapeParentChanged;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ShapeParentChanged;
 		/// <summary>
 		/// Occurs before a shape is opened for text editing in the user interface.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a shape is opened for text editing in the user interface.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeShapeTextEdit;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeShapeTextEdit;
 		/// <summary>
 		/// Occurs after a shape is no longer open for interactive text editing.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a shape is no longer open for interactive text editing.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ShapeExitedTextEdit;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ShapeExitedTextEdit;
 		/// <summary>
 		/// Occurs before the application deletes a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application deletes a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelSelectionDelete;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelSelectionDelete;
 		/// <summary>
 		/// Occurs before the application deletes a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application deletes a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler SelectionDeleteCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler SelectionDeleteCanceled;
 		/// <summary>
 		/// Occurs before the application ungroups a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application ungroups a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelUngroup;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelUngroup;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelUngroup event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelUngroup event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler UngroupCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler UngroupCanceled;
 		/// <summary>
 		/// Occurs before the application converts a selection of shapes to a group in response to a user action in the interface. If any event handler returns True, the operation is canceled.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application converts a selection of shapes to a group in response to a user action in the interface. If any event handler returns True, the operation is canceled.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelConvertToGroup;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelConvertToGroup;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelConvertToGroup event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelConvertToGroup event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler ConvertToGroupCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler ConvertToGroupCanceled;
 		/// <summary>
 		/// Occurs before the operating system enters a suspended state. If any event handler returns True, the Microsoft Office Visio instance will deny the operating system's request.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the operating system enters a suspended state. If any event handler returns True, the Microsoft Office Visio instance will deny the operating system's request.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler QueryCancelSuspend;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler QueryCancelSuspend;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelSuspend event.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelSuspend event.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler SuspendCanceled;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler SuspendCanceled;
 		/// <summary>
 		/// Occurs before the operating system enters a suspended state.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the operating system enters a suspended state.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler BeforeSuspend;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler BeforeSuspend;
 		/// <summary>
 		/// Occurs when the operating system resumes normal operation after having been suspended.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when the operating system resumes normal operation after having been suspended.")]
-		public event ObroVik.MSO.OBDELIXHostActiveObject_EventHandler AfterResume;
+		public event ObroVik.MSO.ADXHostActiveObject_EventHandler AfterResume;
 		/// <summary>
 		/// Occurs when Microsoft Office Visio receives a keystroke message from Microsoft Windows that is targeted at an add-on window or child of an add-on window.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when Microsoft Office Visio receives a keystroke message from Microsoft Windows that is targeted at an add-on window or child of an add-on window.")]
-		public event ObroVik.MSO.OBDELIXHostBeforeAction_EventHandler OnKeystrokeMessageForAddon;
+		public event ObroVik.MSO.ADXHostBeforeAction_EventHandler OnKeystrokeMessageForAddon;
 		/// <summary>
 		/// Occurs when hidden information is removed from the document. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when hidden information is removed from the document. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioAfterRemoveHiddenInformation_EventHandler AfterRemoveHiddenInformation;
+		public event ObroVik.MSO.ADXVisioAfterRemoveHiddenInformation_EventHandler AfterRemoveHiddenInformation;
 		/// <summary>
 		/// Occurs after firing of events is resumed. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after firing of events is resumed. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioAfterResumeEvents_EventHandler AfterResumeEvents;
+		public event ObroVik.MSO.ADXVisioAfterResumeEvents_EventHandler AfterResumeEvents;
 		/// <summary>
 		/// Occurs before a DataRecordset object is deleted from the DataRecordsets collection. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before a DataRecordset object is deleted from the DataRecordsets collection. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioBeforeDataRecordsetDelete_EventHandler BeforeDataRecordsetDelete;
+		public event ObroVik.MSO.ADXVisioBeforeDataRecordsetDelete_EventHandler BeforeDataRecordsetDelete;
 		/// <summary>
 		/// Occurs before firing of events is suspended. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before firing of events is suspended. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioBeforeSuspendEvents_EventHandler BeforeSuspendEvents;
+		public event ObroVik.MSO.ADXVisioBeforeSuspendEvents_EventHandler BeforeSuspendEvents;
 		/// <summary>
 		/// Occurs when a new callout relationship is added to the application. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a new callout relationship is added to the application. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioCalloutRelationshipAdded_EventHandler CalloutRelationshipAdded;
+		public event ObroVik.MSO.ADXVisioCalloutRelationshipAdded_EventHandler CalloutRelationshipAdded;
 		/// <summary>
 		/// Occurs when a callout relationship is deleted from the application. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a callout relationship is deleted from the application. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioCalloutRelationshipDeleted_EventHandler CalloutRelationshipDeleted;
+		public event ObroVik.MSO.ADXVisioCalloutRelationshipDeleted_EventHandler CalloutRelationshipDeleted;
 		/// <summary>
 		/// Occurs when a new container relationship is added to the document. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a new container relationship is added to the document. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioContainerRelationshipAdded_EventHandler ContainerRelationshipAdded;
+		public event ObroVik.MSO.ADXVisioContainerRelationshipAdded_EventHandler ContainerRelationshipAdded;
 		/// <summary>
 		/// Occurs when a container relationship is deleted from the document. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a container relationship is deleted from the document. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioContainerRelationshipDeleted_EventHandler ContainerRelationshipDeleted;
+		public event ObroVik.MSO.ADXVisioContainerRelationshipDeleted_EventHandler ContainerRelationshipDeleted;
 		/// <summary>
 		/// Occurs when a DataRecordset object is added to a DataRecordsets collection. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a DataRecordset object is added to a DataRecordsets collection. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioDataRecordsetAdded_EventHandler DataRecordsetAdded;
+		public event ObroVik.MSO.ADXVisioDataRecordsetAdded_EventHandler DataRecordsetAdded;
 		/// <summary>
 		/// Occurs when a data recordset changes as a result of being refreshed. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a data recordset changes as a result of being refreshed. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioDataRecordsetChanged_EventHandler DataRecordsetChanged;
+		public event ObroVik.MSO.ADXVisioDataRecordsetChanged_EventHandler DataRecordsetChanged;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelGroup event. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelGroup event. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioGroupCanceled_EventHandler GroupCanceled;
+		public event ObroVik.MSO.ADXVisioGroupCanceled_EventHandler GroupCanceled;
 		/// <summary>
 		/// Occurs when a keyboard key is pressed. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a keyboard key is pressed. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioKeyDown_EventHandler KeyDown;
+		public event ObroVik.MSO.ADXVisioKeyDown_EventHandler KeyDown;
 		/// <summary>
 		/// Occurs when a keyboard key is pressed. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a keyboard key is pressed. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioKeyPress_EventHandler KeyPress;
+		public event ObroVik.MSO.ADXVisioKeyPress_EventHandler KeyPress;
 		/// <summary>
 		/// Occurs when a keyboard key is released. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a keyboard key is released. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioKeyUp_EventHandler KeyUp;
+		public event ObroVik.MSO.ADXVisioKeyUp_EventHandler KeyUp;
 		/// <summary>
 		/// Occurs when a mouse button is clicked. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a mouse button is clicked. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioMouseDown_EventHandler MouseDown;
+		public event ObroVik.MSO.ADXVisioMouseDown_EventHandler MouseDown;
 		/// <summary>
 		/// Occurs when the mouse is moved. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when the mouse is moved. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioMouseMove_EventHandler MouseMove;
+		public event ObroVik.MSO.ADXVisioMouseMove_EventHandler MouseMove;
 		/// <summary>
 		/// Occurs when a mouse button is clicked. Added in Visio 2003.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a mouse button is clicked. Added in Visio 2003.")]
-		public event ObroVik.MSO.OBDELIXVisioMouseUp_EventHandler MouseUp;
+		public event ObroVik.MSO.ADXVisioMouseUp_EventHandler MouseUp;
 		/// <summary>
 		/// Occurs before the application groups a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application groups a selection of shapes in response to a user action in the interface. If any event handler returns True, the operation is canceled. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioQueryCancelGroup_EventHandler QueryCancelGroup;
+		public event ObroVik.MSO.ADXVisioQueryCancelGroup_EventHandler QueryCancelGroup;
 		/// <summary>
 		/// Occurs before the application suspends events in response to client code. If any event handler returns True, the operation is canceled. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs before the application suspends events in response to client code. If any event handler returns True, the operation is canceled. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioQueryCancelSuspendEvents_EventHandler QueryCancelSuspendEvents;
+		public event ObroVik.MSO.ADXVisioQueryCancelSuspendEvents_EventHandler QueryCancelSuspendEvents;
 		/// <summary>
 		/// Occurs when a rule set is validated. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs when a rule set is validated. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioRuleSetValidated_EventHandler RuleSetValidated;
+		public event ObroVik.MSO.ADXVisioRuleSetValidated_EventHandler RuleSetValidated;
 		/// <summary>
 		/// Occurs after a data graphic is applied to or deleted from a shape. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a data graphic is applied to or deleted from a shape. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioShapeDataGraphicChanged_EventHandler ShapeDataGraphicChanged;
+		public event ObroVik.MSO.ADXVisioShapeDataGraphicChanged_EventHandler ShapeDataGraphicChanged;
 		/// <summary>
 		/// Occurs after a shape is linked to a data row. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a shape is linked to a data row. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioShapeLinkAdded_EventHandler ShapeLinkAdded;
+		public event ObroVik.MSO.ADXVisioShapeLinkAdded_EventHandler ShapeLinkAdded;
 		/// <summary>
 		/// Occurs after the link between a shape and a data row is deleted. Added in Visio 2010.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after the link between a shape and a data row is deleted. Added in Visio 2010.")]
-		public event ObroVik.MSO.OBDELIXVisioShapeLinkDeleted_EventHandler ShapeLinkDeleted;
+		public event ObroVik.MSO.ADXVisioShapeLinkDeleted_EventHandler ShapeLinkDeleted;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelSuspendEvents event. Added in Visio 2007.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelSuspendEvents event. Added in Visio 2007.")]
-		public event ObroVik.MSO.OBDELIXVisioSuspendEventsCanceled_EventHandler SuspendEventsCanceled;
+		public event ObroVik.MSO.ADXVisioSuspendEventsCanceled_EventHandler SuspendEventsCanceled;
 		/// <summary>
 		/// Occurs immediately after a shape-replacement operation is requested. If any event handler returns True, the operation is canceled. Added in Visio 2013.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs immediately after a shape-replacement operation is requested. If any event handler returns True, the operation is canceled. Added in Visio 2013.")]
-		public event ObroVik.MSO.OBDELIXVisioQueryCancelReplaceShapes_EventHandler QueryCancelReplaceShapes;
+		public event ObroVik.MSO.ADXVisioQueryCancelReplaceShapes_EventHandler QueryCancelReplaceShapes;
 		/// <summary>
 		/// Occurs after an event handler has returned True (cancel) to a QueryCancelReplaceShapes event. Added in Visio 2013.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after an event handler has returned True (cancel) to a QueryCancelReplaceShapes event. Added in Visio 2013.")]
-		public event ObroVik.MSO.OBDELIXVisioReplaceShapesCanceled_EventHandler ReplaceShapesCanceled;
+		public event ObroVik.MSO.ADXVisioReplaceShapesCanceled_EventHandler ReplaceShapesCanceled;
 		/// <summary>
 		/// Occurs just before a shape-replacement operation. Added in Visio 2013.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs just before a shape-replacement operation. Added in Visio 2013.")]
-		public event ObroVik.MSO.OBDELIXVisioBeforeReplaceShapes_EventHandler BeforeReplaceShapes;
+		public event ObroVik.MSO.ADXVisioBeforeReplaceShapes_EventHandler BeforeReplaceShapes;
 		/// <summary>
 		/// Occurs after a shape-replacement operation. Added in Visio 2013.
 		/// </summary>
 		[System.ComponentModel.Category("Application")]
 		[System.ComponentModel.Description("Occurs after a shape-replacement operation. Added in Visio 2013.")]
-		public event ObroVik.MSO.OBDELIXVisioAfterReplaceShapes_EventHandler AfterReplaceShapes;
+		public event ObroVik.MSO.ADXVisioAfterReplaceShapes_EventHandler AfterReplaceShapes;
 		/// <summary>
 		/// Initializes an object
 		/// </summary>
-		public OBDELIXVisioAppEvents(System.ComponentModel.IContainer container)
+		public ADXVisioAppEvents(System.ComponentModel.IContainer container)
 		{
 			// Registering with the container ties this component's disposal to the container's. A
 			// null container throws here, before InitializeComponent runs.
@@ -677,7 +677,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 		/// <summary>
 		/// Initializes an object
 		/// </summary>
-		public OBDELIXVisioAppEvents()
+		public ADXVisioAppEvents()
 		{
 			//
 			// Required for Windows.Forms Class Composition Designer support
@@ -731,7 +731,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// instead of being rethrown. The caller of this method therefore always
 					// returns normally, but the remaining handlers in the invocation list are
 					// skipped.
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -749,7 +749,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -768,7 +768,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -786,7 +786,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -805,7 +805,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -823,7 +823,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -841,7 +841,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -859,7 +859,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -877,7 +877,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -895,7 +895,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -913,7 +913,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -931,7 +931,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -949,7 +949,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -967,7 +967,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -985,7 +985,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1003,7 +1003,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1021,7 +1021,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1039,7 +1039,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1057,7 +1057,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1075,7 +1075,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1093,7 +1093,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1111,7 +1111,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1129,7 +1129,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1147,7 +1147,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1165,7 +1165,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1183,7 +1183,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1201,7 +1201,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1219,7 +1219,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1237,7 +1237,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1255,7 +1255,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1273,7 +1273,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1291,7 +1291,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1309,7 +1309,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1327,7 +1327,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1345,7 +1345,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1363,7 +1363,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1382,7 +1382,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1400,7 +1400,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1419,7 +1419,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1437,7 +1437,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1456,7 +1456,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1474,7 +1474,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1492,7 +1492,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1510,7 +1510,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1528,7 +1528,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1546,7 +1546,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1564,7 +1564,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1582,7 +1582,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1601,7 +1601,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1619,7 +1619,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1638,7 +1638,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// invocation list share this one instance. The value read back is whatever the
 					// last handler left in Cancel, so a later handler can undo an earlier one's
 					// cancel.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(app, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(app, lpboolRet);
 					// A multicast invocation stops at the first handler that throws, so any
 					// handlers after it in the list do not see this quit request at all.
 					QueryCancelQuit(this, target);
@@ -1651,7 +1651,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// Reached for handler errors and for any error thrown while building the args.
 					// In both cases lpboolRet is not assigned.
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1670,7 +1670,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1688,7 +1688,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1706,7 +1706,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1721,7 +1721,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The window object and the caller's flag go into the shared args, so handlers
 					// can see whether an earlier decision already requested a cancel.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(window, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(window, lpboolRet);
 					QueryCancelWindowClose(this, target);
 					// Copied back only after all handlers return. A throwing handler leaves the
 					// window-close flag as the caller passed it.
@@ -1729,7 +1729,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1747,7 +1747,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1761,7 +1761,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				try
 				{
 					// Same round trip as QueryCancelQuit, with the document as the subject object.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(doc, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(doc, lpboolRet);
 					QueryCancelDocumentClose(this, target);
 					// An exception in any handler skips this, so a broken handler cannot veto the
 					// document close.
@@ -1769,7 +1769,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1787,7 +1787,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1802,14 +1802,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The style object and the caller's flag are shared by all
 					// QueryCancelStyleDelete handlers in order.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(style, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(style, lpboolRet);
 					QueryCancelStyleDelete(this, target);
 					// The last handler's Cancel wins. On error the incoming flag is kept.
 					lpboolRet = target.Cancel;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1827,7 +1827,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1842,14 +1842,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The master object is the subject here. The caller's flag is passed in and
 					// read back through Cancel.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(master, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(master, lpboolRet);
 					QueryCancelMasterDelete(this, target);
 					// Not reached when a handler throws, so the incoming flag survives.
 					lpboolRet = target.Cancel;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1867,7 +1867,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1881,7 +1881,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				try
 				{
 					// The page object and the current flag go into one shared args instance.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(page, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(page, lpboolRet);
 					QueryCancelPageDelete(this, target);
 					// A later handler can clear a cancel set by an earlier one, since only the
 					// final Cancel is copied back.
@@ -1889,7 +1889,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1907,7 +1907,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1925,7 +1925,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1943,7 +1943,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1961,7 +1961,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -1976,14 +1976,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The selection object is the subject, and the caller's flag is handed to the
 					// args.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(selection, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
 					QueryCancelSelectionDelete(this, target);
 					// Copied back only on a normal return from every handler.
 					lpboolRet = target.Cancel;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2001,7 +2001,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2017,14 +2017,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// Shares the args type with the other before-action events, so a handler must
 					// rely on which event it is attached to, not on the args, to know this is an
 					// ungroup.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(selection, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
 					QueryCancelUngroup(this, target);
 					// Skipped on error, leaving the caller's flag as it was.
 					lpboolRet = target.Cancel;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2042,7 +2042,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2057,14 +2057,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The selection about to become a group is the subject. The caller's flag goes
 					// in with it.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(selection, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
 					QueryCancelConvertToGroup(this, target);
 					// The final Cancel replaces the caller's value only when no handler throws.
 					lpboolRet = target.Cancel;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2082,7 +2082,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2097,7 +2097,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The application object and the caller's flag are shared by all suspend
 					// handlers.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(app, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(app, lpboolRet);
 					QueryCancelSuspend(this, target);
 					// On error the incoming flag is kept, so a failing handler does not deny the
 					// suspend request.
@@ -2105,7 +2105,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2123,7 +2123,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2141,7 +2141,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2159,7 +2159,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2176,7 +2176,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// msg is passed through as received. This method does not inspect or convert
 					// it.
-					OBDELIXHostBeforeActionEventArgs target = new OBDELIXHostBeforeActionEventArgs(msg, lpboolRet);
+					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(msg, lpboolRet);
 					OnKeystrokeMessageForAddon(this, target);
 					// lpboolRet becomes the final Cancel after all handlers, or stays as passed in
 					// on error, when disabled, or with no subscribers.
@@ -2184,7 +2184,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2202,7 +2202,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2221,7 +2221,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2239,7 +2239,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2257,7 +2257,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2275,7 +2275,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2293,7 +2293,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2311,7 +2311,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2329,7 +2329,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2347,7 +2347,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2365,7 +2365,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2383,7 +2383,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2399,7 +2399,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// The key code, modifier state and the caller's cancelDefault go into one args
 					// object shared by every KeyDown handler. The CancelDefault left by the last
 					// handler is what gets returned.
-					OBDELIXVisioKeyUpDownEventArgs target = new OBDELIXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
+					ADXVisioKeyUpDownEventArgs target = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
 					KeyDown(this, target);
 					// Written back only when no handler throws. A failing handler leaves
 					// cancelDefault as the caller supplied it, and later handlers in the list do
@@ -2408,7 +2408,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2424,7 +2424,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// keyAscii and the incoming cancelDefault are handed to one shared args
 					// object. Handlers see each other's changes to CancelDefault in invocation
 					// order.
-					OBDELIXVisioKeyPressEventArgs target = new OBDELIXVisioKeyPressEventArgs(keyAscii, cancelDefault);
+					ADXVisioKeyPressEventArgs target = new ADXVisioKeyPressEventArgs(keyAscii, cancelDefault);
 					KeyPress(this, target);
 					// Skipped when a handler throws, so the caller's cancelDefault survives a
 					// handler error unchanged.
@@ -2432,7 +2432,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2447,7 +2447,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// Uses the same args type as KeyDown, so a handler shared between KeyDown and
 					// KeyUp cannot tell them apart from the args alone.
-					OBDELIXVisioKeyUpDownEventArgs target = new OBDELIXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
+					ADXVisioKeyUpDownEventArgs target = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
 					KeyUp(this, target);
 					// Only reached when every KeyUp handler returns normally. On error the
 					// caller's flag is left as it was.
@@ -2455,7 +2455,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2470,7 +2470,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// Button, modifier state and the x, y coordinates are passed through as
 					// received, with no range check. The caller's cancelDefault goes in with them.
-					OBDELIXVisioMouseEventArgs target = new OBDELIXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
 					MouseDown(this, target);
 					// The last handler's CancelDefault becomes the caller's value. An exception
 					// skips this line and keeps the incoming value.
@@ -2478,7 +2478,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2493,14 +2493,14 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// Builds a new args object for every call, since each mouse move is reported
 					// separately. The coordinates are not validated or converted.
-					OBDELIXVisioMouseEventArgs target = new OBDELIXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
 					MouseMove(this, target);
 					// Written back only on a normal return from all MouseMove handlers.
 					cancelDefault = target.CancelDefault;
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2515,7 +2515,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// MouseUp shares the args type with MouseDown and MouseMove, so handlers
 					// distinguish them only by which event they are attached to.
-					OBDELIXVisioMouseEventArgs target = new OBDELIXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
 					MouseUp(this, target);
 					// An exception in a MouseUp handler leaves cancelDefault as the caller passed
 					// it.
@@ -2523,7 +2523,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2539,7 +2539,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 					// Unlike the query-cancel methods that take lpboolRet, this one does not pass
 					// the incoming retValue to the args, so handlers cannot see what the caller
 					// already decided.
-					OBDELIXVisioQueryCancelGroupEventArgs target = new OBDELIXVisioQueryCancelGroupEventArgs(selection);
+					ADXVisioQueryCancelGroupEventArgs target = new ADXVisioQueryCancelGroupEventArgs(selection);
 					QueryCancelGroup(this, target);
 					// When the handlers finish normally, retValue is replaced by Cancel regardless
 					// of what the caller passed in. When a handler throws, or the component is
@@ -2549,7 +2549,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2564,7 +2564,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// As with QueryCancelGroup, the incoming retValue is not passed to the args,
 					// so handlers start without knowledge of the caller's value.
-					OBDELIXVisioQueryCancelSuspendEventsEventArgs target = new OBDELIXVisioQueryCancelSuspendEventsEventArgs(app);
+					ADXVisioQueryCancelSuspendEventsEventArgs target = new ADXVisioQueryCancelSuspendEventsEventArgs(app);
 					QueryCancelSuspendEvents(this, target);
 					// Overwrites retValue only on a normal return from the handlers. An exception
 					// or an early return leaves the caller's value in place.
@@ -2572,7 +2572,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2590,7 +2590,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2608,7 +2608,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2627,7 +2627,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2645,7 +2645,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2663,7 +2663,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2678,7 +2678,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				{
 					// The incoming retValue is not given to the args here either. Only the
 					// replaceShapes object reaches the handlers.
-					OBDELIXVisioQueryCancelReplaceShapesEventArgs target = new OBDELIXVisioQueryCancelReplaceShapesEventArgs(replaceShapes);
+					ADXVisioQueryCancelReplaceShapesEventArgs target = new ADXVisioQueryCancelReplaceShapesEventArgs(replaceShapes);
 					QueryCancelReplaceShapes(this, target);
 					// The caller's retValue is replaced by Cancel only after all handlers return
 					// without throwing. Otherwise it is left as passed in.
@@ -2686,7 +2686,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2704,7 +2704,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2723,7 +2723,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}
@@ -2742,7 +2742,7 @@ public class OBDELIXVisioAppEvents : ObroVik.MSO.OBDELIXBaseAppEvents
 				}
 				catch(Exception ex)
 				{
-					AddinModule.DoError(this, OBDELIXExternalException.Wrap(ex));
+					AddinModule.DoError(this, ADXExternalException.Wrap(ex));
 				}
 			}
 		}

@@ -1,0 +1,84 @@
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace ObroVik.MSO.Examples
+{
+    /// <summary>
+    /// An add-in module as an author writes it: components placed on it by InitializeComponent (a
+    /// ribbon tab with a group, a button, a menu and an edit box, and a button for Outlook's mail
+    /// windows only), and its COM registration functions.
+    /// </summary>
+    [ComVisible(true), Guid("5C0C3F0E-2D8B-4C39-9A0E-3E7C1B9B6A11"), ProgId("ObroVik.Sample.AddinModule")]
+    public class SampleModule : ADXAddinModule
+    {
+        private IContainer components;
+        internal ADXRibbonTab SampleTab;
+        internal ADXRibbonGroup SampleGroup;
+        internal ADXRibbonButton HelloButton;
+        internal ADXRibbonMenu ToolsMenu;
+        internal ADXRibbonButton AboutButton;
+        internal ADXRibbonEditBox NameBox;
+        internal ADXRibbonButton ReplyButton;
+
+        public SampleModule()
+        {
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+            SampleTab = new ADXRibbonTab(components);
+            SampleGroup = new ADXRibbonGroup(components);
+            HelloButton = new ADXRibbonButton(components);
+            ToolsMenu = new ADXRibbonMenu(components);
+            AboutButton = new ADXRibbonButton(components);
+            NameBox = new ADXRibbonEditBox(components);
+            ReplyButton = new ADXRibbonButton(components);
+
+            const ADXRibbons ribbons = ADXRibbons.msrExcelWorkbook | ADXRibbons.msrOutlookMailRead;
+            SampleTab.Id = "sampleTab";
+            SampleTab.Caption = "Sample";
+            SampleTab.Ribbons = ribbons;
+            SampleTab.Controls.Add(SampleGroup);
+            SampleGroup.Id = "sampleGroup";
+            SampleGroup.Caption = "Greetings";
+            SampleGroup.Controls.Add(HelloButton);
+            SampleGroup.Controls.Add(ToolsMenu);
+            SampleGroup.Controls.Add(NameBox);
+            SampleGroup.Controls.Add(ReplyButton);
+            HelloButton.Id = "helloButton";
+            HelloButton.Caption = "Say hello";
+            HelloButton.Ribbons = ribbons;
+            ToolsMenu.Id = "toolsMenu";
+            ToolsMenu.Caption = "Tools";
+            ToolsMenu.Ribbons = ribbons;
+            ToolsMenu.Controls.Add(AboutButton);
+            AboutButton.Id = "aboutButton";
+            AboutButton.Caption = "About";
+            AboutButton.Ribbons = ribbons;
+            NameBox.Id = "nameBox";
+            NameBox.Caption = "Name";
+            NameBox.Ribbons = ribbons;
+            ReplyButton.Id = "replyButton";
+            ReplyButton.Caption = "Quick reply";
+            ReplyButton.Ribbons = ADXRibbons.msrOutlookMailRead;
+
+            AddinName = "ObroVik sample add-in";
+            Description = "Shows the add-in library at work.";
+            SupportedApps = ADXOfficeHostApp.ohaExcel | ADXOfficeHostApp.ohaOutlook;
+        }
+
+        [ComRegisterFunction]
+        public static void AddinRegister(System.Type t)
+        {
+            ADXRegister(t);
+        }
+
+        [ComUnregisterFunction]
+        public static void AddinUnregister(System.Type t)
+        {
+            ADXUnregister(t);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using ObroVik.Projects.Common;
+
+namespace ObroVik.MSO
+{
+    /// <summary>
+    /// The module's side of IDTExtensibility2: the host connects it, it learns the host and its
+    /// version, connects the components placed on it, and lets them go when the host disconnects it.
+    /// </summary>
+    public partial class ADXAddinModule
+    {
+        void IDTExtensibility2.OnConnection(object Application, ext_ConnectMode ConnectMode, object AddInInst, ref Array custom)
+        {
+            hostApplication = Application;
+            addinInstance = AddInInst;
+            try
+            {
+                hostVersion = Convert.ToString(Application.GetType().InvokeMember("Version", BindingFlags.GetProperty, null, Application, null));
+                applicationType = GetHostType(Convert.ToString(Application.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, Application, null)));
+            }
+            catch (Exception e)
+            {
+                DoError(this, e);
+            }
+            ConnectComponents(true);
+            Raise(AddinInitialize);
+            // The host calls OnStartupComplete only for modules it loads as it starts.
+            if (ConnectMode != ext_ConnectMode.ext_cm_Startup)
+                (this as IDTExtensibility2).OnStartupComplete(ref custom);
+        }
+
+        void IDTExtensibility2.OnStartupComplete(ref Array custom)
+        {
+            Raise(AddinStartupComplete);
+        }
+
+        void IDTExtensibility2.OnAddInsUpdate(ref Array custom)
+        {
+        }
+
+        void IDTExtensibility2.OnBeginShutdown(ref Array custom)
+        {
+            Raise(AddinBeginShutdown);
+        }
+
+        void IDTExtensibility2.OnDisconnection(ext_DisconnectMode RemoveMode, ref Array custom)
+        {
+            // The host calls OnBeginShutdown only when it closes itself.
+            if (RemoveMode != ext_DisconnectMode.ext_dm_HostShutdown)
+                (this as IDTExtensibility2).OnBeginShutdown(ref custom);
+            Raise(AddinFinalize);
+            ConnectComponents(false);
+            if (ribbonUI != null)
+            {
+                ReleaseCallbackObjects(ribbonUI, null);
+                ribbonUI = null;
+            }
+            hostApplication = null;
+            addinInstance = null;
+        }
+
+        /// <summary>The host whose application name (e.g. "Microsoft Excel", "Outlook") fits one of ADXConstants.adxOfficeAppNames.</summary>
+        private static ADXOfficeHostApp GetHostType(string applicationName)
+        {
+            for (int index = 0; index < ADXConstants.adxOfficeAppNames.Length; index++)
+            {
+                string name = ADXConstants.adxOfficeAppNames[index];
+                if (!string.IsNullOrEmpty(applicationName) && (Utilities.IndexOfADXString(name, applicationName) >= 0 || Utilities.IndexOfADXString(applicationName, name) >= 0))
+                    return (ADXOfficeHostApp)(1 << index);
+            }
+            return 0;
+        }
+
+        private void Raise(EventHandler handler)
+        {
+            if (handler == null)
+                return;
+            try
+            {
+                handler(this, EventArgs.Empty);
+            }
+            catch (Exception e)
+            {
+                DoError(this, ADXExternalException.Wrap(e));
+            }
+        }
+
+        /// <summary>
+        /// The components placed on the module: those of the containers (the designer's
+        /// "components") and the component fields of the module's own class.
+        /// </summary>
+        internal List<IComponent> GetComponents()
+        {
+            List<IComponent> components = new List<IComponent>();
+            for (Type type = GetType(); type != typeof(ADXAddinModule); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    object value = field.GetValue(this);
+                    IEnumerable<IComponent> found = value is IContainer ? (IEnumerable<IComponent>)new List<IComponent>(ToArray(((IContainer)value).Components)) : new IComponent[] { value as IComponent };
+                    foreach (IComponent component in found)
+                        if (component != null && component != this && !components.Contains(component))
+                            components.Add(component);
+                }
+            }
+            return components;
+        }
+
+        private static IComponent[] ToArray(ComponentCollection collection)
+        {
+            IComponent[] result = new IComponent[collection.Count];
+            collection.CopyTo(result, 0);
+            return result;
+        }
+
+        /// <summary>
+        /// Connects the components to the module (or lets them go): the application-event components
+        /// get the module, the ribbon controls are registered by Id (and by IdMso) for the callbacks.
+        /// </summary>
+        private void ConnectComponents(bool connect)
+        {
+            allRibbonControls.Clear();
+            msoRibbonIds.Clear();
+            foreach (IComponent component in GetComponents())
+            {
+                if (component is ADXBaseAppEvents)
+                    ((ADXBaseAppEvents)component).AddinModule = connect ? this : null;
+                IADXRibbonComponent ribbon = component as IADXRibbonComponent;
+                if (ribbon != null && ribbon.Collection == null)
+                    RegisterRibbonControl(ribbon, connect);
+            }
+        }
+
+        private void RegisterRibbonControl(IADXRibbonComponent control, bool connect)
+        {
+            control.ADXModule = connect ? this : null;
+            if (connect && control.Id != string.Empty && !allRibbonControls.Contains(control.Id))
+            {
+                allRibbonControls[control.Id] = control;
+                if (control.IdMso != string.Empty)
+                    msoRibbonIds.Add(control);
+            }
+            ADXRibbonControlCollection children = control.Controls;
+            for (int i = 0; children != null && i < children.Count; i++)
+                RegisterRibbonControl(children[i], connect);
+        }
+    }
+}

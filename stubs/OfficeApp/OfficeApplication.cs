@@ -1,0 +1,123 @@
+// Stand-in for an Office application (Excel, Word, Outlook, ...): Office can't run here. It plays the
+// host's part towards a COM add-in as far as the add-in library needs: it connects and disconnects
+// the add-in through IDTExtensibility2 (reached by name, as COM reaches it by its IID), loads the
+// add-in's ribbon XML, and answers the add-in's late-bound calls on its application object (Name,
+// Version, CommandBars, ActiveExplorer).
+using System;
+using System.Reflection;
+using Extensibility;
+
+namespace OfficeApp
+{
+    public class OfficeApplication
+    {
+        private object addin;
+
+        /// <param name="name">The application's name as Office gives it, e.g. "Microsoft Excel" or "Outlook".</param>
+        /// <param name="version">Its version, e.g. "16.0".</param>
+        public OfficeApplication(string name, string version)
+        {
+            Name = name;
+            Version = version;
+            CommandBars = new CommandBars();
+        }
+
+        public string Name { get; private set; }
+
+        public string Version { get; private set; }
+
+        /// <summary>The application's command bars, which also answer for the built-in ribbon controls.</summary>
+        public CommandBars CommandBars { get; private set; }
+
+        /// <summary>Outlook's main window; the stand-in's explorer shows the application's command bars.</summary>
+        public Explorer ActiveExplorer()
+        {
+            return new Explorer(this);
+        }
+
+        /// <summary>The add-in object the application gives the add-in for itself (its COMAddIn).</summary>
+        public COMAddIn AddinInstance { get; private set; }
+
+        /// <summary>Loads an add-in: OnConnection, and OnStartupComplete when it is loaded as the application starts.</summary>
+        public void Connect(object addin, string progID, ext_ConnectMode mode)
+        {
+            this.addin = addin;
+            AddinInstance = new COMAddIn(progID, addin);
+            Array custom = new object[0];
+            CallAddin("OnConnection", this, mode, AddinInstance, custom);
+            if (mode == ext_ConnectMode.ext_cm_Startup)
+                CallAddin("OnStartupComplete", custom);
+        }
+
+        /// <summary>Unloads the add-in: OnBeginShutdown when the application closes, then OnDisconnection.</summary>
+        public void Disconnect(ext_DisconnectMode mode)
+        {
+            Array custom = new object[0];
+            if (mode == ext_DisconnectMode.ext_dm_HostShutdown)
+                CallAddin("OnBeginShutdown", custom);
+            CallAddin("OnDisconnection", mode, custom);
+            AddinInstance.Connect = false;
+            addin = null;
+        }
+
+        /// <summary>Asks the add-in for the XML of the ribbon ribbonID and loads it (see Ribbon).</summary>
+        public Ribbon LoadRibbon(string ribbonID, object context)
+        {
+            return new Ribbon(addin, ribbonID, context);
+        }
+
+        /// <summary>Calls a member of the add-in's IDTExtensibility2, the interface the add-in declares for itself.</summary>
+        private void CallAddin(string method, params object[] args)
+        {
+            foreach (Type type in addin.GetType().GetInterfaces())
+            {
+                if (type.Name == "IDTExtensibility2")
+                {
+                    try
+                    {
+                        type.GetMethod(method).Invoke(addin, args);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        throw e.InnerException;
+                    }
+                    return;
+                }
+            }
+            throw new InvalidCastException("The add-in does not implement IDTExtensibility2.");
+        }
+    }
+
+    /// <summary>The application's record of a loaded add-in.</summary>
+    public class COMAddIn
+    {
+        public COMAddIn(string progID, object addin)
+        {
+            ProgId = progID;
+            Object = addin;
+            Connect = true;
+        }
+
+        public string ProgId { get; private set; }
+
+        public object Object { get; private set; }
+
+        public bool Connect { get; set; }
+    }
+
+    /// <summary>An Outlook explorer window: its command bars.</summary>
+    public class Explorer
+    {
+        private readonly OfficeApplication application;
+
+        public Explorer(OfficeApplication application)
+        {
+            this.application = application;
+        }
+
+        public CommandBars CommandBars
+        {
+            get { return application.CommandBars; }
+        }
+    }
+}
