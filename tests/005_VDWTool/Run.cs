@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+namespace ObroVik.Tests
+{
+    /// <summary>Starts a built program of this repository from its own bin folder, as a user would.</summary>
+    static class Run
+    {
+        public static string Exe(string part, string name)
+        {
+            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
+            return Path.Combine(root, part, "bin", "Debug", name);
+        }
+
+        public static int Program(string file, string args, string dir, out string output, IDictionary<string, string> env = null)
+        {
+            var psi = new ProcessStartInfo(file.EndsWith(".exe") ? "mono" : file, file.EndsWith(".exe") ? "\"" + file + "\" " + args : args)
+            { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            foreach (var e in env ?? new Dictionary<string, string>())
+                psi.EnvironmentVariables[e.Key] = e.Value;
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                var error = p.StandardError.ReadToEndAsync();
+                output = p.StandardOutput.ReadToEnd() + error.Result;
+                p.WaitForExit();
+                return p.ExitCode;
+            }
+        }
+
+        public static string TempDir(string prefix)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), prefix + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace ObroVik.Tests.VDWTool
+{
+    public class VDWToolTests : IDisposable
+    {
+        readonly string dir = Run.TempDir("vdwtool-");
+
+        public void Dispose() => Directory.Delete(dir, true);
+
+        string Msi(string name, string template)
+        {
+            Assert.Equal(0, Run.Program("msibuild", name + " -s Demo Me \"" + template + "\" {11111111-2222-3333-4444-555555555555}", dir, out string o));
+            return name;
+        }
+
+        int Tool(string args, out string output) => Run.Program(Run.Exe("005_VDWTool", "VDWTool.exe"), args, dir, out output);
+
+        string Read(string args)
+        {
+            Run.Program("msiinfo", args, dir, out string output);
+            return output;
+        }
+
+        [Fact]
+        public void EmbedsTheTransformAsSubStorageAndAddsItsLanguage()
+        {
+            Msi("t.msi", "x64;1033,1031");
+            Msi("fr-FR.mst", "x64;1036");
+
+            Assert.Equal(0, Tool("-nologo -noconsole t.msi fr-FR.mst", out string output));
+            Assert.Contains("Template: x64;1033,1031,1036,0", Read("suminfo t.msi"));
+            Assert.Contains("\n1036\t", Read("export t.msi _Storages"));
+
+            // a second run replaces the storage of that name and leaves the list as it is
+            Assert.Equal(0, Tool("-nologo t.msi fr-FR.mst", out output));
+            Assert.Contains("Template: x64;1033,1031,1036,0", Read("suminfo t.msi"));
+            string storages = Read("export t.msi _Storages");
+            Assert.Equal(storages.IndexOf("\n1036\t"), storages.LastIndexOf("\n1036\t"));
+        }
+
+        [Theory]
+        [InlineData("Intel;0,1031,abc,1036,1033", "fr-FR.mst", "Intel;1033,1031,1036,0")]
+        [InlineData("1031", "fr-FR.mst", "1033,1031,1036,0")]
+        [InlineData("x64;3082", "en-US.mst", "x64;1033,3082,0")]
+        public void RebuildsTheLanguageList(string template, string mst, string expected)
+        {
+            Msi("t.msi", template);
+            Msi(mst, "x64;1036");
+            Assert.Equal(0, Tool("-nologo t.msi " + mst, out string output));
+            Assert.Contains("Template: " + expected + "\n", Read("suminfo t.msi"));
+        }
+
+        [Theory]
+        [InlineData("", "VDWTool error: Wrong number of arguments.")]
+        [InlineData("t.msi", "VDWTool error: Unknown arguments.")]
+        [InlineData("t.msi xx-QQ.mst", "VDWTool error: Culture name xx-QQ is not supported")]
+        [InlineData("none.msi de-DE.mst", "VDWTool error: MSI file \"")]
+        [InlineData("t.msi it-IT.mst", "VDWTool error: MST file \"")]
+        [InlineData("text.msi de-DE.mst", "VDWTool error: Error opening database file")]
+        public void ReportsErrors(string args, string message)
+        {
+            Msi("t.msi", "x64;1033");
+            Msi("xx-QQ.mst", "x64;1036");
+            Msi("de-DE.mst", "x64;1031");
+            File.WriteAllText(Path.Combine(dir, "text.msi"), "no package");
+            Assert.Equal(1, Tool(args, out string output));
+            Assert.Contains(message, output);
+            Assert.Contains("Designer for Visual Studio WiX Setup Projects Utility", output);
+            Assert.Contains("Template: x64;1033\n", Read("suminfo t.msi"));
+        }
+
+        [Fact]
+        public void HelpShowsLogoAndUsage()
+        {
+            Assert.Equal(0, Tool("-nologo -? t.msi", out string output));
+            Assert.Contains("Designer for Visual Studio WiX Setup Projects Utility", output);
+            Assert.Contains("Usage: vdwtool.exe", output);
+        }
+    }
+}
