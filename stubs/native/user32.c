@@ -1,13 +1,35 @@
-/* Stand-in for user32.dll (part of libwinstub.so, see Native.targets). GetForegroundWindow gives
- * a window of the caller's parent process. */
+/* Stand-in for user32.dll (part of libwinstub.so, see Native.targets). A window is a Unix socket
+ * named "<class>,<title>" (both URI-escaped) in the folder winstub-windows of the user's runtime
+ * folder, so FindWindowA and SendMessageA reach a window of another process; SendMessageA waits
+ * for the window procedure's answer, as on Windows. The window's process serves sent messages
+ * inside GetMessageA. GetForegroundWindow gives a window of the caller's parent process, and
+ * LoadStringA reads the entries of user32's string table that the project's code loads. */
+#define _GNU_SOURCE
 #include <stdint.h>
+#include <string.h>
 #include <unistd.h>
+#include <poll.h>
+#include <sys/socket.h>
+#include <sys/un.h>
 #include "winstub.h"
 
 typedef intptr_t (*WNDPROC)(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam);
+typedef struct { uint32_t style; WNDPROC proc; int32_t clsExtra, wndExtra; void *instance, *icon, *cursor, *background;
+                 const char *menuName, *className; } WNDCLASSA;
+typedef struct { void *hwnd; uint32_t message; uintptr_t wParam; intptr_t lParam; uint32_t time; int32_t x, y; } MSG;
+typedef struct { uintptr_t dwData; uint32_t cbData; void *lpData; } COPYDATASTRUCT;
+/* What SendMessageA writes to a window's socket, followed by cbData bytes; the answer is an int64. */
+typedef struct { uint32_t msg; int32_t wParam; int64_t lParam; uint32_t cbData; } Request;
+
+enum { WM_QUIT = 0x12, WM_COPYDATA = 0x4A };
+
 typedef struct { pid_t pid; char *sock; int fd; WNDPROC proc; } Window;
 
+char winstub_user32[] = "user32.dll";
 static GPtrArray *windows; /* a HWND is an index into it plus 1 */
+static GHashTable *classes; /* class name -> WNDPROC */
+static gboolean quitting;
+static int quit_code;
 
 static void *add_window(pid_t pid, char *sock, int fd, WNDPROC proc)
 {
@@ -23,6 +45,41 @@ static Window *window(void *hwnd)
 {
     guint i = GPOINTER_TO_UINT(hwnd);
     return windows && i > 0 && i <= windows->len ? g_ptr_array_index(windows, i - 1) : NULL;
+}
+
+static char *window_folder(void)
+{
+    char *dir = g_build_filename(g_get_user_runtime_dir(), "winstub-windows", NULL);
+    g_mkdir_with_parents(dir, 0700);
+    return dir;
+}
+
+static int connect_to(const char *path, pid_t *pid)
+{
+    struct sockaddr_un a = { .sun_family = AF_UNIX };
+    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
+    g_strlcpy(a.sun_path, path, sizeof a.sun_path);
+    if (fd < 0 || connect(fd, (struct sockaddr *)&a, sizeof a) != 0) {
+        if (fd >= 0)
+            close(fd);
+        return -1;
+    }
+    struct ucred cred;
+    socklen_t len = sizeof cred;
+    if (pid && getsockopt(fd, SOL_SOCKET, SO_PEERCRED, &cred, &len) == 0)
+        *pid = cred.pid;
+    return fd;
+}
+
+static gboolean io_all(int fd, void *buf, size_t size, gboolean writing)
+{
+    for (size_t done = 0; done < size;) {
+        ssize_t n = writing ? send(fd, (char *)buf + done, size - done, MSG_NOSIGNAL) : read(fd, (char *)buf + done, size - done);
+        if (n <= 0)
+            return FALSE;
+        done += n;
+    }
+    return TRUE;
 }
 
 void *GetForegroundWindow(void)
@@ -41,4 +98,182 @@ uint32_t GetWindowThreadProcessId(void *hwnd, uint32_t *processId)
     if (processId)
         *processId = w->pid;
     return w->pid;
+}
+
+int LoadStringA(void *instance, uint32_t id, char *buffer, int bufferMax)
+{
+    static const struct { uint32_t id; const char *text; } table[] = { { 805, "&Yes" }, { 806, "&No" } };
+    if (instance != winstub_user32 || !buffer || bufferMax <= 0)
+        return 0;
+    for (size_t i = 0; i < G_N_ELEMENTS(table); i++)
+        if (table[i].id == id)
+            return MIN(g_strlcpy(buffer, table[i].text, bufferMax), (size_t)bufferMax - 1);
+    return 0;
+}
+
+void *FindWindowA(const char *className, const char *windowName)
+{
+    char *dir = window_folder();
+    GDir *d = g_dir_open(dir, 0, NULL);
+    void *found = NULL;
+    for (const char *entry; !found && d && (entry = g_dir_read_name(d));) {
+        char **parts = g_strsplit(entry, ",", 2);
+        char *cls = g_uri_unescape_string(parts[0], NULL);
+        char *title = parts[1] ? g_uri_unescape_string(parts[1], NULL) : NULL;
+        pid_t pid = 0;
+        char *sock = g_build_filename(dir, entry, NULL);
+        int fd = -1;
+        if (title && (!className || g_strcmp0(className, cls) == 0) && (!windowName || g_strcmp0(windowName, title) == 0))
+            fd = connect_to(sock, &pid);
+        if (fd >= 0) {
+            close(fd);
+            for (guint i = 0; windows && i < windows->len && !found; i++) {
+                Window *w = g_ptr_array_index(windows, i);
+                if (g_strcmp0(w->sock, sock) == 0) {
+                    w->pid = pid;
+                    found = GUINT_TO_POINTER(i + 1);
+                }
+            }
+            if (!found)
+                found = add_window(pid, g_strdup(sock), -1, NULL);
+        }
+        g_free(sock);
+        g_free(cls);
+        g_free(title);
+        g_strfreev(parts);
+    }
+    if (d)
+        g_dir_close(d);
+    g_free(dir);
+    return found;
+}
+
+intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
+{
+    Window *w = window(hwnd);
+    if (!w)
+        return 0;
+    if (w->proc)
+        return w->proc(hwnd, msg, wParam, lParam);
+    COPYDATASTRUCT *cds = msg == WM_COPYDATA ? (COPYDATASTRUCT *)lParam : NULL;
+    Request rq = { msg, (int32_t)wParam, cds ? (int64_t)cds->dwData : lParam, cds ? cds->cbData : 0 };
+    int64_t result = 0;
+    int fd = w->sock ? connect_to(w->sock, NULL) : -1;
+    if (fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE) && (!rq.cbData || io_all(fd, cds->lpData, rq.cbData, TRUE)))
+        io_all(fd, &result, sizeof result, FALSE);
+    if (fd >= 0)
+        close(fd);
+    return (intptr_t)result;
+}
+
+uint16_t RegisterClassA(const WNDCLASSA *wc)
+{
+    if (!wc || !wc->className || !wc->proc)
+        return 0;
+    if (!classes)
+        classes = g_hash_table_new_full(g_str_hash, g_str_equal, g_free, NULL);
+    g_hash_table_replace(classes, g_strdup(wc->className), wc->proc);
+    return (uint16_t)(0xC000 + g_hash_table_size(classes));
+}
+
+void *CreateWindowExA(uint32_t exStyle, const char *className, const char *windowName, uint32_t style, int x, int y,
+                      int width, int height, void *parent, void *menu, void *instance, void *param)
+{
+    WNDPROC proc = classes && className ? g_hash_table_lookup(classes, className) : NULL;
+    if (!proc)
+        return NULL;
+    char *dir = window_folder();
+    char *cls = g_uri_escape_string(className, NULL, FALSE);
+    char *title = g_uri_escape_string(windowName ? windowName : "", NULL, FALSE);
+    char *name = g_strconcat(cls, ",", title, NULL);
+    char *sock = g_build_filename(dir, name, NULL);
+    g_free(dir);
+    g_free(cls);
+    g_free(title);
+    g_free(name);
+    struct sockaddr_un a = { .sun_family = AF_UNIX };
+    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
+    if (fd < 0 || strlen(sock) >= sizeof a.sun_path) {
+        if (fd >= 0)
+            close(fd);
+        g_free(sock);
+        return NULL;
+    }
+    strcpy(a.sun_path, sock);
+    g_unlink(sock);
+    if (bind(fd, (struct sockaddr *)&a, sizeof a) != 0 || listen(fd, 16) != 0) {
+        close(fd);
+        g_free(sock);
+        return NULL;
+    }
+    return add_window(getpid(), sock, fd, proc);
+}
+
+int DestroyWindow(void *hwnd)
+{
+    Window *w = window(hwnd);
+    if (!w || !w->proc)
+        return 0;
+    close(w->fd);
+    g_unlink(w->sock);
+    w->fd = -1;
+    w->proc = NULL;
+    return 1;
+}
+
+void PostQuitMessage(int exitCode)
+{
+    quitting = TRUE;
+    quit_code = exitCode;
+}
+
+/* Serves one message sent to window i on connection fd. */
+static void serve(guint i, int fd)
+{
+    Window *w = g_ptr_array_index(windows, i);
+    Request rq;
+    if (!io_all(fd, &rq, sizeof rq, FALSE))
+        return; /* FindWindowA only looked */
+    void *data = g_malloc(rq.cbData + 1);
+    COPYDATASTRUCT cds = { (uintptr_t)rq.lParam, rq.cbData, data };
+    if (io_all(fd, data, rq.cbData, FALSE)) {
+        int64_t result = w->proc(GUINT_TO_POINTER(i + 1), rq.msg, (uintptr_t)rq.wParam,
+                                 rq.msg == WM_COPYDATA ? (intptr_t)&cds : (intptr_t)rq.lParam);
+        io_all(fd, &result, sizeof result, TRUE);
+    }
+    g_free(data);
+}
+
+/* Nothing is posted but WM_QUIT: this serves sent messages until PostQuitMessage, then returns 0. */
+int GetMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax)
+{
+    while (!quitting) {
+        GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
+        GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
+        for (guint i = 0; windows && i < windows->len; i++) {
+            Window *w = g_ptr_array_index(windows, i);
+            if (w->proc) {
+                struct pollfd p = { w->fd, POLLIN, 0 };
+                g_array_append_val(fds, p);
+                g_array_append_val(owners, i);
+            }
+        }
+        if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, -1) < 0) {
+            g_array_free(fds, TRUE);
+            g_array_free(owners, TRUE);
+            return -1;
+        }
+        for (guint k = 0; k < fds->len; k++)
+            if (g_array_index(fds, struct pollfd, k).revents & POLLIN) {
+                int c = accept4(g_array_index(fds, struct pollfd, k).fd, NULL, NULL, SOCK_CLOEXEC);
+                if (c >= 0) {
+                    serve(g_array_index(owners, guint, k), c);
+                    close(c);
+                }
+            }
+        g_array_free(fds, TRUE);
+        g_array_free(owners, TRUE);
+    }
+    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
+    return 0;
 }

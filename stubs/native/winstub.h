@@ -6,4 +6,7 @@
 #include <glib/gstdio.h>
 #include <gio/gio.h>
 
+/* The module handle LoadLibraryA gives for user32.dll; LoadStringA reads its string table. */
+extern char winstub_user32[];
+
 #endif

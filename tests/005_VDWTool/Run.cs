@@ -14,17 +14,26 @@ namespace ObroVik.Tests
             return Path.Combine(root, part, "bin", "Debug", name);
         }
 
-        public static int Program(string file, string args, string dir, out string output, IDictionary<string, string> env = null)
+        public static Process Start(string file, string args, string dir, IDictionary<string, string> env = null)
         {
             var psi = new ProcessStartInfo(file.EndsWith(".exe") ? "mono" : file, file.EndsWith(".exe") ? "\"" + file + "\" " + args : args)
             { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             foreach (var e in env ?? new Dictionary<string, string>())
                 psi.EnvironmentVariables[e.Key] = e.Value;
-            using (var p = System.Diagnostics.Process.Start(psi))
+            return System.Diagnostics.Process.Start(psi);
+        }
+
+        public static int Program(string file, string args, string dir, out string output, IDictionary<string, string> env = null)
+        {
+            using (var p = Start(file, args, dir, env))
             {
-                var error = p.StandardError.ReadToEndAsync();
-                output = p.StandardOutput.ReadToEnd() + error.Result;
+                string error = null;
+                var reader = new System.Threading.Thread(() => error = p.StandardError.ReadToEnd());
+                reader.Start();
+                output = p.StandardOutput.ReadToEnd();
+                reader.Join();
+                output += error;
                 p.WaitForExit();
                 return p.ExitCode;
             }
