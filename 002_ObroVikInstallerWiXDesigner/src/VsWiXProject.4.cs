@@ -14,7 +14,6 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Xml;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
-using ObroVik.Installer.WiX;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -23,7 +22,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using WiXDesigner.Editor;
 
 namespace ObroVik.Installer.WiXDesigner
 {

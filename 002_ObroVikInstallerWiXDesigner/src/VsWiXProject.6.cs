@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio;
 using System.Xml;
 using System.Collections.Generic;
 using EnvDTE;
@@ -934,7 +935,7 @@ namespace ObroVik.Installer.WiXDesigner {
             /// If none exists, one is added to the project XML, so calling this can change the
             /// project.
             /// </summary>
-            private ProjectTargetElement GetAfterBuildTarget(Microsoft.Build.Evaluation.Project vsBuildProject) {
+            internal ProjectTargetElement GetAfterBuildTarget(Microsoft.Build.Evaluation.Project vsBuildProject) {
                 ProjectTargetElement pte_after_build = null;
                 if (vsBuildProject != null) {
                     foreach (ProjectTargetElement ptargetElem in vsBuildProject.Xml.Targets) {

@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.Shell;
+
+namespace ObroVik.Installer.WiXDesigner
+{
+    /// <summary>
+    /// A designer tool window of one WiX project. The project gives each pane its id; the pane's
+    /// inner control is the view, and its view manager links the view with the project's files.
+    /// </summary>
+    internal abstract class VsPaneBase : ToolWindowPane
+    {
+        protected VsPaneBase()
+            : base(null)
+        {
+            Width = 800;
+            Height = 600;
+        }
+
+        internal int ID { get; private set; }
+        internal int X { get; set; }
+        internal int Y { get; set; }
+        internal int Width { get; set; }
+        internal int Height { get; set; }
+        internal VsWiXProject ProjectManager { get; private set; }
+        internal VsViewManager ViewManager { get; private set; }
+
+        /// <summary>
+        /// Binds the pane to its project; the overrides then initialize their view.
+        /// </summary>
+        internal virtual void Initialize(VsWiXProject projectImpl, int id, bool solutionOpened, bool buildStarted)
+        {
+            ProjectManager = projectImpl;
+            ID = id;
+            Caption = GetPaneName();
+            ViewManager = new VsViewManager(this);
+            projectImpl.WiXModel.ViewManager = ViewManager;
+            Control control = GetInnerControl();
+            if (control != null)
+                control.Enter += delegate { projectImpl.WiXModel.ViewManager = ViewManager; };
+        }
+
+        public abstract string GetPaneName();
+
+        public abstract ViewControlBase GetInnerControl();
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && ProjectManager != null)
+                ProjectManager.WiXModel.OnToolWindowBeforeClose(ID, false);
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>
+    /// The tool window that shows the File System view.
+    /// </summary>
+    [System.Runtime.InteropServices.Guid("3F1A8C7E-52D4-4E0B-9C61-2D7B5A0E8F14")]
+    internal class FileSystemPane : VsPaneBase
+    {
+        internal const string PaneName = "File System";
+        private readonly FileSystemView innerControl;
+
+        public FileSystemPane()
+        {
+            innerControl = new FileSystemView();
+        }
+
+        internal override void Initialize(VsWiXProject projectImpl, int id, bool solutionOpened, bool buildStarted)
+        {
+            base.Initialize(projectImpl, id, solutionOpened, buildStarted);
+            innerControl.InitializeView(this.ProjectManager.WiXModel, this);
+            this.ViewManager.OnToolWindowCreated(X, Y, Width, Height);
+        }
+
+        public override IWin32Window Window
+        {
+            get { return innerControl; }
+        }
+
+        public override string GetPaneName()
+        {
+            return PaneName;
+        }
+
+        public override ViewControlBase GetInnerControl()
+        {
+            return innerControl;
+        }
+    }
+
+    /// <summary>
+    /// Base of the designer's views: the model and the pane they show.
+    /// </summary>
+    internal class ViewControlBase : UserControl
+    {
+        internal WiXProjectParser WiXModel { get; private set; }
+        internal VsPaneBase Pane { get; private set; }
+
+        internal virtual void InitializeView(WiXProjectParser wixModel, VsPaneBase parentPane)
+        {
+            WiXModel = wixModel;
+            Pane = parentPane;
+        }
+
+        internal virtual IContainer GetContainer()
+        {
+            return null;
+        }
+    }
+}
