@@ -222,7 +222,6 @@ namespace ObroVik.Installer.WiXDesigner
                         null, pane.Caption, null, out frame));
                     pane.Frame = frame;
                 }
-                pane.OnToolWindowCreated();
                 pane.ViewManager.RefreshView();
             }
             IVsWindowFrame paneFrame = pane.Frame as IVsWindowFrame;

@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ObroVik.Installer.WiXDesigner;
+using VisualStudioStandIn;
+
+namespace ObroVik.Tests.WiXDesigner
+{
+    /// <summary>
+    /// The sample project of examples/Sample copied to a temporary folder and opened in the
+    /// designer on the Visual Studio stand-in, its File System pane in a shown form.
+    /// </summary>
+    internal sealed class Designer : IDisposable
+    {
+        internal readonly string Folder;
+        internal readonly VsShell Shell = new VsShell();
+        internal readonly WixProject Project;
+        internal readonly VsPackage Package;
+        internal readonly VsWiXProject WiXProject;
+        internal readonly FileSystemView View;
+        private readonly Form form = new Form();
+
+        internal Designer(string wxs = null)
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
+            CopyDirectory(SampleFolder(), Folder);
+            if (wxs != null)
+                File.WriteAllText(Path.Combine(Folder, "Product.wxs"), wxs);
+            Shell.ToolWindowCreated += frame => { frame.Control.Dock = DockStyle.Fill; form.Controls.Add(frame.Control); };
+            Project = Shell.OpenProject(Path.Combine(Folder, "Sample.wixproj"));
+            Package = new VsPackage(Shell.ServiceProvider);
+            WiXProject = Package.OpenDesigner(Project.Automation);
+            View = (FileSystemView)WiXProject.Panes[FileSystemPane.PaneName].GetInnerControl();
+            form.Show();
+            Application.DoEvents();
+        }
+
+        internal WiXProjectParser Model { get { return WiXProject.WiXModel; } }
+        internal string WxsPath { get { return Path.Combine(Folder, "Product.wxs"); } }
+        internal TreeViewEditor Tree { get { return Field<TreeViewEditor>("treeFileSystemEditor"); } }
+        internal ListViewEditor List { get { return Field<ListViewEditor>("listFileSystemEditor"); } }
+
+        internal T Field<T>(string name)
+        {
+            return (T)typeof(FileSystemView).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
+        }
+
+        internal object Call(string method, params object[] args)
+        {
+            return typeof(FileSystemView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View, args);
+        }
+
+        /// <summary>
+        /// Clicks a menu item of the view (by its field name).
+        /// </summary>
+        internal void Click(string menuItem)
+        {
+            Field<ToolStripMenuItem>(menuItem).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Selects the node of the tree with that text (at any depth).
+        /// </summary>
+        internal TreeNode Select(string text)
+        {
+            TreeNode node = Find(Tree.Nodes, text);
+            Tree.SelectedNode = node;
+            Application.DoEvents();
+            return node;
+        }
+
+        internal static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Text == text)
+                    return node;
+                TreeNode found = Find(node.Nodes, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// File > Save All, then the .wxs as saved.
+        /// </summary>
+        internal string SaveAndRead()
+        {
+            Shell.Documents.SaveAll();
+            return File.ReadAllText(WxsPath);
+        }
+
+        public void Dispose()
+        {
+            Package.CloseDesigner(Project.Automation);
+            form.Dispose();
+            Directory.Delete(Folder, true);
+        }
+
+        private static string SampleFolder()
+        {
+            string dir = Path.GetDirectoryName(typeof(Designer).Assembly.Location);
+            while (!Directory.Exists(Path.Combine(dir, "002_ObroVikInstallerWiXDesigner")))
+                dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "002_ObroVikInstallerWiXDesigner", "examples", "Sample");
+        }
+
+        private static void CopyDirectory(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string dir in Directory.GetDirectories(from))
+                CopyDirectory(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+    }
+}
