@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -20,6 +22,12 @@ namespace ObroVik.Tests.WiXDesigner
         internal readonly VsWiXProject WiXProject;
         internal readonly FileSystemView View;
         private readonly Form form = new Form();
+        private readonly Timer dialogCatcher = new Timer { Interval = 100 };
+
+        /// <summary>
+        /// The texts of the message boxes shown (each is closed at once).
+        /// </summary>
+        internal readonly List<string> Messages = new List<string>();
 
         internal Designer(string wxs = null)
         {
@@ -34,6 +42,17 @@ namespace ObroVik.Tests.WiXDesigner
             View = (FileSystemView)WiXProject.Panes[FileSystemPane.PaneName].GetInnerControl();
             form.Show();
             Application.DoEvents();
+            dialogCatcher.Tick += delegate
+            {
+                foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
+                {
+                    if (open.GetType().Name != "MessageBoxForm")
+                        continue;
+                    Messages.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open));
+                    open.Close();
+                }
+            };
+            dialogCatcher.Start();
         }
 
         internal WiXProjectParser Model { get { return WiXProject.WiXModel; } }
@@ -95,6 +114,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         public void Dispose()
         {
+            dialogCatcher.Dispose();
             Package.CloseDesigner(Project.Automation);
             form.Dispose();
             Directory.Delete(Folder, true);

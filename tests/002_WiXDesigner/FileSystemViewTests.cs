@@ -5,6 +5,7 @@ using Xunit;
 
 namespace ObroVik.Tests.WiXDesigner
 {
+    [Collection("WiXDesigner")]
     public class FileSystemViewTests
     {
         [Fact]

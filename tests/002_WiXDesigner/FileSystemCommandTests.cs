@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using ObroVik.Installer.WiXDesigner;
+using Xunit;
+
+namespace ObroVik.Tests.WiXDesigner
+{
+    /// <summary>
+    /// The File System view's commands: each reaches the .wxs, which is read back after File >
+    /// Save All.
+    /// </summary>
+    [Collection("WiXDesigner")]
+    public class FileSystemCommandTests
+    {
+        private static XmlDocument Read(string xml)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            return document;
+        }
+
+        private static XmlNamespaceManager Ns(XmlDocument document)
+        {
+            XmlNamespaceManager ns = new XmlNamespaceManager(document.NameTable);
+            ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+            ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
+            ns.AddNamespace("iis", IISSchema.TargetNamespace);
+            return ns;
+        }
+
+        [Fact]
+        public void RootMenuAddsSpecialAndCustomFolders()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.Click("fontsFolderToolStripMenuItem");
+                designer.Click("customFolderToolStripMenuItem");
+
+                XmlDocument wxs = Read(designer.SaveAndRead());
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Id='FontsFolder']", Ns(wxs)));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@adx:VSName='Custom Folder #1']", Ns(wxs)));
+                Assert.NotNull(Designer.Find(designer.Tree.Nodes, "Fonts Folder"));
+                Assert.NotNull(Designer.Find(designer.Tree.Nodes, "Custom Folder #1"));
+                Assert.Empty(designer.Messages);
+            }
+        }
+
+        [Fact]
+        public void FolderMenuAddsFolderAndShortcutRenamesAndDeletes()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.Select("Application Folder");
+                designer.Click("folderToolStripMenuItem");
+                TreeNode added = designer.Tree.SelectedNode;
+                Assert.Equal("New Folder #1", added.Text);
+                designer.Call("CommonFolderMenuItemClick", designer.Field<ToolStripMenuItem>("folderToolStripMenuItem"), System.EventArgs.Empty);
+                ((VSBaseFolder)designer.Tree.SelectedNode.Tag).Name = "Images";
+                designer.Call("CommonFolderMenuItemClick", designer.Field<ToolStripMenuItem>("createShortcutToToolStripMenuItem"), System.EventArgs.Empty);
+                designer.Select("Docs");
+                designer.Click("deleteToolStripMenuItem");
+
+                XmlDocument wxs = Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Ns(wxs);
+                XmlNode newFolder = wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Name='New Folder #1']", ns);
+                Assert.NotNull(newFolder.SelectSingleNode("w:Directory[@Name='Images']", ns));
+                XmlNode shortcut = wxs.SelectSingleNode("//w:Directory[@Name='Images']/w:Component/w:Shortcut", ns);
+                Assert.Equal("Shortcut to Images", shortcut.Attributes["Name"].Value);
+                string componentId = shortcut.ParentNode.Attributes["Id"].Value;
+                Assert.NotNull(wxs.SelectSingleNode("//w:Feature/w:ComponentRef[@Id='" + componentId + "']", ns));
+                Assert.Null(wxs.SelectSingleNode("//w:Directory[@Id='DocsFolder']", ns));
+                Assert.Null(wxs.SelectSingleNode("//w:ComponentRef[@Id='LicenseComponent']", ns));
+            }
+        }
+
+        [Fact]
+        public void DroppedFilesAndDraggedItemsGoIntoTheTargetFolder()
+        {
+            using (Designer designer = new Designer())
+            {
+                string dropped = Path.Combine(designer.Folder, "Dropped");
+                Directory.CreateDirectory(Path.Combine(dropped, "Sub"));
+                File.WriteAllText(Path.Combine(dropped, "Sub", "a.txt"), "a");
+                File.WriteAllText(Path.Combine(dropped, "b.txt"), "b");
+                TreeNode desktop = Designer.Find(designer.Tree.Nodes, "User's Desktop");
+                designer.Call("DoHandleDroppedFiles", desktop, desktop.Tag, new List<string> { Path.Combine(dropped, "Sub") }, new List<string> { Path.Combine(dropped, "b.txt") });
+
+                designer.Select("Application Folder");
+                ListViewItem readMe = designer.List.Items.Cast<ListViewItem>().First(i => i.Text == "ReadMe.txt");
+                readMe.Selected = true;
+                Drop(designer, new DataObject(designer.List.SelectedItems), Designer.Find(designer.Tree.Nodes, "Docs"));
+                Drop(designer, new DataObject(Designer.Find(designer.Tree.Nodes, "Docs")), desktop);
+
+                XmlDocument wxs = Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Ns(wxs);
+                XmlNode desktopDir = wxs.SelectSingleNode("//w:Directory[@Id='DesktopFolder']", ns);
+                Assert.NotNull(desktopDir.SelectSingleNode("w:Component/w:File[@Name='b.txt' and @Source='Dropped\\b.txt']", ns));
+                Assert.NotNull(desktopDir.SelectSingleNode("w:Directory[@Name='Sub']/w:Component/w:File[@Name='a.txt']", ns));
+                Assert.NotNull(desktopDir.SelectSingleNode("w:Directory[@Id='DocsFolder']/w:Component/w:File[@Id='ReadMe']", ns));
+                Assert.Null(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Component", ns));
+            }
+        }
+
+        private static void Drop(Designer designer, IDataObject data, TreeNode target)
+        {
+            target.EnsureVisible();
+            Point point = designer.Tree.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+            designer.Call("treeFileSystemEditor_DragDrop", designer.Tree, new DragEventArgs(data, 0, point.X, point.Y, DragDropEffects.Move, DragDropEffects.Move));
+        }
+
+        [Fact]
+        public void ConvertingTheApplicationFolderMakesAWebSetup()
+        {
+            string wxs = "<?xml version='1.0' encoding='utf-8'?><Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'>" +
+                "<Product Id='*' Name='Web' Language='1033' Version='1.0.0.0' Manufacturer='M' UpgradeCode='{0E3C1B7A-3C1E-4D55-9E70-2B9B1C6A4F22}'>" +
+                "<Package InstallerVersion='200' Compressed='yes' /><MediaTemplate EmbedCab='yes' />" +
+                "<Directory Id='TARGETDIR' Name='SourceDir' /><Feature Id='Complete' Level='1' /></Product></Wix>";
+            using (Designer designer = new Designer(wxs))
+            {
+                string wix = typeof(Designer).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false)
+                    .Cast<System.Reflection.AssemblyMetadataAttribute>().First(a => a.Key == "WixTools").Value;
+                System.Environment.SetEnvironmentVariable("WIX", wix);
+
+                designer.Select("Application Folder");
+                designer.Call("CommonFolderMenuItemClick", designer.Field<ToolStripMenuItem>("convertToWebStripMenuItem"), System.EventArgs.Empty);
+
+                XmlDocument saved = Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Ns(saved);
+                Assert.Equal("Web Application Folder", designer.Tree.Nodes[0].Nodes[0].Text);
+                Assert.NotNull(saved.SelectSingleNode("//w:Product/iis:WebSite[@Id='TARGETSITE']", ns));
+                Assert.NotNull(saved.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Component/iis:WebVirtualDir", ns));
+                Assert.NotNull(saved.SelectSingleNode("//w:Property[@Id='IISROOT' and @adx:VSName]", ns));
+                Assert.NotNull(saved.SelectSingleNode("//w:InstallExecuteSequence/w:Custom[@Action='DIRCA_TARGETDIR']", ns));
+                string wixproj = File.ReadAllText(Path.Combine(designer.Folder, "Sample.wixproj"));
+                Assert.Contains("<WixExtension Include=\"WixIIsExtension\">", wixproj);
+                Assert.Empty(designer.Messages);
+            }
+        }
+
+        [Fact]
+        public void TheTrialRefusesASixthFolder()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.Click("fontsFolderToolStripMenuItem");
+                designer.Click("tempFolderToolStripMenuItem");
+                Assert.Empty(designer.Messages);
+                designer.Click("windowsFolderToolStripMenuItem");
+
+                Assert.Equal(5, designer.Model.FileSystem.Count);
+                Assert.StartsWith("You are using a 7-days Trial version", Assert.Single(designer.Messages));
+                Assert.DoesNotContain("WindowsFolder", designer.SaveAndRead());
+            }
+        }
+    }
+}
