@@ -92,6 +92,43 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
+    /// The tool window that shows the Custom Actions view.
+    /// </summary>
+    [System.Runtime.InteropServices.Guid("6B0E2D41-93A7-4C5F-8E2B-1F4C7A9D3E25")]
+    internal class CustomActionsPane : VsPaneBase
+    {
+        internal const string PaneName = "Custom Actions";
+        private readonly CustomActionsView innerControl;
+
+        public CustomActionsPane()
+        {
+            innerControl = new CustomActionsView();
+        }
+
+        internal override void Initialize(VsWiXProject projectImpl, int id, bool solutionOpened, bool buildStarted)
+        {
+            base.Initialize(projectImpl, id, solutionOpened, buildStarted);
+            innerControl.InitializeView(this.ProjectManager.WiXModel, this);
+            this.ViewManager.OnToolWindowCreated(X, Y, Width, Height);
+        }
+
+        public override IWin32Window Window
+        {
+            get { return innerControl; }
+        }
+
+        public override string GetPaneName()
+        {
+            return PaneName;
+        }
+
+        public override ViewControlBase GetInnerControl()
+        {
+            return innerControl;
+        }
+    }
+
+    /// <summary>
     /// Base of the designer's views: the model and the pane they show.
     /// </summary>
     internal class ViewControlBase : UserControl

@@ -237,6 +237,7 @@ namespace ObroVik.Installer.WiXDesigner
             switch (paneName)
             {
                 case FileSystemPane.PaneName: return new FileSystemPane();
+                case CustomActionsPane.PaneName: return new CustomActionsPane();
                 default: return null;
             }
         }

@@ -26,6 +26,7 @@ namespace ObroVik.Installer.WiXDesigner
         private readonly List<VSMergeModuleReference> mergeModuleReferences = new List<VSMergeModuleReference>();
         private readonly List<WiXLocalization> languages = new List<WiXLocalization>();
         private readonly List<WiXIcon> icons = new List<WiXIcon>();
+        private readonly VSCustomActions customActions;
         private bool parsing;
 
         public event ViewXmlModelChangedEventHandler ViewXmlModelChanged;
@@ -38,6 +39,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             this.projectManager = projectManager;
             this.fileSystem = new VSFolders(this, null);
+            this.customActions = new VSCustomActions(this);
             this.IsDirty = true;
         }
 
@@ -61,6 +63,7 @@ namespace ObroVik.Installer.WiXDesigner
         internal List<VSMergeModuleReference> MergeModuleReferences { get { return mergeModuleReferences; } }
         internal List<WiXLocalization> Languages { get { return languages; } }
         internal List<WiXIcon> Icons { get { return icons; } }
+        internal VSCustomActions CustomActions { get { return customActions; } }
 
         /// <summary>
         /// The WiX namespace of the project's sources (that of the first Wix root).
@@ -99,6 +102,7 @@ namespace ObroVik.Installer.WiXDesigner
             mergeModuleReferences.Clear();
             languages.Clear();
             icons.Clear();
+            customActions.Clear();
             Namespace = null;
             ProjectType = WiXProjectType.Unknown;
             IsWebSetup = false;
@@ -148,6 +152,7 @@ namespace ObroVik.Installer.WiXDesigner
                 IsWebSetup = supportedEntities.Exists(e => e.XmlNode.NamespaceURI == IISSchema.TargetNamespace);
 
                 BuildFileSystem();
+                customActions.Parse();
                 foreach (WiXEntity entity in supportedEntities)
                 {
                     if (entity.Name == "Merge")

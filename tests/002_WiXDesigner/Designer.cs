@@ -29,6 +29,11 @@ namespace ObroVik.Tests.WiXDesigner
         /// </summary>
         internal readonly List<string> Messages = new List<string>();
 
+        /// <summary>
+        /// Answers the other modal dialogs that the designer opens.
+        /// </summary>
+        internal Action<Form> OnDialog;
+
         internal Designer(string wxs = null)
         {
             Folder = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
@@ -46,6 +51,11 @@ namespace ObroVik.Tests.WiXDesigner
             {
                 foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
                 {
+                    if (open.Modal && open.GetType().Name != "MessageBoxForm" && OnDialog != null)
+                    {
+                        OnDialog(open);
+                        continue;
+                    }
                     if (open.GetType().Name != "MessageBoxForm")
                         continue;
                     Messages.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open));
@@ -67,7 +77,44 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal object Call(string method, params object[] args)
         {
-            return typeof(FileSystemView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View, args);
+            return Call(View, method, args);
+        }
+
+        internal static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        internal static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>
+        /// Shows another pane of the designer (in the form) and returns its view.
+        /// </summary>
+        internal T ShowPane<T>(string name) where T : Control
+        {
+            T view = (T)(Control)WiXProject.ShowWindow(name, true, true).GetInnerControl();
+            view.BringToFront();
+            Application.DoEvents();
+            return view;
+        }
+
+        /// <summary>
+        /// Runs the action while a dialog it opens is answered by choosing.
+        /// </summary>
+        internal void WithDialog(Action<Form> answer, Action action)
+        {
+            OnDialog = answer;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                OnDialog = null;
+            }
         }
 
         /// <summary>

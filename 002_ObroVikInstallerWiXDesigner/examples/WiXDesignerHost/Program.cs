@@ -9,7 +9,8 @@ namespace WiXDesignerHost
     /// <summary>
     /// Opens the .wixproj given on the command line in the WiX designer, as Visual Studio would:
     /// the designer's tool windows on the left, the properties window on the right, File > Save
-    /// All (Ctrl+S) saves the edited sources. A second argument selects that folder in the tree.
+    /// All (Ctrl+S) saves the edited sources, View opens the designer's other panes. A second
+    /// argument selects that folder in the tree.
     /// </summary>
     internal static class Program
     {
@@ -34,6 +35,8 @@ namespace WiXDesignerHost
             file.DropDownItems.Add(new ToolStripMenuItem("Save &All", null, delegate { shell.Documents.SaveAll(); }, Keys.Control | Keys.S));
             file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, delegate { form.Close(); }));
             menu.Items.Add(file);
+            ToolStripMenuItem view = new ToolStripMenuItem("&View");
+            menu.Items.Add(view);
             form.Controls.Add(split);
             form.Controls.Add(menu);
             form.MainMenuStrip = menu;
@@ -52,7 +55,12 @@ namespace WiXDesignerHost
 
             WixProject project = shell.OpenProject(args[0]);
             VsPackage package = new VsPackage(shell.ServiceProvider);
-            package.OpenDesigner(project.Automation);
+            VsWiXProject designer = package.OpenDesigner(project.Automation);
+            foreach (string pane in new string[] { FileSystemPane.PaneName, CustomActionsPane.PaneName })
+            {
+                string name = pane;
+                view.DropDownItems.Add(new ToolStripMenuItem(name, null, delegate { designer.ShowWindow(name, true, true); }));
+            }
             if (args.Length > 1)
             {
                 TreeView tree = FindTree(windows);
