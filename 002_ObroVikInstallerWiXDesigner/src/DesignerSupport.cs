@@ -213,6 +213,33 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
+    /// Picks the banner bitmap of a dialog from the project's File System.
+    /// </summary>
+    internal class BannerBitmapEditor : InstallerModalEditor
+    {
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            VSDialogBase dialog = context != null ? context.Instance as VSDialogBase : null;
+            if (dialog == null)
+                return value;
+            return FormSelectItem.SelectFile(dialog._project, "Select Item in Project") ?? value;
+        }
+    }
+
+    /// <summary>
+    /// Shows a banner bitmap by its file's name.
+    /// </summary>
+    internal class BannerBitmapConverter : TypeConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            if (destinationType == typeof(string))
+                return value is VSBaseFile ? (value as VSBaseFile).Name : "(None)";
+            return base.ConvertTo(context, culture, value, destinationType);
+        }
+    }
+
+    /// <summary>
     /// A culture shown by its display name in the editors' lists.
     /// </summary>
     internal class CultureListItem

@@ -238,6 +238,7 @@ namespace ObroVik.Installer.WiXDesigner
             {
                 case FileSystemPane.PaneName: return new FileSystemPane();
                 case CustomActionsPane.PaneName: return new CustomActionsPane();
+                case "Registry": return new RegistryPane();
                 default: return null;
             }
         }

@@ -134,6 +134,11 @@ namespace ObroVik.Installer.WiXDesigner
 
         internal string Key { get { return GetAttributeValue("Key"); } set { SetAttributeValue("Key", value); SetDirty(); } }
         internal string Root { get { return GetAttributeValue("Root"); } set { SetAttributeValue("Root", value); SetDirty(); } }
+
+        /// <summary>
+        /// The registry value searched for (its Name attribute).
+        /// </summary>
+        internal new string Name { get { return GetAttributeValue("Name"); } set { SetAttributeValue("Name", value); SetDirty(); } }
     }
 
     internal class WiXRegistryValue : WiXEntity

@@ -27,6 +27,8 @@ namespace ObroVik.Installer.WiXDesigner
         private readonly List<WiXLocalization> languages = new List<WiXLocalization>();
         private readonly List<WiXIcon> icons = new List<WiXIcon>();
         private readonly VSCustomActions customActions;
+        private readonly VSSearches searches;
+        private readonly VSUserInterface userInterface;
         private bool parsing;
 
         public event ViewXmlModelChangedEventHandler ViewXmlModelChanged;
@@ -40,6 +42,8 @@ namespace ObroVik.Installer.WiXDesigner
             this.projectManager = projectManager;
             this.fileSystem = new VSFolders(this, null);
             this.customActions = new VSCustomActions(this);
+            this.searches = new VSSearches(this);
+            this.userInterface = new VSUserInterface(this);
             this.IsDirty = true;
         }
 
@@ -64,6 +68,16 @@ namespace ObroVik.Installer.WiXDesigner
         internal List<WiXLocalization> Languages { get { return languages; } }
         internal List<WiXIcon> Icons { get { return icons; } }
         internal VSCustomActions CustomActions { get { return customActions; } }
+
+        /// <summary>
+        /// The launch conditions' searches.
+        /// </summary>
+        internal VSSearches Searches { get { return searches; } }
+
+        /// <summary>
+        /// The dialogs of the installer's user interface.
+        /// </summary>
+        internal VSUserInterface UserInterface { get { return userInterface; } }
 
         /// <summary>
         /// The WiX namespace of the project's sources (that of the first Wix root).
@@ -103,6 +117,8 @@ namespace ObroVik.Installer.WiXDesigner
             languages.Clear();
             icons.Clear();
             customActions.Clear();
+            searches.Clear();
+            userInterface.Clear();
             Namespace = null;
             ProjectType = WiXProjectType.Unknown;
             IsWebSetup = false;
@@ -153,6 +169,8 @@ namespace ObroVik.Installer.WiXDesigner
 
                 BuildFileSystem();
                 customActions.Parse();
+                searches.Parse();
+                userInterface.Parse();
                 foreach (WiXEntity entity in supportedEntities)
                 {
                     if (entity.Name == "Merge")
@@ -370,7 +388,15 @@ namespace ObroVik.Installer.WiXDesigner
 
         internal void RemoveRefs(string elementName, string id)
         {
-            foreach (WiXEntity entity in supportedEntities.FindAll(e => e.Name == elementName && e.Id == id))
+            RemoveElements(elementName, "Id", id);
+        }
+
+        /// <summary>
+        /// Deletes the elements of that name whose attribute has the value.
+        /// </summary>
+        internal void RemoveElements(string elementName, string attribute, string value)
+        {
+            foreach (WiXEntity entity in supportedEntities.FindAll(e => e.Name == elementName && e.GetAttributeValue(attribute) == value))
                 entity.Delete();
         }
         #endregion

@@ -56,7 +56,7 @@ namespace WiXDesignerHost
             WixProject project = shell.OpenProject(args[0]);
             VsPackage package = new VsPackage(shell.ServiceProvider);
             VsWiXProject designer = package.OpenDesigner(project.Automation);
-            foreach (string pane in new string[] { FileSystemPane.PaneName, CustomActionsPane.PaneName })
+            foreach (string pane in new string[] { FileSystemPane.PaneName, CustomActionsPane.PaneName, "Registry" })
             {
                 string name = pane;
                 view.DropDownItems.Add(new ToolStripMenuItem(name, null, delegate { designer.ShowWindow(name, true, true); }));
