@@ -185,28 +185,19 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// Writes the standard UI's strings for the culture into a .wxl beside the project
-        /// (English strings where the culture has none) and adds the file to the project.
+        /// Writes the standard UI's strings as a .wxl of the culture beside the project (the
+        /// culture's own strings where the resources have them, else the neutral ones) and adds
+        /// the file to the project.
         /// </summary>
         internal static WiXLocalization AddStandardUILocProjectItem(WiXProjectParser model, string wixNamespace, string fileName, CultureInfo culture, bool isSupported)
         {
             VsWiXProject project = model.ProjectManager;
             string path = Path.Combine(project.RootDirectory, fileName);
             XmlDocument document = new XmlDocument();
-            string ns = wixNamespace == VsWiXProject.WixNamespaceUri_V3 || string.IsNullOrEmpty(wixNamespace) ? VsWiXProject.WixLocalizationNamespaceUri : wixNamespace;
-            XmlElement root = document.CreateElement("WixLocalization", ns);
-            if (culture != CultureInfo.InvariantCulture)
-                root.SetAttribute("Culture", culture.Name);
+            document.LoadXml(UIMultiLangResources.ResourceManager.GetString("Strings_neutral", isSupported ? culture : CultureInfo.InvariantCulture));
+            XmlElement root = document.DocumentElement;
+            root.SetAttribute("Culture", culture == CultureInfo.InvariantCulture ? string.Empty : culture.Name);
             root.SetAttribute("Language", culture == CultureInfo.InvariantCulture ? "0" : culture.LCID.ToString());
-            document.AppendChild(root);
-            ResourceSet strings = UIMultiLangResources.ResourceManager.GetResourceSet(isSupported ? culture : CultureInfo.InvariantCulture, true, true);
-            foreach (System.Collections.DictionaryEntry entry in strings)
-            {
-                XmlElement text = document.CreateElement("String", ns);
-                text.SetAttribute("Id", (string)entry.Key);
-                text.InnerText = entry.Value as string;
-                root.AppendChild(text);
-            }
             document.Save(path);
             project.VsProject.ProjectItems.AddFromFile(path);
             project.AddWiXFile(path);

@@ -1,0 +1,67 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using ObroVik.Installer.WiXDesigner;
+using Xunit;
+
+namespace ObroVik.Tests.WiXDesigner
+{
+    [Collection("WiXDesigner")]
+    public class ProjectPropertiesTests
+    {
+        private static void Set(object component, string property, object value)
+        {
+            TypeDescriptor.GetProperties(component)[property].SetValue(component, value);
+        }
+
+        [Fact]
+        public void PropertyGridWritesProductPackageAndAddRemoveProgramsProperties()
+        {
+            using (Designer designer = new Designer())
+            {
+                VsWiXProject.ProjectPropertiesObject properties = designer.WiXProject.ProjectProperties;
+                Set(properties, "Title", "Sample Setup");
+                Set(properties, "Author", "Sample Author");
+                Set(properties, "ManufacturerUrl", "http://example.invalid/sample");
+                Set(properties, "SupportPhone", "555-0100");
+
+                XmlDocument wxs = new XmlDocument();
+                wxs.LoadXml(designer.SaveAndRead());
+                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
+                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                XmlElement package = (XmlElement)wxs.SelectSingleNode("//w:Package", ns);
+                Assert.Equal("Sample Setup|Sample Author", package.GetAttribute("Description") + "|" + package.GetAttribute("Manufacturer"));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='ARPHELPLINK' and @Value='http://example.invalid/sample']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='ARPHELPTELEPHONE' and @Value='555-0100']", ns));
+                Assert.Empty(designer.Messages);
+            }
+        }
+    
+        [Fact]
+        public void TwoLanguagesGiveTransformsAndLocalizationFiles()
+        {
+            using (Designer designer = new Designer())
+            {
+                Assert.True(designer.WiXProject.MakeProjectLocalizable());
+                Set(designer.WiXProject.ProjectProperties, "Languages", new System.Collections.Generic.List<string> { "1031", "1036" });
+
+                string wixproj = File.ReadAllText(Path.Combine(designer.Folder, "Sample.wixproj"));
+                Assert.Contains("<MakeProjectLocalizable>True</MakeProjectLocalizable>", wixproj);
+                Assert.Contains("<SupportedUILanguages>1031,1036</SupportedUILanguages>", wixproj);
+                foreach (string culture in new[] { "de-DE", "fr-FR" })
+                {
+                    Assert.Contains(@"Harvested MST\" + culture + ".mst", wixproj);
+                    Assert.Contains(@"Resources\vdwtool.exe", wixproj);
+                    Assert.Contains("<Compile Include=\"StandardUI_" + culture + ".wxl\" />", wixproj);
+                    XmlDocument wxl = new XmlDocument();
+                    wxl.Load(Path.Combine(designer.Folder, "StandardUI_" + culture + ".wxl"));
+                    Assert.Equal(culture, wxl.DocumentElement.GetAttribute("Culture"));
+                }
+                Assert.True(File.Exists(Path.Combine(designer.Folder, "StandardUI_neutral.wxl")));
+                Assert.Contains("Languages=\"0,1031,1036\"", designer.SaveAndRead());
+                Assert.Empty(designer.Messages);
+            }
+        }
+    }
+}
