@@ -281,6 +281,21 @@ namespace ObroVik.Installer.WiXDesigner
             solutionProjectList.Clear();
         }
 
+        /// <summary>
+        /// A reference node added to the project joins the references, with its output XML.
+        /// </summary>
+        private void OnReferenceAdded(uint itemId)
+        {
+            if (referenceList.ContainsKey(itemId))
+                return;
+            ReferenceDescriptor reference = CreateReferenceFromId(itemId);
+            if (reference == null)
+                return;
+            referenceList.Add(itemId, reference);
+            if (LoadReferenceProperties(null, reference, RefRefreshReason.ReferenceAdded))
+                NotifyDesigners(ChangeContextType.ReferenceAdded, reference);
+        }
+
         internal void OnRemoveReference(ReferenceDescriptor reference)
         {
             NotifyDesigners(ChangeContextType.ReferenceRemoved, reference);
@@ -448,7 +463,12 @@ namespace ObroVik.Installer.WiXDesigner
                 return VSConstants.S_OK;
             }
 
-            public int OnItemAdded(uint itemidParent, uint itemidSiblingPrev, uint itemidAdded) { return VSConstants.S_OK; }
+            public int OnItemAdded(uint itemidParent, uint itemidSiblingPrev, uint itemidAdded)
+            {
+                project.OnReferenceAdded(itemidAdded);
+                return VSConstants.S_OK;
+            }
+
             public int OnItemsAppended(uint itemidParent) { return VSConstants.S_OK; }
             public int OnInvalidateItems(uint itemidParent) { return VSConstants.S_OK; }
             public int OnInvalidateIcon(IntPtr hicon) { return VSConstants.S_OK; }

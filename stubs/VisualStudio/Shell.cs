@@ -53,6 +53,7 @@ namespace VisualStudioStandIn
         }
 
         public RunningDocumentTable Documents { get; private set; }
+        internal List<WixProject> Projects { get { return projects; } }
         public IOleServiceProvider ServiceProvider { get; private set; }
         public List<WindowFrame> Frames { get; private set; }
         public string Version { get { return "17.0"; } }

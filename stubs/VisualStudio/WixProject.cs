@@ -12,6 +12,9 @@ using MSBuild = Microsoft.Build.Evaluation;
 
 namespace VisualStudioStandIn
 {
+    /// <summary>
+    /// A project of the solution (a .wixproj, or another MSBuild project it references).
+    /// </summary>
     public class WixProject
     {
         private readonly VsShell shell;
@@ -93,8 +96,13 @@ namespace VisualStudioStandIn
                 if (buildItem.EvaluatedInclude == relative)
                     BuildProject.RemoveItem(buildItem);
             BuildProject.Save();
+            Raise(sink => sink.OnItemDeleted(item.Id));
+        }
+
+        internal void Raise(Action<IVsHierarchyEvents> hierarchyEvent)
+        {
             foreach (IVsHierarchyEvents sink in new List<IVsHierarchyEvents>(sinks.Values))
-                sink.OnItemDeleted(item.Id);
+                hierarchyEvent(sink);
         }
 
         #region EnvDTE.Project
@@ -190,15 +198,25 @@ namespace VisualStudioStandIn
             private MSBuild.Project BuildProject { get { return project.BuildProject; } }
 
             /// <summary>
-            /// Reads the project's references again from its build file.
+            /// Reads the project's references again from its build file; the hierarchy's
+            /// listeners hear of the added and the removed ones.
             /// </summary>
             private void ProcessReferences()
             {
                 project.BuildProject.ReevaluateIfNecessary();
+                foreach (ReferenceNode removed in project.references.FindAll(r => !project.BuildProject.Items.Contains(((ReferenceNode)r).Item)).ConvertAll(r => (ReferenceNode)r))
+                {
+                    project.references.Remove(removed);
+                    project.Raise(sink => sink.OnItemDeleted(removed.ID));
+                }
                 foreach (MSBuild.ProjectItem item in project.BuildProject.GetItems("ProjectReference"))
-                    if (!project.references.Exists(r => ((ReferenceNode)r).Item == item))
-                        project.references.Add(new ReferenceNode(project, item, ++project.lastItemId));
-                project.references.RemoveAll(r => !project.BuildProject.Items.Contains(((ReferenceNode)r).Item));
+                {
+                    if (project.references.Exists(r => ((ReferenceNode)r).Item == item))
+                        continue;
+                    ReferenceNode added = new ReferenceNode(project, item, ++project.lastItemId);
+                    project.references.Add(added);
+                    project.Raise(sink => sink.OnItemAdded(VSConstants.VSITEMID_ROOT, VSConstants.VSITEMID_NIL, added.ID));
+                }
             }
 
             public object GetReferenceContainer()
@@ -235,7 +253,29 @@ namespace VisualStudioStandIn
 
             internal MSBuild.ProjectItem Item { get; private set; }
             public uint ID { get; private set; }
-            public bool Harvest { get { return Item.GetMetadataValue("DoNotHarvest") != "True"; } }
+            public bool Harvest
+            {
+                get { return Item.GetMetadataValue("DoNotHarvest") != "True"; }
+                set { Item.SetMetadataValue("DoNotHarvest", value ? string.Empty : "True"); }
+            }
+
+            public string RefProjectOutputGroups
+            {
+                get { return Item.GetMetadataValue("RefProjectOutputGroups"); }
+                set { Item.SetMetadataValue("RefProjectOutputGroups", value ?? string.Empty); }
+            }
+
+            /// <summary>
+            /// The referenced project, when the solution holds it.
+            /// </summary>
+            private Project ReferencedProjectObject
+            {
+                get
+                {
+                    WixProject referenced = project.shell.Projects.Find(p => string.Equals(p.FullName, Url, StringComparison.OrdinalIgnoreCase));
+                    return referenced != null ? referenced.Automation : null;
+                }
+            }
 
             public string Caption
             {

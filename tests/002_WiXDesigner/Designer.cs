@@ -16,6 +16,7 @@ namespace ObroVik.Tests.WiXDesigner
     internal sealed class Designer : IDisposable
     {
         internal readonly string Folder;
+        private readonly string root;
         internal readonly VsShell Shell = new VsShell();
         internal readonly WixProject Project;
         internal readonly VsPackage Package;
@@ -36,12 +37,15 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal Designer(string wxs = null)
         {
-            Folder = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
-            CopyDirectory(SampleFolder(), Folder);
+            root = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
+            Folder = Path.Combine(root, "Sample");
+            CopyDirectory(Path.Combine(ExamplesFolder(), "Sample"), Folder);
+            CopyDirectory(Path.Combine(ExamplesFolder(), "SampleLibrary"), Path.Combine(root, "SampleLibrary"));
             if (wxs != null)
                 File.WriteAllText(Path.Combine(Folder, "Product.wxs"), wxs);
             Shell.ToolWindowCreated += frame => { frame.Control.Dock = DockStyle.Fill; form.Controls.Add(frame.Control); };
             Project = Shell.OpenProject(Path.Combine(Folder, "Sample.wixproj"));
+            Shell.OpenProject(Path.Combine(root, "SampleLibrary", "SampleLibrary.csproj"));
             Package = new VsPackage(Shell.ServiceProvider);
             WiXProject = Package.OpenDesigner(Project.Automation);
             View = (FileSystemView)WiXProject.Panes[FileSystemPane.PaneName].GetInnerControl();
@@ -164,15 +168,15 @@ namespace ObroVik.Tests.WiXDesigner
             dialogCatcher.Dispose();
             Package.CloseDesigner(Project.Automation);
             form.Dispose();
-            Directory.Delete(Folder, true);
+            Directory.Delete(root, true);
         }
 
-        private static string SampleFolder()
+        private static string ExamplesFolder()
         {
             string dir = Path.GetDirectoryName(typeof(Designer).Assembly.Location);
             while (!Directory.Exists(Path.Combine(dir, "002_ObroVikInstallerWiXDesigner")))
                 dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "002_ObroVikInstallerWiXDesigner", "examples", "Sample");
+            return Path.Combine(dir, "002_ObroVikInstallerWiXDesigner", "examples");
         }
 
         private static void CopyDirectory(string from, string to)

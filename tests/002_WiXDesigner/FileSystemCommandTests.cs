@@ -142,6 +142,39 @@ namespace ObroVik.Tests.WiXDesigner
         }
 
         [Fact]
+        public void AddingAProjectOutputWritesTheReferenceTheHarvestAndTheFolder()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.Select("Application Folder");
+                designer.WithDialog(form =>
+                {
+                    ComboBox projects = form.Controls.OfType<ComboBox>().First();
+                    projects.SelectedItem = "SampleLibrary";
+                    form.Controls.OfType<ListBox>().First().SelectedItem = OutputGroup.Binaries;
+                    form.DialogResult = DialogResult.OK;
+                }, () => designer.Click("projectOutputToolStripMenuItem"));
+
+                Assert.Contains(designer.List.Items.Cast<ListViewItem>(), i => i.Text == "Binaries from SampleLibrary" && i.Tag is VSProjectOutputVDProj);
+                XmlDocument wxs = Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Ns(wxs);
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Id='SampleLibrary.Binaries']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Feature/w:ComponentGroupRef[@Id='SampleLibrary.Binaries']", ns));
+                XmlDocument wixproj = new XmlDocument();
+                wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
+                XmlNamespaceManager msbuild = new XmlNamespaceManager(wixproj.NameTable);
+                msbuild.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlElement reference = (XmlElement)wixproj.SelectSingleNode("//m:ProjectReference", msbuild);
+                Assert.Equal(@"..\SampleLibrary\SampleLibrary.csproj", reference.GetAttribute("Include").Replace('/', '\\'));
+                Assert.Equal("SampleLibrary|Binaries|{3D5E8C21-7B4A-4F0E-9A61-5C2B8E7F1D30}",
+                    reference["Name"].InnerText + "|" + reference["RefProjectOutputGroups"].InnerText + "|" + reference["Project"].InnerText);
+                Assert.NotNull(wixproj.SelectSingleNode("//m:Target[@Name='BeforeBuild']/m:HeatProject", msbuild));
+                Assert.True(File.Exists(Path.Combine(designer.Folder, "XSLT", "_SampleLibrary.xml")));
+                Assert.Empty(designer.Messages);
+            }
+        }
+
+        [Fact]
         public void TheTrialRefusesASixthFolder()
         {
             using (Designer designer = new Designer())

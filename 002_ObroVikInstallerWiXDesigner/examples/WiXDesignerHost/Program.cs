@@ -9,8 +9,9 @@ namespace WiXDesignerHost
     /// <summary>
     /// Opens the .wixproj given on the command line in the WiX designer, as Visual Studio would:
     /// the designer's tool windows on the left, the properties window on the right, File > Save
-    /// All (Ctrl+S) saves the edited sources, View opens the designer's other panes. A second
-    /// argument selects that folder in the tree.
+    /// All (Ctrl+S) saves the edited sources, View opens the designer's other panes and the
+    /// project's properties, Project > Make Localizable turns on the language transforms. Further
+    /// project files join the solution; another argument selects that folder in the tree.
     /// </summary>
     internal static class Program
     {
@@ -19,7 +20,7 @@ namespace WiXDesignerHost
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("usage: WiXDesignerHost.exe <project.wixproj> [folder to select]");
+                Console.Error.WriteLine("usage: WiXDesignerHost.exe <project.wixproj> [other projects of the solution] [folder to select]");
                 return 2;
             }
             Application.EnableVisualStyles();
@@ -54,6 +55,14 @@ namespace WiXDesignerHost
             shell.PropertiesWindowShown += delegate { properties.Focus(); };
 
             WixProject project = shell.OpenProject(args[0]);
+            string select = null;
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (args[i].EndsWith("proj", StringComparison.OrdinalIgnoreCase))
+                    shell.OpenProject(args[i]);
+                else
+                    select = args[i];
+            }
             VsPackage package = new VsPackage(shell.ServiceProvider);
             VsWiXProject designer = package.OpenDesigner(project.Automation);
             foreach (string pane in new string[] { FileSystemPane.PaneName, CustomActionsPane.PaneName, "Registry" })
@@ -61,13 +70,17 @@ namespace WiXDesignerHost
                 string name = pane;
                 view.DropDownItems.Add(new ToolStripMenuItem(name, null, delegate { designer.ShowWindow(name, true, true); }));
             }
-            if (args.Length > 1)
+            view.DropDownItems.Add(new ToolStripMenuItem("Project &Properties", null, delegate { properties.SelectedObject = designer.ProjectProperties; }));
+            ToolStripMenuItem projectMenu = new ToolStripMenuItem("&Project");
+            projectMenu.DropDownItems.Add(new ToolStripMenuItem("Make &Localizable", null, delegate { designer.MakeProjectLocalizable(); }));
+            menu.Items.Add(projectMenu);
+            if (select != null)
             {
                 TreeView tree = FindTree(windows);
                 TreeNode[] nodes = tree != null ? tree.Nodes.Find("NodeRoot", false) : new TreeNode[0];
                 if (nodes.Length > 0)
                     foreach (TreeNode node in nodes[0].Nodes)
-                        if (node.Text == args[1])
+                        if (node.Text == select)
                             tree.SelectedNode = node;
             }
             form.FormClosed += delegate { package.CloseDesigner(project.Automation); };
