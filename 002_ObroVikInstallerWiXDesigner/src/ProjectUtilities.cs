@@ -258,25 +258,21 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// The assemblies that the project's output needs beside it (its copy-local
-        /// references), as file URIs.
+        /// The files that an output group of the project needs beside it, as file URIs: for the
+        /// binaries, the project's copy-local references; other groups need none.
         /// </summary>
-        internal string[] Dependencies
+        internal string[] Dependencies(OutputGroup group)
         {
-            get
-            {
-                Project project = VsProject;
-                VSLangProj.VSProject langProject = project != null ? project.Object as VSLangProj.VSProject : null;
-                if (langProject == null)
-                    return null;
-                List<string> uris = new List<string>();
+            Project project = VsProject;
+            VSLangProj.VSProject langProject = project != null ? project.Object as VSLangProj.VSProject : null;
+            if (langProject == null)
+                return null;
+            List<string> uris = new List<string>();
+            if (group == OutputGroup.Binaries)
                 foreach (VSLangProj.Reference reference in langProject.References)
-                {
                     if (reference.CopyLocal && !string.IsNullOrEmpty(reference.Path))
                         uris.Add(new Uri(reference.Path).AbsoluteUri);
-                }
-                return uris.ToArray();
-            }
+            return uris.ToArray();
         }
 
         /// <summary>

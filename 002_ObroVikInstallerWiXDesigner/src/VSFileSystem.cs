@@ -55,6 +55,19 @@ namespace ObroVik.Installer.WiXDesigner
                 PropertyChanged(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// The Ids of the modules that a merge module file requires (none when it is missing).
+        /// </summary>
+        internal static List<string> ModuleDependencies(string modulePath)
+        {
+            List<string> ids = new List<string>();
+            if (File.Exists(modulePath))
+                using (MsiHelper helper = new MsiHelper())
+                    foreach (ModuleDependency dependency in helper.GetModuleDependencies(modulePath))
+                        ids.Add(dependency.RequiredID);
+            return ids;
+        }
+
         internal void DoParentChanged()
         {
             if (ParentChanged != null)
@@ -821,6 +834,23 @@ namespace ObroVik.Installer.WiXDesigner
     {
         public VSAssembly(WiXProjectParser project, WiXEntity wixElement, VSComponent parentComponent)
             : base(project, wixElement, parentComponent) { }
+
+        /// <summary>
+        /// The assemblies beside it that the assembly references.
+        /// </summary>
+        [Description("Specifies the assemblies that the selected assembly depends on")]
+        [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [ReadOnly(true)]
+        public List<string> Dependencies
+        {
+            get
+            {
+                string dependencies = string.Empty;
+                if (File.Exists(SourcePath))
+                    DependencyScanner.GetAssemblyDependencies(SourcePath, ref dependencies);
+                return new List<string>(dependencies.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+        }
     }
 
     /// <summary>
@@ -965,16 +995,18 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// The dependencies of the referenced project's primary output, as file URIs.
+        /// The files that the output needs beside it, as file URIs.
         /// </summary>
-        [Browsable(false)]
+        [Description("Specifies the files that the project output depends on")]
+        [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [ReadOnly(true)]
         public object Dependencies
         {
             get
             {
-                if (referenceDescriptor == null || referenceDescriptor.ReferencedProject == null || referenceDescriptor.ReferencedProject.Dependencies == null)
+                if (referenceDescriptor == null || referenceDescriptor.ReferencedProject == null)
                     return null;
-                return referenceDescriptor.ReferencedProject.Dependencies;
+                return referenceDescriptor.ReferencedProject.Dependencies(Group);
             }
         }
     }
@@ -1002,6 +1034,17 @@ namespace ObroVik.Installer.WiXDesigner
         public string SourcePath
         {
             get { return CommonUtilities.AbsolutePathIfPossible(wixElement.GetAttributeValue("SourceFile") ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
+        }
+
+        /// <summary>
+        /// The modules that the module requires (their Ids).
+        /// </summary>
+        [Description("Specifies the merge modules that the selected merge module depends on")]
+        [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [ReadOnly(true)]
+        public List<string> Dependencies
+        {
+            get { return ModuleDependencies(SourcePath); }
         }
 
         public override void Delete()
@@ -1045,6 +1088,17 @@ namespace ObroVik.Installer.WiXDesigner
         public string SourcePath
         {
             get { return CommonUtilities.AbsolutePathIfPossible(Common.GetDesignerName(wixElement) ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
+        }
+
+        /// <summary>
+        /// The modules that the module requires (their Ids).
+        /// </summary>
+        [Description("Specifies the merge modules that the selected merge module depends on")]
+        [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [ReadOnly(true)]
+        public List<string> Dependencies
+        {
+            get { return ModuleDependencies(SourcePath); }
         }
 
         public override void Delete()

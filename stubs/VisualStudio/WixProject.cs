@@ -119,6 +119,28 @@ namespace VisualStudioStandIn
             BuildProject.Save();
         }
 
+        /// <summary>
+        /// The active configuration: the evaluated Configuration and Platform.
+        /// </summary>
+        public ConfigurationManager ConfigurationManager
+        {
+            get { return StandIn.Create<ConfigurationManager>(new Configurations(this)); }
+        }
+
+        private class Configurations
+        {
+            private readonly WixProject project;
+
+            internal Configurations(WixProject project)
+            {
+                this.project = project;
+            }
+
+            public Configuration ActiveConfiguration { get { return StandIn.Create<Configuration>(this); } }
+            public string ConfigurationName { get { return project.BuildProject.GetPropertyValue("Configuration"); } }
+            public string PlatformName { get { return project.BuildProject.GetPropertyValue("Platform"); } }
+        }
+
         private object Marshal(Type service)
         {
             Guid guid = service.GUID, unknown = VSConstants.IID_IUnknown;

@@ -63,5 +63,29 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Empty(designer.Messages);
             }
         }
+    
+        [Fact]
+        public void PrerequisitesGoIntoTheBootstrapperTaskOfTheBuild()
+        {
+            using (Designer designer = new Designer())
+            {
+                var prerequisites = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, string>>
+                {
+                    { ".NETFramework,Version=v4.8", new System.Collections.Generic.Dictionary<string, string> { { "ProductName", ".NET Framework 4.8" } } },
+                    { "GenerateBootstrapper", new System.Collections.Generic.Dictionary<string, string> { { "ApplicationFile", "$(OutputName).msi" }, { "BootstrapperItems", "@(BootstrapperFile)" } } }
+                };
+                designer.WiXProject.ProjectProperties.Prerequisites = prerequisites;
+
+                XmlDocument wixproj = new XmlDocument();
+                wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
+                XmlNamespaceManager ns = new XmlNamespaceManager(wixproj.NameTable);
+                ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlElement group = (XmlElement)wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:ItemGroup", ns);
+                Assert.Equal(" '$(Configuration)|$(Platform)' == 'Debug|x86' ", group.GetAttribute("Condition"));
+                Assert.Equal(".NET Framework 4.8", group.SelectSingleNode("m:BootstrapperFile[@Include='.NETFramework,Version=v4.8']/m:ProductName", ns).InnerText);
+                Assert.NotNull(wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:GenerateBootstrapper[@ApplicationFile='$(OutputName).msi']", ns));
+                Assert.Empty(designer.Messages);
+            }
+        }
     }
 }
