@@ -89,7 +89,9 @@ namespace ObroVik.MSO
         protected override SortedList GetAttributes()
         {
             SortedList attributes = GetControlAttributes(true, "onActionCommon_Callback");
-            if (IdMso == string.Empty && !IsStandalone)
+            // As for a menu: a description shows in menus, but not in the Office menu or a context menu.
+            IADXRibbonComponent root = AsRibbon.Root;
+            if (IdMso == string.Empty && AsRibbon.Collection != null && AsRibbon.Collection.Owner is ADXRibbonMenu && !(root is ADXRibbonOfficeMenu) && !(root is ADXRibbonContextMenu))
                 attributes["getDescription"] = "getDescription_Callback";
             return attributes;
         }

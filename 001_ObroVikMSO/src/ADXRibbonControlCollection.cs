@@ -92,6 +92,12 @@ namespace ObroVik.MSO
             ((IADXRibbonComponent)value).Collection = null;
         }
 
+        protected override void OnClear()
+        {
+            foreach (IADXRibbonComponent control in List)
+                control.Collection = null;
+        }
+
         /// <summary>Disposes every control in the collection (each takes itself out).</summary>
         public void Dispose()
         {

@@ -611,11 +611,10 @@ public class ADXRibbonMenu : ADXRibbonCustomControl
                 writer.WriteEndElement();
                 writer.Flush();
                 (writer.BaseStream as System.IO.MemoryStream).Close();
-                // GetBuffer returns the whole backing array, which can be longer than the data
-                // written, so the string may end in trailing zero characters; the buffer stays
-                // readable after Close, which is why reading it after the stream is closed still
-                // works.
-                e.XmlContent = System.Text.Encoding.Default.GetString((writer.BaseStream as System.IO.MemoryStream).GetBuffer());
+                // ToArray gives only the bytes written and stays readable after Close. An encoding
+                // that writes a byte-order mark (UTF-8, as under Mono) leaves it as the first
+                // character, which is no part of the XML.
+                e.XmlContent = System.Text.Encoding.Default.GetString((writer.BaseStream as System.IO.MemoryStream).ToArray()).TrimStart('\uFEFF');
             }
             finally
             {

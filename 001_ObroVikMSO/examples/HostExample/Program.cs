@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Linq;
 using Extensibility;
 using Microsoft.Win32;
 using OfficeApp;
@@ -27,8 +28,7 @@ namespace ObroVik.MSO.Examples
             OfficeApplication excel = new OfficeApplication("Microsoft Excel", "16.0");
             excel.Connect(module, ProgID, ext_ConnectMode.ext_cm_Startup);
             Ribbon ribbon = excel.LoadRibbon("Microsoft.Excel.Workbook", new object());
-            Console.WriteLine(ribbon.Xml);
-            Console.WriteLine("getLabel(helloButton) = " + ribbon.Invoke("helloButton", "getLabel"));
+            PrintRibbon(ribbon);
             ribbon.Click("helloButton");
             ribbon.Invoke("nameBox", "onChange", "Ada");
             Console.WriteLine("ActivateRibbonTab(sampleTab) = " + module.ActivateRibbonTab("sampleTab") + ", active tab " + ribbon.ActiveTab);
@@ -42,7 +42,7 @@ namespace ObroVik.MSO.Examples
             Report(module);
             OfficeApplication outlook = new OfficeApplication("Outlook", "16.0");
             outlook.Connect(module, ProgID, ext_ConnectMode.ext_cm_Startup);
-            Console.WriteLine(outlook.LoadRibbon("Microsoft.Outlook.Mail.Read", new object()).Xml);
+            PrintRibbon(outlook.LoadRibbon("Microsoft.Outlook.Mail.Read", new object()));
             outlook.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
             module.Dispose();
 
@@ -62,6 +62,19 @@ namespace ObroVik.MSO.Examples
             module.OnError += (sender, e) => Console.WriteLine("OnError: " + e.ADXError.Message);
             module.HelloButton.OnClick += (sender, e) => Console.WriteLine("helloButton clicked");
             module.NameBox.OnChange += (sender, e) => Console.WriteLine("nameBox changed to " + module.NameBox.Text);
+        }
+
+        /// <summary>The ribbon's XML (parsed by the stand-in, so well-formed), then each control's caption as its getLabel gives it.</summary>
+        private static void PrintRibbon(Ribbon ribbon)
+        {
+            Console.WriteLine("GetCustomUI(" + ribbon.RibbonID + "):");
+            Console.WriteLine(ribbon.Xml);
+            foreach (XElement control in ribbon.Document.Descendants())
+            {
+                string id = (string)control.Attribute("id");
+                if (id != null && control.Attribute("getLabel") != null)
+                    Console.WriteLine("getLabel({0}) = {1}", id, ribbon.Invoke(id, "getLabel"));
+            }
         }
 
         private static void PrintAddinKey(string host)
