@@ -125,14 +125,53 @@ namespace ObroVik.MSO
         {
             allRibbonControls.Clear();
             msoRibbonIds.Clear();
+            foreach (IDisposable connection in appEventConnections)
+                connection.Dispose();
+            appEventConnections.Clear();
             foreach (IComponent component in GetComponents())
             {
                 if (component is ADXBaseAppEvents)
+                {
                     ((ADXBaseAppEvents)component).AddinModule = connect ? this : null;
+                    if (connect)
+                        ConnectAppEvents((ADXBaseAppEvents)component);
+                }
                 IADXRibbonComponent ribbon = component as IADXRibbonComponent;
                 if (ribbon != null && ribbon.Collection == null)
                     RegisterRibbonControl(ribbon, connect);
             }
+        }
+
+        /// <summary>
+        /// Advises the host application's events to an event component of the module's host:
+        /// the sink hands them on to the component's Do methods.
+        /// </summary>
+        private void ConnectAppEvents(ADXBaseAppEvents component)
+        {
+            ADXEventSink sink = null;
+            if (component is ADXExcelAppEvents && applicationType == ADXOfficeHostApp.ohaExcel)
+                sink = new ADXExcelAppEvents_SinkHelper(this, (ADXExcelAppEvents)component);
+            else if (component is ADXPowerPointAppEvents && applicationType == ADXOfficeHostApp.ohaPowerPoint)
+                sink = new ADXPowerPointAppEvents_SinkHelper(this, (ADXPowerPointAppEvents)component);
+            else if (component is ADXOneNoteAppEvents && applicationType == ADXOfficeHostApp.ohaOneNote)
+                sink = new ADXOneNoteAppEvents_SinkHelper(this, (ADXOneNoteAppEvents)component);
+            else if (component is ADXVisioAppEvents && applicationType == ADXOfficeHostApp.ohaVisio)
+                sink = new ADXVisioAppEvents_SinkHelper(this, (ADXVisioAppEvents)component);
+            else if (component is ADXOutlookAppEvents && applicationType == ADXOfficeHostApp.ohaOutlook)
+            {
+                ADXOutlookEventsConnection connection = new ADXOutlookEventsConnection(this, (ADXOutlookAppEvents)component);
+                appEventConnections.Add(connection);
+                try
+                {
+                    connection.Connect(hostApplication);
+                }
+                catch (Exception e)
+                {
+                    DoError(this, e);
+                }
+            }
+            if (sink != null && sink.Advise(hostApplication, false))
+                appEventConnections.Add(sink);
         }
 
         private void RegisterRibbonControl(IADXRibbonComponent control, bool connect)

@@ -34,6 +34,7 @@ namespace ObroVik.MSO
         private readonly ArrayList msoRibbonIds = new ArrayList();
         private object CommandBarsObj;
         private readonly ArrayList cmdByIndex = new ArrayList();
+        private readonly List<IDisposable> appEventConnections = new List<IDisposable>();
         private ADXUpdaterManager updaterManager;
         private ImageList imageList;
         private readonly bool x86Process = IntPtr.Size == 4;

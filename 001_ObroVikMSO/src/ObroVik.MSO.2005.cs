@@ -85,13 +85,13 @@ namespace ObroVik.MSO
                         {
                             if (parent != null)
                             {
-                                Marshal.ReleaseComObject(parent);
+                                Globals.ReleaseComObject(parent);
                             }
                             parent = null;
                         }
                         finally
                         {
-                            Marshal.ReleaseComObject(current);
+                            Globals.ReleaseComObject(current);
                             current = null;
                         }
                         if (parent != null)
@@ -115,7 +115,7 @@ namespace ObroVik.MSO
             {
                 if (current != null)
                 {
-                    Marshal.ReleaseComObject(current);
+                    Globals.ReleaseComObject(current);
                 }
             }
             return fullName;
@@ -213,7 +213,7 @@ namespace ObroVik.MSO
                     {
                         if (nativeBar != null)
                         {
-                            Marshal.ReleaseComObject(nativeBar);
+                            Globals.ReleaseComObject(nativeBar);
                         }
                     }
                 }

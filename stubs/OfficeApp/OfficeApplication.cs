@@ -1,15 +1,17 @@
 // Stand-in for an Office application (Excel, Word, Outlook, ...): Office can't run here. It plays the
 // host's part towards a COM add-in as far as the add-in library needs: it connects and disconnects
 // the add-in through IDTExtensibility2 (reached by name, as COM reaches it by its IID), loads the
-// add-in's ribbon XML, and answers the add-in's late-bound calls on its application object (Name,
-// Version, CommandBars, ActiveExplorer).
+// add-in's ribbon XML, answers the add-in's late-bound calls on its application object (Name,
+// Version, CommandBars, Explorers, Inspectors, ActiveExplorer) and raises its events (EventSource).
 using System;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Extensibility;
 
 namespace OfficeApp
 {
-    public class OfficeApplication
+    [ComVisible(true)]
+    public class OfficeApplication : EventSource
     {
         private object addin;
 
@@ -20,6 +22,8 @@ namespace OfficeApp
             Name = name;
             Version = version;
             CommandBars = new CommandBars();
+            Explorers = new Windows<Explorer>("NewExplorer");
+            Inspectors = new Windows<Inspector>("NewInspector");
         }
 
         public string Name { get; private set; }
@@ -29,10 +33,16 @@ namespace OfficeApp
         /// <summary>The application's command bars, which also answer for the built-in ribbon controls.</summary>
         public CommandBars CommandBars { get; private set; }
 
-        /// <summary>Outlook's main window; the stand-in's explorer shows the application's command bars.</summary>
+        /// <summary>Outlook's explorer windows.</summary>
+        public Windows<Explorer> Explorers { get; private set; }
+
+        /// <summary>Outlook's inspector windows.</summary>
+        public Windows<Inspector> Inspectors { get; private set; }
+
+        /// <summary>Outlook's first explorer window, or null when none is open.</summary>
         public Explorer ActiveExplorer()
         {
-            return new Explorer(this);
+            return Explorers.Count == 0 ? null : Explorers.Item(1);
         }
 
         /// <summary>The add-in object the application gives the add-in for itself (its COMAddIn).</summary>
@@ -103,21 +113,5 @@ namespace OfficeApp
         public object Object { get; private set; }
 
         public bool Connect { get; set; }
-    }
-
-    /// <summary>An Outlook explorer window: its command bars.</summary>
-    public class Explorer
-    {
-        private readonly OfficeApplication application;
-
-        public Explorer(OfficeApplication application)
-        {
-            this.application = application;
-        }
-
-        public CommandBars CommandBars
-        {
-            get { return application.CommandBars; }
-        }
     }
 }

@@ -46,6 +46,9 @@ namespace ObroVik.MSO.Examples
             outlook.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
             module.Dispose();
 
+            Console.WriteLine("== Events");
+            EventsDemo.Run();
+
             Console.WriteLine("== Unregistration");
             ADXAddinModule.ADXUnregister(typeof(SampleModule));
             PrintAddinKey("Excel");

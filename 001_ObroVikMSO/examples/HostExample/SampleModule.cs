@@ -5,8 +5,8 @@ namespace ObroVik.MSO.Examples
 {
     /// <summary>
     /// An add-in module as an author writes it: components placed on it by InitializeComponent (a
-    /// ribbon tab with a group, a button, a menu and an edit box, and a button for Outlook's mail
-    /// windows only), and its COM registration functions.
+    /// ribbon tab with a group, a button, a menu and an edit box, a button for Outlook's mail
+    /// windows only, and an application-events component per host), and its COM registration functions.
     /// </summary>
     [ComVisible(true), Guid("5C0C3F0E-2D8B-4C39-9A0E-3E7C1B9B6A11"), ProgId("ObroVik.Sample.AddinModule")]
     public class SampleModule : ADXAddinModule
@@ -19,6 +19,12 @@ namespace ObroVik.MSO.Examples
         internal ADXRibbonButton AboutButton;
         internal ADXRibbonEditBox NameBox;
         internal ADXRibbonButton ReplyButton;
+        internal ADXExcelAppEvents ExcelEvents;
+        internal ADXOutlookAppEvents OutlookEvents;
+        internal ADXPowerPointAppEvents PowerPointEvents;
+        internal ADXProjectAppEvents ProjectEvents;
+        internal ADXOneNoteAppEvents OneNoteEvents;
+        internal ADXVisioAppEvents VisioEvents;
 
         public SampleModule()
         {
@@ -35,6 +41,12 @@ namespace ObroVik.MSO.Examples
             AboutButton = new ADXRibbonButton(components);
             NameBox = new ADXRibbonEditBox(components);
             ReplyButton = new ADXRibbonButton(components);
+            ExcelEvents = new ADXExcelAppEvents(components);
+            OutlookEvents = new ADXOutlookAppEvents(components);
+            PowerPointEvents = new ADXPowerPointAppEvents(components);
+            ProjectEvents = new ADXProjectAppEvents(components);
+            OneNoteEvents = new ADXOneNoteAppEvents(components);
+            VisioEvents = new ADXVisioAppEvents(components);
 
             const ADXRibbons ribbons = ADXRibbons.msrExcelWorkbook | ADXRibbons.msrOutlookMailRead;
             SampleTab.Id = "sampleTab";
