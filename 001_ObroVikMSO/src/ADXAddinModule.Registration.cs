@@ -47,6 +47,7 @@ namespace ObroVik.MSO
                     {
                         module.CheckRunningHosts(hkcr);
                         module.AddinUnregister(hkcr, hklm, hkcu, progID, t, adminRegistration, false);
+                        module.UnregisterTaskPanes(hkcr, adminRegistration);
                     }
                 }
             }
@@ -60,7 +61,8 @@ namespace ObroVik.MSO
 
         /// <summary>
         /// Writes the add-in key of every host in SupportedApps (the user's, and the machine's for an
-        /// all-users module registered by an administrator), and OneNote's AppID entries.
+        /// all-users module registered by an administrator), OneNote's AppID entries, and registers
+        /// the task panes' controls.
         /// </summary>
         internal void AddinRegister(ADXRegistryKey hkcr, ADXRegistryKey hklm, ADXRegistryKey hkcu, string pID, Type t, bool isFromVS, bool adminRegistration, bool x64)
         {
@@ -85,6 +87,7 @@ namespace ObroVik.MSO
                 }
             }
             CheckOneNoteAppIDValue(hkcr, t);
+            RegisterTaskPanes(hkcr, adminRegistration);
         }
 
         private void WriteAddinKey(ADXRegistryKey root, ADXOfficeHostApp host, string pID, bool withStartMode)

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using Microsoft.Office.Core;
 
 namespace ObroVik.Projects.Common
 {
@@ -9,5 +10,7 @@ namespace ObroVik.Projects.Common
     [ComImport, Guid("000C033E-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ICustomTaskPaneConsumer
     {
+        [DispId(1)]
+        void CTPFactoryAvailable(ICTPFactory CTPFactoryInst);
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for an Office application (Excel, Word, Outlook, ...): Office can't run here. It plays the
 // host's part towards a COM add-in as far as the add-in library needs: it connects and disconnects
-// the add-in through IDTExtensibility2 (reached by name, as COM reaches it by its IID), loads the
+// the add-in through IDTExtensibility2 (reached by name, as COM reaches it by its IID), hands it its
+// task-pane factory when it is an ICustomTaskPaneConsumer, loads the
 // add-in's ribbon XML, answers the add-in's late-bound calls on its application object (Name,
 // Version, CommandBars, Explorers, Inspectors, ActiveExplorer) and raises its events (EventSource).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Extensibility;
@@ -24,7 +26,15 @@ namespace OfficeApp
             CommandBars = new CommandBars();
             Explorers = new Windows<Explorer>("NewExplorer");
             Inspectors = new Windows<Inspector>("NewInspector");
+            TaskPanes = new List<TaskPane>();
+            ActiveWindow = new object();
         }
+
+        /// <summary>The window the application shows; task panes open in it when no other is given.</summary>
+        public object ActiveWindow { get; set; }
+
+        /// <summary>The task panes the add-in created.</summary>
+        public List<TaskPane> TaskPanes { get; private set; }
 
         public string Name { get; private set; }
 
@@ -54,9 +64,11 @@ namespace OfficeApp
             this.addin = addin;
             AddinInstance = new COMAddIn(progID, addin);
             Array custom = new object[0];
-            CallAddin("OnConnection", this, mode, AddinInstance, custom);
+            CallAddin("IDTExtensibility2", "OnConnection", this, mode, AddinInstance, custom);
+            if (HasInterface("ICustomTaskPaneConsumer"))
+                CallAddin("ICustomTaskPaneConsumer", "CTPFactoryAvailable", new CTPFactory(this));
             if (mode == ext_ConnectMode.ext_cm_Startup)
-                CallAddin("OnStartupComplete", custom);
+                CallAddin("IDTExtensibility2", "OnStartupComplete", custom);
         }
 
         /// <summary>Unloads the add-in: OnBeginShutdown when the application closes, then OnDisconnection.</summary>
@@ -64,8 +76,8 @@ namespace OfficeApp
         {
             Array custom = new object[0];
             if (mode == ext_DisconnectMode.ext_dm_HostShutdown)
-                CallAddin("OnBeginShutdown", custom);
-            CallAddin("OnDisconnection", mode, custom);
+                CallAddin("IDTExtensibility2", "OnBeginShutdown", custom);
+            CallAddin("IDTExtensibility2", "OnDisconnection", mode, custom);
             AddinInstance.Connect = false;
             addin = null;
         }
@@ -76,28 +88,27 @@ namespace OfficeApp
             return new Ribbon(addin, ribbonID, context);
         }
 
-        /// <summary>Calls a member of the add-in's IDTExtensibility2, the interface the add-in declares for itself.</summary>
-        private void CallAddin(string method, params object[] args)
+        private bool HasInterface(string name)
         {
-            foreach (Type type in addin.GetType().GetInterfaces())
+            return Array.Exists(addin.GetType().GetInterfaces(), type => type.Name == name);
+        }
+
+        /// <summary>Calls a member of one of the add-in's interfaces (which it may declare itself), by name as COM reaches it by IID.</summary>
+        private void CallAddin(string interfaceName, string method, params object[] args)
+        {
+            Type type = Array.Find(addin.GetType().GetInterfaces(), t => t.Name == interfaceName);
+            if (type == null)
+                throw new InvalidCastException("The add-in does not implement " + interfaceName + ".");
+            try
             {
-                if (type.Name == "IDTExtensibility2")
-                {
-                    try
-                    {
-                        type.GetMethod(method).Invoke(addin, args);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        throw e.InnerException;
-                    }
-                    return;
-                }
+                type.GetMethod(method).Invoke(addin, args);
             }
-            throw new InvalidCastException("The add-in does not implement IDTExtensibility2.");
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
         }
     }
-
     /// <summary>The application's record of a loaded add-in.</summary>
     public class COMAddIn
     {

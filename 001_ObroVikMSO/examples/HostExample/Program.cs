@@ -65,6 +65,8 @@ namespace ObroVik.MSO.Examples
             module.OnError += (sender, e) => Console.WriteLine("OnError: " + e.ADXError.Message);
             module.HelloButton.OnClick += (sender, e) => Console.WriteLine("helloButton clicked");
             module.NameBox.OnChange += (sender, e) => Console.WriteLine("nameBox changed to " + module.NameBox.Text);
+            module.BeforeTaskPaneAdd += (sender, e) => Console.WriteLine("BeforeTaskPaneAdd: " + e.Pane.Title);
+            module.AfterTaskPaneAdd += (sender, control) => Console.WriteLine("AfterTaskPaneAdd: {0} shows a {1}", ((ADXTaskPane)sender).Title, control.GetType().Name);
         }
 
         /// <summary>The ribbon's XML (parsed by the stand-in, so well-formed), then each control's caption as its getLabel gives it.</summary>

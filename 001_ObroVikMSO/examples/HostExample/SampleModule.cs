@@ -1,12 +1,14 @@
 using System.ComponentModel;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace ObroVik.MSO.Examples
 {
     /// <summary>
     /// An add-in module as an author writes it: components placed on it by InitializeComponent (a
     /// ribbon tab with a group, a button, a menu and an edit box, a button for Outlook's mail
-    /// windows only, and an application-events component per host), and its COM registration functions.
+    /// windows only, an application-events component per host, and a task pane), and its COM
+    /// registration functions.
     /// </summary>
     [ComVisible(true), Guid("5C0C3F0E-2D8B-4C39-9A0E-3E7C1B9B6A11"), ProgId("ObroVik.Sample.AddinModule")]
     public class SampleModule : ADXAddinModule
@@ -25,6 +27,7 @@ namespace ObroVik.MSO.Examples
         internal ADXProjectAppEvents ProjectEvents;
         internal ADXOneNoteAppEvents OneNoteEvents;
         internal ADXVisioAppEvents VisioEvents;
+        internal ADXTaskPane NotesPane;
 
         public SampleModule()
         {
@@ -47,6 +50,11 @@ namespace ObroVik.MSO.Examples
             ProjectEvents = new ADXProjectAppEvents(components);
             OneNoteEvents = new ADXOneNoteAppEvents(components);
             VisioEvents = new ADXVisioAppEvents(components);
+            NotesPane = new ADXTaskPane();
+            NotesPane.ControlProgID = typeof(NotesControl).FullName;
+            NotesPane.Title = "Notes";
+            NotesPane.Width = 250;
+            TaskPanes.Add(NotesPane);
 
             const ADXRibbons ribbons = ADXRibbons.msrExcelWorkbook | ADXRibbons.msrOutlookMailRead;
             SampleTab.Id = "sampleTab";
@@ -91,6 +99,16 @@ namespace ObroVik.MSO.Examples
         public static void AddinUnregister(System.Type t)
         {
             ADXUnregister(t);
+        }
+    }
+
+    /// <summary>The control the sample's task pane shows: a COM-visible UserControl, registered with the module.</summary>
+    [ComVisible(true)]
+    public class NotesControl : UserControl
+    {
+        public NotesControl()
+        {
+            Controls.Add(new TextBox { Multiline = true, Dock = DockStyle.Fill });
         }
     }
 }
