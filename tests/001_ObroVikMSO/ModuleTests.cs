@@ -8,6 +8,7 @@ using Xunit;
 
 namespace ObroVik.Tests.MSO
 {
+    [Collection("MSO registry")]
     public class ModuleTests
     {
         private static List<string> Record(TestModule module)

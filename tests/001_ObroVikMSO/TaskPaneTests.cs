@@ -28,6 +28,7 @@ namespace ObroVik.Tests.MSO
         }
     }
 
+    [Collection("MSO registry")]
     public class TaskPaneTests
     {
         [Fact]
