@@ -28,7 +28,7 @@ namespace WiXDesignerHost
             Form form = new Form { Text = "WiX Designer - " + args[0], Size = new Size(1000, 640) };
             SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 700 };
             TabControl windows = new TabControl { Dock = DockStyle.Fill };
-            PropertyGrid properties = new PropertyGrid { Dock = DockStyle.Fill };
+            PropertiesWindow properties = new PropertiesWindow { Dock = DockStyle.Fill };
             split.Panel1.Controls.Add(windows);
             split.Panel2.Controls.Add(properties);
             MenuStrip menu = new MenuStrip();
@@ -51,7 +51,7 @@ namespace WiXDesignerHost
                 frame.Shown += delegate { windows.SelectedTab = page; };
                 frame.CaptionChanged += delegate { page.Text = frame.Caption; };
             };
-            shell.SelectionChanged += delegate(object[] selected) { properties.SelectedObjects = selected; };
+            shell.SelectionChanged += delegate(object[] selected) { properties.Show(selected); };
             shell.PropertiesWindowShown += delegate { properties.Focus(); };
 
             WixProject project = shell.OpenProject(args[0]);
@@ -70,7 +70,7 @@ namespace WiXDesignerHost
                 string name = pane;
                 view.DropDownItems.Add(new ToolStripMenuItem(name, null, delegate { designer.ShowWindow(name, true, true); }));
             }
-            view.DropDownItems.Add(new ToolStripMenuItem("Project &Properties", null, delegate { properties.SelectedObject = designer.ProjectProperties; }));
+            view.DropDownItems.Add(new ToolStripMenuItem("Project &Properties", null, delegate { properties.Show(new object[] { designer.ProjectProperties }); }));
             ToolStripMenuItem projectMenu = new ToolStripMenuItem("&Project");
             projectMenu.DropDownItems.Add(new ToolStripMenuItem("Make &Localizable", null, delegate { designer.MakeProjectLocalizable(); }));
             menu.Items.Add(projectMenu);
