@@ -199,15 +199,19 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
-    /// Opens the custom prerequisites that the project develops.
+    /// Opens the My Prerequisites dialog of the project; the custom prerequisites are read again
+    /// after it closes.
     /// </summary>
     internal class InstallerMyPrerequisitesEditor : InstallerModalEditor
     {
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             VsWiXProject.ProjectPropertiesObject properties = context != null ? context.Instance as VsWiXProject.ProjectPropertiesObject : null;
-            if (properties != null)
-                Common.ShowMessage(null, string.Join(Environment.NewLine, properties.MyPrerequisites.ToArray()), "My Prerequisites", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (properties == null)
+                return value;
+            using (ObroVik.Installer.Prerequisites.PrerequisitesForm form = new ObroVik.Installer.Prerequisites.PrerequisitesForm(properties.Project.RootDirectory))
+                form.ShowDialog();
+            properties.MyPrerequisites = new List<string>();
             return value;
         }
     }
