@@ -1012,13 +1012,13 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
-    /// A Merge element of a product: a merge module merged into the package.
+    /// A merge module of the project, kept on one element; its file is the module's .msm.
     /// </summary>
-    internal class VSMergeModule : VSComponentBase
+    internal abstract class VSMergeModuleBase : VSComponentBase
     {
         private readonly WiXEntity wixElement;
 
-        public VSMergeModule(WiXProjectParser project, WiXEntity wixElement)
+        protected VSMergeModuleBase(WiXProjectParser project, WiXEntity wixElement)
             : base(project)
         {
             this.wixElement = wixElement;
@@ -1027,13 +1027,17 @@ namespace ObroVik.Installer.WiXDesigner
         [Browsable(false)]
         public WiXEntity WiXElement { get { return wixElement; } }
 
-        public override string Name { get { return Path.GetFileNameWithoutExtension(wixElement.GetAttributeValue("SourceFile") ?? string.Empty); } set { } }
         public override bool CanRename { get { return false; } }
+
+        /// <summary>
+        /// The module's file as the element names it.
+        /// </summary>
+        protected abstract string ModuleFile { get; }
 
         [ReadOnly(true)]
         public string SourcePath
         {
-            get { return CommonUtilities.AbsolutePathIfPossible(wixElement.GetAttributeValue("SourceFile") ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
+            get { return CommonUtilities.AbsolutePathIfPossible(ModuleFile ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
         }
 
         /// <summary>
@@ -1046,11 +1050,24 @@ namespace ObroVik.Installer.WiXDesigner
         {
             get { return ModuleDependencies(SourcePath); }
         }
+    }
+
+    /// <summary>
+    /// A Merge element of a product: a merge module merged into the package.
+    /// </summary>
+    internal class VSMergeModule : VSMergeModuleBase
+    {
+        public VSMergeModule(WiXProjectParser project, WiXEntity wixElement)
+            : base(project, wixElement) { }
+
+        public override string Name { get { return Path.GetFileNameWithoutExtension(ModuleFile ?? string.Empty); } set { } }
+
+        protected override string ModuleFile { get { return WiXElement.GetAttributeValue("SourceFile"); } }
 
         public override void Delete()
         {
-            _project.RemoveRefs("MergeRef", wixElement.Id);
-            wixElement.Delete();
+            _project.RemoveRefs("MergeRef", WiXElement.Id);
+            WiXElement.Delete();
             _project.MergeModules.Remove(this);
         }
     }
@@ -1059,51 +1076,22 @@ namespace ObroVik.Installer.WiXDesigner
     /// A Dependency element of a module: another module that this one needs. The module file
     /// that it was added from is kept as the designer's name.
     /// </summary>
-    internal class VSMergeModuleReference : VSComponentBase
+    internal class VSMergeModuleReference : VSMergeModuleBase
     {
-        private readonly WiXEntity wixElement;
-
         public VSMergeModuleReference(WiXProjectParser project, WiXEntity wixElement)
-            : base(project)
-        {
-            this.wixElement = wixElement;
-        }
-
-        [Browsable(false)]
-        public WiXEntity WiXElement { get { return wixElement; } }
+            : base(project, wixElement) { }
 
         public override string Name
         {
-            get
-            {
-                string vsName = Common.GetDesignerName(wixElement);
-                return vsName != null ? Path.GetFileNameWithoutExtension(vsName) : wixElement.RequiredId;
-            }
+            get { return ModuleFile != null ? Path.GetFileNameWithoutExtension(ModuleFile) : WiXElement.RequiredId; }
             set { }
         }
 
-        public override bool CanRename { get { return false; } }
-
-        [ReadOnly(true)]
-        public string SourcePath
-        {
-            get { return CommonUtilities.AbsolutePathIfPossible(Common.GetDesignerName(wixElement) ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
-        }
-
-        /// <summary>
-        /// The modules that the module requires (their Ids).
-        /// </summary>
-        [Description("Specifies the merge modules that the selected merge module depends on")]
-        [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
-        [ReadOnly(true)]
-        public List<string> Dependencies
-        {
-            get { return ModuleDependencies(SourcePath); }
-        }
+        protected override string ModuleFile { get { return Common.GetDesignerName(WiXElement); } }
 
         public override void Delete()
         {
-            wixElement.Delete();
+            WiXElement.Delete();
             _project.MergeModuleReferences.Remove(this);
         }
     }

@@ -91,23 +91,32 @@ namespace ObroVik.Installer.WiXDesigner
             base.OnBeforeLabelEdit(e);
         }
 
-        /// <summary>
-        /// An accepted label renames the node's object; the object's own name is shown.
-        /// </summary>
         protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
         {
             base.OnAfterLabelEdit(e);
-            VSComponentBase component = e.Node.Tag as VSComponentBase;
-            if (e.CancelEdit || e.Label == null || component == null)
-                return;
-            if (e.Label.Trim().Length == 0)
+            string text;
+            if (!e.CancelEdit && Rename(e.Node.Tag, e.Label, out text))
             {
                 e.CancelEdit = true;
-                return;
+                e.Node.Text = text;
             }
-            component.Name = e.Label.Trim();
-            e.CancelEdit = true;
-            e.Node.Text = component.Name;
+            else if (e.Label != null && e.Label.Trim().Length == 0)
+                e.CancelEdit = true;
+        }
+
+        /// <summary>
+        /// An accepted label renames the object behind the edited item; the text shown is then
+        /// the object's own name.
+        /// </summary>
+        internal static bool Rename(object tag, string label, out string text)
+        {
+            VSComponentBase component = tag as VSComponentBase;
+            text = null;
+            if (label == null || component == null || label.Trim().Length == 0)
+                return false;
+            component.Name = label.Trim();
+            text = component.Name;
+            return true;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -182,17 +191,14 @@ namespace ObroVik.Installer.WiXDesigner
         protected override void OnAfterLabelEdit(LabelEditEventArgs e)
         {
             base.OnAfterLabelEdit(e);
-            VSComponentBase component = Items[e.Item].Tag as VSComponentBase;
-            if (e.CancelEdit || e.Label == null || component == null)
-                return;
-            if (e.Label.Trim().Length == 0)
+            string text;
+            if (!e.CancelEdit && TreeViewEditor.Rename(Items[e.Item].Tag, e.Label, out text))
             {
                 e.CancelEdit = true;
-                return;
+                Items[e.Item].Text = text;
             }
-            component.Name = e.Label.Trim();
-            e.CancelEdit = true;
-            Items[e.Item].Text = component.Name;
+            else if (e.Label != null && e.Label.Trim().Length == 0)
+                e.CancelEdit = true;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

@@ -55,17 +55,17 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
-    /// The tool window that shows the File System view.
+    /// A designer pane whose inner control is one of the designer's views.
     /// </summary>
-    [System.Runtime.InteropServices.Guid("3F1A8C7E-52D4-4E0B-9C61-2D7B5A0E8F14")]
-    internal class FileSystemPane : VsPaneBase
+    internal abstract class DesignerViewPane : VsPaneBase
     {
-        internal const string PaneName = "File System";
-        private readonly FileSystemView innerControl;
+        private readonly string paneName;
+        private readonly ViewControlBase innerControl;
 
-        public FileSystemPane()
+        protected DesignerViewPane(string paneName, ViewControlBase innerControl)
         {
-            innerControl = new FileSystemView();
+            this.paneName = paneName;
+            this.innerControl = innerControl;
         }
 
         internal override void Initialize(VsWiXProject projectImpl, int id, bool solutionOpened, bool buildStarted)
@@ -82,7 +82,7 @@ namespace ObroVik.Installer.WiXDesigner
 
         public override string GetPaneName()
         {
-            return PaneName;
+            return paneName;
         }
 
         public override ViewControlBase GetInnerControl()
@@ -92,40 +92,27 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
+    /// The tool window that shows the File System view.
+    /// </summary>
+    [System.Runtime.InteropServices.Guid("3F1A8C7E-52D4-4E0B-9C61-2D7B5A0E8F14")]
+    internal class FileSystemPane : DesignerViewPane
+    {
+        internal const string PaneName = "File System";
+
+        public FileSystemPane()
+            : base(PaneName, new FileSystemView()) { }
+    }
+
+    /// <summary>
     /// The tool window that shows the Custom Actions view.
     /// </summary>
     [System.Runtime.InteropServices.Guid("6B0E2D41-93A7-4C5F-8E2B-1F4C7A9D3E25")]
-    internal class CustomActionsPane : VsPaneBase
+    internal class CustomActionsPane : DesignerViewPane
     {
         internal const string PaneName = "Custom Actions";
-        private readonly CustomActionsView innerControl;
 
         public CustomActionsPane()
-        {
-            innerControl = new CustomActionsView();
-        }
-
-        internal override void Initialize(VsWiXProject projectImpl, int id, bool solutionOpened, bool buildStarted)
-        {
-            base.Initialize(projectImpl, id, solutionOpened, buildStarted);
-            innerControl.InitializeView(this.ProjectManager.WiXModel, this);
-            this.ViewManager.OnToolWindowCreated(X, Y, Width, Height);
-        }
-
-        public override IWin32Window Window
-        {
-            get { return innerControl; }
-        }
-
-        public override string GetPaneName()
-        {
-            return PaneName;
-        }
-
-        public override ViewControlBase GetInnerControl()
-        {
-            return innerControl;
-        }
+            : base(PaneName, new CustomActionsView()) { }
     }
 
     /// <summary>

@@ -76,6 +76,9 @@ namespace ObroVik.Installer.WiXDesigner
             refreshTimer.Start();
         }
 
+        /// <summary>
+        /// Line attributes (markers, colouring) change nothing the views show.
+        /// </summary>
         internal void OnChangeLineAttributes(VsWiXProject.WiXFileDescriptor file, int firstLine, int lastLine)
         {
         }
