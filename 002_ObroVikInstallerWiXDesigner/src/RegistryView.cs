@@ -14,7 +14,7 @@ namespace ObroVik.Installer.WiXDesigner
     internal class RegistryView : ViewControlBase
     {
         private static readonly string[] RootNames = { "HKEY_CLASSES_ROOT", "HKEY_CURRENT_USER", "HKEY_LOCAL_MACHINE", "HKEY_USERS", "User/Machine Hive" };
-        private readonly SplitContainer panelRoot = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 200 };
+        private readonly SplitContainer panelRoot = new SplitContainer { Dock = DockStyle.Fill };
         private readonly TreeViewEditor treeRegistryEditor = new TreeViewEditor { Dock = DockStyle.Fill, HideSelection = false, LabelEdit = true };
         private readonly ListViewEditor listRegistryEditor = new ListViewEditor { Dock = DockStyle.Fill, View = View.Details, LabelEdit = true, FullRowSelect = true };
         private readonly ContextMenuStrip contextMenuKey = new ContextMenuStrip();
@@ -39,6 +39,7 @@ namespace ObroVik.Installer.WiXDesigner
             panelRoot.Panel1.Controls.Add(treeRegistryEditor);
             panelRoot.Panel2.Controls.Add(listRegistryEditor);
             Controls.Add(panelRoot);
+            Load += delegate { panelRoot.SplitterDistance = Math.Max(100, Width / 3); };
             treeRegistryEditor.AfterSelect += delegate { BuildValues(); };
             treeRegistryEditor.BeforeLabelEdit += delegate(object sender, NodeLabelEditEventArgs e) { e.CancelEdit = !(e.Node.Tag is VSRegistryValues); };
             treeRegistryEditor.AfterLabelEdit += KeyRenamed;
