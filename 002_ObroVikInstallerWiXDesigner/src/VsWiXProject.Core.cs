@@ -334,11 +334,24 @@ namespace ObroVik.Installer.WiXDesigner
 
         /// <summary>
         /// The reference's output XML file (XSLT\_name.xml), which the build's harvest fills
-        /// and the designer reads the output groups' settings from; created when missing.
+        /// and the designer reads the output groups' settings from; created when missing, with
+        /// the XSLT folder's transforms that the harvest tasks run.
         /// </summary>
         internal ProjectItem AddReferenceXML(string referenceName)
         {
             ProjectItem xslt = GetXSLTItem(VsProject) ?? VsProject.ProjectItems.AddFolder("XSLT", EnvDTE.Constants.vsProjectItemKindPhysicalFolder);
+            Directory.CreateDirectory(Path.Combine(RootDirectory, "XSLT"));
+            foreach (string transform in new string[] { "RegisterForCOM.xml", "XslRegisterForCOM.xslt", "XslFile.xslt", "XslProjectOutput.xslt" })
+            {
+                string transformPath = Path.Combine(Path.Combine(RootDirectory, "XSLT"), transform);
+                if (GetXMLFileItem(transform, xslt.ProjectItems) != null)
+                    continue;
+                if (!File.Exists(transformPath))
+                    using (Stream resource = typeof(VsWiXProject).Assembly.GetManifestResourceStream("ObroVik.Installer.WiXDesigner.XSLT." + transform))
+                    using (FileStream file = File.Create(transformPath))
+                        resource.CopyTo(file);
+                xslt.ProjectItems.AddFromFile(transformPath);
+            }
             string fileName = "_" + referenceName + ".xml";
             ProjectItem item = GetXMLFileItem(fileName, xslt.ProjectItems);
             if (item != null)

@@ -170,6 +170,14 @@ namespace ObroVik.Tests.WiXDesigner
                     reference["Name"].InnerText + "|" + reference["RefProjectOutputGroups"].InnerText + "|" + reference["Project"].InnerText);
                 Assert.NotNull(wixproj.SelectSingleNode("//m:Target[@Name='BeforeBuild']/m:HeatProject", msbuild));
                 Assert.True(File.Exists(Path.Combine(designer.Folder, "XSLT", "_SampleLibrary.xml")));
+                // The harvest's transforms: the project output passes heat's fragment on unchanged.
+                System.Xml.Xsl.XslCompiledTransform transform = new System.Xml.Xsl.XslCompiledTransform();
+                transform.Load(Path.Combine(designer.Folder, "XSLT", "XslProjectOutput.xslt"));
+                XmlDocument heat = Read("<Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'><Fragment><ComponentGroup Id='SampleLibrary.Binaries' /></Fragment></Wix>");
+                StringWriter harvested = new StringWriter();
+                transform.Transform(heat, null, harvested);
+                Assert.Equal(heat.DocumentElement.OuterXml, Read(harvested.ToString()).DocumentElement.OuterXml);
+                Assert.Contains(@"<Content Include=""XSLT\XslRegisterForCOM.xslt"" />", File.ReadAllText(Path.Combine(designer.Folder, "Sample.wixproj")));
                 Assert.Empty(designer.Messages);
             }
         }
