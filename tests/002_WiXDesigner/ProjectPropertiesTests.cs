@@ -25,6 +25,10 @@ namespace ObroVik.Tests.WiXDesigner
                 Set(properties, "Author", "Sample Author");
                 Set(properties, "ManufacturerUrl", "http://example.invalid/sample");
                 Set(properties, "SupportPhone", "555-0100");
+                Set(properties, "DetectNewerInstalledVersion", true);
+                Set(properties, "InstallAllUsers", true);
+                Set(properties, "RemovePreviousVersions", true);
+                Set(properties, "AddRemoveProgramsIcon", Path.Combine(designer.Folder, "Files", "ReadMe.txt"));
 
                 XmlDocument wxs = new XmlDocument();
                 wxs.LoadXml(designer.SaveAndRead());
@@ -34,6 +38,12 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal("Sample Setup|Sample Author", package.GetAttribute("Description") + "|" + package.GetAttribute("Manufacturer"));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='ARPHELPLINK' and @Value='http://example.invalid/sample']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='ARPHELPTELEPHONE' and @Value='555-0100']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Upgrade/w:UpgradeVersion[@Property='NEWPRODUCTFOUND' and @OnlyDetect='yes']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:InstallExecuteSequence/w:Custom[@Action='PreventDowngrading']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:InstallExecuteSequence/w:RemoveExistingProducts", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:CustomAction[@Property='ALLUSERS' and @Value='2']", ns));
+                string icon = wxs.SelectSingleNode("//w:Property[@Id='ARPPRODUCTICON']", ns).InnerText;
+                Assert.NotNull(wxs.SelectSingleNode("//w:Icon[@Id='" + icon + "']", ns));
                 Assert.Empty(designer.Messages);
             }
         }
