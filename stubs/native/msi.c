@@ -16,7 +16,7 @@ typedef uint32_t MSIHANDLE;
 typedef struct { uint32_t low, high; } FILETIME;
 
 enum { ERROR_SUCCESS = 0, ERROR_INVALID_HANDLE = 6, ERROR_OPEN_FAILED = 110,
-       ERROR_CALL_NOT_IMPLEMENTED = 120, ERROR_MORE_DATA = 234, ERROR_INVALID_PARAMETER = 87,
+       ERROR_CALL_NOT_IMPLEMENTED = 120, ERROR_MORE_DATA = 234, ERROR_NO_MORE_ITEMS = 259, ERROR_INVALID_PARAMETER = 87,
        ERROR_UNKNOWN_PROPERTY = 1608, ERROR_BAD_QUERY_SYNTAX = 1615, ERROR_FUNCTION_FAILED = 1627,
        ERROR_DATATYPE_MISMATCH = 1629 };
 enum { VT_EMPTY = 0, VT_I2 = 2, VT_I4 = 3, VT_LPSTR = 30, VT_FILETIME = 64 };
@@ -258,6 +258,25 @@ uint32_t MsiViewExecute(MSIHANDLE hView, MSIHANDLE hRecord)
         ? ERROR_SUCCESS : ERROR_FUNCTION_FAILED;
 }
 
+/* The next row of an executed view as a new record; ERROR_NO_MORE_ITEMS after the last. */
+uint32_t MsiViewFetch(MSIHANDLE hView, MSIHANDLE *phRecord)
+{
+    MsiObject *v = get(hView, KIND_VIEW);
+    if (!v)
+        return ERROR_INVALID_HANDLE;
+    if (!phRecord)
+        return ERROR_INVALID_PARAMETER;
+    GError *error = NULL;
+    LibmsiRecord *rec = libmsi_query_fetch((LibmsiQuery *)v->obj, &error);
+    if (!rec) {
+        uint32_t result = error ? ERROR_FUNCTION_FAILED : ERROR_NO_MORE_ITEMS;
+        g_clear_error(&error);
+        return result;
+    }
+    *phRecord = new_handle(KIND_RECORD, rec);
+    return ERROR_SUCCESS;
+}
+
 uintptr_t MsiCreateRecord(uint32_t cParams)
 {
     return new_handle(KIND_RECORD, libmsi_record_new(cParams));
@@ -272,6 +291,36 @@ uint32_t MsiRecordSetStringW(MSIHANDLE hRecord, uint32_t field, const gunichar2 
     gboolean ok = libmsi_record_set_string((LibmsiRecord *)r->obj, field, s);
     g_free(s);
     return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
+}
+
+/* A field as text (an integer in decimal, a null field empty) in UTF-16; *pcchValueBuf holds the
+ * buffer's size in characters and gets the text's length, ERROR_MORE_DATA when it does not fit. */
+uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szValueBuf, uint32_t *pcchValueBuf)
+{
+    MsiObject *r = get(hRecord, KIND_RECORD);
+    if (!r)
+        return ERROR_INVALID_HANDLE;
+    if (szValueBuf && !pcchValueBuf)
+        return ERROR_INVALID_PARAMETER;
+    LibmsiRecord *rec = (LibmsiRecord *)r->obj;
+    char *s = field <= libmsi_record_get_field_count(rec) ? libmsi_record_get_string(rec, field) : NULL;
+    glong len = 0;
+    gunichar2 *text = g_utf8_to_utf16(s ? s : "", -1, NULL, &len, NULL);
+    uint32_t error = ERROR_SUCCESS;
+    if (szValueBuf) {
+        if ((uint32_t)len >= *pcchValueBuf)
+            error = ERROR_MORE_DATA;
+        if (*pcchValueBuf > 0) {
+            uint32_t n = error == ERROR_MORE_DATA ? *pcchValueBuf - 1 : (uint32_t)len;
+            memcpy(szValueBuf, text, n * sizeof(gunichar2));
+            szValueBuf[n] = 0;
+        }
+    }
+    if (pcchValueBuf)
+        *pcchValueBuf = len;
+    g_free(text);
+    g_free(s);
+    return error;
 }
 
 uint32_t MsiRecordSetStreamW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *filePath)

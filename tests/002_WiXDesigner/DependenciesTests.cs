@@ -14,7 +14,7 @@ namespace ObroVik.Tests.WiXDesigner
         /// <summary>
         /// The property grid's context of one property of one object.
         /// </summary>
-        private class Context : ITypeDescriptorContext
+        internal class Context : ITypeDescriptorContext
         {
             internal Context(object instance, string property)
             {

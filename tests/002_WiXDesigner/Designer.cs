@@ -171,7 +171,7 @@ namespace ObroVik.Tests.WiXDesigner
             Directory.Delete(root, true);
         }
 
-        private static string ExamplesFolder()
+        internal static string ExamplesFolder()
         {
             string dir = Path.GetDirectoryName(typeof(Designer).Assembly.Location);
             while (!Directory.Exists(Path.Combine(dir, "002_ObroVikInstallerWiXDesigner")))

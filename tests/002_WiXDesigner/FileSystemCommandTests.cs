@@ -183,6 +183,37 @@ namespace ObroVik.Tests.WiXDesigner
         }
 
         [Fact]
+        public void AddingAMergeModuleWritesTheMergeAndShowsItsDependencies()
+        {
+            using (Designer designer = new Designer())
+            {
+                string idt = Path.Combine(Designer.ExamplesFolder(), "SampleModule");
+                Assert.Equal(0, Run.Program("msibuild", "SampleModule.msm -i \"" + Path.Combine(idt, "ModuleSignature.idt") + "\" \"" + Path.Combine(idt, "ModuleDependency.idt") + "\"", designer.Folder, out string output));
+                designer.WithDialog(form =>
+                {
+                    form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(designer.Folder, "SampleModule.msm");
+                    form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                }, () => designer.Click("addMergeModuleToolStripMenuItem"));
+
+                VSMergeModule module = (VSMergeModule)designer.Tree.SelectedNode.Tag;
+                Assert.Equal("SampleModule", designer.Tree.SelectedNode.Text);
+                XmlDocument wxs = Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Ns(wxs);
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Merge[@Id='" + module.WiXElement.Id + "' and @SourceFile='SampleModule.msm']", ns));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Feature/w:MergeRef[@Id='" + module.WiXElement.Id + "']", ns));
+
+                string[] shown = null;
+                designer.WithDialog(form =>
+                {
+                    shown = form.Controls.OfType<ListView>().First().Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
+                    form.DialogResult = DialogResult.OK;
+                }, () => { DependenciesTests.Context context = new DependenciesTests.Context(module, "Dependencies"); new DependenciesPropertyEditor().EditValue(context, context, null); });
+                Assert.Equal(new[] { "SampleRuntime.8E6D3B3A_1C2D_4E5F_8A9B_0C1D2E3F4A5B 2.0.0.0", "SharedHelper.11111111_2222_3333_4444_555555555555 " }, shown);
+                Assert.Empty(designer.Messages);
+            }
+        }
+
+        [Fact]
         public void TheTrialRefusesASixthFolder()
         {
             using (Designer designer = new Designer())
