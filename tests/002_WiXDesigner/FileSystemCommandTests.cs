@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -188,6 +189,8 @@ namespace ObroVik.Tests.WiXDesigner
             using (Designer designer = new Designer())
             {
                 string idt = Path.Combine(Designer.ExamplesFolder(), "SampleModule");
+                // Mono's file dialog opens on the Desktop folder and stops with a message box where there is none.
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", designer.Folder);
                 Assert.Equal(0, Run.Program("msibuild", "SampleModule.msm -i \"" + Path.Combine(idt, "ModuleSignature.idt") + "\" \"" + Path.Combine(idt, "ModuleDependency.idt") + "\"", designer.Folder, out string output));
                 designer.WithDialog(form =>
                 {
