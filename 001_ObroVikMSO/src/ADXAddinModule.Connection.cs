@@ -136,6 +136,8 @@ namespace ObroVik.MSO
                     if (connect)
                         ConnectAppEvents((ADXBaseAppEvents)component);
                 }
+                if (connect && component is ADXOLSolutionModule && applicationType == ADXOfficeHostApp.ohaOutlook)
+                    ((ADXOLSolutionModule)component).Install(this);
                 IADXRibbonComponent ribbon = component as IADXRibbonComponent;
                 if (ribbon != null && ribbon.Collection == null)
                     RegisterRibbonControl(ribbon, connect);

@@ -33,7 +33,7 @@ namespace ObroVik.MSO {
 
         if (mapiFolderInterface != null)
         {
-          Marshal.ReleaseComObject(mapiFolderInterface);
+          Globals.ReleaseComObject(mapiFolderInterface);
           mapiFolderInterface = null;
         }
 
@@ -250,7 +250,7 @@ namespace ObroVik.MSO {
               {
                 // Folders is fetched for each lookup and released at once. Only the item found is
                 // kept.
-                Marshal.ReleaseComObject(folders);
+                Globals.ReleaseComObject(folders);
               }
             }
           }
@@ -296,7 +296,7 @@ namespace ObroVik.MSO {
           //Release
           if (folders != null)
           {
-            Marshal.ReleaseComObject(folders);
+            Globals.ReleaseComObject(folders);
             folders = null;
           }
         }
@@ -307,7 +307,7 @@ namespace ObroVik.MSO {
           try
           {
             folders = owner.GetType().InvokeMember("Folders", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.GetProperty, null, owner, null);
-            this.mapiFolderInterface = folders.GetType().InvokeMember("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.Public, null, folders, new object[]{folderName, (int)FolderType});
+            this.mapiFolderInterface = folders.GetType().InvokeMember("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public, null, folders, new object[]{folderName, (int)FolderType});
           }
           catch
           {
@@ -318,7 +318,7 @@ namespace ObroVik.MSO {
             //Release
             if (folders != null)
             {
-              Marshal.ReleaseComObject(folders);
+              Globals.ReleaseComObject(folders);
               folders = null;
             }
           }

@@ -1,6 +1,6 @@
 // Stand-in for Outlook's object model as far as the add-in library reaches it: the explorer and
-// inspector windows and their collections, items and folders. Opening or closing a window raises
-// the events Outlook raises (NewExplorer, NewInspector, Close).
+// inspector windows and their collections, items and folders (their tree: Folders.cs). Opening or
+// closing a window raises the events Outlook raises (NewExplorer, NewInspector, Close).
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -21,11 +21,25 @@ namespace OfficeApp
             Parent = parent;
             Name = name;
             EntryID = entryID;
+            Folders = new Folders(this);
         }
 
         public object Parent { get; private set; }
-        public string Name { get; private set; }
+        public string Name { get; set; }
         public string EntryID { get; private set; }
+
+        /// <summary>The kind of item the folder holds (Outlook's OlItemType: 0 mail, 1 appointment, 2 contact, ...).</summary>
+        public int DefaultItemType { get; internal set; }
+
+        public Folders Folders { get; private set; }
+
+        /// <summary>The picture the navigation pane shows for the folder, once set.</summary>
+        public object CustomIcon { get; private set; }
+
+        public void SetCustomIcon(object picture)
+        {
+            CustomIcon = picture;
+        }
     }
 
     /// <summary>A mail item (Class 43, olMail) in a folder.</summary>

@@ -42,6 +42,7 @@ namespace ObroVik.MSO.Examples
             Report(module);
             OfficeApplication outlook = new OfficeApplication("Outlook", "16.0");
             outlook.Connect(module, ProgID, ext_ConnectMode.ext_cm_Startup);
+            PrintFolders(outlook.Session.DefaultStore.GetRootFolder(), "Mailbox");
             PrintRibbon(outlook.LoadRibbon("Microsoft.Outlook.Mail.Read", new object()));
             outlook.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
             module.Dispose();
@@ -79,6 +80,17 @@ namespace ObroVik.MSO.Examples
                 string id = (string)control.Attribute("id");
                 if (id != null && control.Attribute("getLabel") != null)
                     Console.WriteLine("getLabel({0}) = {1}", id, ribbon.Invoke(id, "getLabel"));
+            }
+        }
+
+        /// <summary>The stand-in's folder tree below folder, with each folder's kind of item (OlItemType).</summary>
+        private static void PrintFolders(Folder folder, string path)
+        {
+            for (int index = 1; index <= folder.Folders.Count; index++)
+            {
+                Folder child = folder.Folders.Item(index);
+                Console.WriteLine("Outlook folder {0}\\{1} (item type {2})", path, child.Name, child.DefaultItemType);
+                PrintFolders(child, path + "\\" + child.Name);
             }
         }
 

@@ -7,7 +7,7 @@ namespace ObroVik.MSO.Examples
     /// <summary>
     /// An add-in module as an author writes it: components placed on it by InitializeComponent (a
     /// ribbon tab with a group, a button, a menu and an edit box, a button for Outlook's mail
-    /// windows only, an application-events component per host, and a task pane), and its COM
+    /// windows only, an application-events component per host, a task pane and two Outlook folders), and its COM
     /// registration functions.
     /// </summary>
     [ComVisible(true), Guid("5C0C3F0E-2D8B-4C39-9A0E-3E7C1B9B6A11"), ProgId("ObroVik.Sample.AddinModule")]
@@ -28,6 +28,9 @@ namespace ObroVik.MSO.Examples
         internal ADXOneNoteAppEvents OneNoteEvents;
         internal ADXVisioAppEvents VisioEvents;
         internal ADXTaskPane NotesPane;
+        internal ADXOLSolutionModule SolutionFolders;
+        internal ADXOLSolutionFolder ProjectsFolder;
+        internal ADXOLSolutionFolder ClientsFolder;
 
         public SampleModule()
         {
@@ -55,6 +58,15 @@ namespace ObroVik.MSO.Examples
             NotesPane.Title = "Notes";
             NotesPane.Width = 250;
             TaskPanes.Add(NotesPane);
+            SolutionFolders = new ADXOLSolutionModule(components);
+            ProjectsFolder = new ADXOLSolutionFolder();
+            ProjectsFolder.FolderName = "Projects";
+            ProjectsFolder.FolderType = ADXOLSolutionFolderType.Tasks;
+            ClientsFolder = new ADXOLSolutionFolder();
+            ClientsFolder.FolderName = "Clients";
+            ClientsFolder.FolderType = ADXOLSolutionFolderType.Contacts;
+            SolutionFolders.Folders.Add(ProjectsFolder);
+            SolutionFolders.Folders.Add(ClientsFolder);
 
             const ADXRibbons ribbons = ADXRibbons.msrExcelWorkbook | ADXRibbons.msrOutlookMailRead;
             SampleTab.Id = "sampleTab";
