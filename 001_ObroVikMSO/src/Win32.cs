@@ -19,6 +19,9 @@ namespace ObroVik.MSO
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         internal static extern int RegisterWindowMessage(string lpString);
 
+        [DllImport("user32.dll")]
+        internal static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
         internal delegate bool EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
 
         [DllImport("user32.dll")]

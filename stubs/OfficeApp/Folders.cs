@@ -1,6 +1,6 @@
 // Stand-in for Outlook's session and folder tree (Application.Session): the default store with its
-// root folder, and the subfolders of a folder, which Folders.Add creates as Outlook does: a new
-// folder of the kind of a default folder (OlDefaultFolders), with an entry ID of its own.
+// root folder (and their MAPI objects), and the subfolders of a folder, which Folders.Add creates as
+// Outlook does: a new folder of the kind of a default folder (OlDefaultFolders), with its entry ID.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -14,9 +14,13 @@ namespace OfficeApp
         public NameSpace()
         {
             DefaultStore = new Store(this, "Mailbox");
+            MAPIOBJECT = new MapiSession(DefaultStore.MAPIOBJECT);
         }
 
         public Store DefaultStore { get; private set; }
+
+        /// <summary>The session's Extended MAPI session (see MAPI.cs).</summary>
+        public MapiSession MAPIOBJECT { get; private set; }
     }
 
     /// <summary>A message store; its root folder's parent is the session.</summary>
@@ -28,7 +32,11 @@ namespace OfficeApp
         public Store(NameSpace session, string name)
         {
             root = new Folder(session, name, Folders.NewEntryID());
+            MAPIOBJECT = new MsgStore();
         }
+
+        /// <summary>The store's Extended MAPI message store (see MAPI.cs).</summary>
+        public MsgStore MAPIOBJECT { get; private set; }
 
         public Folder GetRootFolder()
         {

@@ -1,9 +1,11 @@
 /* Stand-in for user32.dll (part of libwinstub.so, see Native.targets). A window is a Unix socket
  * named "<class>,<title>" (both URI-escaped) in the folder winstub-windows of the user's runtime
- * folder, so FindWindowA and SendMessageA reach a window of another process; SendMessageA waits
- * for the window procedure's answer, as on Windows. The window's process serves sent messages
- * inside GetMessageA. GetForegroundWindow gives a window of the caller's parent process, and
- * LoadStringA reads the entries of user32's string table that the project's code loads. */
+ * folder, so FindWindowA, EnumChildWindows and SendMessageA reach a window of another process;
+ * SendMessageA waits for the window procedure's answer, as on Windows, PostMessageA does not. The
+ * window's process serves sent and posted messages inside GetMessageA and PeekMessageA.
+ * RegisterWindowMessageA gives a name the same number in every process. GetForegroundWindow gives a
+ * window of the caller's parent process, and LoadStringA reads the entries of user32's string table
+ * that the project's code loads. */
 #define _GNU_SOURCE
 #include <stdint.h>
 #include <string.h>
@@ -111,31 +113,37 @@ int LoadStringA(void *instance, uint32_t id, char *buffer, int bufferMax)
     return 0;
 }
 
-void *FindWindowA(const char *className, const char *windowName)
+typedef int (*WNDENUMPROC)(void *hwnd, intptr_t lParam);
+
+/* Calls proc for each open window (a socket of the windows folder that answers, or a window of this
+ * process) whose class and title match (NULL: any), until it returns 0. */
+static void each_window(const char *className, const char *windowName, WNDENUMPROC proc, intptr_t lParam)
 {
     char *dir = window_folder();
     GDir *d = g_dir_open(dir, 0, NULL);
-    void *found = NULL;
-    for (const char *entry; !found && d && (entry = g_dir_read_name(d));) {
+    int more = 1;
+    for (const char *entry; more && d && (entry = g_dir_read_name(d));) {
         char **parts = g_strsplit(entry, ",", 2);
         char *cls = g_uri_unescape_string(parts[0], NULL);
         char *title = parts[1] ? g_uri_unescape_string(parts[1], NULL) : NULL;
-        pid_t pid = 0;
+        pid_t pid = getpid();
         char *sock = g_build_filename(dir, entry, NULL);
-        int fd = -1;
-        if (title && (!className || g_strcmp0(className, cls) == 0) && (!windowName || g_strcmp0(windowName, title) == 0))
-            fd = connect_to(sock, &pid);
-        if (fd >= 0) {
-            close(fd);
-            for (guint i = 0; windows && i < windows->len && !found; i++) {
-                Window *w = g_ptr_array_index(windows, i);
-                if (g_strcmp0(w->sock, sock) == 0) {
-                    w->pid = pid;
-                    found = GUINT_TO_POINTER(i + 1);
-                }
+        void *found = NULL;
+        for (guint i = 0; windows && i < windows->len && !found; i++)
+            if (g_strcmp0(((Window *)g_ptr_array_index(windows, i))->sock, sock) == 0)
+                found = GUINT_TO_POINTER(i + 1);
+        if (title && (!className || g_strcmp0(className, cls) == 0) && (!windowName || g_strcmp0(windowName, title) == 0)) {
+            /* a window of this process is not connected to: it may not serve its socket for a while */
+            int fd = found && window(found)->proc ? -2 : connect_to(sock, &pid);
+            if (fd >= 0)
+                close(fd);
+            if (fd != -1) {
+                if (found)
+                    window(found)->pid = pid;
+                else
+                    found = add_window(pid, g_strdup(sock), -1, NULL);
+                more = proc(found, lParam);
             }
-            if (!found)
-                found = add_window(pid, g_strdup(sock), -1, NULL);
         }
         g_free(sock);
         g_free(cls);
@@ -145,7 +153,59 @@ void *FindWindowA(const char *className, const char *windowName)
     if (d)
         g_dir_close(d);
     g_free(dir);
+}
+
+static int first_window(void *hwnd, intptr_t found)
+{
+    *(void **)found = hwnd;
+    return 0;
+}
+
+void *FindWindowA(const char *className, const char *windowName)
+{
+    void *found = NULL;
+    each_window(className, windowName, first_window, (intptr_t)&found);
     return found;
+}
+
+/* The stand-in's windows have no children: the desktop's (NULL) are all the open windows. */
+int EnumChildWindows(void *parent, WNDENUMPROC proc, intptr_t lParam)
+{
+    if (!parent && proc)
+        each_window(NULL, NULL, proc, lParam);
+    return 1;
+}
+
+/* Part i (0: class, 1: title) of window hwnd's name into buffer; its length. */
+static int name_part(void *hwnd, int i, char *buffer, int bufferMax)
+{
+    Window *w = window(hwnd);
+    if (!buffer || bufferMax <= 0)
+        return 0;
+    char *base = w && w->sock ? g_path_get_basename(w->sock) : g_strdup("");
+    char **parts = g_strsplit(base, ",", 2);
+    char *text = parts[0] && parts[i] ? g_uri_unescape_string(parts[i], NULL) : g_strdup("");
+    int length = MIN(g_strlcpy(buffer, text, bufferMax), (size_t)bufferMax - 1);
+    g_free(text);
+    g_strfreev(parts);
+    g_free(base);
+    return length;
+}
+
+int GetClassNameA(void *hwnd, char *className, int maxCount)
+{
+    return name_part(hwnd, 0, className, maxCount);
+}
+
+int GetWindowTextA(void *hwnd, char *text, int maxCount)
+{
+    return name_part(hwnd, 1, text, maxCount);
+}
+
+/* The same name gives the same message in every process: one of 0xC000 to 0xFFFF. */
+uint32_t RegisterWindowMessageA(const char *name)
+{
+    return name && *name ? 0xC000 + g_str_hash(name) % 0x4000 : 0;
 }
 
 intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
@@ -164,6 +224,24 @@ intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lPara
     if (fd >= 0)
         close(fd);
     return (intptr_t)result;
+}
+
+/* Writes the message to the window's socket and returns: its process serves it later. */
+int PostMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
+{
+    Window *w = window(hwnd);
+    Request rq = { msg, (int32_t)wParam, lParam, 0 };
+    int fd = w && w->sock ? connect_to(w->sock, NULL) : -1;
+    int posted = fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE);
+    if (fd >= 0)
+        close(fd);
+    return posted;
+}
+
+/* No message has a default action here. */
+intptr_t DefWindowProcA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
+{
+    return 0;
 }
 
 uint16_t RegisterClassA(const WNDCLASSA *wc)
@@ -244,36 +322,54 @@ static void serve(guint i, int fd)
     g_free(data);
 }
 
-/* Nothing is posted but WM_QUIT: this serves sent messages until PostQuitMessage, then returns 0. */
+/* Serves the messages sent or posted to this process's windows that are waiting or come within
+ * timeout ms (-1: no limit); how many, or -1 when there is no window to wait on. */
+static int pump(int timeout)
+{
+    GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
+    GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
+    int served = 0;
+    for (guint i = 0; windows && i < windows->len; i++) {
+        Window *w = g_ptr_array_index(windows, i);
+        if (w->proc) {
+            struct pollfd p = { w->fd, POLLIN, 0 };
+            g_array_append_val(fds, p);
+            g_array_append_val(owners, i);
+        }
+    }
+    if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, timeout) < 0)
+        served = -1;
+    for (guint k = 0; served >= 0 && k < fds->len; k++)
+        if (g_array_index(fds, struct pollfd, k).revents & POLLIN) {
+            int c = accept4(g_array_index(fds, struct pollfd, k).fd, NULL, NULL, SOCK_CLOEXEC);
+            if (c >= 0) {
+                serve(g_array_index(owners, guint, k), c);
+                close(c);
+                served++;
+            }
+        }
+    g_array_free(fds, TRUE);
+    g_array_free(owners, TRUE);
+    return served;
+}
+
+/* Nothing is handed out but WM_QUIT: this serves messages until PostQuitMessage, then returns 0. */
 int GetMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax)
 {
-    while (!quitting) {
-        GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
-        GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
-        for (guint i = 0; windows && i < windows->len; i++) {
-            Window *w = g_ptr_array_index(windows, i);
-            if (w->proc) {
-                struct pollfd p = { w->fd, POLLIN, 0 };
-                g_array_append_val(fds, p);
-                g_array_append_val(owners, i);
-            }
-        }
-        if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, -1) < 0) {
-            g_array_free(fds, TRUE);
-            g_array_free(owners, TRUE);
+    while (!quitting)
+        if (pump(-1) < 0)
             return -1;
-        }
-        for (guint k = 0; k < fds->len; k++)
-            if (g_array_index(fds, struct pollfd, k).revents & POLLIN) {
-                int c = accept4(g_array_index(fds, struct pollfd, k).fd, NULL, NULL, SOCK_CLOEXEC);
-                if (c >= 0) {
-                    serve(g_array_index(owners, guint, k), c);
-                    close(c);
-                }
-            }
-        g_array_free(fds, TRUE);
-        g_array_free(owners, TRUE);
-    }
     *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
     return 0;
+}
+
+/* Serves the messages that are waiting without blocking; hands out WM_QUIT after PostQuitMessage. */
+int PeekMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax, uint32_t removeMsg)
+{
+    while (!quitting && pump(0) > 0)
+        ;
+    if (!quitting)
+        return 0;
+    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
+    return 1;
 }
