@@ -27,6 +27,7 @@ namespace ObroVik.MSO
                 DoError(this, e);
             }
             ConnectComponents(true);
+            StartUpdater();
             Raise(AddinInitialize);
             // The host calls OnStartupComplete only for modules it loads as it starts.
             if (ConnectMode != ext_ConnectMode.ext_cm_Startup)
@@ -53,6 +54,7 @@ namespace ObroVik.MSO
             if (RemoveMode != ext_DisconnectMode.ext_dm_HostShutdown)
                 (this as IDTExtensibility2).OnBeginShutdown(ref custom);
             Raise(AddinFinalize);
+            StopUpdater();
             ConnectComponents(false);
             if (ribbonUI != null)
             {

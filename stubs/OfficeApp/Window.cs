@@ -58,6 +58,12 @@ namespace OfficeApp
         private static extern bool DestroyWindow(IntPtr hWnd);
         [DllImport("libwinstub", EntryPoint = "PeekMessageA")]
         private static extern bool PeekMessage(out MSG msg, IntPtr hWnd, uint filterMin, uint filterMax, uint remove);
+        [DllImport("libwinstub", EntryPoint = "SendMessageA")]
+        private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+        [DllImport("libwinstub", EntryPoint = "SendMessageA")]
+        private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, ref COPYDATASTRUCT lParam);
+        [DllImport("libwinstub", EntryPoint = "RegisterWindowMessageA")]
+        public static extern int RegisterWindowMessage(string name);
 
         private readonly WndProc proc;
 
@@ -111,6 +117,26 @@ namespace OfficeApp
         protected virtual IntPtr Answer(Message message)
         {
             return IntPtr.Zero;
+        }
+
+        public static IntPtr Send(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+        {
+            return SendMessage(hWnd, msg, wParam, lParam);
+        }
+
+        /// <summary>Sends data by WM_COPYDATA, from the window sender.</summary>
+        public static IntPtr SendData(IntPtr hWnd, IntPtr sender, int dwData, byte[] data)
+        {
+            GCHandle pin = GCHandle.Alloc(data, GCHandleType.Pinned);
+            try
+            {
+                COPYDATASTRUCT cds = new COPYDATASTRUCT { dwData = new IntPtr(dwData), cbData = data.Length, lpData = pin.AddrOfPinnedObject() };
+                return SendMessage(hWnd, WM_COPYDATA, sender, ref cds);
+            }
+            finally
+            {
+                pin.Free();
+            }
         }
 
         public void Dispose()

@@ -31,22 +31,30 @@ char winstub_user32[] = "user32.dll";
 static GPtrArray *windows; /* a HWND is an index into it plus 1 */
 static GHashTable *classes; /* class name -> WNDPROC */
 static gboolean quitting;
+/* The window table and the classes are shared by the process's threads, as user32's are. */
+G_LOCK_DEFINE_STATIC(table);
 static int quit_code;
 
 static void *add_window(pid_t pid, char *sock, int fd, WNDPROC proc)
 {
     Window *w = g_new0(Window, 1);
     *w = (Window){ pid, sock, fd, proc };
+    G_LOCK(table);
     if (!windows)
         windows = g_ptr_array_new();
     g_ptr_array_add(windows, w);
-    return GUINT_TO_POINTER(windows->len);
+    void *hwnd = GUINT_TO_POINTER(windows->len);
+    G_UNLOCK(table);
+    return hwnd;
 }
 
 static Window *window(void *hwnd)
 {
     guint i = GPOINTER_TO_UINT(hwnd);
-    return windows && i > 0 && i <= windows->len ? g_ptr_array_index(windows, i - 1) : NULL;
+    G_LOCK(table);
+    Window *w = windows && i > 0 && i <= windows->len ? g_ptr_array_index(windows, i - 1) : NULL;
+    G_UNLOCK(table);
+    return w;
 }
 
 static char *window_folder(void)
@@ -129,9 +137,11 @@ static void each_window(const char *className, const char *windowName, WNDENUMPR
         pid_t pid = getpid();
         char *sock = g_build_filename(dir, entry, NULL);
         void *found = NULL;
+        G_LOCK(table);
         for (guint i = 0; windows && i < windows->len && !found; i++)
             if (g_strcmp0(((Window *)g_ptr_array_index(windows, i))->sock, sock) == 0)
                 found = GUINT_TO_POINTER(i + 1);
+        G_UNLOCK(table);
         if (title && (!className || g_strcmp0(className, cls) == 0) && (!windowName || g_strcmp0(windowName, title) == 0)) {
             /* a window of this process is not connected to: it may not serve its socket for a while */
             int fd = found && window(found)->proc ? -2 : connect_to(sock, &pid);
@@ -248,16 +258,21 @@ uint16_t RegisterClassA(const WNDCLASSA *wc)
 {
     if (!wc || !wc->className || !wc->proc)
         return 0;
+    G_LOCK(table);
     if (!classes)
         classes = g_hash_table_new_full(g_str_hash, g_str_equal, g_free, NULL);
     g_hash_table_replace(classes, g_strdup(wc->className), wc->proc);
-    return (uint16_t)(0xC000 + g_hash_table_size(classes));
+    uint16_t atom = (uint16_t)(0xC000 + g_hash_table_size(classes));
+    G_UNLOCK(table);
+    return atom;
 }
 
 void *CreateWindowExA(uint32_t exStyle, const char *className, const char *windowName, uint32_t style, int x, int y,
                       int width, int height, void *parent, void *menu, void *instance, void *param)
 {
+    G_LOCK(table);
     WNDPROC proc = classes && className ? g_hash_table_lookup(classes, className) : NULL;
+    G_UNLOCK(table);
     if (!proc)
         return NULL;
     char *dir = window_folder();
@@ -308,7 +323,7 @@ void PostQuitMessage(int exitCode)
 /* Serves one message sent to window i on connection fd. */
 static void serve(guint i, int fd)
 {
-    Window *w = g_ptr_array_index(windows, i);
+    Window *w = window(GUINT_TO_POINTER(i + 1));
     Request rq;
     if (!io_all(fd, &rq, sizeof rq, FALSE))
         return; /* FindWindowA only looked */
@@ -329,6 +344,7 @@ static int pump(int timeout)
     GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
     GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
     int served = 0;
+    G_LOCK(table);
     for (guint i = 0; windows && i < windows->len; i++) {
         Window *w = g_ptr_array_index(windows, i);
         if (w->proc) {
@@ -337,6 +353,7 @@ static int pump(int timeout)
             g_array_append_val(owners, i);
         }
     }
+    G_UNLOCK(table);
     if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, timeout) < 0)
         served = -1;
     for (guint k = 0; served >= 0 && k < fds->len; k++)

@@ -50,6 +50,9 @@ namespace ObroVik.MSO.Examples
             Console.WriteLine("== Events");
             EventsDemo.Run();
 
+            Console.WriteLine("== Updater");
+            UpdaterDemo.Run();
+
             Console.WriteLine("== Unregistration");
             ADXAddinModule.ADXUnregister(typeof(SampleModule));
             PrintAddinKey("Excel");
