@@ -182,7 +182,7 @@ namespace ObroVik.MSO
             return Win32.DefWindowProc(hWnd, msg, wParam, lParam);
         }
 
-        internal static byte[] Serialize(object value)
+        private static byte[] Serialize(object value)
         {
             using (MemoryStream stream = new MemoryStream())
             {
