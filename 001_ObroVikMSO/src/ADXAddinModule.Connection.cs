@@ -140,6 +140,7 @@ namespace ObroVik.MSO
                 if (ribbon != null && ribbon.Collection == null)
                     RegisterRibbonControl(ribbon, connect);
             }
+            ConnectCommandBars(connect);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
-// Stand-in for an Office application's CommandBars object: its bars (ICommandBars) and the built-in
-// controls that an add-in queries or executes by idMso (GetLabelMso, ExecuteMso, ...). The built-in
-// controls are those the stand-in's user declares with AddBuiltInControl.
+// Stand-in for an Office application's CommandBars object: its bars (ICommandBars), which an add-in
+// adds, finds and deletes, and the built-in controls that an add-in queries or executes by idMso
+// (GetLabelMso, ExecuteMso, ...). The built-in controls are those the stand-in's user declares with
+// AddBuiltInControl; a bar's controls are in CommandBarControls.cs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,11 +33,39 @@ namespace OfficeApp
             }
         }
 
-        public CommandBar Add(string name)
+        /// <summary>Adds a bar, as Office's CommandBars.Add does (Position is an msoBarPosition, 1 at the top).</summary>
+        public CommandBar Add(object Name = null, object Position = null, object MenuBar = null, object Temporary = null)
         {
-            CommandBar bar = new CommandBar(name);
+            CommandBar bar = new CommandBar(this, Name as string ?? "Custom " + (bars.Count + 1), false);
+            bar.Position = Position is int ? (int)Position : 1;
+            bar.Temporary = Temporary is bool && (bool)Temporary;
             bars.Add(bar);
             return bar;
+        }
+
+        /// <summary>Adds one of the application's own bars (BuiltIn), as the host has it before any add-in.</summary>
+        public CommandBar AddBuiltIn(string name)
+        {
+            CommandBar bar = new CommandBar(this, name, true);
+            bars.Add(bar);
+            return bar;
+        }
+
+        /// <summary>The first control of any bar that fits the given Type, Id and Tag (those not missing).</summary>
+        public CommandBarControl FindControl(object Type = null, object Id = null, object Tag = null, object Visible = null)
+        {
+            foreach (CommandBar bar in bars)
+            {
+                CommandBarControl control = bar.FindControl(Type, Id, Tag, Visible, true);
+                if (control != null)
+                    return control;
+            }
+            return null;
+        }
+
+        internal void Remove(CommandBar bar)
+        {
+            bars.Remove(bar);
         }
 
         public BuiltInControl AddBuiltInControl(string idMso, string label)
@@ -124,18 +153,44 @@ namespace OfficeApp
         public int ExecuteCount { get; set; }
     }
 
-    /// <summary>A command bar and where it is docked.</summary>
+    /// <summary>A command bar, where it is docked, and its controls.</summary>
     public class CommandBar : ICommandBar
     {
-        public CommandBar(string name)
+        private readonly CommandBars bars;
+
+        internal CommandBar(CommandBars bars, string name, bool builtIn)
         {
+            this.bars = bars;
             Name = name;
+            BuiltIn = builtIn;
+            Visible = true;
+            Enabled = true;
+            Controls = new CommandBarControls(this);
         }
 
         public string Name { get; private set; }
+        public bool BuiltIn { get; private set; }
+        public bool Temporary { get; internal set; }
         public int Left { get; set; }
         public int Top { get; set; }
         public int Position { get; set; }
         public int RowIndex { get; set; }
+        public bool Visible { get; set; }
+        public bool Enabled { get; set; }
+        public CommandBarControls Controls { get; private set; }
+        public bool Deleted { get; private set; }
+
+        public CommandBarControl FindControl(object Type = null, object Id = null, object Tag = null, object Visible = null, object Recursive = null)
+        {
+            return Controls.Find(Type, Id, Tag, Recursive is bool && (bool)Recursive);
+        }
+
+        public void Delete()
+        {
+            if (BuiltIn)
+                throw new InvalidOperationException("A built-in command bar can't be deleted.");
+            Deleted = true;
+            bars.Remove(this);
+        }
     }
 }

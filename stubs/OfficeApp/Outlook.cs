@@ -14,7 +14,7 @@ namespace OfficeApp
 
     /// <summary>A folder: Parent is the folder above it, or the session for a store's root.</summary>
     [ComVisible(true)]
-    public class Folder : MAPIFolder
+    public partial class Folder : MAPIFolder
     {
         public Folder(object parent, string name, string entryID)
         {
@@ -46,7 +46,7 @@ namespace OfficeApp
 
     /// <summary>An explorer window, which shows the application's command bars.</summary>
     [ComVisible(true)]
-    public class Explorer : EventSource
+    public partial class Explorer : EventSource
     {
         private readonly OfficeApplication application;
 
@@ -69,7 +69,7 @@ namespace OfficeApp
 
     /// <summary>An inspector window showing one item.</summary>
     [ComVisible(true)]
-    public class Inspector : EventSource
+    public partial class Inspector : EventSource
     {
         private readonly OfficeApplication application;
 

@@ -49,6 +49,9 @@ namespace ObroVik.MSO.Examples
             Console.WriteLine("== Events");
             EventsDemo.Run();
 
+            Console.WriteLine("== Command bars");
+            CommandBarsDemo.Run();
+
             Console.WriteLine("== Unregistration");
             ADXAddinModule.ADXUnregister(typeof(SampleModule));
             PrintAddinKey("Excel");

@@ -7,7 +7,8 @@ namespace ObroVik.MSO.Examples
     /// <summary>
     /// An add-in module as an author writes it: components placed on it by InitializeComponent (a
     /// ribbon tab with a group, a button, a menu and an edit box, a button for Outlook's mail
-    /// windows only, an application-events component per host, and a task pane), and its COM
+    /// windows only, an application-events component per host, a task pane, a command bar with a
+    /// button, and a bar for Outlook's mail folders), and its COM
     /// registration functions.
     /// </summary>
     [ComVisible(true), Guid("5C0C3F0E-2D8B-4C39-9A0E-3E7C1B9B6A11"), ProgId("ObroVik.Sample.AddinModule")]
@@ -28,6 +29,10 @@ namespace ObroVik.MSO.Examples
         internal ADXOneNoteAppEvents OneNoteEvents;
         internal ADXVisioAppEvents VisioEvents;
         internal ADXTaskPane NotesPane;
+        internal ADXCommandBar SampleBar;
+        internal ADXCommandBarButton HelloBarButton;
+        internal ADXOlExplorerCommandBar MailBar;
+        internal ADXCommandBarButton ReplyBarButton;
 
         public SampleModule()
         {
@@ -50,6 +55,10 @@ namespace ObroVik.MSO.Examples
             ProjectEvents = new ADXProjectAppEvents(components);
             OneNoteEvents = new ADXOneNoteAppEvents(components);
             VisioEvents = new ADXVisioAppEvents(components);
+            SampleBar = new ADXCommandBar(components);
+            HelloBarButton = new ADXCommandBarButton(components);
+            MailBar = new ADXOlExplorerCommandBar(components);
+            ReplyBarButton = new ADXCommandBarButton(components);
             NotesPane = new ADXTaskPane();
             NotesPane.ControlProgID = typeof(NotesControl).FullName;
             NotesPane.Title = "Notes";
@@ -83,6 +92,16 @@ namespace ObroVik.MSO.Examples
             ReplyButton.Id = "replyButton";
             ReplyButton.Caption = "Quick reply";
             ReplyButton.Ribbons = ADXRibbons.msrOutlookMailRead;
+
+            SampleBar.CommandBarName = "Sample";
+            SampleBar.Temporary = true;
+            SampleBar.Controls.Add(HelloBarButton);
+            HelloBarButton.Caption = "Say hello";
+            MailBar.CommandBarName = "Sample mail";
+            MailBar.Temporary = true;
+            MailBar.ItemTypes = ADXOlItemTypes.olMailItem;
+            MailBar.Controls.Add(ReplyBarButton);
+            ReplyBarButton.Caption = "Quick reply";
 
             AddinName = "ObroVik sample add-in";
             Description = "Shows the add-in library at work.";
