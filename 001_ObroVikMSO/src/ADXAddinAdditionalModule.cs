@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
 
 namespace ObroVik.MSO
@@ -8,6 +9,7 @@ namespace ObroVik.MSO
     /// assembly); the add-in's components can be spread over several such modules.
     /// </summary>
     [ComVisible(true)]
+    [Designer(typeof(AddinContainerDesigner), typeof(IRootDesigner))]
     public class ADXAddinAdditionalModule : Component
     {
     }

@@ -348,11 +348,11 @@ namespace ObroVik.MSO
 			string typeName = "";
 			// The ProgIDs are tried in this order and the first registered one is used. If none is
 			// registered, the exception stops every Add verb before a transaction is opened.
-			Type type = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type type = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (type == null)
-				type = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				type = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
 			if (type == null)
-				type = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+				type = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (type == null)
 				throw new Exception("Class DTTools is not registered.");
 			// A new COM instance is created for each lookup and released right after the call.
@@ -361,7 +361,7 @@ namespace ObroVik.MSO
 														BindingFlags.InvokeMethod,
 														null,
 														obj, new object[]{index}));
-			Marshal.ReleaseComObject(obj);
+			Globals.ReleaseComObject(obj);
 			obj = null;
 			return typeName;
 		}

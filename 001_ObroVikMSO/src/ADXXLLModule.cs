@@ -8,6 +8,7 @@ namespace ObroVik.MSO
 	/// The module of an Excel XLL add-in: the host version, the running instance and the native
 	/// memory that the worksheet-function marshalers hand to Excel.
 	/// </summary>
+	[System.ComponentModel.Designer(typeof(XLLModuleDesigner), typeof(System.ComponentModel.Design.IRootDesigner))]
 	public class ADXXLLModule : System.ComponentModel.Component
 	{
 		/// <summary>

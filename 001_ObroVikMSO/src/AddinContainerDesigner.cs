@@ -11,10 +11,10 @@ using System.Drawing;
 
 namespace ObroVik.MSO
 {
-	internal class AddinContainerDesigner: ComponentDocumentDesigner
+	internal class AddinContainerDesigner: ADXComponentDocumentDesigner
 	{
 		#region --- Variables ---
-		ADXAddinAdditionalModule instance;
+		Component instance;
 		IComponentChangeService iComponentChangeService;
 		DesignerVerbCollection verbCollection;
 		string itemFullName = string.Empty;
@@ -30,11 +30,11 @@ namespace ObroVik.MSO
 		/// </summary>
 		public AddinContainerDesigner()
 		{
-			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type oType = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
-				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				oType = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
-                oType = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+                oType = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (oType == null)
 			{
 				MessageBox.Show("Class DTTools is not registered.", 
@@ -58,7 +58,7 @@ namespace ObroVik.MSO
                 // exception is thrown.
                 if (obj != null)
                 {
-                    Marshal.ReleaseComObject(obj);
+                    Globals.ReleaseComObject(obj);
                     obj = null;
                 }
             }
@@ -319,7 +319,7 @@ namespace ObroVik.MSO
 		{
 			base.Initialize(component);
 
-			instance = component as ADXAddinAdditionalModule;
+			instance = component as Component;
 			// The service may be missing; then none of the consistency handlers below run.
 			iComponentChangeService = (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
 			if (iComponentChangeService != null)
@@ -345,11 +345,11 @@ namespace ObroVik.MSO
 		private string GetTypeName(int index)
 		{
 			string typeName = "";
-			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type oType = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
-				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				oType = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
-                oType = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+                oType = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (oType == null)
 			{
 				throw new Exception("Class DTTools is not registered.");
@@ -357,7 +357,7 @@ namespace ObroVik.MSO
 			object obj = Activator.CreateInstance(oType);
 			typeName = Convert.ToString(obj.GetType().InvokeMember("GetTypeName",
 				BindingFlags.InvokeMethod, null, obj, new object[]{index}));
-			Marshal.ReleaseComObject(obj);
+			Globals.ReleaseComObject(obj);
 			obj = null;
 			return typeName;
 		}
@@ -674,11 +674,11 @@ namespace ObroVik.MSO
 		private int IsRegistered()
 		{
 			int result = 0;
-			Type oType = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type oType = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (oType == null)
-				oType = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				oType = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
             if (oType == null)
-                oType = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+                oType = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (oType == null)
 			{
 				throw new Exception("Class DTTools is not registered.");
@@ -687,7 +687,7 @@ namespace ObroVik.MSO
 			result = Convert.ToInt32(obj.GetType().InvokeMember("IsRegistered",
 				BindingFlags.InvokeMethod, null, obj, null));
 
-			Marshal.ReleaseComObject(obj);
+			Globals.ReleaseComObject(obj);
 			obj = null;
 
 			return result;

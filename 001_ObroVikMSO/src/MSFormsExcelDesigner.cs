@@ -125,7 +125,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		oleFormat = null;	
 		ms = null;
 		host = null;			
-		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			// Attaching to a running Excel is tried first. GetActiveObject throws when no instance
@@ -284,7 +284,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		shps = null;
 		host = null;
 		oleFormat = null;	
-		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			try {
@@ -393,7 +393,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		wks = null;
 		ws = null;
 		wss = null;		
-		shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 				
 		try {						
 			try {
@@ -603,7 +603,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object shps = null;
 							object host = null;
 							object val = null;													
-							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
@@ -730,7 +730,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object shps = null;
 							object host = null;
 							object val = null;													
-							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
@@ -845,7 +845,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object wks = null;
 							object host = null;
 							object ws = null;													
-							string shpProgID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {

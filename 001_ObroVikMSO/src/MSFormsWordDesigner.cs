@@ -75,7 +75,7 @@ namespace ObroVik.MSO {
       // The base call is expected to set ItemFullName; empty means the document was not found.
       if (ItemFullName == String.Empty)
         throw new ApplicationException("Error: The '" + instance.GetDocumentName() + "' document is not found.");
-      string progID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
+      string progID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
       if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaWord))
         throw new ApplicationException("Error: Microsoft Word application is not installed.");
       int i, numberOfControls;
@@ -187,7 +187,7 @@ namespace ObroVik.MSO {
       base.ScanProperties(listBox, documentName, values);
       if (ItemFullName == String.Empty)
         throw new ApplicationException("Error: The '" + documentName + "' document is not found.");
-      string progID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
+      string progID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
       if (!Globals.IsHostAppInstalled(ADXOfficeHostApp.ohaWord))
         throw new ApplicationException("Error: Microsoft Word application is not installed.");
       int i, numberOfProps;
@@ -360,7 +360,7 @@ namespace ObroVik.MSO {
                   object props = null;
                   object prop = null;
                   object objValue = null;
-                  string progID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
+                  string progID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
                   try {
                     try {
                       appWord = Marshal.GetActiveObject(progID);
@@ -475,7 +475,7 @@ namespace ObroVik.MSO {
                 object props = null;
                 object prop = null;
                 object objValue = null;
-                string progID = Consts.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
+                string progID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaWord)];
                 try {
                   try {
                     appWord = Marshal.GetActiveObject(progID);

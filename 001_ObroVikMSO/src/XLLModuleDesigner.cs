@@ -13,7 +13,7 @@ using System.Reflection;
 namespace ObroVik.MSO
 {
 	#region XLLModuleDesigner
-	internal class XLLModuleDesigner : System.Windows.Forms.Design.ComponentDocumentDesigner
+	internal class XLLModuleDesigner : ADXComponentDocumentDesigner
 	{
 		#region Variables
 		private ADXXLLModule instance = null;
@@ -43,11 +43,11 @@ namespace ObroVik.MSO
 		/// </summary>
 		public XLLModuleDesigner() : base()
 		{
-			Type adxDTTools = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type adxDTTools = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (adxDTTools == null)
 			{
 				MessageBox.Show("Class DTTools is not registered.", "ObroVik .NET", 
@@ -71,7 +71,7 @@ namespace ObroVik.MSO
 			{
 				if (objDTTools != null)
 				{
-					Marshal.ReleaseComObject(objDTTools);
+					Globals.ReleaseComObject(objDTTools);
 					objDTTools = null;
 				}
 			}
@@ -219,18 +219,18 @@ namespace ObroVik.MSO
 		private string GetTypeName(int index)
 		{
 			string sRes = "";
-			Type adxDTTools = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type adxDTTools = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (adxDTTools == null)
 				throw new Exception("Class DTTools is not registered.");
 
 			object objDTTools = Activator.CreateInstance(adxDTTools);
 			sRes = Convert.ToString(objDTTools.GetType().InvokeMember("GetTypeName",
 											BindingFlags.InvokeMethod, null, objDTTools, new object[] {index}));
-			Marshal.ReleaseComObject(objDTTools);
+			Globals.ReleaseComObject(objDTTools);
 			objDTTools = null;
 			return sRes;
 		}
@@ -947,17 +947,17 @@ namespace ObroVik.MSO
 		private int IsRegistered()
 		{
 			int isRegistered = 0;
-			Type adxDTTools = Type.GetTypeFromProgID("ADXUtils.DTTools", false);
+			Type adxDTTools = Globals.GetTypeFromProgID("ADXUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVCSUtils.DTTools", false);
 			if (adxDTTools == null)
-				adxDTTools = Type.GetTypeFromProgID("ADXVBUtils.DTTools", false);
+				adxDTTools = Globals.GetTypeFromProgID("ADXVBUtils.DTTools", false);
 			if (adxDTTools == null)
 				throw new Exception("Class DTTools is not registered.");
 			object objDTTools = Activator.CreateInstance(adxDTTools);
 			isRegistered = Convert.ToInt32(objDTTools.GetType().InvokeMember("IsRegistered",
 				BindingFlags.InvokeMethod, null, objDTTools, null)); 
-			Marshal.ReleaseComObject(objDTTools);
+			Globals.ReleaseComObject(objDTTools);
 			objDTTools = null;
 			return isRegistered;
 		}
