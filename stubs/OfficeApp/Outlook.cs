@@ -14,7 +14,7 @@ namespace OfficeApp
 
     /// <summary>A folder: Parent is the folder above it, or the session for a store's root.</summary>
     [ComVisible(true)]
-    public class Folder : MAPIFolder
+    public partial class Folder : MAPIFolder
     {
         public Folder(object parent, string name, string entryID)
         {
@@ -29,7 +29,7 @@ namespace OfficeApp
         public string EntryID { get; private set; }
 
         /// <summary>The kind of item the folder holds (Outlook's OlItemType: 0 mail, 1 appointment, 2 contact, ...).</summary>
-        public int DefaultItemType { get; internal set; }
+        public int DefaultItemType { get; set; }
 
         public Folders Folders { get; private set; }
 
@@ -60,7 +60,7 @@ namespace OfficeApp
 
     /// <summary>An explorer window, which shows the application's command bars.</summary>
     [ComVisible(true)]
-    public class Explorer : EventSource
+    public partial class Explorer : EventSource
     {
         private readonly OfficeApplication application;
 
@@ -83,7 +83,7 @@ namespace OfficeApp
 
     /// <summary>An inspector window showing one item.</summary>
     [ComVisible(true)]
-    public class Inspector : EventSource
+    public partial class Inspector : EventSource
     {
         private readonly OfficeApplication application;
 

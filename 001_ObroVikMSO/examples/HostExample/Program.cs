@@ -52,6 +52,8 @@ namespace ObroVik.MSO.Examples
 
             Console.WriteLine("== Updater");
             UpdaterDemo.Run();
+            Console.WriteLine("== Command bars");
+            CommandBarsDemo.Run();
 
             Console.WriteLine("== Unregistration");
             ADXAddinModule.ADXUnregister(typeof(SampleModule));
