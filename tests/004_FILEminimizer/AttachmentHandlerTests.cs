@@ -11,12 +11,15 @@ namespace ObroVik.Tests.FILEminimizer
     /// Runs the built FILEminimizer.exe on a list file, as the Outlook add-in does, with the optimizer stand-in
     /// (stubs/Optimizer) in the folder fmpath.cfg names. The program reads its configuration under
     /// CommonApplicationData, which Mono fixes at /usr/share: the tests write it there and put back what was there.
+    /// The program's windows open on an X display of the test's own, so that no other window takes the keys.
     /// </summary>
     public class AttachmentHandlerTests : IDisposable
     {
         static readonly string ConfigDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "FILEminimizer");
         readonly string dir = Run.TempDir("fileminimizer-");
         readonly string backup;
+        readonly System.Diagnostics.Process xvfb;
+        readonly string display;
         string Temp => Path.Combine(dir, "tmp");
         string Optimizer => Path.Combine(dir, "opt");
 
@@ -39,10 +42,20 @@ namespace ObroVik.Tests.FILEminimizer
             Directory.CreateDirectory(Optimizer);
             foreach (string f in new[] { "FILEminimizer.exe", "FILEminimizer.exe.config", "libwinstub.so" })
                 File.Copy(Run.Exe("stubs/Optimizer", f), Path.Combine(Optimizer, f));
+            int n = 200;
+            while (File.Exists("/tmp/.X" + n + "-lock"))
+                n++;
+            display = ":" + n;
+            xvfb = Run.Start("Xvfb", display + " -nolisten tcp", dir);
+            for (int i = 0; i < 50 && !File.Exists("/tmp/.X11-unix/X" + n); i++)
+                Thread.Sleep(100);
         }
 
         public void Dispose()
         {
+            Run.Program("kill", xvfb.Id.ToString(), dir, out string output);
+            xvfb.WaitForExit();
+            xvfb.Dispose();
             Directory.Delete(ConfigDir, true);
             if (backup != null)
                 Directory.Move(backup, ConfigDir);
@@ -73,7 +86,7 @@ namespace ObroVik.Tests.FILEminimizer
             File.WriteAllText(Path.Combine(ConfigDir, "pmoutlook.cfg"), string.Concat(config.Select(c => "[" + c.Key + "]\r\n" + c.Value + "\r\n")));
             string list = Path.Combine(dir, "list.txt");
             File.WriteAllLines(list, listed);
-            var env = new Dictionary<string, string> { ["TMPDIR"] = Temp, ["XDG_RUNTIME_DIR"] = Path.Combine(dir, "run") };
+            var env = new Dictionary<string, string> { ["TMPDIR"] = Temp, ["XDG_RUNTIME_DIR"] = Path.Combine(dir, "run"), ["DISPLAY"] = display };
             using (var p = Run.Start(Run.Exe("004_FILEminimizer", "FILEminimizer.exe"), "\"" + list + "\"", dir, env))
             {
                 try
@@ -106,7 +119,7 @@ namespace ObroVik.Tests.FILEminimizer
                 if (form != null && Window(ready) != null)
                 {
                     id = form;
-                    Run.Program("xdotool", "windowfocus --sync " + id + " key " + keys, dir, out string o);
+                    Run.Program("xdotool", "windowfocus --sync " + id + " key " + keys, dir, out string o, X);
                     for (int i = 0; i < 25 && Window("^FILEminimizer$") == id; i++)
                         Thread.Sleep(200);
                 }
@@ -114,9 +127,11 @@ namespace ObroVik.Tests.FILEminimizer
             throw new TimeoutException("no answer to the FILEminimizer window");
         }
 
+        Dictionary<string, string> X => new Dictionary<string, string> { ["DISPLAY"] = display };
+
         string Window(string name)
         {
-            Run.Program("xdotool", "search --name \"" + name + "\"", dir, out string ids);
+            Run.Program("xdotool", "search --name \"" + name + "\"", dir, out string ids, X);
             string id = ids.Split('\n')[0].Trim();
             return id.Length > 0 && id.All(char.IsDigit) ? id : null;
         }
