@@ -58,7 +58,7 @@ namespace ObroVik.MSO
             ConnectComponents(false);
             if (ribbonUI != null)
             {
-                ReleaseCallbackObjects(ribbonUI, null);
+                Globals.ReleaseComObject(ribbonUI);
                 ribbonUI = null;
             }
             hostApplication = null;

@@ -45,14 +45,14 @@ namespace ObroVik.MSO
         /// </summary>
         private static void ReleaseCallbackObjects(object context, IRibbonControl control)
         {
-            if (context != null && Marshal.IsComObject(context))
+            if (context != null)
             {
-                Marshal.ReleaseComObject(context);
+                Globals.ReleaseComObject(context);
             }
 
-            if (control != null && Marshal.IsComObject(control))
+            if (control != null)
             {
-                Marshal.ReleaseComObject(control);
+                Globals.ReleaseComObject(control);
             }
         }
 

@@ -517,7 +517,7 @@ namespace ObroVik.MSO {
         /// </summary>
         public void ribbonLoaded_Callback(IRibbonUI ribbon) {
 			if (null != ribbonUI) {
-				ReleaseCallbackObjects(ribbonUI, null);
+				Globals.ReleaseComObject(ribbonUI);
 			}
             ribbonUI = ribbon;
 			// If the XML namespace has not been worked out yet, GetCustomUI is called with a null
@@ -727,7 +727,7 @@ namespace ObroVik.MSO {
                         // The item is released in all cases, because it is used only to read its
                         // message class.
                         if (null != item)
-                            ReleaseCallbackObjects(item, null);
+                            Globals.ReleaseComObject(item);
                     }
                     for (int i = 0; i < msoRibbonIds.Count; i++) {
                         IADXRibbonComponent found = null;
@@ -892,7 +892,10 @@ namespace ObroVik.MSO {
                 }
             }
             finally {
-                ReleaseCallbackObjects(context, control);
+                if (null != context)
+                    Globals.ReleaseComObject(context);
+                if (null != control)
+                    Globals.ReleaseComObject(control);
             }
             return string.Empty;
         }
@@ -918,7 +921,10 @@ namespace ObroVik.MSO {
                 }
             }
             finally {
-                ReleaseCallbackObjects(context, control);
+                if (null != context)
+                    Globals.ReleaseComObject(context);
+                if (null != control)
+                    Globals.ReleaseComObject(control);
             }
             return string.Empty;
         }
