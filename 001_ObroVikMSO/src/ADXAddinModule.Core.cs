@@ -282,10 +282,11 @@ namespace ObroVik.MSO
             return CheckOlExplorerItemTypes(types, itemType);
         }
 
+        /// <summary>Lists the top-level windows of a thread (the module's and ExcelHost's searches).</summary>
         [DllImport("user32.dll")]
-        private static extern bool EnumThreadWindows(int dwThreadId, EnumThreadDelegate lpfn, IntPtr lParam);
+        internal static extern bool EnumThreadWindows(int dwThreadId, EnumThreadDelegate lpfn, IntPtr lParam);
 
-        private delegate bool EnumThreadDelegate(IntPtr hWnd, IntPtr lParam);
+        internal delegate bool EnumThreadDelegate(IntPtr hWnd, IntPtr lParam);
 
         #region connection points
 

@@ -14,14 +14,6 @@ namespace ObroVik.MSO
 		/// </summary>
 		internal static object Application;
 
-		private delegate bool EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
-
-		[DllImport("user32.dll")]
-		private static extern bool EnumThreadWindows(int threadId, EnumWindowsProc callback, IntPtr lParam);
-
-		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
-		private static extern int GetClassName(IntPtr hWnd, StringBuilder className, int maxCount);
-
 		[DllImport("user32.dll")]
 		private static extern bool IsWindowVisible(IntPtr hWnd);
 
@@ -32,10 +24,10 @@ namespace ObroVik.MSO
 		internal static bool IsInFunctionWizard()
 		{
 			bool found = false;
-			EnumThreadWindows(Win32.GetCurrentThreadId(), delegate(IntPtr hWnd, IntPtr lParam)
+			ADXAddinModule.EnumThreadWindows(Win32.GetCurrentThreadId(), delegate(IntPtr hWnd, IntPtr lParam)
 			{
 				StringBuilder className = new StringBuilder(256);
-				GetClassName(hWnd, className, className.Capacity);
+				Win32.GetClassName(hWnd, className, className.Capacity);
 				found = className.ToString().StartsWith("bosa_sdm_XL", StringComparison.Ordinal) && IsWindowVisible(hWnd);
 				return !found;
 			}, IntPtr.Zero);
