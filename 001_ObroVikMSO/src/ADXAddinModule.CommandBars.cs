@@ -39,12 +39,12 @@ namespace ObroVik.MSO
             {
                 if (applicationType == ADXOfficeHostApp.ohaOutlook)
                 {
-                    object explorers = ADXCommandBar.Get(hostApplication, "Explorers");
+                    object explorers = Globals.Get(hostApplication, "Explorers");
                     AdviseWindows(new NewWindowSink(this, false), explorers);
-                    AdviseWindows(new NewWindowSink(this, true), ADXCommandBar.Get(hostApplication, "Inspectors"));
-                    int count = Convert.ToInt32(ADXCommandBar.Get(explorers, "Count"));
+                    AdviseWindows(new NewWindowSink(this, true), Globals.Get(hostApplication, "Inspectors"));
+                    int count = Convert.ToInt32(Globals.Get(explorers, "Count"));
                     for (int index = 1; index <= count; index++)
-                        ConnectExplorer(ADXCommandBar.Invoke(explorers, "Item", BindingFlags.InvokeMethod, index));
+                        ConnectExplorer(Globals.Invoke(explorers, "Item", BindingFlags.InvokeMethod, index));
                 }
                 else
                 {
@@ -113,7 +113,7 @@ namespace ObroVik.MSO
 
         private void ConnectExplorer(object explorer)
         {
-            ConnectBars(ADXCommandBar.Get(explorer, "CommandBars"), false);
+            ConnectBars(Globals.Get(explorer, "CommandBars"), false);
             LoadExplCommandBars();
             AdviseWindows(new ExplorerSink(this), explorer);
             ExplorerFolderSwitch(explorer);
@@ -122,10 +122,10 @@ namespace ObroVik.MSO
         /// <summary>Shows the explorer bars and their controls for the item type of the folder shown.</summary>
         private void ExplorerFolderSwitch(object explorer)
         {
-            object folder = ADXCommandBar.Get(explorer, "CurrentFolder");
+            object folder = Globals.Get(explorer, "CurrentFolder");
             if (folder == null)
                 return;
-            int itemType = Convert.ToInt32(ADXCommandBar.Get(folder, "DefaultItemType"));
+            int itemType = Convert.ToInt32(Globals.Get(folder, "DefaultItemType"));
             foreach (object bar in cmdByIndex)
             {
                 ADXOlExplorerCommandBar explorerBar = bar as ADXOlExplorerCommandBar;
@@ -139,8 +139,8 @@ namespace ObroVik.MSO
         /// <summary>The inspector bars go to a new inspector at their saved positions, shown for its item's type.</summary>
         private void ConnectInspector(object inspector)
         {
-            int itemClass = Convert.ToInt32(ADXCommandBar.Get(ADXCommandBar.Get(inspector, "CurrentItem"), "Class"));
-            ConnectBars(ADXCommandBar.Get(inspector, "CommandBars"), true);
+            int itemClass = Convert.ToInt32(Globals.Get(Globals.Get(inspector, "CurrentItem"), "Class"));
+            ConnectBars(Globals.Get(inspector, "CommandBars"), true);
             LoadInspCommandBars(itemClass);
             int itemType = GetOlItemType(itemClass);
             foreach (object bar in cmdByIndex)
@@ -284,7 +284,7 @@ namespace ObroVik.MSO
             {
                 try
                 {
-                    module.SaveInspCommandBars((ICommandBars)ADXCommandBar.Get(SourceObj, "CommandBars"), itemClass);
+                    module.SaveInspCommandBars((ICommandBars)Globals.Get(SourceObj, "CommandBars"), itemClass);
                 }
                 catch (Exception e)
                 {

@@ -19,8 +19,8 @@ namespace ObroVik.MSO
             addinInstance = AddInInst;
             try
             {
-                hostVersion = Convert.ToString(Application.GetType().InvokeMember("Version", BindingFlags.GetProperty, null, Application, null));
-                applicationType = GetHostType(Convert.ToString(Application.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, Application, null)));
+                hostVersion = Convert.ToString(Globals.Get(Application, "Version"));
+                applicationType = GetHostType(Convert.ToString(Globals.Get(Application, "Name")));
             }
             catch (Exception e)
             {

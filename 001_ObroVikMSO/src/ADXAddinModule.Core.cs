@@ -262,8 +262,8 @@ namespace ObroVik.MSO
             {
                 object source = hostApplication;
                 if (applicationType == ADXOfficeHostApp.ohaOutlook)
-                    source = source.GetType().InvokeMember("ActiveExplorer", BindingFlags.InvokeMethod, null, source, null);
-                return source == null ? null : source.GetType().InvokeMember("CommandBars", BindingFlags.GetProperty, null, source, null);
+                    source = Globals.Invoke(source, "ActiveExplorer", BindingFlags.InvokeMethod);
+                return source == null ? null : Globals.Get(source, "CommandBars");
             }
             catch (Exception)
             {

@@ -40,10 +40,10 @@ namespace ObroVik.MSO
             object bar = CommandBar == null ? null : CommandBar.CommandBarObj;
             object control = null;
             if (bar != null)
-                control = ADXCommandBar.Invoke(bar, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, ControlTag, Missing.Value, true)
-                    ?? ADXCommandBar.Invoke(bar, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, Missing.Value, Missing.Value, true);
+                control = Globals.Invoke(bar, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, ControlTag, Missing.Value, true)
+                    ?? Globals.Invoke(bar, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, Missing.Value, Missing.Value, true);
             else if (CommandBar == null)
-                control = ADXCommandBar.Invoke(commandBars, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, Missing.Value, Missing.Value);
+                control = Globals.Invoke(commandBars, "FindControl", BindingFlags.InvokeMethod, Missing.Value, Id, Missing.Value, Missing.Value);
             if (control != null)
                 Advise(new ActionSink(this), control);
         }

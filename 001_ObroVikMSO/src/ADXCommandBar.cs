@@ -52,7 +52,7 @@ namespace ObroVik.MSO
         [Browsable(false)]
         public bool BuiltIn
         {
-            get { return commandBarObj != null && Convert.ToBoolean(Get(commandBarObj, "BuiltIn")); }
+            get { return commandBarObj != null && Convert.ToBoolean(Globals.Get(commandBarObj, "BuiltIn")); }
         }
 
         [DefaultValue(ADXMsoBarPosition.adxMsoBarTop)]
@@ -111,16 +111,6 @@ namespace ObroVik.MSO
             get { return commandBarObj; }
         }
 
-        internal static object Invoke(object target, string name, BindingFlags flags, params object[] args)
-        {
-            return target.GetType().InvokeMember(name, flags, null, target, args);
-        }
-
-        internal static object Get(object target, string property)
-        {
-            return Invoke(target, property, BindingFlags.GetProperty);
-        }
-
         /// <summary>Finds or adds the bar among the host's command bars, places it and makes its controls.</summary>
         internal void Connect(ADXAddinModule module, object commandBars)
         {
@@ -128,14 +118,14 @@ namespace ObroVik.MSO
             commandBarObj = null;
             try
             {
-                commandBarObj = Invoke(commandBars, "Item", BindingFlags.GetProperty, CommandBarName);
+                commandBarObj = Globals.Invoke(commandBars, "Item", BindingFlags.GetProperty, CommandBarName);
             }
             catch (Exception)
             {
             }
             added = commandBarObj == null;
             if (added)
-                commandBarObj = Invoke(commandBars, "Add", BindingFlags.InvokeMethod, CommandBarName, (int)position, false, Temporary);
+                commandBarObj = Globals.Invoke(commandBars, "Add", BindingFlags.InvokeMethod, CommandBarName, (int)position, false, Temporary);
             SetNative("Position", (int)position);
             if (left >= 0)
                 SetNative("Left", left);
@@ -145,7 +135,7 @@ namespace ObroVik.MSO
                 SetNative("RowIndex", rowIndex);
             SetNative("Visible", visible);
             SetNative("Enabled", enabled);
-            controls.Connect(module, Get(commandBarObj, "Controls"));
+            controls.Connect(module, Globals.Get(commandBarObj, "Controls"));
         }
 
         /// <summary>Shows the host's bar (as Visible has it) or hides it, leaving Visible as it is.</summary>
@@ -171,7 +161,7 @@ namespace ObroVik.MSO
             try
             {
                 if (delete)
-                    Invoke(commandBarObj, "Delete", BindingFlags.InvokeMethod);
+                    Globals.Invoke(commandBarObj, "Delete", BindingFlags.InvokeMethod);
             }
             catch (Exception e)
             {
@@ -186,7 +176,7 @@ namespace ObroVik.MSO
 
         private int GetNative(string property, int value)
         {
-            return commandBarObj == null ? value : Convert.ToInt32(Get(commandBarObj, property));
+            return commandBarObj == null ? value : Convert.ToInt32(Globals.Get(commandBarObj, property));
         }
 
         private void SetNative(string property, object value)
@@ -195,7 +185,7 @@ namespace ObroVik.MSO
                 return;
             try
             {
-                Invoke(commandBarObj, property, BindingFlags.SetProperty, value);
+                Globals.Invoke(commandBarObj, property, BindingFlags.SetProperty, value);
             }
             catch (Exception e)
             {

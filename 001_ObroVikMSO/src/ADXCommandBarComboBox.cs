@@ -35,9 +35,9 @@ namespace ObroVik.MSO
 
         protected override void OnConnect()
         {
-            ADXCommandBar.Invoke(ControlObj, "Clear", BindingFlags.InvokeMethod);
+            Globals.Invoke(ControlObj, "Clear", BindingFlags.InvokeMethod);
             foreach (string item in items)
-                ADXCommandBar.Invoke(ControlObj, "AddItem", BindingFlags.InvokeMethod, item, Missing.Value);
+                Globals.Invoke(ControlObj, "AddItem", BindingFlags.InvokeMethod, item, Missing.Value);
             base.OnConnect();
         }
     }

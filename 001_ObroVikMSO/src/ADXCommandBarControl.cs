@@ -155,15 +155,15 @@ namespace ObroVik.MSO
         {
             this.module = module;
             controlObj = null;
-            for (int index = 1; !Temporary && index <= Convert.ToInt32(ADXCommandBar.Get(nativeControls, "Count")); index++)
+            for (int index = 1; !Temporary && index <= Convert.ToInt32(Globals.Get(nativeControls, "Count")); index++)
             {
-                object native = ADXCommandBar.Invoke(nativeControls, "Item", BindingFlags.GetProperty, index);
-                if (Convert.ToString(ADXCommandBar.Get(native, "Tag")) == ControlTag)
+                object native = Globals.Invoke(nativeControls, "Item", BindingFlags.GetProperty, index);
+                if (Convert.ToString(Globals.Get(native, "Tag")) == ControlTag)
                     controlObj = native;
             }
             added = controlObj == null;
             if (added)
-                controlObj = ADXCommandBar.Invoke(nativeControls, "Add", BindingFlags.InvokeMethod, ControlType, Id, Missing.Value, before > 0 ? (object)before : Missing.Value, Temporary);
+                controlObj = Globals.Invoke(nativeControls, "Add", BindingFlags.InvokeMethod, ControlType, Id, Missing.Value, before > 0 ? (object)before : Missing.Value, Temporary);
             SetNative("Tag", ControlTag);
             if (!BuiltIn || caption.Length > 0)
                 SetNative("Caption", caption);
@@ -190,7 +190,7 @@ namespace ObroVik.MSO
             {
                 try
                 {
-                    ADXCommandBar.Invoke(controlObj, "Delete", BindingFlags.InvokeMethod);
+                    Globals.Invoke(controlObj, "Delete", BindingFlags.InvokeMethod);
                 }
                 catch (Exception e)
                 {
@@ -228,7 +228,7 @@ namespace ObroVik.MSO
                 return;
             try
             {
-                ADXCommandBar.Invoke(controlObj, property, BindingFlags.SetProperty, value);
+                Globals.Invoke(controlObj, property, BindingFlags.SetProperty, value);
             }
             catch (Exception e)
             {

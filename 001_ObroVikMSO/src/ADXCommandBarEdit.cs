@@ -33,7 +33,7 @@ namespace ObroVik.MSO
         [DefaultValue(""), Localizable(true)]
         public string Text
         {
-            get { return ControlObj == null ? text : Convert.ToString(ADXCommandBar.Get(ControlObj, "Text")); }
+            get { return ControlObj == null ? text : Convert.ToString(Globals.Get(ControlObj, "Text")); }
             set { text = value ?? string.Empty; SetNative("Text", text); }
         }
 

@@ -34,7 +34,7 @@ namespace ObroVik.MSO
 
         protected override void OnConnect()
         {
-            controls.Connect(Module, ADXCommandBar.Get(ControlObj, "Controls"));
+            controls.Connect(Module, Globals.Get(ControlObj, "Controls"));
         }
 
         internal override void Disconnect(bool remove)

@@ -48,8 +48,8 @@ namespace ObroVik.MSO
             object folder = null;
             try
             {
-                object store = ADXOutlookEventsConnection.Get(ADXOutlookEventsConnection.Get(module.HostApplication, "Session"), "DefaultStore");
-                folder = store.GetType().InvokeMember("GetRootFolder", BindingFlags.InvokeMethod, null, store, null);
+                object store = Globals.Get(Globals.Get(module.HostApplication, "Session"), "DefaultStore");
+                folder = Globals.Invoke(store, "GetRootFolder", BindingFlags.InvokeMethod);
             }
             catch (Exception e)
             {

@@ -22,20 +22,15 @@ namespace ObroVik.MSO
             this.events = events;
         }
 
-        internal static object Get(object source, string property)
-        {
-            return source.GetType().InvokeMember(property, BindingFlags.GetProperty, null, source, null);
-        }
-
         internal void Connect(object application)
         {
             Add(new ADXOutlookAppEvents_SinkHelper(module, events), application, false);
-            object explorers = Get(application, "Explorers");
+            object explorers = Globals.Get(application, "Explorers");
             Add(new ExplorersSink(this), explorers, true);
-            Add(new InspectorsSink(this), Get(application, "Inspectors"), true);
-            int count = Convert.ToInt32(Get(explorers, "Count"));
+            Add(new InspectorsSink(this), Globals.Get(application, "Inspectors"), true);
+            int count = Convert.ToInt32(Globals.Get(explorers, "Count"));
             for (int index = 1; index <= count; index++)
-                Add(new ExplorerSink(this), explorers.GetType().InvokeMember("Item", BindingFlags.InvokeMethod, null, explorers, new object[] { index }), true);
+                Add(new ExplorerSink(this), Globals.Invoke(explorers, "Item", BindingFlags.InvokeMethod, index), true);
         }
 
         private void Add(ADXEventSink sink, object source, bool own)
@@ -55,7 +50,7 @@ namespace ObroVik.MSO
         {
             try
             {
-                return module.GetFullFolderName(Get(Get(inspector, "CurrentItem"), "Parent"), false);
+                return module.GetFullFolderName(Globals.Get(Globals.Get(inspector, "CurrentItem"), "Parent"), false);
             }
             catch (Exception)
             {
@@ -276,7 +271,7 @@ namespace ObroVik.MSO
                 int itemClass = 0;
                 try
                 {
-                    itemClass = Convert.ToInt32(Get(Get(SourceObj, "CurrentItem"), "Class"));
+                    itemClass = Convert.ToInt32(Globals.Get(Globals.Get(SourceObj, "CurrentItem"), "Class"));
                 }
                 catch (Exception)
                 {

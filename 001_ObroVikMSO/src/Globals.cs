@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace ObroVik.MSO
@@ -10,6 +11,17 @@ namespace ObroVik.MSO
         {
             if (obj != null && Marshal.IsComObject(obj))
                 Marshal.ReleaseComObject(obj);
+        }
+
+        /// <summary>Calls a member of a host object late-bound, as a COM client calls it through IDispatch.</summary>
+        internal static object Invoke(object target, string name, BindingFlags flags, params object[] args)
+        {
+            return target.GetType().InvokeMember(name, flags, null, target, args);
+        }
+
+        internal static object Get(object target, string property)
+        {
+            return Invoke(target, property, BindingFlags.GetProperty);
         }
     }
 }
