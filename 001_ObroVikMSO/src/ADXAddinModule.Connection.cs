@@ -79,15 +79,20 @@ namespace ObroVik.MSO
 
         private void Raise(EventHandler handler)
         {
-            if (handler == null)
-                return;
+            if (handler != null)
+                RaiseEvent(this, () => handler(this, EventArgs.Empty));
+        }
+
+        /// <summary>Calls an event's handlers; their exception goes to DoError as the sender's.</summary>
+        internal void RaiseEvent(object sender, Action handlers)
+        {
             try
             {
-                handler(this, EventArgs.Empty);
+                handlers();
             }
             catch (Exception e)
             {
-                DoError(this, ADXExternalException.Wrap(e));
+                DoError(sender, ADXExternalException.Wrap(e));
             }
         }
 

@@ -44,15 +44,8 @@ namespace ObroVik.MSO
             if (taskPaneFactory == null)
                 return null;
             ADXTaskPaneAddEventArgs e = new ADXTaskPaneAddEventArgs(pane, false);
-            try
-            {
-                if (BeforeTaskPaneAdd != null)
-                    BeforeTaskPaneAdd(this, e);
-            }
-            catch (Exception ex)
-            {
-                DoError(this, ADXExternalException.Wrap(ex));
-            }
+            if (BeforeTaskPaneAdd != null)
+                RaiseEvent(this, () => BeforeTaskPaneAdd(this, e));
             if (e.Cancel)
                 return null;
             CustomTaskPane created;
@@ -65,15 +58,8 @@ namespace ObroVik.MSO
                 DoError(this, ex);
                 return null;
             }
-            try
-            {
-                if (AfterTaskPaneAdd != null)
-                    AfterTaskPaneAdd(pane, created.ContentControl);
-            }
-            catch (Exception ex)
-            {
-                DoError(this, ADXExternalException.Wrap(ex));
-            }
+            if (AfterTaskPaneAdd != null)
+                RaiseEvent(this, () => AfterTaskPaneAdd(pane, created.ContentControl));
             return created;
         }
 

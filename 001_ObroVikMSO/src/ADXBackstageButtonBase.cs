@@ -52,7 +52,8 @@ namespace ObroVik.MSO
 
         protected override void DoInternalAction(ADXRibbonOnActionEventArgs e)
         {
-            RaiseAction(OnClick, e);
+            if (OnClick != null)
+                RaiseEvent(() => OnClick(this, e));
         }
     }
 }

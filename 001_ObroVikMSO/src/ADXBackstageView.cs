@@ -44,26 +44,14 @@ namespace ObroVik.MSO
 
         internal void DoInternalOnShow(object context)
         {
-            Raise(OnShow, context);
+            if (OnShow != null)
+                RaiseEvent(() => OnShow(this, context));
         }
 
         internal void DoInternalOnHide(object context)
         {
-            Raise(OnHide, context);
-        }
-
-        private void Raise(ADXBackstageEventHandler handler, object context)
-        {
-            if (handler == null)
-                return;
-            try
-            {
-                handler(this, context);
-            }
-            catch (Exception ex)
-            {
-                DoError(ex);
-            }
+            if (OnHide != null)
+                RaiseEvent(() => OnHide(this, context));
         }
     }
 

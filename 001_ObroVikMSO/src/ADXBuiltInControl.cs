@@ -53,7 +53,7 @@ namespace ObroVik.MSO
             if (Action == null)
                 return;
             ADXCancelEventArgs e = new ADXCancelEventArgs(cancel);
-            RaiseEvent(() => Action(this, e));
+            Module.RaiseEvent(this, () => Action(this, e));
             cancel = e.Cancel;
         }
 

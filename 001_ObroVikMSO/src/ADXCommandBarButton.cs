@@ -55,7 +55,7 @@ namespace ObroVik.MSO
         internal void DoClick()
         {
             if (Click != null)
-                RaiseEvent(() => Click(this));
+                Module.RaiseEvent(this, () => Click(this));
         }
 
         /// <summary>The button's events as the host raises them.</summary>

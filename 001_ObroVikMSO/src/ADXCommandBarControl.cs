@@ -208,19 +208,6 @@ namespace ObroVik.MSO
                 sinks.Add(sink);
         }
 
-        /// <summary>Calls an event's handlers; their exception goes to the module's errors.</summary>
-        protected void RaiseEvent(Action handlers)
-        {
-            try
-            {
-                handlers();
-            }
-            catch (Exception e)
-            {
-                module.DoError(this, ADXExternalException.Wrap(e));
-            }
-        }
-
         /// <summary>Sets a property of the host's control while there is one; the host's refusal goes to the module's errors.</summary>
         protected void SetNative(string property, object value)
         {

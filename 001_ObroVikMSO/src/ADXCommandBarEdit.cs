@@ -56,7 +56,7 @@ namespace ObroVik.MSO
         internal void DoChange()
         {
             if (Change != null)
-                RaiseEvent(() => Change(this));
+                Module.RaiseEvent(this, () => Change(this));
         }
 
         /// <summary>The control's events as the host raises them.</summary>

@@ -57,16 +57,7 @@ namespace ObroVik.MSO
             }
             ADXOLParentFolderRequestEventArgs args = new ADXOLParentFolderRequestEventArgs(folder);
             if (OnParentFolderRequest != null)
-            {
-                try
-                {
-                    OnParentFolderRequest(this, args);
-                }
-                catch (Exception e)
-                {
-                    module.DoError(this, ADXExternalException.Wrap(e));
-                }
-            }
+                module.RaiseEvent(this, () => OnParentFolderRequest(this, args));
             parentFolder = args.ParentFolder;
             if (parentFolder == null)
                 return;

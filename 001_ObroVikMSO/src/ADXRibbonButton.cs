@@ -98,7 +98,8 @@ namespace ObroVik.MSO
 
         protected override void DoInternalAction(ADXRibbonOnActionEventArgs e)
         {
-            RaiseAction(OnClick, e);
+            if (OnClick != null)
+                RaiseEvent(() => OnClick(this, e));
         }
     }
 }

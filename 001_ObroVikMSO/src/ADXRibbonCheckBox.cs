@@ -59,7 +59,8 @@ namespace ObroVik.MSO
         protected override void DoInternalAction(ADXRibbonOnActionEventArgs e)
         {
             AsRibbon.Pressed = e.Pressed;
-            RaiseAction(OnClick, e);
+            if (OnClick != null)
+                RaiseEvent(() => OnClick(this, e));
         }
     }
 }

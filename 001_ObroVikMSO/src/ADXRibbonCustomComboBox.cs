@@ -58,7 +58,8 @@ namespace ObroVik.MSO
         protected override void DoInternalAction(ADXRibbonOnActionEventArgs e)
         {
             AsRibbon.Text = e.Text;
-            RaiseAction(OnChange, e);
+            if (OnChange != null)
+                RaiseEvent(() => OnChange(this, e));
         }
     }
 }

@@ -350,14 +350,12 @@ namespace ObroVik.MSO
         {
         }
 
-        /// <summary>Raises an action event of the control; a handler's exception goes to DoError.</summary>
-        internal void RaiseAction(ADXRibbonOnAction_EventHandler handler, ADXRibbonOnActionEventArgs e)
+        /// <summary>Calls an event's handlers; their exception goes to DoError.</summary>
+        internal void RaiseEvent(Action handlers)
         {
-            if (handler == null)
-                return;
             try
             {
-                handler(this, e);
+                handlers();
             }
             catch (Exception ex)
             {
