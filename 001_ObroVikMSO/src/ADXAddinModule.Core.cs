@@ -204,10 +204,7 @@ namespace ObroVik.MSO
         public string GetProgID()
         {
             if (string.IsNullOrEmpty(progID))
-            {
-                object[] attributes = GetType().GetCustomAttributes(typeof(ProgIdAttribute), false);
-                progID = attributes.Length > 0 ? ((ProgIdAttribute)attributes[0]).Value : GetType().FullName;
-            }
+                progID = Marshal.GenerateProgIdForType(GetType());
             return progID;
         }
 

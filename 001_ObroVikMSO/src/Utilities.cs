@@ -217,12 +217,6 @@ namespace ObroVik.Projects.Common
             }
         }
 
-        private static string GetProgID(Type type)
-        {
-            object[] attributes = type.GetCustomAttributes(typeof(ProgIdAttribute), false);
-            return attributes.Length > 0 ? ((ProgIdAttribute)attributes[0]).Value : type.FullName;
-        }
-
         /// <summary>
         /// Writes the COM class of a .NET type (its CLSID, or clsid when given) into the classes root
         /// of the given view: machine-wide for an administrator registration, else the user's.
@@ -230,7 +224,7 @@ namespace ObroVik.Projects.Common
         public void RegisterType(Type type, bool codeBase, bool adminRegistration, ADXTargetRegistryHive hive, bool isFromVS, string clsid)
         {
             string classID = string.IsNullOrEmpty(clsid) ? type.GUID.ToString("B").ToUpperInvariant() : clsid;
-            string progID = GetProgID(type);
+            string progID = Marshal.GenerateProgIdForType(type);
             using (ADXRegistryKey classes = OpenClassesRoot(adminRegistration, hive))
             {
                 using (ADXRegistryKey classKey = classes.CreateSubKey("CLSID\\" + classID))
@@ -270,7 +264,7 @@ namespace ObroVik.Projects.Common
                         classIDs.DeleteSubKey(classID, true);
                 }
                 if (deleteProgID)
-                    classes.DeleteSubKey(GetProgID(type), true);
+                    classes.DeleteSubKey(Marshal.GenerateProgIdForType(type), true);
             }
         }
 
