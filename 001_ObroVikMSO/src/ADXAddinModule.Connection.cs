@@ -16,7 +16,6 @@ namespace ObroVik.MSO
         void IDTExtensibility2.OnConnection(object Application, ext_ConnectMode ConnectMode, object AddInInst, ref Array custom)
         {
             hostApplication = Application;
-            addinInstance = AddInInst;
             try
             {
                 hostVersion = Convert.ToString(Globals.Get(Application, "Version"));
@@ -62,7 +61,6 @@ namespace ObroVik.MSO
                 ribbonUI = null;
             }
             hostApplication = null;
-            addinInstance = null;
         }
 
         /// <summary>The host whose application name (e.g. "Microsoft Excel", "Outlook") fits one of ADXConstants.adxOfficeAppNames.</summary>

@@ -25,7 +25,6 @@ namespace ObroVik.MSO
         #region fields
 
         private object hostApplication;
-        private object addinInstance;
         private string hostVersion = string.Empty;
         private ADXOfficeHostApp applicationType;
         private string progID;
@@ -104,24 +103,10 @@ namespace ObroVik.MSO
             get { return hostApplication; }
         }
 
-        /// <summary>The add-in object the host gave for the module (its COMAddIn), while connected.</summary>
-        [Browsable(false)]
-        public object AddinInstance
-        {
-            get { return addinInstance; }
-        }
-
         [Browsable(false)]
         public ADXOfficeHostApp HostType
         {
             get { return applicationType; }
-        }
-
-        /// <summary>The host's version as it reports it, e.g. "16.0".</summary>
-        [Browsable(false)]
-        public string HostVersion
-        {
-            get { return hostVersion; }
         }
 
         [Browsable(false)]

@@ -53,11 +53,6 @@ namespace ObroVik.MSO
             get { return key.Name; }
         }
 
-        internal RegistryKey Key
-        {
-            get { return key; }
-        }
-
         private string Combine(string name)
         {
             return path.Length == 0 ? name : path + "\\" + name;

@@ -38,13 +38,6 @@ namespace ObroVik.MSO
         [DefaultValue(true)]
         public bool Visible { get; set; } = true;
 
-        /// <summary>The task panes the host created for this pane, one per window.</summary>
-        [Browsable(false)]
-        public CustomTaskPane[] Instances
-        {
-            get { return instances.ToArray(); }
-        }
-
         internal void SetCollection(ADXTaskPaneCollection collection)
         {
             this.collection = collection;

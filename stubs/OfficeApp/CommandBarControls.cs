@@ -113,8 +113,6 @@ namespace OfficeApp
     /// <summary>A button: Execute clicks it; an add-in's handler may cancel a built-in command's own action.</summary>
     public class CommandBarButton : CommandBarControl
     {
-        public int Style { get; set; }
-        public int FaceId { get; set; }
         public object Picture { get; set; }
 
         /// <summary>How often the button's own (built-in) action ran.</summary>
@@ -153,11 +151,6 @@ namespace OfficeApp
         public void Clear()
         {
             items.Clear();
-        }
-
-        public string get_List(int Index)
-        {
-            return items[Index - 1];
         }
 
         /// <summary>The user types text (or picks an item of a drop-down list): Change is raised.</summary>
