@@ -26,8 +26,6 @@ namespace Microsoft.Office.Core
     [ComVisible(true), Guid("000C033B-0000-0000-C000-000000000046")]
     public interface CustomTaskPane
     {
-        string Title { get; }
-        object Window { get; }
         bool Visible { get; set; }
         object ContentControl { get; }
         int Height { get; set; }
@@ -44,12 +42,10 @@ namespace Microsoft.Office.Core
         CustomTaskPane CreateCTP(string CTPAxID, string CTPTitle, object CTPParentWindow);
     }
 
-    /// <summary>The events of a task pane.</summary>
+    /// <summary>The events of a task pane, named by the add-in library's declaration of them; it calls no member.</summary>
     [ComVisible(true), Guid("000C033C-0000-0000-C000-000000000046")]
     public interface _CustomTaskPaneEvents
     {
-        void VisibleStateChange(CustomTaskPane CustomTaskPaneInst);
-        void DockPositionStateChange(CustomTaskPane CustomTaskPaneInst);
     }
 
     /// <summary>Named by the add-in library's declaration of the task pane's event interface; it calls no member.</summary>
