@@ -18,14 +18,14 @@ namespace ObroVik.MSO
         private readonly List<ADXBuiltInControl> builtInControls = new List<ADXBuiltInControl>();
         private readonly List<ADXEventSink> commandBarSinks = new List<ADXEventSink>();
 
-        private void ConnectCommandBars(bool connect)
+        private void ConnectCommandBars(bool connect, List<IComponent> components)
         {
             if (!connect)
             {
                 DisconnectCommandBars();
                 return;
             }
-            foreach (IComponent component in GetComponents())
+            foreach (IComponent component in components)
             {
                 if (component is ADXCommandBar)
                     cmdByIndex.Add(component);

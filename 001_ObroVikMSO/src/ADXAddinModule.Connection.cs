@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
@@ -106,20 +107,16 @@ namespace ObroVik.MSO
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object value = field.GetValue(this);
-                    IEnumerable<IComponent> found = value is IContainer ? (IEnumerable<IComponent>)new List<IComponent>(ToArray(((IContainer)value).Components)) : new IComponent[] { value as IComponent };
-                    foreach (IComponent component in found)
+                    ICollection found = value is IContainer ? (ICollection)((IContainer)value).Components : new object[] { value };
+                    foreach (object item in found)
+                    {
+                        IComponent component = item as IComponent;
                         if (component != null && component != this && !components.Contains(component))
                             components.Add(component);
+                    }
                 }
             }
             return components;
-        }
-
-        private static IComponent[] ToArray(ComponentCollection collection)
-        {
-            IComponent[] result = new IComponent[collection.Count];
-            collection.CopyTo(result, 0);
-            return result;
         }
 
         /// <summary>
@@ -133,7 +130,8 @@ namespace ObroVik.MSO
             foreach (IDisposable connection in appEventConnections)
                 connection.Dispose();
             appEventConnections.Clear();
-            foreach (IComponent component in GetComponents())
+            List<IComponent> components = GetComponents();
+            foreach (IComponent component in components)
             {
                 if (component is ADXBaseAppEvents)
                 {
@@ -147,7 +145,7 @@ namespace ObroVik.MSO
                 if (ribbon != null && ribbon.Collection == null)
                     RegisterRibbonControl(ribbon, connect);
             }
-            ConnectCommandBars(connect);
+            ConnectCommandBars(connect, components);
         }
 
         /// <summary>
