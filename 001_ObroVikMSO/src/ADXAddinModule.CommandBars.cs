@@ -154,19 +154,19 @@ namespace ObroVik.MSO
             AdviseWindows(new InspectorSink(this, itemClass), inspector);
         }
 
-        /// <summary>The OlItemType of an item's Class (olMail 43 is olMailItem 0, ...); -1 for another class.</summary>
+        /// <summary>The OlItemType of an item's Class (olMail is olMailItem, ...); -1 for another class.</summary>
         private static int GetOlItemType(int itemClass)
         {
             switch ((OutlookNativeObjectClasses)itemClass)
             {
-                case OutlookNativeObjectClasses.olMail: return 0;
-                case OutlookNativeObjectClasses.olAppointment: return 1;
-                case OutlookNativeObjectClasses.olContact: return 2;
-                case OutlookNativeObjectClasses.olTask: return 3;
-                case OutlookNativeObjectClasses.olJournal: return 4;
-                case OutlookNativeObjectClasses.olNote: return 5;
-                case OutlookNativeObjectClasses.olPost: return 6;
-                case OutlookNativeObjectClasses.olDistributionList: return 7;
+                case OutlookNativeObjectClasses.olMail: return (int)OlItemType.olMailItem;
+                case OutlookNativeObjectClasses.olAppointment: return (int)OlItemType.olAppointmentItem;
+                case OutlookNativeObjectClasses.olContact: return (int)OlItemType.olContactItem;
+                case OutlookNativeObjectClasses.olTask: return (int)OlItemType.olTaskItem;
+                case OutlookNativeObjectClasses.olJournal: return (int)OlItemType.olJournalItem;
+                case OutlookNativeObjectClasses.olNote: return (int)OlItemType.olNoteItem;
+                case OutlookNativeObjectClasses.olPost: return (int)OlItemType.olPostItem;
+                case OutlookNativeObjectClasses.olDistributionList: return (int)OlItemType.olDistributionListItem;
                 default: return -1;
             }
         }

@@ -27,7 +27,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 1; }
+            get { return (int)MsoControlType.msoControlButton; }
         }
 
         [DefaultValue(null)]

@@ -20,7 +20,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 1; }
+            get { return (int)MsoControlType.msoControlButton; }
         }
     }
 }

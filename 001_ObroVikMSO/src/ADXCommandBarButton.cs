@@ -25,7 +25,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 1; }
+            get { return (int)MsoControlType.msoControlButton; }
         }
 
         /// <summary>The images the button's Image indexes.</summary>

@@ -24,7 +24,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 4; }
+            get { return (int)MsoControlType.msoControlComboBox; }
         }
 
         [Localizable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]

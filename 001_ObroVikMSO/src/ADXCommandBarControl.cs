@@ -41,7 +41,7 @@ namespace ObroVik.MSO
             container.Add(this);
         }
 
-        /// <summary>The host's control type (msoControlButton 1, Edit 2, DropDown 3, ComboBox 4, Popup 10).</summary>
+        /// <summary>The host's control type, an MsoControlType.</summary>
         protected abstract int ControlType { get; }
 
         [DefaultValue(1), Description("1 for a control of the module's own, else the Id of the host's built-in command.")]

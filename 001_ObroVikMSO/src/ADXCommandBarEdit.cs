@@ -26,7 +26,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 2; }
+            get { return (int)MsoControlType.msoControlEdit; }
         }
 
         /// <summary>The control's text: the host's while the control is connected.</summary>

@@ -23,7 +23,7 @@ namespace ObroVik.MSO
 
         protected override int ControlType
         {
-            get { return 10; }
+            get { return (int)MsoControlType.msoControlPopup; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
