@@ -49,24 +49,14 @@ static MSIHANDLE new_handle(int kind, gpointer obj)
     MsiObject *o = g_new0(MsiObject, 1);
     o->kind = kind;
     o->obj = obj;
-    if (!handles) {
-        handles = g_ptr_array_new();
+    if (!handles)
         atexit(close_all);
-    }
-    for (guint i = 0; i < handles->len; i++)
-        if (!g_ptr_array_index(handles, i)) {
-            g_ptr_array_index(handles, i) = o;
-            return i + 1;
-        }
-    g_ptr_array_add(handles, o);
-    return handles->len;
+    return handle_add(&handles, o);
 }
 
 static MsiObject *get(MSIHANDLE h, int kind)
 {
-    if (!handles || h == 0 || h > handles->len)
-        return NULL;
-    MsiObject *o = g_ptr_array_index(handles, h - 1);
+    MsiObject *o = handle_object(handles, h);
     return o && o->kind == kind ? o : NULL;
 }
 
@@ -77,9 +67,9 @@ static char *utf8(const gunichar2 *s)
 
 uint32_t MsiCloseHandle(MSIHANDLE h)
 {
-    if (!handles || h == 0 || h > handles->len || !g_ptr_array_index(handles, h - 1))
+    MsiObject *o = handle_object(handles, h);
+    if (!o)
         return ERROR_INVALID_HANDLE;
-    MsiObject *o = g_ptr_array_index(handles, h - 1);
     g_ptr_array_index(handles, h - 1) = NULL;
     if (o->obj)
         g_object_unref(o->obj);

@@ -28,7 +28,7 @@ enum { WM_QUIT = 0x12, WM_COPYDATA = 0x4A };
 typedef struct { pid_t pid; char *sock; int fd; WNDPROC proc; } Window;
 
 char winstub_user32[] = "user32.dll";
-static GPtrArray *windows; /* a HWND is an index into it plus 1 */
+static GPtrArray *windows; /* the windows by HWND, see handle_object */
 static GHashTable *classes; /* class name -> WNDPROC */
 static gboolean quitting;
 /* The window table and the classes are shared by the process's threads, as user32's are. */
@@ -40,19 +40,15 @@ static void *add_window(pid_t pid, char *sock, int fd, WNDPROC proc)
     Window *w = g_new0(Window, 1);
     *w = (Window){ pid, sock, fd, proc };
     G_LOCK(table);
-    if (!windows)
-        windows = g_ptr_array_new();
-    g_ptr_array_add(windows, w);
-    void *hwnd = GUINT_TO_POINTER(windows->len);
+    void *hwnd = GUINT_TO_POINTER(handle_add(&windows, w));
     G_UNLOCK(table);
     return hwnd;
 }
 
 static Window *window(void *hwnd)
 {
-    guint i = GPOINTER_TO_UINT(hwnd);
     G_LOCK(table);
-    Window *w = windows && i > 0 && i <= windows->len ? g_ptr_array_index(windows, i - 1) : NULL;
+    Window *w = handle_object(windows, GPOINTER_TO_UINT(hwnd));
     G_UNLOCK(table);
     return w;
 }
