@@ -65,6 +65,26 @@ static char *utf8(const gunichar2 *s)
     return s ? g_utf16_to_utf8(s, -1, NULL, NULL, NULL) : NULL;
 }
 
+/* Gives text (length units of unit bytes) as msi.dll does: buffer holds *size units and gets the
+ * text, cut to fit with its terminating zero; *size gets the length, ERROR_MORE_DATA when it did
+ * not fit. */
+static uint32_t copy_out(void *buffer, uint32_t *size, const void *text, size_t length, size_t unit)
+{
+    uint32_t error = ERROR_SUCCESS;
+    if (buffer && size) {
+        if (length >= *size)
+            error = ERROR_MORE_DATA;
+        if (*size > 0) {
+            size_t n = MIN(length, *size - 1);
+            memcpy(buffer, text, n * unit);
+            memset((char *)buffer + n * unit, 0, unit);
+        }
+    }
+    if (size)
+        *size = length;
+    return error;
+}
+
 uint32_t MsiCloseHandle(MSIHANDLE h)
 {
     MsiObject *o = handle_object(handles, h);
@@ -172,16 +192,7 @@ uint32_t MsiSummaryInfoGetPropertyA(MSIHANDLE h, uint32_t id, uint32_t *type, in
     if (t != LIBMSI_PROPERTY_TYPE_STRING)
         return ERROR_SUCCESS;
     const char *s = libmsi_summary_info_get_string(si, id, NULL);
-    size_t len = s ? strlen(s) : 0;
-    if (value && valueSize) {
-        if (len >= *valueSize)
-            error = ERROR_MORE_DATA;
-        if (*valueSize > 0)
-            g_strlcpy(value, s ? s : "", *valueSize);
-    }
-    if (valueSize)
-        *valueSize = len;
-    return error;
+    return copy_out(value, valueSize, s, s ? strlen(s) : 0, 1);
 }
 
 uint32_t MsiSummaryInfoSetPropertyA(MSIHANDLE h, uint32_t id, uint32_t type, int32_t intValue,
@@ -296,18 +307,7 @@ uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szVal
     char *s = field <= libmsi_record_get_field_count(rec) ? libmsi_record_get_string(rec, field) : NULL;
     glong len = 0;
     gunichar2 *text = g_utf8_to_utf16(s ? s : "", -1, NULL, &len, NULL);
-    uint32_t error = ERROR_SUCCESS;
-    if (szValueBuf) {
-        if ((uint32_t)len >= *pcchValueBuf)
-            error = ERROR_MORE_DATA;
-        if (*pcchValueBuf > 0) {
-            uint32_t n = error == ERROR_MORE_DATA ? *pcchValueBuf - 1 : (uint32_t)len;
-            memcpy(szValueBuf, text, n * sizeof(gunichar2));
-            szValueBuf[n] = 0;
-        }
-    }
-    if (pcchValueBuf)
-        *pcchValueBuf = len;
+    uint32_t error = copy_out(szValueBuf, pcchValueBuf, text, len, sizeof(gunichar2));
     g_free(text);
     g_free(s);
     return error;
