@@ -101,45 +101,34 @@ uint32_t MsiCloseHandle(MSIHANDLE h)
     return ERROR_SUCCESS;
 }
 
-/* szPersist is one of the MSIDBOPEN_ values or the path of the file to commit to. */
+/* szPersist is MSIDBOPEN_READONLY (0) or MSIDBOPEN_TRANSACT (1), the modes the callers give; a commit
+ * writes the file that was opened. */
 uint32_t MsiOpenDatabaseW(const gunichar2 *path, const gunichar2 *persist, MSIHANDLE *phDatabase)
 {
-    static const guint modes[] = { LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT, 0,
-                                   LIBMSI_DB_FLAGS_CREATE | LIBMSI_DB_FLAGS_TRANSACT, LIBMSI_DB_FLAGS_CREATE };
-    if (!path || !phDatabase)
-        return ERROR_INVALID_PARAMETER;
+    static const guint modes[] = { LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT };
     uintptr_t mode = (uintptr_t)persist;
+    if (!path || !phDatabase || mode >= G_N_ELEMENTS(modes))
+        return ERROR_INVALID_PARAMETER;
     char *file = utf8(path);
-    char *out = mode < G_N_ELEMENTS(modes) ? NULL : utf8(persist);
-    LibmsiDatabase *db = libmsi_database_new(file, out ? LIBMSI_DB_FLAGS_TRANSACT : modes[mode], out, NULL);
+    LibmsiDatabase *db = libmsi_database_new(file, modes[mode], NULL, NULL);
     if (!db) {
         g_free(file);
-        g_free(out);
         return ERROR_OPEN_FAILED;
     }
     *phDatabase = new_handle(KIND_DATABASE, db);
     MsiObject *o = get(*phDatabase, KIND_DATABASE);
-    o->path = out ? out : file;
-    if (out)
-        g_free(file);
+    o->path = file;
     o->storages = g_hash_table_new_full(g_str_hash, g_str_equal, g_free, (GDestroyNotify)g_bytes_unref);
     return ERROR_SUCCESS;
 }
 
+/* The summary of an open database (no caller gives szDatabasePath instead). */
 uint32_t MsiGetSummaryInformationA(MSIHANDLE hDatabase, const char *path, uint32_t updateCount, MSIHANDLE *phSummaryInfo)
 {
     MsiObject *d = get(hDatabase, KIND_DATABASE);
-    LibmsiDatabase *db;
-    if (d)
-        db = g_object_ref((LibmsiDatabase *)d->obj);
-    else if (hDatabase == 0 && path)
-        db = libmsi_database_new(path, updateCount ? LIBMSI_DB_FLAGS_TRANSACT : LIBMSI_DB_FLAGS_READONLY, NULL, NULL);
-    else
+    if (!d)
         return ERROR_INVALID_HANDLE;
-    if (!db)
-        return ERROR_OPEN_FAILED;
-    LibmsiSummaryInfo *si = libmsi_summary_info_new(db, updateCount, NULL);
-    g_object_unref(db);
+    LibmsiSummaryInfo *si = libmsi_summary_info_new((LibmsiDatabase *)d->obj, updateCount, NULL);
     if (!si)
         return ERROR_FUNCTION_FAILED;
     *phSummaryInfo = new_handle(KIND_SUMMARY, si);
