@@ -60,11 +60,37 @@ static char *window_folder(void)
     return dir;
 }
 
+/* A window's name, "<class>,<title>": part i of it (0: class, 1: title), unescaped; NULL if it has none. */
+static char *name_part(const char *name, int i)
+{
+    char **parts = g_strsplit(name, ",", 2);
+    char *text = parts[0] && parts[1] ? g_uri_unescape_string(parts[i], NULL) : NULL;
+    g_strfreev(parts);
+    return text;
+}
+
+/* Copies text into buffer, cut to fit with its terminating zero; the characters copied. */
+static int copy_text(char *buffer, int bufferMax, const char *text)
+{
+    if (!buffer || bufferMax <= 0)
+        return 0;
+    return MIN(g_strlcpy(buffer, text, bufferMax), (size_t)bufferMax - 1);
+}
+
+/* A Unix stream socket and the address of path in a; -1 when path is too long for one. */
+static int unix_socket(const char *path, struct sockaddr_un *a)
+{
+    *a = (struct sockaddr_un){ .sun_family = AF_UNIX };
+    if (strlen(path) >= sizeof a->sun_path)
+        return -1;
+    strcpy(a->sun_path, path);
+    return socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
+}
+
 static int connect_to(const char *path, pid_t *pid)
 {
-    struct sockaddr_un a = { .sun_family = AF_UNIX };
-    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
-    g_strlcpy(a.sun_path, path, sizeof a.sun_path);
+    struct sockaddr_un a;
+    int fd = unix_socket(path, &a);
     if (fd < 0 || connect(fd, (struct sockaddr *)&a, sizeof a) != 0) {
         if (fd >= 0)
             close(fd);
@@ -109,11 +135,11 @@ uint32_t GetWindowThreadProcessId(void *hwnd, uint32_t *processId)
 int LoadStringA(void *instance, uint32_t id, char *buffer, int bufferMax)
 {
     static const struct { uint32_t id; const char *text; } table[] = { { 805, "&Yes" }, { 806, "&No" } };
-    if (instance != winstub_user32 || !buffer || bufferMax <= 0)
+    if (instance != winstub_user32)
         return 0;
     for (size_t i = 0; i < G_N_ELEMENTS(table); i++)
         if (table[i].id == id)
-            return MIN(g_strlcpy(buffer, table[i].text, bufferMax), (size_t)bufferMax - 1);
+            return copy_text(buffer, bufferMax, table[i].text);
     return 0;
 }
 
@@ -127,9 +153,8 @@ static void each_window(const char *className, const char *windowName, WNDENUMPR
     GDir *d = g_dir_open(dir, 0, NULL);
     int more = 1;
     for (const char *entry; more && d && (entry = g_dir_read_name(d));) {
-        char **parts = g_strsplit(entry, ",", 2);
-        char *cls = g_uri_unescape_string(parts[0], NULL);
-        char *title = parts[1] ? g_uri_unescape_string(parts[1], NULL) : NULL;
+        char *cls = name_part(entry, 0);
+        char *title = name_part(entry, 1);
         pid_t pid = getpid();
         char *sock = g_build_filename(dir, entry, NULL);
         void *found = NULL;
@@ -154,7 +179,6 @@ static void each_window(const char *className, const char *windowName, WNDENUMPR
         g_free(sock);
         g_free(cls);
         g_free(title);
-        g_strfreev(parts);
     }
     if (d)
         g_dir_close(d);
@@ -183,35 +207,43 @@ int EnumChildWindows(void *parent, WNDENUMPROC proc, intptr_t lParam)
 }
 
 /* Part i (0: class, 1: title) of window hwnd's name into buffer; its length. */
-static int name_part(void *hwnd, int i, char *buffer, int bufferMax)
+static int window_name(void *hwnd, int i, char *buffer, int bufferMax)
 {
     Window *w = window(hwnd);
-    if (!buffer || bufferMax <= 0)
-        return 0;
-    char *base = w && w->sock ? g_path_get_basename(w->sock) : g_strdup("");
-    char **parts = g_strsplit(base, ",", 2);
-    char *text = parts[0] && parts[i] ? g_uri_unescape_string(parts[i], NULL) : g_strdup("");
-    int length = MIN(g_strlcpy(buffer, text, bufferMax), (size_t)bufferMax - 1);
+    char *base = w && w->sock ? g_path_get_basename(w->sock) : NULL;
+    char *text = base ? name_part(base, i) : NULL;
+    int length = copy_text(buffer, bufferMax, text ? text : "");
     g_free(text);
-    g_strfreev(parts);
     g_free(base);
     return length;
 }
 
 int GetClassNameA(void *hwnd, char *className, int maxCount)
 {
-    return name_part(hwnd, 0, className, maxCount);
+    return window_name(hwnd, 0, className, maxCount);
 }
 
 int GetWindowTextA(void *hwnd, char *text, int maxCount)
 {
-    return name_part(hwnd, 1, text, maxCount);
+    return window_name(hwnd, 1, text, maxCount);
 }
 
 /* The same name gives the same message in every process: one of 0xC000 to 0xFFFF. */
 uint32_t RegisterWindowMessageA(const char *name)
 {
     return name && *name ? 0xC000 + g_str_hash(name) % 0x4000 : 0;
+}
+
+/* Writes the message rq, then its rq->cbData bytes of data, to window w's socket; with result, waits
+ * for the window procedure's answer. */
+static gboolean deliver(Window *w, Request *rq, void *data, int64_t *result)
+{
+    int fd = w && w->sock ? connect_to(w->sock, NULL) : -1;
+    gboolean ok = fd >= 0 && io_all(fd, rq, sizeof *rq, TRUE) && (!rq->cbData || io_all(fd, data, rq->cbData, TRUE)) &&
+                  (!result || io_all(fd, result, sizeof *result, FALSE));
+    if (fd >= 0)
+        close(fd);
+    return ok;
 }
 
 intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
@@ -224,24 +256,15 @@ intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lPara
     COPYDATASTRUCT *cds = msg == WM_COPYDATA ? (COPYDATASTRUCT *)lParam : NULL;
     Request rq = { msg, (int32_t)wParam, cds ? (int64_t)cds->dwData : lParam, cds ? cds->cbData : 0 };
     int64_t result = 0;
-    int fd = w->sock ? connect_to(w->sock, NULL) : -1;
-    if (fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE) && (!rq.cbData || io_all(fd, cds->lpData, rq.cbData, TRUE)))
-        io_all(fd, &result, sizeof result, FALSE);
-    if (fd >= 0)
-        close(fd);
+    deliver(w, &rq, cds ? cds->lpData : NULL, &result);
     return (intptr_t)result;
 }
 
 /* Writes the message to the window's socket and returns: its process serves it later. */
 int PostMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
 {
-    Window *w = window(hwnd);
     Request rq = { msg, (int32_t)wParam, lParam, 0 };
-    int fd = w && w->sock ? connect_to(w->sock, NULL) : -1;
-    int posted = fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE);
-    if (fd >= 0)
-        close(fd);
-    return posted;
+    return deliver(window(hwnd), &rq, NULL, NULL);
 }
 
 /* No message has a default action here. */
@@ -280,15 +303,12 @@ void *CreateWindowExA(uint32_t exStyle, const char *className, const char *windo
     g_free(cls);
     g_free(title);
     g_free(name);
-    struct sockaddr_un a = { .sun_family = AF_UNIX };
-    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
-    if (fd < 0 || strlen(sock) >= sizeof a.sun_path) {
-        if (fd >= 0)
-            close(fd);
+    struct sockaddr_un a;
+    int fd = unix_socket(sock, &a);
+    if (fd < 0) {
         g_free(sock);
         return NULL;
     }
-    strcpy(a.sun_path, sock);
     g_unlink(sock);
     if (bind(fd, (struct sockaddr *)&a, sizeof a) != 0 || listen(fd, 16) != 0) {
         close(fd);
