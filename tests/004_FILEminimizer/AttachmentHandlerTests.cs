@@ -40,7 +40,7 @@ namespace ObroVik.Tests.FILEminimizer
             File.WriteAllText(Path.Combine(ConfigDir, "fmpath.cfg"), Optimizer + "/");
             Directory.CreateDirectory(Temp);
             Directory.CreateDirectory(Optimizer);
-            foreach (string f in new[] { "FILEminimizer.exe", "FILEminimizer.exe.config", "libwinstub.so" })
+            foreach (string f in new[] { "FILEminimizer.exe", "libwinstub.so" })
                 File.Copy(Run.Exe("stubs/Optimizer", f), Path.Combine(Optimizer, f));
             int n = 200;
             while (File.Exists("/tmp/.X" + n + "-lock"))
