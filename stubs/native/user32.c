@@ -2,7 +2,7 @@
  * named "<class>,<title>" (both URI-escaped) in the folder winstub-windows of the user's runtime
  * folder, so FindWindowA, EnumChildWindows and SendMessageA reach a window of another process;
  * SendMessageA waits for the window procedure's answer, as on Windows, PostMessageA does not. The
- * window's process serves sent and posted messages inside GetMessageA and PeekMessageA.
+ * window's process serves sent and posted messages inside PeekMessageA.
  * RegisterWindowMessageA gives a name the same number in every process. GetForegroundWindow gives a
  * window of the caller's parent process, and LoadStringA reads the entries of user32's string table
  * that the project's code loads. */
@@ -23,17 +23,15 @@ typedef struct { uintptr_t dwData; uint32_t cbData; void *lpData; } COPYDATASTRU
 /* What SendMessageA writes to a window's socket, followed by cbData bytes; the answer is an int64. */
 typedef struct { uint32_t msg; int32_t wParam; int64_t lParam; uint32_t cbData; } Request;
 
-enum { WM_QUIT = 0x12, WM_COPYDATA = 0x4A };
+enum { WM_COPYDATA = 0x4A };
 
 typedef struct { pid_t pid; char *sock; int fd; WNDPROC proc; } Window;
 
 char winstub_user32[] = "user32.dll";
 static GPtrArray *windows; /* the windows by HWND, see handle_object */
 static GHashTable *classes; /* class name -> WNDPROC */
-static gboolean quitting;
 /* The window table and the classes are shared by the process's threads, as user32's are. */
 G_LOCK_DEFINE_STATIC(table);
-static int quit_code;
 
 static void *add_window(pid_t pid, char *sock, int fd, WNDPROC proc)
 {
@@ -330,12 +328,6 @@ int DestroyWindow(void *hwnd)
     return 1;
 }
 
-void PostQuitMessage(int exitCode)
-{
-    quitting = TRUE;
-    quit_code = exitCode;
-}
-
 /* Serves one message sent to window i on connection fd. */
 static void serve(guint i, int fd)
 {
@@ -353,9 +345,9 @@ static void serve(guint i, int fd)
     g_free(data);
 }
 
-/* Serves the messages sent or posted to this process's windows that are waiting or come within
- * timeout ms (-1: no limit); how many, or -1 when there is no window to wait on. */
-static int pump(int timeout)
+/* Serves the messages sent or posted to this process's windows that are waiting; how many, or -1
+ * when there is no window. */
+static int pump(void)
 {
     GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
     GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
@@ -370,7 +362,7 @@ static int pump(int timeout)
         }
     }
     G_UNLOCK(table);
-    if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, timeout) < 0)
+    if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, 0) < 0)
         served = -1;
     for (guint k = 0; served >= 0 && k < fds->len; k++)
         if (g_array_index(fds, struct pollfd, k).revents & POLLIN) {
@@ -386,23 +378,11 @@ static int pump(int timeout)
     return served;
 }
 
-/* Nothing is handed out but WM_QUIT: this serves messages until PostQuitMessage, then returns 0. */
-int GetMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax)
-{
-    while (!quitting)
-        if (pump(-1) < 0)
-            return -1;
-    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
-    return 0;
-}
-
-/* Serves the messages that are waiting without blocking; hands out WM_QUIT after PostQuitMessage. */
+/* Serves the messages that are waiting, without blocking; none is handed out (no caller posts any
+ * message to its own queue). */
 int PeekMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax, uint32_t removeMsg)
 {
-    while (!quitting && pump(0) > 0)
+    while (pump() > 0)
         ;
-    if (!quitting)
-        return 0;
-    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
-    return 1;
+    return 0;
 }
