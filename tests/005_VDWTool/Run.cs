@@ -8,11 +8,10 @@ namespace ObroVik.Tests
     /// <summary>Starts a built program of this repository from its own bin folder, as a user would.</summary>
     static class Run
     {
-        public static string Exe(string part, string name)
-        {
-            string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
-            return Path.Combine(root, part, "bin", "Debug", name);
-        }
+        /// <summary>The repository's root folder.</summary>
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
+
+        public static string Exe(string part, string name) => Path.Combine(Root, part, "bin", "Debug", name);
 
         public static Process Start(string file, string args, string dir, IDictionary<string, string> env = null)
         {
