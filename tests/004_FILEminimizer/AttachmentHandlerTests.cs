@@ -62,21 +62,21 @@ namespace ObroVik.Tests.FILEminimizer
             Directory.Delete(dir, true);
         }
 
-        void Attach(string name, int size)
+        static byte[] Bytes(int size)
         {
             var bytes = new byte[size];
             new Random(size).NextBytes(bytes);
-            File.WriteAllBytes(Path.Combine(Temp, name), bytes);
+            return bytes;
         }
+
+        void Attach(string name, int size) => File.WriteAllBytes(InTemp(name), Bytes(size));
 
         void Zip(string name, string entry, int size)
         {
-            var bytes = new byte[size];
-            new Random(size).NextBytes(bytes);
             using (var zip = new Ionic.Zip.ZipFile())
             {
-                zip.AddEntry(entry, bytes);
-                zip.Save(Path.Combine(Temp, name));
+                zip.AddEntry(entry, Bytes(size));
+                zip.Save(InTemp(name));
             }
         }
 

@@ -10,10 +10,9 @@ namespace ObroVik.Tests.VDWTool
 
         public void Dispose() => Directory.Delete(dir, true);
 
-        string Msi(string name, string template)
+        void Msi(string name, string template)
         {
             Assert.Equal(0, Run.Program("msibuild", name + " -s Demo Me \"" + template + "\" {11111111-2222-3333-4444-555555555555}", dir, out string o));
-            return name;
         }
 
         int Tool(string args, out string output) => Run.Program(Run.Exe("005_VDWTool", "VDWTool.exe"), args, dir, out output);
