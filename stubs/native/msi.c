@@ -272,19 +272,25 @@ uintptr_t MsiCreateRecord(uint32_t cParams)
     return new_handle(KIND_RECORD, libmsi_record_new(cParams));
 }
 
-uint32_t MsiRecordSetStringW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *value)
+/* Sets a field of a record through set, from UTF-16 text: the string, or the file a stream is read from. */
+static uint32_t set_field(MSIHANDLE hRecord, uint32_t field, const gunichar2 *text,
+                          gboolean (*set)(LibmsiRecord *, guint, const gchar *))
 {
     MsiObject *r = get(hRecord, KIND_RECORD);
     if (!r)
         return ERROR_INVALID_HANDLE;
-    char *s = utf8(value);
-    gboolean ok = libmsi_record_set_string((LibmsiRecord *)r->obj, field, s);
+    char *s = utf8(text);
+    gboolean ok = set((LibmsiRecord *)r->obj, field, s);
     g_free(s);
     return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
 }
 
-/* A field as text (an integer in decimal, a null field empty) in UTF-16; *pcchValueBuf holds the
- * buffer's size in characters and gets the text's length, ERROR_MORE_DATA when it does not fit. */
+uint32_t MsiRecordSetStringW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *value)
+{
+    return set_field(hRecord, field, value, libmsi_record_set_string);
+}
+
+/* A field as text (an integer in decimal, a null field empty) in UTF-16, given out as copy_out does. */
 uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szValueBuf, uint32_t *pcchValueBuf)
 {
     MsiObject *r = get(hRecord, KIND_RECORD);
@@ -304,13 +310,7 @@ uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szVal
 
 uint32_t MsiRecordSetStreamW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *filePath)
 {
-    MsiObject *r = get(hRecord, KIND_RECORD);
-    if (!r)
-        return ERROR_INVALID_HANDLE;
-    char *s = utf8(filePath);
-    gboolean ok = s && libmsi_record_load_stream((LibmsiRecord *)r->obj, field, s);
-    g_free(s);
-    return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
+    return filePath ? set_field(hRecord, field, filePath, libmsi_record_load_stream) : ERROR_INVALID_PARAMETER;
 }
 
 /* Only rows of _Storages are modified here: Name (field 1) and Data (field 2) are kept with
