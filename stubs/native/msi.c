@@ -49,24 +49,14 @@ static MSIHANDLE new_handle(int kind, gpointer obj)
     MsiObject *o = g_new0(MsiObject, 1);
     o->kind = kind;
     o->obj = obj;
-    if (!handles) {
-        handles = g_ptr_array_new();
+    if (!handles)
         atexit(close_all);
-    }
-    for (guint i = 0; i < handles->len; i++)
-        if (!g_ptr_array_index(handles, i)) {
-            g_ptr_array_index(handles, i) = o;
-            return i + 1;
-        }
-    g_ptr_array_add(handles, o);
-    return handles->len;
+    return handle_add(&handles, o);
 }
 
 static MsiObject *get(MSIHANDLE h, int kind)
 {
-    if (!handles || h == 0 || h > handles->len)
-        return NULL;
-    MsiObject *o = g_ptr_array_index(handles, h - 1);
+    MsiObject *o = handle_object(handles, h);
     return o && o->kind == kind ? o : NULL;
 }
 
@@ -75,11 +65,31 @@ static char *utf8(const gunichar2 *s)
     return s ? g_utf16_to_utf8(s, -1, NULL, NULL, NULL) : NULL;
 }
 
+/* Gives text (length units of unit bytes) as msi.dll does: buffer holds *size units and gets the
+ * text, cut to fit with its terminating zero; *size gets the length, ERROR_MORE_DATA when it did
+ * not fit. */
+static uint32_t copy_out(void *buffer, uint32_t *size, const void *text, size_t length, size_t unit)
+{
+    uint32_t error = ERROR_SUCCESS;
+    if (buffer && size) {
+        if (length >= *size)
+            error = ERROR_MORE_DATA;
+        if (*size > 0) {
+            size_t n = MIN(length, *size - 1);
+            memcpy(buffer, text, n * unit);
+            memset((char *)buffer + n * unit, 0, unit);
+        }
+    }
+    if (size)
+        *size = length;
+    return error;
+}
+
 uint32_t MsiCloseHandle(MSIHANDLE h)
 {
-    if (!handles || h == 0 || h > handles->len || !g_ptr_array_index(handles, h - 1))
+    MsiObject *o = handle_object(handles, h);
+    if (!o)
         return ERROR_INVALID_HANDLE;
-    MsiObject *o = g_ptr_array_index(handles, h - 1);
     g_ptr_array_index(handles, h - 1) = NULL;
     if (o->obj)
         g_object_unref(o->obj);
@@ -91,45 +101,34 @@ uint32_t MsiCloseHandle(MSIHANDLE h)
     return ERROR_SUCCESS;
 }
 
-/* szPersist is one of the MSIDBOPEN_ values or the path of the file to commit to. */
+/* szPersist is MSIDBOPEN_READONLY (0) or MSIDBOPEN_TRANSACT (1), the modes the callers give; a commit
+ * writes the file that was opened. */
 uint32_t MsiOpenDatabaseW(const gunichar2 *path, const gunichar2 *persist, MSIHANDLE *phDatabase)
 {
-    static const guint modes[] = { LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT, 0,
-                                   LIBMSI_DB_FLAGS_CREATE | LIBMSI_DB_FLAGS_TRANSACT, LIBMSI_DB_FLAGS_CREATE };
-    if (!path || !phDatabase)
-        return ERROR_INVALID_PARAMETER;
+    static const guint modes[] = { LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT };
     uintptr_t mode = (uintptr_t)persist;
+    if (!path || !phDatabase || mode >= G_N_ELEMENTS(modes))
+        return ERROR_INVALID_PARAMETER;
     char *file = utf8(path);
-    char *out = mode < G_N_ELEMENTS(modes) ? NULL : utf8(persist);
-    LibmsiDatabase *db = libmsi_database_new(file, out ? LIBMSI_DB_FLAGS_TRANSACT : modes[mode], out, NULL);
+    LibmsiDatabase *db = libmsi_database_new(file, modes[mode], NULL, NULL);
     if (!db) {
         g_free(file);
-        g_free(out);
         return ERROR_OPEN_FAILED;
     }
     *phDatabase = new_handle(KIND_DATABASE, db);
     MsiObject *o = get(*phDatabase, KIND_DATABASE);
-    o->path = out ? out : file;
-    if (out)
-        g_free(file);
+    o->path = file;
     o->storages = g_hash_table_new_full(g_str_hash, g_str_equal, g_free, (GDestroyNotify)g_bytes_unref);
     return ERROR_SUCCESS;
 }
 
+/* The summary of an open database (no caller gives szDatabasePath instead). */
 uint32_t MsiGetSummaryInformationA(MSIHANDLE hDatabase, const char *path, uint32_t updateCount, MSIHANDLE *phSummaryInfo)
 {
     MsiObject *d = get(hDatabase, KIND_DATABASE);
-    LibmsiDatabase *db;
-    if (d)
-        db = g_object_ref((LibmsiDatabase *)d->obj);
-    else if (hDatabase == 0 && path)
-        db = libmsi_database_new(path, updateCount ? LIBMSI_DB_FLAGS_TRANSACT : LIBMSI_DB_FLAGS_READONLY, NULL, NULL);
-    else
+    if (!d)
         return ERROR_INVALID_HANDLE;
-    if (!db)
-        return ERROR_OPEN_FAILED;
-    LibmsiSummaryInfo *si = libmsi_summary_info_new(db, updateCount, NULL);
-    g_object_unref(db);
+    LibmsiSummaryInfo *si = libmsi_summary_info_new((LibmsiDatabase *)d->obj, updateCount, NULL);
     if (!si)
         return ERROR_FUNCTION_FAILED;
     *phSummaryInfo = new_handle(KIND_SUMMARY, si);
@@ -182,16 +181,7 @@ uint32_t MsiSummaryInfoGetPropertyA(MSIHANDLE h, uint32_t id, uint32_t *type, in
     if (t != LIBMSI_PROPERTY_TYPE_STRING)
         return ERROR_SUCCESS;
     const char *s = libmsi_summary_info_get_string(si, id, NULL);
-    size_t len = s ? strlen(s) : 0;
-    if (value && valueSize) {
-        if (len >= *valueSize)
-            error = ERROR_MORE_DATA;
-        if (*valueSize > 0)
-            g_strlcpy(value, s ? s : "", *valueSize);
-    }
-    if (valueSize)
-        *valueSize = len;
-    return error;
+    return copy_out(value, valueSize, s, s ? strlen(s) : 0, 1);
 }
 
 uint32_t MsiSummaryInfoSetPropertyA(MSIHANDLE h, uint32_t id, uint32_t type, int32_t intValue,
@@ -282,19 +272,25 @@ uintptr_t MsiCreateRecord(uint32_t cParams)
     return new_handle(KIND_RECORD, libmsi_record_new(cParams));
 }
 
-uint32_t MsiRecordSetStringW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *value)
+/* Sets a field of a record through set, from UTF-16 text: the string, or the file a stream is read from. */
+static uint32_t set_field(MSIHANDLE hRecord, uint32_t field, const gunichar2 *text,
+                          gboolean (*set)(LibmsiRecord *, guint, const gchar *))
 {
     MsiObject *r = get(hRecord, KIND_RECORD);
     if (!r)
         return ERROR_INVALID_HANDLE;
-    char *s = utf8(value);
-    gboolean ok = libmsi_record_set_string((LibmsiRecord *)r->obj, field, s);
+    char *s = utf8(text);
+    gboolean ok = set((LibmsiRecord *)r->obj, field, s);
     g_free(s);
     return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
 }
 
-/* A field as text (an integer in decimal, a null field empty) in UTF-16; *pcchValueBuf holds the
- * buffer's size in characters and gets the text's length, ERROR_MORE_DATA when it does not fit. */
+uint32_t MsiRecordSetStringW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *value)
+{
+    return set_field(hRecord, field, value, libmsi_record_set_string);
+}
+
+/* A field as text (an integer in decimal, a null field empty) in UTF-16, given out as copy_out does. */
 uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szValueBuf, uint32_t *pcchValueBuf)
 {
     MsiObject *r = get(hRecord, KIND_RECORD);
@@ -306,18 +302,7 @@ uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szVal
     char *s = field <= libmsi_record_get_field_count(rec) ? libmsi_record_get_string(rec, field) : NULL;
     glong len = 0;
     gunichar2 *text = g_utf8_to_utf16(s ? s : "", -1, NULL, &len, NULL);
-    uint32_t error = ERROR_SUCCESS;
-    if (szValueBuf) {
-        if ((uint32_t)len >= *pcchValueBuf)
-            error = ERROR_MORE_DATA;
-        if (*pcchValueBuf > 0) {
-            uint32_t n = error == ERROR_MORE_DATA ? *pcchValueBuf - 1 : (uint32_t)len;
-            memcpy(szValueBuf, text, n * sizeof(gunichar2));
-            szValueBuf[n] = 0;
-        }
-    }
-    if (pcchValueBuf)
-        *pcchValueBuf = len;
+    uint32_t error = copy_out(szValueBuf, pcchValueBuf, text, len, sizeof(gunichar2));
     g_free(text);
     g_free(s);
     return error;
@@ -325,13 +310,7 @@ uint32_t MsiRecordGetStringW(MSIHANDLE hRecord, uint32_t field, gunichar2 *szVal
 
 uint32_t MsiRecordSetStreamW(MSIHANDLE hRecord, uint32_t field, const gunichar2 *filePath)
 {
-    MsiObject *r = get(hRecord, KIND_RECORD);
-    if (!r)
-        return ERROR_INVALID_HANDLE;
-    char *s = utf8(filePath);
-    gboolean ok = s && libmsi_record_load_stream((LibmsiRecord *)r->obj, field, s);
-    g_free(s);
-    return ok ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
+    return filePath ? set_field(hRecord, field, filePath, libmsi_record_load_stream) : ERROR_INVALID_PARAMETER;
 }
 
 /* Only rows of _Storages are modified here: Name (field 1) and Data (field 2) are kept with

@@ -2,7 +2,7 @@
  * named "<class>,<title>" (both URI-escaped) in the folder winstub-windows of the user's runtime
  * folder, so FindWindowA, EnumChildWindows and SendMessageA reach a window of another process;
  * SendMessageA waits for the window procedure's answer, as on Windows, PostMessageA does not. The
- * window's process serves sent and posted messages inside GetMessageA and PeekMessageA.
+ * window's process serves sent and posted messages inside PeekMessageA.
  * RegisterWindowMessageA gives a name the same number in every process. GetForegroundWindow gives a
  * window of the caller's parent process, and LoadStringA reads the entries of user32's string table
  * that the project's code loads. */
@@ -23,36 +23,30 @@ typedef struct { uintptr_t dwData; uint32_t cbData; void *lpData; } COPYDATASTRU
 /* What SendMessageA writes to a window's socket, followed by cbData bytes; the answer is an int64. */
 typedef struct { uint32_t msg; int32_t wParam; int64_t lParam; uint32_t cbData; } Request;
 
-enum { WM_QUIT = 0x12, WM_COPYDATA = 0x4A };
+enum { WM_COPYDATA = 0x4A };
 
 typedef struct { pid_t pid; char *sock; int fd; WNDPROC proc; } Window;
 
 char winstub_user32[] = "user32.dll";
-static GPtrArray *windows; /* a HWND is an index into it plus 1 */
+static GPtrArray *windows; /* the windows by HWND, see handle_object */
 static GHashTable *classes; /* class name -> WNDPROC */
-static gboolean quitting;
 /* The window table and the classes are shared by the process's threads, as user32's are. */
 G_LOCK_DEFINE_STATIC(table);
-static int quit_code;
 
 static void *add_window(pid_t pid, char *sock, int fd, WNDPROC proc)
 {
     Window *w = g_new0(Window, 1);
     *w = (Window){ pid, sock, fd, proc };
     G_LOCK(table);
-    if (!windows)
-        windows = g_ptr_array_new();
-    g_ptr_array_add(windows, w);
-    void *hwnd = GUINT_TO_POINTER(windows->len);
+    void *hwnd = GUINT_TO_POINTER(handle_add(&windows, w));
     G_UNLOCK(table);
     return hwnd;
 }
 
 static Window *window(void *hwnd)
 {
-    guint i = GPOINTER_TO_UINT(hwnd);
     G_LOCK(table);
-    Window *w = windows && i > 0 && i <= windows->len ? g_ptr_array_index(windows, i - 1) : NULL;
+    Window *w = handle_object(windows, GPOINTER_TO_UINT(hwnd));
     G_UNLOCK(table);
     return w;
 }
@@ -64,11 +58,37 @@ static char *window_folder(void)
     return dir;
 }
 
+/* A window's name, "<class>,<title>": part i of it (0: class, 1: title), unescaped; NULL if it has none. */
+static char *name_part(const char *name, int i)
+{
+    char **parts = g_strsplit(name, ",", 2);
+    char *text = parts[0] && parts[1] ? g_uri_unescape_string(parts[i], NULL) : NULL;
+    g_strfreev(parts);
+    return text;
+}
+
+/* Copies text into buffer, cut to fit with its terminating zero; the characters copied. */
+static int copy_text(char *buffer, int bufferMax, const char *text)
+{
+    if (!buffer || bufferMax <= 0)
+        return 0;
+    return MIN(g_strlcpy(buffer, text, bufferMax), (size_t)bufferMax - 1);
+}
+
+/* A Unix stream socket and the address of path in a; -1 when path is too long for one. */
+static int unix_socket(const char *path, struct sockaddr_un *a)
+{
+    *a = (struct sockaddr_un){ .sun_family = AF_UNIX };
+    if (strlen(path) >= sizeof a->sun_path)
+        return -1;
+    strcpy(a->sun_path, path);
+    return socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
+}
+
 static int connect_to(const char *path, pid_t *pid)
 {
-    struct sockaddr_un a = { .sun_family = AF_UNIX };
-    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
-    g_strlcpy(a.sun_path, path, sizeof a.sun_path);
+    struct sockaddr_un a;
+    int fd = unix_socket(path, &a);
     if (fd < 0 || connect(fd, (struct sockaddr *)&a, sizeof a) != 0) {
         if (fd >= 0)
             close(fd);
@@ -113,11 +133,11 @@ uint32_t GetWindowThreadProcessId(void *hwnd, uint32_t *processId)
 int LoadStringA(void *instance, uint32_t id, char *buffer, int bufferMax)
 {
     static const struct { uint32_t id; const char *text; } table[] = { { 805, "&Yes" }, { 806, "&No" } };
-    if (instance != winstub_user32 || !buffer || bufferMax <= 0)
+    if (instance != winstub_user32)
         return 0;
     for (size_t i = 0; i < G_N_ELEMENTS(table); i++)
         if (table[i].id == id)
-            return MIN(g_strlcpy(buffer, table[i].text, bufferMax), (size_t)bufferMax - 1);
+            return copy_text(buffer, bufferMax, table[i].text);
     return 0;
 }
 
@@ -131,9 +151,8 @@ static void each_window(const char *className, const char *windowName, WNDENUMPR
     GDir *d = g_dir_open(dir, 0, NULL);
     int more = 1;
     for (const char *entry; more && d && (entry = g_dir_read_name(d));) {
-        char **parts = g_strsplit(entry, ",", 2);
-        char *cls = g_uri_unescape_string(parts[0], NULL);
-        char *title = parts[1] ? g_uri_unescape_string(parts[1], NULL) : NULL;
+        char *cls = name_part(entry, 0);
+        char *title = name_part(entry, 1);
         pid_t pid = getpid();
         char *sock = g_build_filename(dir, entry, NULL);
         void *found = NULL;
@@ -158,7 +177,6 @@ static void each_window(const char *className, const char *windowName, WNDENUMPR
         g_free(sock);
         g_free(cls);
         g_free(title);
-        g_strfreev(parts);
     }
     if (d)
         g_dir_close(d);
@@ -187,35 +205,43 @@ int EnumChildWindows(void *parent, WNDENUMPROC proc, intptr_t lParam)
 }
 
 /* Part i (0: class, 1: title) of window hwnd's name into buffer; its length. */
-static int name_part(void *hwnd, int i, char *buffer, int bufferMax)
+static int window_name(void *hwnd, int i, char *buffer, int bufferMax)
 {
     Window *w = window(hwnd);
-    if (!buffer || bufferMax <= 0)
-        return 0;
-    char *base = w && w->sock ? g_path_get_basename(w->sock) : g_strdup("");
-    char **parts = g_strsplit(base, ",", 2);
-    char *text = parts[0] && parts[i] ? g_uri_unescape_string(parts[i], NULL) : g_strdup("");
-    int length = MIN(g_strlcpy(buffer, text, bufferMax), (size_t)bufferMax - 1);
+    char *base = w && w->sock ? g_path_get_basename(w->sock) : NULL;
+    char *text = base ? name_part(base, i) : NULL;
+    int length = copy_text(buffer, bufferMax, text ? text : "");
     g_free(text);
-    g_strfreev(parts);
     g_free(base);
     return length;
 }
 
 int GetClassNameA(void *hwnd, char *className, int maxCount)
 {
-    return name_part(hwnd, 0, className, maxCount);
+    return window_name(hwnd, 0, className, maxCount);
 }
 
 int GetWindowTextA(void *hwnd, char *text, int maxCount)
 {
-    return name_part(hwnd, 1, text, maxCount);
+    return window_name(hwnd, 1, text, maxCount);
 }
 
 /* The same name gives the same message in every process: one of 0xC000 to 0xFFFF. */
 uint32_t RegisterWindowMessageA(const char *name)
 {
     return name && *name ? 0xC000 + g_str_hash(name) % 0x4000 : 0;
+}
+
+/* Writes the message rq, then its rq->cbData bytes of data, to window w's socket; with result, waits
+ * for the window procedure's answer. */
+static gboolean deliver(Window *w, Request *rq, void *data, int64_t *result)
+{
+    int fd = w && w->sock ? connect_to(w->sock, NULL) : -1;
+    gboolean ok = fd >= 0 && io_all(fd, rq, sizeof *rq, TRUE) && (!rq->cbData || io_all(fd, data, rq->cbData, TRUE)) &&
+                  (!result || io_all(fd, result, sizeof *result, FALSE));
+    if (fd >= 0)
+        close(fd);
+    return ok;
 }
 
 intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
@@ -228,24 +254,15 @@ intptr_t SendMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lPara
     COPYDATASTRUCT *cds = msg == WM_COPYDATA ? (COPYDATASTRUCT *)lParam : NULL;
     Request rq = { msg, (int32_t)wParam, cds ? (int64_t)cds->dwData : lParam, cds ? cds->cbData : 0 };
     int64_t result = 0;
-    int fd = w->sock ? connect_to(w->sock, NULL) : -1;
-    if (fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE) && (!rq.cbData || io_all(fd, cds->lpData, rq.cbData, TRUE)))
-        io_all(fd, &result, sizeof result, FALSE);
-    if (fd >= 0)
-        close(fd);
+    deliver(w, &rq, cds ? cds->lpData : NULL, &result);
     return (intptr_t)result;
 }
 
 /* Writes the message to the window's socket and returns: its process serves it later. */
 int PostMessageA(void *hwnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
 {
-    Window *w = window(hwnd);
     Request rq = { msg, (int32_t)wParam, lParam, 0 };
-    int fd = w && w->sock ? connect_to(w->sock, NULL) : -1;
-    int posted = fd >= 0 && io_all(fd, &rq, sizeof rq, TRUE);
-    if (fd >= 0)
-        close(fd);
-    return posted;
+    return deliver(window(hwnd), &rq, NULL, NULL);
 }
 
 /* No message has a default action here. */
@@ -284,15 +301,12 @@ void *CreateWindowExA(uint32_t exStyle, const char *className, const char *windo
     g_free(cls);
     g_free(title);
     g_free(name);
-    struct sockaddr_un a = { .sun_family = AF_UNIX };
-    int fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
-    if (fd < 0 || strlen(sock) >= sizeof a.sun_path) {
-        if (fd >= 0)
-            close(fd);
+    struct sockaddr_un a;
+    int fd = unix_socket(sock, &a);
+    if (fd < 0) {
         g_free(sock);
         return NULL;
     }
-    strcpy(a.sun_path, sock);
     g_unlink(sock);
     if (bind(fd, (struct sockaddr *)&a, sizeof a) != 0 || listen(fd, 16) != 0) {
         close(fd);
@@ -314,12 +328,6 @@ int DestroyWindow(void *hwnd)
     return 1;
 }
 
-void PostQuitMessage(int exitCode)
-{
-    quitting = TRUE;
-    quit_code = exitCode;
-}
-
 /* Serves one message sent to window i on connection fd. */
 static void serve(guint i, int fd)
 {
@@ -337,9 +345,9 @@ static void serve(guint i, int fd)
     g_free(data);
 }
 
-/* Serves the messages sent or posted to this process's windows that are waiting or come within
- * timeout ms (-1: no limit); how many, or -1 when there is no window to wait on. */
-static int pump(int timeout)
+/* Serves the messages sent or posted to this process's windows that are waiting; how many, or -1
+ * when there is no window. */
+static int pump(void)
 {
     GArray *fds = g_array_new(FALSE, FALSE, sizeof(struct pollfd));
     GArray *owners = g_array_new(FALSE, FALSE, sizeof(guint));
@@ -354,7 +362,7 @@ static int pump(int timeout)
         }
     }
     G_UNLOCK(table);
-    if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, timeout) < 0)
+    if (fds->len == 0 || poll((struct pollfd *)fds->data, fds->len, 0) < 0)
         served = -1;
     for (guint k = 0; served >= 0 && k < fds->len; k++)
         if (g_array_index(fds, struct pollfd, k).revents & POLLIN) {
@@ -370,23 +378,11 @@ static int pump(int timeout)
     return served;
 }
 
-/* Nothing is handed out but WM_QUIT: this serves messages until PostQuitMessage, then returns 0. */
-int GetMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax)
-{
-    while (!quitting)
-        if (pump(-1) < 0)
-            return -1;
-    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
-    return 0;
-}
-
-/* Serves the messages that are waiting without blocking; hands out WM_QUIT after PostQuitMessage. */
+/* Serves the messages that are waiting, without blocking; none is handed out (no caller posts any
+ * message to its own queue). */
 int PeekMessageA(MSG *msg, void *hwnd, uint32_t filterMin, uint32_t filterMax, uint32_t removeMsg)
 {
-    while (!quitting && pump(0) > 0)
+    while (pump() > 0)
         ;
-    if (!quitting)
-        return 0;
-    *msg = (MSG){ NULL, WM_QUIT, (uintptr_t)quit_code, 0, 0, 0, 0 };
-    return 1;
+    return 0;
 }
