@@ -121,7 +121,6 @@ namespace ObroVik.Installer.WiXDesigner
     /// </summary>
     internal enum VsSysColors : int
     {
-        TOOLWINDOW_BACKGROUND = -5,
         TOOLWINDOW_TEXT = -6
     }
 

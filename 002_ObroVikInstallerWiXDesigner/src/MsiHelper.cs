@@ -29,9 +29,7 @@ namespace ObroVik.Installer.WiXDesigner
     internal class MsiHelper : IDisposable
     {
         private const uint ERROR_SUCCESS = 0;
-        private const uint ERROR_NO_MORE_ITEMS = 259;
         private static readonly IntPtr MSIDBOPEN_READONLY = IntPtr.Zero;
-        private readonly List<IntPtr> handles = new List<IntPtr>();
 
         [DllImport("msi.dll", CharSet = CharSet.Unicode)]
         private static extern uint MsiOpenDatabase(string szDatabasePath, IntPtr szPersist, out IntPtr phDatabase);
@@ -109,7 +107,6 @@ namespace ObroVik.Installer.WiXDesigner
             List<string[]> rows = new List<string[]>();
             IntPtr database, view, record;
             Check(MsiOpenDatabase(databasePath, MSIDBOPEN_READONLY, out database));
-            handles.Add(database);
             try
             {
                 if (MsiDatabaseOpenView(database, sql, out view) != ERROR_SUCCESS)
@@ -140,7 +137,6 @@ namespace ObroVik.Installer.WiXDesigner
             finally
             {
                 MsiCloseHandle(database);
-                handles.Remove(database);
             }
             return rows;
         }
@@ -165,11 +161,11 @@ namespace ObroVik.Installer.WiXDesigner
                 throw new System.ComponentModel.Win32Exception((int)result);
         }
 
+        /// <summary>
+        /// Each query closes the handles it opens, so none is left to close here.
+        /// </summary>
         public void Dispose()
         {
-            foreach (IntPtr handle in handles)
-                MsiCloseHandle(handle);
-            handles.Clear();
         }
     }
 

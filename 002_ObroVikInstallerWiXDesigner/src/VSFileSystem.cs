@@ -100,7 +100,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             this.wixElement = wixElement;
             this.ParentCollection = collection;
-            this.folders = new VSFolders(project, this);
+            this.folders = new VSFolders(project);
         }
 
         [Browsable(false)]
@@ -153,11 +153,6 @@ namespace ObroVik.Installer.WiXDesigner
 
         [Browsable(false)]
         public virtual bool CanHaveSubFolders { get { return true; } }
-
-        internal VSBaseFolder ParentFolder
-        {
-            get { return ParentCollection != null ? ParentCollection.Owner : null; }
-        }
 
         public virtual VSBaseFolder AddFolder()
         {
@@ -512,12 +507,10 @@ namespace ObroVik.Installer.WiXDesigner
     internal class VSFolders : List<VSBaseFolder>
     {
         private readonly WiXProjectParser project;
-        internal readonly VSBaseFolder Owner;
 
-        public VSFolders(WiXProjectParser project, VSBaseFolder owner)
+        public VSFolders(WiXProjectParser project)
         {
             this.project = project;
-            this.Owner = owner;
         }
 
         /// <summary>

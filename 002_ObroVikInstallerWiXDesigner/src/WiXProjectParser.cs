@@ -40,7 +40,7 @@ namespace ObroVik.Installer.WiXDesigner
         internal WiXProjectParser(VsWiXProject projectManager)
         {
             this.projectManager = projectManager;
-            this.fileSystem = new VSFolders(this, null);
+            this.fileSystem = new VSFolders(this);
             this.customActions = new VSCustomActions(this);
             this.searches = new VSSearches(this);
             this.userInterface = new VSUserInterface(this);
@@ -490,12 +490,6 @@ namespace ObroVik.Installer.WiXDesigner
         {
             if (ToolWindowBeforeClose != null)
                 ToolWindowBeforeClose(paneId, userAction);
-        }
-
-        internal void OnThemeChanged()
-        {
-            if (ThemeChanged != null)
-                ThemeChanged();
         }
         #endregion
     }
