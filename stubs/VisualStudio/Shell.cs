@@ -191,12 +191,11 @@ namespace VisualStudioStandIn
     }
 
     /// <summary>
-    /// A tool window frame: its caption, its control and whether it is shown.
+    /// A tool window frame: its caption and its control.
     /// </summary>
     public class WindowFrame
     {
         public event EventHandler Shown;
-        public event EventHandler Closed;
 
         public WindowFrame(string caption, Guid slot, Control control)
         {
@@ -208,7 +207,6 @@ namespace VisualStudioStandIn
         public string Caption { get; private set; }
         public Guid Slot { get; private set; }
         public Control Control { get; private set; }
-        public bool Visible { get; private set; }
 
         public event EventHandler CaptionChanged;
 
@@ -234,23 +232,8 @@ namespace VisualStudioStandIn
 
         public int Show()
         {
-            Visible = true;
             if (Shown != null)
                 Shown(this, EventArgs.Empty);
-            return VSConstants.S_OK;
-        }
-
-        public int Hide()
-        {
-            Visible = false;
-            return VSConstants.S_OK;
-        }
-
-        public int CloseFrame(uint grfSaveOptions)
-        {
-            Visible = false;
-            if (Closed != null)
-                Closed(this, EventArgs.Empty);
             return VSConstants.S_OK;
         }
     }

@@ -42,15 +42,6 @@ namespace VisualStudioStandIn
             return new StandIn(type, target, more).GetTransparentProxy();
         }
 
-        /// <summary>
-        /// The plain object behind a stand-in (or the object itself).
-        /// </summary>
-        public static object TargetOf(object proxy)
-        {
-            StandIn standIn = proxy != null && RemotingServices.IsTransparentProxy(proxy) ? RemotingServices.GetRealProxy(proxy) as StandIn : null;
-            return standIn != null ? standIn.target : proxy;
-        }
-
         public string TypeName { get; set; }
 
         public bool CanCastTo(Type fromType, object o)

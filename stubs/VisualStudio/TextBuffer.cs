@@ -22,7 +22,6 @@ namespace VisualStudioStandIn
 
         public string FileName { get; private set; }
         public bool Dirty { get; private set; }
-        public string Text { get { return text; } }
 
         /// <summary>
         /// The buffer as the shell hands it out.
