@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Xml;
 
 namespace ObroVik.Installer.WiXDesigner
 {
@@ -95,30 +94,6 @@ namespace ObroVik.Installer.WiXDesigner
                 if (entity is WiXRegistrySearch && property != null)
                     Add(new VSSearchRegistry(project, entity, property, this));
             }
-        }
-
-        /// <summary>
-        /// A registry search of HKLM into a new property, beside the Package.
-        /// </summary>
-        internal VSSearchRegistry AddRegistrySearch()
-        {
-            WiXEntity product = project.SupportedEntities.Find(e => e.Name == "Product" || e.Name == "Module");
-            if (product == null)
-                return null;
-            int n = 1;
-            while (Exists(s => s.Property == "REGISTRYVALUE" + n))
-                n++;
-            XmlElement propertyElement = VSComponentBase.NewElement(product, "Property", new string[] { "Id" }, new string[] { "REGISTRYVALUE" + n });
-            XmlElement searchElement = VSComponentBase.NewElement(product, "RegistrySearch", new string[] { "Id", "Root", "Key", "Name", "Type" },
-                new string[] { "_" + Common.GenerateId(project.ProjectType), "HKLM", string.Empty, string.Empty, "raw" });
-            propertyElement.AppendChild(searchElement);
-            product.XmlNode.AppendChild(propertyElement);
-            WiXProperty property = project.AddEntity(new WiXProperty(project, product.Owner, product, propertyElement));
-            Common.SetDesignerName(property, "Search for Registry Entry" + n);
-            VSSearchRegistry search = new VSSearchRegistry(project, project.AddEntity(new WiXRegistrySearch(project, product.Owner, property, searchElement)), property, this);
-            Add(search);
-            product.SetDirty();
-            return search;
         }
     }
 }

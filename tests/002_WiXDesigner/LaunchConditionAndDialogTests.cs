@@ -41,7 +41,6 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal(RootRegistryEntries.vsdrrHKLM, search.Root);
                 search.Root = RootRegistryEntries.vsdrrHKCU;
                 search.RegKey = @"Software\IIS";
-                designer.Model.Searches.AddRegistrySearch();
                 ((WiXDirectorySearchRef)designer.Model.SupportedEntities.OfType<WiXDirectorySearchRef>().Single()).Path = "Documents";
 
                 VSWebFolderDialog dialog = (VSWebFolderDialog)designer.Model.UserInterface.Single();
@@ -54,9 +53,7 @@ namespace ObroVik.Tests.WiXDesigner
                 wxs.LoadXml(designer.SaveAndRead());
                 XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
                 ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
-                ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
                 Assert.NotNull(wxs.SelectSingleNode(@"//w:RegistrySearch[@Id='IISMajor' and @Root='HKCU' and @Key='Software\IIS']", ns));
-                Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='REGISTRYVALUE1' and @adx:VSName='Search for Registry Entry1']/w:RegistrySearch[@Root='HKLM']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:DirectorySearchRef[@Path='Documents']", ns));
                 Assert.Equal(@"Files\License.txt", ((XmlElement)wxs.SelectSingleNode("//w:Binary[@Id='Banner']", ns)).GetAttribute("SourceFile"));
             }
