@@ -214,18 +214,7 @@ namespace ObroVik.Installer.WiXDesigner
                 if (end > start)
                     fileId = value.Substring(start + 2, end - start - 2);
             }
-            return fileId != null ? FindFile(project.FileSystem, fileId) : null;
-        }
-
-        private static VSBaseFile FindFile(VSFolders folders, string fileId)
-        {
-            foreach (VSBaseFolder folder in folders)
-            {
-                VSBaseFile file = folder.Files.Find(f => f is VSFile && f.WiXElement.Id == fileId) ?? FindFile(folder.Folders, fileId);
-                if (file != null)
-                    return file;
-            }
-            return null;
+            return fileId != null ? project.FileSystem.FindInFolders(folder => folder.Files.Find(f => f is VSFile && f.WiXElement.Id == fileId)) : null;
         }
 
         private VSCustomActionBase Create(WiXCustomAction action, WiXCustomAction setProperty, WiXCustom custom, WiXCustom customSetProperty, VSBaseFile file)

@@ -82,7 +82,7 @@ namespace ObroVik.Installer.WiXDesigner
             if (string.IsNullOrEmpty(source))
                 return null;
             string path = CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null);
-            return FindFile(_project.FileSystem, path);
+            return _project.FileSystem.FindInFolders(folder => folder.Files.Find(f => string.Equals(f.SourcePath, path, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>
@@ -120,17 +120,6 @@ namespace ObroVik.Installer.WiXDesigner
             WiXEntity control = BannerControl();
             string id = control != null ? control.GetAttributeValue("Text") : null;
             return id == null ? null : _project.SupportedEntities.Find(e => e.Name == "Binary" && e.Id == id);
-        }
-
-        private static VSBaseFile FindFile(VSFolders folders, string path)
-        {
-            foreach (VSBaseFolder folder in folders)
-            {
-                VSBaseFile file = folder.Files.Find(f => string.Equals(f.SourcePath, path, StringComparison.OrdinalIgnoreCase)) ?? FindFile(folder.Folders, path);
-                if (file != null)
-                    return file;
-            }
-            return null;
         }
 
         internal static WiXControl GetNextButton(List<WiXEntity> controls)

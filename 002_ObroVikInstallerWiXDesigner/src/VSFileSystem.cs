@@ -585,6 +585,21 @@ namespace ObroVik.Installer.WiXDesigner
             return baseName + n;
         }
 
+        /// <summary>
+        /// The first item that find returns for one of these folders or their subfolders,
+        /// depth first.
+        /// </summary>
+        internal T FindInFolders<T>(Func<VSBaseFolder, T> find) where T : class
+        {
+            foreach (VSBaseFolder folder in this)
+            {
+                T found = find(folder) ?? folder.Folders.FindInFolders(find);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         public List<string> GetAllComponentIDs()
         {
             List<string> ids = new List<string>();

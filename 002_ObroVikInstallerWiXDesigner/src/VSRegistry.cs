@@ -219,24 +219,13 @@ namespace ObroVik.Installer.WiXDesigner
                     values.Entities.Add(entity);
                     continue;
                 }
-                VSComponent component = FindComponent(project.FileSystem, (WiXComponent)entity.Parent);
+                VSComponent component = project.FileSystem.FindInFolders(folder => folder.Components.Find(c => c.WiXElement == entity.Parent));
                 WiXRegistryValue registryValue = (WiXRegistryValue)entity;
                 values.Add(entity.GetAttributeValue("Type") == "integer"
                     ? new VSRegistryValueInteger(project, registryValue, component, values)
                     : new VSRegistryValueBase(project, registryValue, component, values));
             }
             return keys;
-        }
-
-        private static VSComponent FindComponent(VSFolders folders, WiXComponent entity)
-        {
-            foreach (VSBaseFolder folder in folders)
-            {
-                VSComponent component = folder.Components.Find(c => c.WiXElement == entity) ?? FindComponent(folder.Folders, entity);
-                if (component != null)
-                    return component;
-            }
-            return null;
         }
     }
 }
