@@ -35,7 +35,10 @@ namespace ObroVik.Installer.WiXDesigner
         public event ToolWindowCreatedEventHandler ToolWindowCreated;
         public event ToolWindowBeforeCloseEventHandler ToolWindowBeforeClose;
         public event BeforeShowErrorEventHandler BeforeShowError;
+        // The views listen for a change of Visual Studio's colour theme; nothing here changes it.
+#pragma warning disable 0067
         public event ThemeChangedEventHandler ThemeChanged;
+#pragma warning restore 0067
 
         internal WiXProjectParser(VsWiXProject projectManager)
         {
