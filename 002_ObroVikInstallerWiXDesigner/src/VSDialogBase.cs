@@ -81,7 +81,7 @@ namespace ObroVik.Installer.WiXDesigner
             string source = binary != null ? binary.GetAttributeValue("SourceFile") : null;
             if (string.IsNullOrEmpty(source))
                 return null;
-            string path = CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null);
+            string path = CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager.RootDirectory);
             return _project.FileSystem.FindInFolders(folder => folder.Files.Find(f => string.Equals(f.SourcePath, path, StringComparison.OrdinalIgnoreCase)));
         }
 

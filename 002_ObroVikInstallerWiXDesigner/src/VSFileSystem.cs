@@ -308,7 +308,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             List<string> names = new List<string> { "Id", "Name", "Source" };
             List<string> values = new List<string> { "_" + Common.GenerateId(_project.ProjectType), Path.GetFileName(path),
-                CommonUtilities.RelativizePathIfPossible(path, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null) };
+                CommonUtilities.RelativizePathIfPossible(path, _project.ProjectManager.RootDirectory) };
             if (keyPath)
             {
                 names.Add("KeyPath");
@@ -746,7 +746,7 @@ namespace ObroVik.Installer.WiXDesigner
                 string source = wixElement.GetAttributeValue("Source") ?? wixElement.GetAttributeValue("src");
                 if (string.IsNullOrEmpty(source))
                     return string.Empty;
-                return CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null);
+                return CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager.RootDirectory);
             }
         }
 
@@ -1045,7 +1045,7 @@ namespace ObroVik.Installer.WiXDesigner
         [ReadOnly(true)]
         public string SourcePath
         {
-            get { return CommonUtilities.AbsolutePathIfPossible(ModuleFile ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
+            get { return CommonUtilities.AbsolutePathIfPossible(ModuleFile ?? string.Empty, _project.ProjectManager.RootDirectory); }
         }
 
         /// <summary>

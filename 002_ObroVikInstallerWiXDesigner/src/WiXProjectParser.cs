@@ -329,10 +329,9 @@ namespace ObroVik.Installer.WiXDesigner
         {
             string id = directory.Id;
             string prefix = id.Substring(0, id.LastIndexOf('.') + 1);
-            if (projectManager != null)
-                foreach (VsWiXProject.ReferenceDescriptor reference in projectManager.References.Values)
-                    if (reference.IsXSLTOutputsSupported && reference.DirectoryIDPrefix == prefix)
-                        return new VSProjectOutputVDProj(this, directory, folder, reference);
+            foreach (VsWiXProject.ReferenceDescriptor reference in projectManager.References.Values)
+                if (reference.IsXSLTOutputsSupported && reference.DirectoryIDPrefix == prefix)
+                    return new VSProjectOutputVDProj(this, directory, folder, reference);
             return new VSProjectOutputUnknown(this, directory, folder);
         }
 
@@ -348,7 +347,7 @@ namespace ObroVik.Installer.WiXDesigner
                 {
                     string source = child.GetAttributeValue("Source");
                     bool assembly = child.GetAttributeValue("Assembly") != null ||
-                        (source != null && Common.IsAssembly(CommonUtilities.AbsolutePathIfPossible(source, projectManager != null ? projectManager.RootDirectory : null)));
+                        (source != null && Common.IsAssembly(CommonUtilities.AbsolutePathIfPossible(source, projectManager.RootDirectory)));
                     file = assembly ? new VSAssembly(this, child, component) : new VSFile(this, child, component);
                 }
                 else if (child.Name == "Shortcut")
@@ -375,7 +374,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlDocument document = entity.XmlNode as XmlDocument ?? entity.XmlNode.OwnerDocument;
             if (document != null && !changedDocuments.Contains(document))
                 changedDocuments.Add(document);
-            if (!parsing && projectManager != null)
+            if (!parsing)
                 projectManager.CommitXmlChanges();
         }
 
@@ -415,7 +414,7 @@ namespace ObroVik.Installer.WiXDesigner
                 return null;
             string id = "_" + Common.GenerateId(ProjectType);
             XmlElement merge = VSComponentBase.NewElement(targetDir, "Merge", new string[] { "Id", "SourceFile", "DiskId", "Language" },
-                new string[] { id, CommonUtilities.RelativizePathIfPossible(filePath, projectManager != null ? projectManager.RootDirectory : null), "1", "0" });
+                new string[] { id, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory), "1", "0" });
             targetDir.XmlNode.AppendChild(merge);
             VSMergeModule module = new VSMergeModule(this, AddEntity(new WiXEntity(this, targetDir.Owner, targetDir, merge)));
             WiXEntity feature = FirstFeature;
@@ -446,7 +445,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlElement dependency = VSComponentBase.NewElement(module, "Dependency", new string[] { "RequiredId", "RequiredLanguage", "RequiredVersion" },
                 new string[] { signature.RequiredID, signature.RequiredLanguage, signature.RequiredVersion });
             WiXEntity entity = AddEntity(new WiXEntity(this, module.Owner, module, dependency));
-            Common.SetDesignerName(entity, CommonUtilities.RelativizePathIfPossible(filePath, projectManager != null ? projectManager.RootDirectory : null));
+            Common.SetDesignerName(entity, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory));
             module.XmlNode.AppendChild(dependency);
             VSMergeModuleReference reference = new VSMergeModuleReference(this, entity);
             mergeModuleReferences.Add(reference);
