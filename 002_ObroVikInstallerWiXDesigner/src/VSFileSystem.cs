@@ -341,9 +341,9 @@ namespace ObroVik.Installer.WiXDesigner
         public override void Delete()
         {
             foreach (string id in GetComponentIDs())
-                _project.RemoveComponentRefs(id);
+                _project.RemoveRefs("ComponentRef", id);
             foreach (VSProjectOutputUnknown output in projectOutputs)
-                _project.RemoveComponentGroupRefs(output.WiXElement.Id);
+                _project.RemoveRefs("ComponentGroupRef", output.WiXElement.Id);
             wixElement.Delete();
             if (ParentCollection != null)
                 ParentCollection.Remove(this);
@@ -947,7 +947,7 @@ namespace ObroVik.Installer.WiXDesigner
 
         public override void Delete()
         {
-            _project.RemoveComponentGroupRefs(wixElement.Id);
+            _project.RemoveRefs("ComponentGroupRef", wixElement.Id);
             wixElement.Delete();
             if (Folder != null)
                 Folder.ProjectOutputs.Remove(this);

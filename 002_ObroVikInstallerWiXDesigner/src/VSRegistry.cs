@@ -184,7 +184,7 @@ namespace ObroVik.Installer.WiXDesigner
                 entity.Delete();
                 if (component is WiXComponent && !component.HasChildEntities)
                 {
-                    project.RemoveComponentRefs(((WiXComponent)component).Id);
+                    project.RemoveRefs("ComponentRef", ((WiXComponent)component).Id);
                     component.Delete();
                 }
             }

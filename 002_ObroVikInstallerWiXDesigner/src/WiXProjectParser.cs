@@ -378,16 +378,9 @@ namespace ObroVik.Installer.WiXDesigner
                 projectManager.CommitXmlChanges();
         }
 
-        internal void RemoveComponentRefs(string componentId)
-        {
-            RemoveRefs("ComponentRef", componentId);
-        }
-
-        internal void RemoveComponentGroupRefs(string groupId)
-        {
-            RemoveRefs("ComponentGroupRef", groupId);
-        }
-
+        /// <summary>
+        /// Deletes the references (ComponentRef, ComponentGroupRef, MergeRef) to that Id.
+        /// </summary>
         internal void RemoveRefs(string elementName, string id)
         {
             RemoveElements(elementName, "Id", id);
