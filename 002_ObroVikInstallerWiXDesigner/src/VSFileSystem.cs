@@ -55,19 +55,6 @@ namespace ObroVik.Installer.WiXDesigner
                 PropertyChanged(this, EventArgs.Empty);
         }
 
-        /// <summary>
-        /// The Ids of the modules that a merge module file requires (none when it is missing).
-        /// </summary>
-        internal static List<string> ModuleDependencies(string modulePath)
-        {
-            List<string> ids = new List<string>();
-            if (File.Exists(modulePath))
-                using (MsiHelper helper = new MsiHelper())
-                    foreach (ModuleDependency dependency in helper.GetModuleDependencies(modulePath))
-                        ids.Add(dependency.RequiredID);
-            return ids;
-        }
-
         internal void DoParentChanged()
         {
             if (ParentChanged != null)
@@ -1049,14 +1036,22 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// The modules that the module requires (their Ids).
+        /// The modules that the module requires (their Ids; none when its file is missing).
         /// </summary>
         [Description("Specifies the merge modules that the selected merge module depends on")]
         [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [ReadOnly(true)]
         public List<string> Dependencies
         {
-            get { return ModuleDependencies(SourcePath); }
+            get
+            {
+                List<string> ids = new List<string>();
+                if (File.Exists(SourcePath))
+                    using (MsiHelper helper = new MsiHelper())
+                        foreach (ModuleDependency dependency in helper.GetModuleDependencies(SourcePath))
+                            ids.Add(dependency.RequiredID);
+                return ids;
+            }
         }
     }
 
