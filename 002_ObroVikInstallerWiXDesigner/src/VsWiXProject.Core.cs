@@ -111,11 +111,7 @@ namespace ObroVik.Installer.WiXDesigner
                 string path = item.FileCount > 0 ? item.get_FileNames(1) : null;
                 string extension = path != null ? Path.GetExtension(path).ToLowerInvariant() : null;
                 if (extension == ".wxs" || extension == ".wxi" || extension == ".wxl")
-                {
-                    uint itemId = GetItemId(path);
-                    if (!allWiXFiles.ContainsKey(itemId))
-                        allWiXFiles.Add(itemId, new WiXFileDescriptor(path, itemId, this, true));
-                }
+                    AddWiXFile(path);
                 CollectWiXFiles(item.ProjectItems);
             }
         }
@@ -340,10 +336,11 @@ namespace ObroVik.Installer.WiXDesigner
         internal ProjectItem AddReferenceXML(string referenceName)
         {
             ProjectItem xslt = GetXSLTItem(VsProject) ?? VsProject.ProjectItems.AddFolder("XSLT", EnvDTE.Constants.vsProjectItemKindPhysicalFolder);
-            Directory.CreateDirectory(Path.Combine(RootDirectory, "XSLT"));
+            string xsltFolder = Path.Combine(RootDirectory, "XSLT");
+            Directory.CreateDirectory(xsltFolder);
             foreach (string transform in new string[] { "RegisterForCOM.xml", "XslRegisterForCOM.xslt", "XslFile.xslt", "XslProjectOutput.xslt" })
             {
-                string transformPath = Path.Combine(Path.Combine(RootDirectory, "XSLT"), transform);
+                string transformPath = Path.Combine(xsltFolder, transform);
                 if (GetXMLFileItem(transform, xslt.ProjectItems) != null)
                     continue;
                 if (!File.Exists(transformPath))
@@ -356,10 +353,9 @@ namespace ObroVik.Installer.WiXDesigner
             ProjectItem item = GetXMLFileItem(fileName, xslt.ProjectItems);
             if (item != null)
                 return item;
-            string path = Path.Combine(Path.Combine(RootDirectory, "XSLT"), fileName);
+            string path = Path.Combine(xsltFolder, fileName);
             if (!File.Exists(path))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
                 XmlDocument document = new XmlDocument();
                 XmlElement root = document.CreateElement("ProjectOutput");
                 root.SetAttribute("Name", referenceName);
