@@ -27,7 +27,10 @@ namespace ObroVik.Installer.Prerequisites.Manifests
 
         internal abstract XmlDocument ToXml();
 
-        protected static XmlElement Add(XmlNode parent, string name)
+        /// <summary>
+        /// A new element of the manifest schema, appended to the parent.
+        /// </summary>
+        internal static XmlElement Add(XmlNode parent, string name)
         {
             XmlDocument document = parent as XmlDocument ?? parent.OwnerDocument;
             return (XmlElement)parent.AppendChild(document.CreateElement(name, Namespace));
@@ -79,7 +82,7 @@ namespace ObroVik.Installer.Prerequisites.Manifests
 
         internal void AddTo(XmlElement packageFiles)
         {
-            XmlElement element = (XmlElement)packageFiles.AppendChild(packageFiles.OwnerDocument.CreateElement("PackageFile", Element.Namespace));
+            XmlElement element = Element.Add(packageFiles, "PackageFile");
             element.SetAttribute("Name", Name);
             if (!string.IsNullOrEmpty(Homesite))
                 element.SetAttribute("HomeSite", Homesite);
@@ -113,7 +116,7 @@ namespace ObroVik.Installer.Prerequisites.Manifests
 
         internal void AddTo(XmlElement parent)
         {
-            XmlElement element = (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement("PackageFiles", Element.Namespace));
+            XmlElement element = Element.Add(parent, "PackageFiles");
             element.SetAttribute("CopyAllPackageFiles", CopyAllPackageFiles == CopyAllFilesValues.IfNotHomesite ? "IfNotHomeSite" : CopyAllPackageFiles.ToString().ToLowerInvariant());
             foreach (PackageFile file in Files)
                 file.AddTo(element);
@@ -154,10 +157,10 @@ namespace ObroVik.Installer.Prerequisites.Manifests
 
         internal void AddTo(XmlElement schedules)
         {
-            XmlElement element = (XmlElement)schedules.AppendChild(schedules.OwnerDocument.CreateElement("Schedule", Element.Namespace));
+            XmlElement element = Element.Add(schedules, "Schedule");
             element.SetAttribute("Name", Name);
             foreach (BootstrapPhases phase in RunSchedule)
-                element.AppendChild(schedules.OwnerDocument.CreateElement(phase.ToString(), Element.Namespace));
+                Element.Add(element, phase.ToString());
         }
     }
 
