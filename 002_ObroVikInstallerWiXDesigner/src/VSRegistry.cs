@@ -127,10 +127,9 @@ namespace ObroVik.Installer.WiXDesigner
         /// </summary>
         internal VSRegistryValueBase AddValue(string name, bool integer)
         {
-            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
-            if (folder == null)
+            VSComponent component = CreateComponent();
+            if (component == null)
                 return null;
-            VSComponent component = folder.CreateComponent();
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryValue", new string[] { "Root", "Key", "Name", "Type", "Value", "KeyPath" },
                 new string[] { Root, Key, name, integer ? "integer" : "string", integer ? "0" : string.Empty, "yes" });
             component.WiXElement.XmlNode.AppendChild(element);
@@ -146,16 +145,24 @@ namespace ObroVik.Installer.WiXDesigner
         /// </summary>
         internal void CreateKey()
         {
-            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
-            if (folder == null)
+            VSComponent component = CreateComponent();
+            if (component == null)
                 return;
-            VSComponent component = folder.CreateComponent();
             component.WiXElement.SetAttributeValue("KeyPath", "yes");
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryKey", new string[] { "Root", "Key", "ForceCreateOnInstall" },
                 new string[] { Root, Key, "yes" });
             component.WiXElement.XmlNode.AppendChild(element);
             Entities.Add(project.AddEntity(new WiXEntity(project, component.WiXElement.Owner, component.WiXElement, element)));
             component.WiXElement.SetDirty();
+        }
+
+        /// <summary>
+        /// A new component in the Application Folder (none without that folder).
+        /// </summary>
+        private VSComponent CreateComponent()
+        {
+            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
+            return folder != null ? folder.CreateComponent() : null;
         }
 
         /// <summary>
