@@ -20,7 +20,7 @@ namespace VisualStudioStandIn
         private readonly VsShell shell;
         private readonly Dictionary<uint, IVsHierarchyEvents> sinks = new Dictionary<uint, IVsHierarchyEvents>();
         private readonly List<WixProjectItem> allItems = new List<WixProjectItem>();
-        private readonly List<object> references = new List<object>();
+        private readonly List<ReferenceNode> references = new List<ReferenceNode>();
         private uint lastSink;
         private uint lastItemId;
 
@@ -226,14 +226,14 @@ namespace VisualStudioStandIn
             private void ProcessReferences()
             {
                 project.BuildProject.ReevaluateIfNecessary();
-                foreach (ReferenceNode removed in project.references.FindAll(r => !project.BuildProject.Items.Contains(((ReferenceNode)r).Item)).ConvertAll(r => (ReferenceNode)r))
+                foreach (ReferenceNode removed in project.references.FindAll(r => !project.BuildProject.Items.Contains(r.Item)))
                 {
                     project.references.Remove(removed);
                     project.Raise(sink => sink.OnItemDeleted(removed.ID));
                 }
                 foreach (MSBuild.ProjectItem item in project.BuildProject.GetItems("ProjectReference"))
                 {
-                    if (project.references.Exists(r => ((ReferenceNode)r).Item == item))
+                    if (project.references.Exists(r => r.Item == item))
                         continue;
                     ReferenceNode added = new ReferenceNode(project, item, ++project.lastItemId);
                     project.references.Add(added);
@@ -253,7 +253,7 @@ namespace VisualStudioStandIn
 
             public object NodeFromItemId(uint id)
             {
-                return project.references.Find(r => ((ReferenceNode)r).ID == id);
+                return project.references.Find(r => r.ID == id);
             }
 
             public object NodeProperties { get { return null; } }
