@@ -1,8 +1,9 @@
 // Stand-in for Visual Studio (not the real product): its Properties window, a property grid. Under
 // Mono a display name that cannot be read (Visual Studio's LocDisplayNameAttribute reads its
-// shell's resources, whose assembly names WPF) is shown as the property's name.
+// shell's resources, whose assembly names WPF) is shown as the name the code gives the attribute.
 using System;
 using System.ComponentModel;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace VisualStudioStandIn
@@ -59,8 +60,22 @@ namespace VisualStudioStandIn
                 get
                 {
                     try { return inner.DisplayName; }
-                    catch (Exception) { return inner.Name; }
+                    catch (Exception) { return WrittenName(); }
                 }
+            }
+
+            /// <summary>
+            /// The argument of the property's display-name attribute, read from the metadata
+            /// without running the attribute; else the property's own name.
+            /// </summary>
+            private string WrittenName()
+            {
+                foreach (PropertyInfo property in inner.ComponentType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                    if (property.Name == inner.Name)
+                        foreach (CustomAttributeData attribute in property.GetCustomAttributesData())
+                            if (typeof(DisplayNameAttribute).IsAssignableFrom(attribute.AttributeType) && attribute.ConstructorArguments.Count == 1)
+                                return (string)attribute.ConstructorArguments[0].Value;
+                return inner.Name;
             }
 
             public override AttributeCollection Attributes { get { return inner.Attributes; } }
