@@ -76,7 +76,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal T Field<T>(string name)
         {
-            return (T)typeof(FileSystemView).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
+            return Field<T>(View, name);
         }
 
         internal object Call(string method, params object[] args)
