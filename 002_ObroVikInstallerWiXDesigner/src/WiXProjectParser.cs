@@ -191,14 +191,19 @@ namespace ObroVik.Installer.WiXDesigner
             }
         }
 
+        /// <summary>
+        /// An element's text or CDATA (a Property's value, a Custom's condition) is a child entity
+        /// of the element, which the project properties read as its FirstChild, but no supported
+        /// entity.
+        /// </summary>
         private void ParseChildren(WiXProjectItem owner, WiXEntity parent)
         {
             foreach (XmlNode node in parent.XmlNode.ChildNodes)
             {
-                if (node.NodeType != XmlNodeType.Element)
-                    continue;
-                WiXEntity entity = AddEntity(CreateEntity(owner, parent, node));
-                ParseChildren(owner, entity);
+                if (node.NodeType == XmlNodeType.Text || node.NodeType == XmlNodeType.CDATA)
+                    new WiXEntity(this, owner, parent, node);
+                else if (node.NodeType == XmlNodeType.Element)
+                    ParseChildren(owner, AddEntity(CreateEntity(owner, parent, node)));
             }
         }
 

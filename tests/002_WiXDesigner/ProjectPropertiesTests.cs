@@ -47,7 +47,34 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Empty(designer.Messages);
             }
         }
-    
+
+        [Fact]
+        public void AReopenedProjectReadsItsIconAndNewerVersionCheckFromTheElementsText()
+        {
+            string wxs;
+            using (Designer designer = new Designer())
+            {
+                designer.WiXProject.ProjectProperties.DetectNewerInstalledVersion = true;
+                designer.WiXProject.ProjectProperties.AddRemoveProgramsIcon = Path.Combine(designer.Folder, "Files", "ReadMe.txt");
+                wxs = designer.SaveAndRead();
+            }
+            using (Designer designer = new Designer(wxs))
+            {
+                VsWiXProject.ProjectPropertiesObject properties = designer.WiXProject.ProjectProperties;
+                Assert.EndsWith("ReadMe.txt", properties.AddRemoveProgramsIcon);
+                properties.AddRemoveProgramsIcon = Path.Combine(designer.Folder, "Files", "License.txt");
+                properties.DetectNewerInstalledVersion = false;
+                properties.DetectNewerInstalledVersion = true;
+
+                XmlDocument saved = new XmlDocument();
+                saved.LoadXml(designer.SaveAndRead());
+                XmlNamespaceManager ns = new XmlNamespaceManager(saved.NameTable);
+                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                Assert.EndsWith("License.txt", ((XmlElement)Assert.Single(saved.SelectNodes("//w:Icon", ns).Cast<XmlNode>())).GetAttribute("SourceFile"));
+                Assert.Equal(2, saved.SelectNodes("//w:Custom[@Action='PreventDowngrading']", ns).Count);
+            }
+        }
+
         [Fact]
         public void TwoLanguagesGiveTransformsAndLocalizationFiles()
         {
