@@ -454,8 +454,8 @@ namespace ObroVik.Installer.WiXDesigner
 
         #region Events and errors
         /// <summary>
-        /// A reference whose harvested output changed turns the project outputs that name it
-        /// into outputs of that reference (or back into unknown ones).
+        /// A reference's harvested output changed: the model is parsed again before it is read,
+        /// which binds the project outputs that name the reference to it (or leaves them unknown).
         /// </summary>
         internal void OnReferenceRefreshed(VsWiXProject.ReferenceDescriptor reference)
         {
