@@ -52,14 +52,7 @@ namespace ObroVik.Installer.WiXDesigner
         public override string Name
         {
             get { return Common.GetDesignerName(WiXCustomAction) ?? WiXCustomAction.Id; }
-            set
-            {
-                if (string.IsNullOrEmpty(value) || value == Name)
-                    return;
-                Common.SetDesignerName(WiXCustomAction, value);
-                WiXCustomAction.SetDirty();
-                DoPropertyChanged();
-            }
+            set { SetDesignerName(WiXCustomAction, value); }
         }
 
         /// <summary>

@@ -46,14 +46,7 @@ namespace ObroVik.Installer.WiXDesigner
         public override string Name
         {
             get { return Common.GetDesignerName(WiXElement) ?? WiXElement.GetAttributeValue("Title") ?? WiXElement.Id; }
-            set
-            {
-                if (string.IsNullOrEmpty(value) || value == Name)
-                    return;
-                Common.SetDesignerName(WiXElement, value);
-                WiXElement.SetDirty();
-                DoPropertyChanged();
-            }
+            set { SetDesignerName(WiXElement, value); }
         }
 
         /// <summary>

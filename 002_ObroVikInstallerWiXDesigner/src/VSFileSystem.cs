@@ -55,6 +55,18 @@ namespace ObroVik.Installer.WiXDesigner
                 PropertyChanged(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Renames the object by the element's adx:VSName; an empty or unchanged name is ignored.
+        /// </summary>
+        protected void SetDesignerName(WiXEntity element, string value)
+        {
+            if (string.IsNullOrEmpty(value) || value == Name)
+                return;
+            Common.SetDesignerName(element, value);
+            element.SetDirty();
+            DoPropertyChanged();
+        }
+
         internal void DoParentChanged()
         {
             if (ParentChanged != null)

@@ -33,14 +33,7 @@ namespace ObroVik.Installer.WiXDesigner
         public override string Name
         {
             get { return Common.GetDesignerName(wixProperty) ?? wixProperty.Id; }
-            set
-            {
-                if (string.IsNullOrEmpty(value) || value == Name)
-                    return;
-                Common.SetDesignerName(wixProperty, value);
-                wixProperty.SetDirty();
-                DoPropertyChanged();
-            }
+            set { SetDesignerName(wixProperty, value); }
         }
 
         /// <summary>
