@@ -972,12 +972,17 @@ namespace ObroVik.Installer.WiXDesigner
         [ReadOnly(true)]
         public OutputGroup Group
         {
-            get
-            {
-                OutputGroup group;
-                string id = WiXElement.Id ?? string.Empty;
-                return Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) ? group : OutputGroup.Undefined;
-            }
+            get { return GroupOf(WiXElement.Id); }
+        }
+
+        /// <summary>
+        /// The output group that ends an output's Id ("Project.Binaries"), else Undefined.
+        /// </summary>
+        internal static OutputGroup GroupOf(string id)
+        {
+            OutputGroup group;
+            id = id ?? string.Empty;
+            return Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) ? group : OutputGroup.Undefined;
         }
 
         /// <summary>

@@ -298,9 +298,8 @@ namespace ObroVik.Installer.WiXDesigner
         private static bool IsProjectOutput(WiXEntity directory)
         {
             string id = directory.Id;
-            OutputGroup group;
             return directory.GetAttributeValue("Name") == null && id != null && id.IndexOf('.') > 0 &&
-                   Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) && group > OutputGroup.None;
+                   VSProjectOutputVDProj.GroupOf(id) > OutputGroup.None;
         }
 
         private void FillFolder(VSBaseFolder folder, bool web)
