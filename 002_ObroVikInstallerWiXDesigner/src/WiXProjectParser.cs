@@ -278,8 +278,7 @@ namespace ObroVik.Installer.WiXDesigner
             {
                 if (!(child is WiXDirectory) || IsProjectOutput(child))
                     continue;
-                SpecialFolderType type;
-                if (Enum.TryParse<SpecialFolderType>(child.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type))
+                if (IsSpecialFolder(child))
                 {
                     VSSpecialFolder special = new VSSpecialFolder(this, child, fileSystem);
                     fileSystem.Add(special);
@@ -293,6 +292,15 @@ namespace ObroVik.Installer.WiXDesigner
                     FillFolder(custom, webFolder);
                 }
             }
+        }
+
+        /// <summary>
+        /// A directory whose Id names a special folder.
+        /// </summary>
+        private static bool IsSpecialFolder(WiXEntity directory)
+        {
+            SpecialFolderType type;
+            return Enum.TryParse<SpecialFolderType>(directory.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type);
         }
 
         private static bool IsProjectOutput(WiXEntity directory)
@@ -319,8 +327,7 @@ namespace ObroVik.Installer.WiXDesigner
                         folder.ProjectOutputs.Add(CreateProjectOutput(folder, child));
                         continue;
                     }
-                    SpecialFolderType type;
-                    if (root && ((Enum.TryParse<SpecialFolderType>(child.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type)) || Common.GetDesignerName(child) != null))
+                    if (root && (IsSpecialFolder(child) || Common.GetDesignerName(child) != null))
                         continue;
                     VSBaseFolder sub = web ? (VSBaseFolder)new VSWebFolder(this, child, folder.Folders) : new VSFolder(this, child, folder.Folders);
                     folder.Folders.Add(sub);
