@@ -46,14 +46,7 @@ namespace ObroVik.Installer.WiXDesigner
         public override string Name
         {
             get { return Common.GetDesignerName(WiXElement) ?? WiXElement.GetAttributeValue("Title") ?? WiXElement.Id; }
-            set
-            {
-                if (string.IsNullOrEmpty(value) || value == Name)
-                    return;
-                Common.SetDesignerName(WiXElement, value);
-                WiXElement.SetDirty();
-                DoPropertyChanged();
-            }
+            set { SetDesignerName(WiXElement, value); }
         }
 
         /// <summary>
@@ -81,8 +74,8 @@ namespace ObroVik.Installer.WiXDesigner
             string source = binary != null ? binary.GetAttributeValue("SourceFile") : null;
             if (string.IsNullOrEmpty(source))
                 return null;
-            string path = CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null);
-            return FindFile(_project.FileSystem, path);
+            string path = CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager.RootDirectory);
+            return _project.FileSystem.FindInFolders(folder => folder.Files.Find(f => string.Equals(f.SourcePath, path, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>
@@ -120,17 +113,6 @@ namespace ObroVik.Installer.WiXDesigner
             WiXEntity control = BannerControl();
             string id = control != null ? control.GetAttributeValue("Text") : null;
             return id == null ? null : _project.SupportedEntities.Find(e => e.Name == "Binary" && e.Id == id);
-        }
-
-        private static VSBaseFile FindFile(VSFolders folders, string path)
-        {
-            foreach (VSBaseFolder folder in folders)
-            {
-                VSBaseFile file = folder.Files.Find(f => string.Equals(f.SourcePath, path, StringComparison.OrdinalIgnoreCase)) ?? FindFile(folder.Folders, path);
-                if (file != null)
-                    return file;
-            }
-            return null;
         }
 
         internal static WiXControl GetNextButton(List<WiXEntity> controls)

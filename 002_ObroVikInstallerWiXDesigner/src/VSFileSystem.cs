@@ -56,16 +56,15 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// The Ids of the modules that a merge module file requires (none when it is missing).
+        /// Renames the object by the element's adx:VSName; an empty or unchanged name is ignored.
         /// </summary>
-        internal static List<string> ModuleDependencies(string modulePath)
+        protected void SetDesignerName(WiXEntity element, string value)
         {
-            List<string> ids = new List<string>();
-            if (File.Exists(modulePath))
-                using (MsiHelper helper = new MsiHelper())
-                    foreach (ModuleDependency dependency in helper.GetModuleDependencies(modulePath))
-                        ids.Add(dependency.RequiredID);
-            return ids;
+            if (string.IsNullOrEmpty(value) || value == Name)
+                return;
+            Common.SetDesignerName(element, value);
+            element.SetDirty();
+            DoPropertyChanged();
         }
 
         internal void DoParentChanged()
@@ -100,7 +99,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             this.wixElement = wixElement;
             this.ParentCollection = collection;
-            this.folders = new VSFolders(project, this);
+            this.folders = new VSFolders(project);
         }
 
         [Browsable(false)]
@@ -153,11 +152,6 @@ namespace ObroVik.Installer.WiXDesigner
 
         [Browsable(false)]
         public virtual bool CanHaveSubFolders { get { return true; } }
-
-        internal VSBaseFolder ParentFolder
-        {
-            get { return ParentCollection != null ? ParentCollection.Owner : null; }
-        }
 
         public virtual VSBaseFolder AddFolder()
         {
@@ -313,7 +307,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             List<string> names = new List<string> { "Id", "Name", "Source" };
             List<string> values = new List<string> { "_" + Common.GenerateId(_project.ProjectType), Path.GetFileName(path),
-                CommonUtilities.RelativizePathIfPossible(path, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null) };
+                CommonUtilities.RelativizePathIfPossible(path, _project.ProjectManager.RootDirectory) };
             if (keyPath)
             {
                 names.Add("KeyPath");
@@ -346,9 +340,9 @@ namespace ObroVik.Installer.WiXDesigner
         public override void Delete()
         {
             foreach (string id in GetComponentIDs())
-                _project.RemoveComponentRefs(id);
+                _project.RemoveRefs("ComponentRef", id);
             foreach (VSProjectOutputUnknown output in projectOutputs)
-                _project.RemoveComponentGroupRefs(output.WiXElement.Id);
+                _project.RemoveRefs("ComponentGroupRef", output.WiXElement.Id);
             wixElement.Delete();
             if (ParentCollection != null)
                 ParentCollection.Remove(this);
@@ -512,12 +506,10 @@ namespace ObroVik.Installer.WiXDesigner
     internal class VSFolders : List<VSBaseFolder>
     {
         private readonly WiXProjectParser project;
-        internal readonly VSBaseFolder Owner;
 
-        public VSFolders(WiXProjectParser project, VSBaseFolder owner)
+        public VSFolders(WiXProjectParser project)
         {
             this.project = project;
-            this.Owner = owner;
         }
 
         /// <summary>
@@ -590,6 +582,21 @@ namespace ObroVik.Installer.WiXDesigner
             while (Exists(f => f.Name == baseName + n))
                 n++;
             return baseName + n;
+        }
+
+        /// <summary>
+        /// The first item that find returns for one of these folders or their subfolders,
+        /// depth first.
+        /// </summary>
+        internal T FindInFolders<T>(Func<VSBaseFolder, T> find) where T : class
+        {
+            foreach (VSBaseFolder folder in this)
+            {
+                T found = find(folder) ?? folder.Folders.FindInFolders(find);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         public List<string> GetAllComponentIDs()
@@ -738,7 +745,7 @@ namespace ObroVik.Installer.WiXDesigner
                 string source = wixElement.GetAttributeValue("Source") ?? wixElement.GetAttributeValue("src");
                 if (string.IsNullOrEmpty(source))
                     return string.Empty;
-                return CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null);
+                return CommonUtilities.AbsolutePathIfPossible(source, _project.ProjectManager.RootDirectory);
             }
         }
 
@@ -939,7 +946,7 @@ namespace ObroVik.Installer.WiXDesigner
 
         public override void Delete()
         {
-            _project.RemoveComponentGroupRefs(wixElement.Id);
+            _project.RemoveRefs("ComponentGroupRef", wixElement.Id);
             wixElement.Delete();
             if (Folder != null)
                 Folder.ProjectOutputs.Remove(this);
@@ -965,12 +972,17 @@ namespace ObroVik.Installer.WiXDesigner
         [ReadOnly(true)]
         public OutputGroup Group
         {
-            get
-            {
-                OutputGroup group;
-                string id = WiXElement.Id ?? string.Empty;
-                return Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) ? group : OutputGroup.Undefined;
-            }
+            get { return GroupOf(WiXElement.Id); }
+        }
+
+        /// <summary>
+        /// The output group that ends an output's Id ("Project.Binaries"), else Undefined.
+        /// </summary>
+        internal static OutputGroup GroupOf(string id)
+        {
+            OutputGroup group;
+            id = id ?? string.Empty;
+            return Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) ? group : OutputGroup.Undefined;
         }
 
         /// <summary>
@@ -1037,18 +1049,26 @@ namespace ObroVik.Installer.WiXDesigner
         [ReadOnly(true)]
         public string SourcePath
         {
-            get { return CommonUtilities.AbsolutePathIfPossible(ModuleFile ?? string.Empty, _project.ProjectManager != null ? _project.ProjectManager.RootDirectory : null); }
+            get { return CommonUtilities.AbsolutePathIfPossible(ModuleFile ?? string.Empty, _project.ProjectManager.RootDirectory); }
         }
 
         /// <summary>
-        /// The modules that the module requires (their Ids).
+        /// The modules that the module requires (their Ids; none when its file is missing).
         /// </summary>
         [Description("Specifies the merge modules that the selected merge module depends on")]
         [Editor(typeof(DependenciesPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [ReadOnly(true)]
         public List<string> Dependencies
         {
-            get { return ModuleDependencies(SourcePath); }
+            get
+            {
+                List<string> ids = new List<string>();
+                if (File.Exists(SourcePath))
+                    using (MsiHelper helper = new MsiHelper())
+                        foreach (ModuleDependency dependency in helper.GetModuleDependencies(SourcePath))
+                            ids.Add(dependency.RequiredID);
+                return ids;
+            }
         }
     }
 

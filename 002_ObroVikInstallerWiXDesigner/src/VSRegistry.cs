@@ -127,10 +127,9 @@ namespace ObroVik.Installer.WiXDesigner
         /// </summary>
         internal VSRegistryValueBase AddValue(string name, bool integer)
         {
-            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
-            if (folder == null)
+            VSComponent component = CreateComponent();
+            if (component == null)
                 return null;
-            VSComponent component = folder.CreateComponent();
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryValue", new string[] { "Root", "Key", "Name", "Type", "Value", "KeyPath" },
                 new string[] { Root, Key, name, integer ? "integer" : "string", integer ? "0" : string.Empty, "yes" });
             component.WiXElement.XmlNode.AppendChild(element);
@@ -146,16 +145,24 @@ namespace ObroVik.Installer.WiXDesigner
         /// </summary>
         internal void CreateKey()
         {
-            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
-            if (folder == null)
+            VSComponent component = CreateComponent();
+            if (component == null)
                 return;
-            VSComponent component = folder.CreateComponent();
             component.WiXElement.SetAttributeValue("KeyPath", "yes");
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryKey", new string[] { "Root", "Key", "ForceCreateOnInstall" },
                 new string[] { Root, Key, "yes" });
             component.WiXElement.XmlNode.AppendChild(element);
             Entities.Add(project.AddEntity(new WiXEntity(project, component.WiXElement.Owner, component.WiXElement, element)));
             component.WiXElement.SetDirty();
+        }
+
+        /// <summary>
+        /// A new component in the Application Folder (none without that folder).
+        /// </summary>
+        private VSComponent CreateComponent()
+        {
+            VSBaseFolder folder = project.FileSystem.Find(f => f is VSApplicationFolder || f is VSWebApplicationFolder);
+            return folder != null ? folder.CreateComponent() : null;
         }
 
         /// <summary>
@@ -184,7 +191,7 @@ namespace ObroVik.Installer.WiXDesigner
                 entity.Delete();
                 if (component is WiXComponent && !component.HasChildEntities)
                 {
-                    project.RemoveComponentRefs(((WiXComponent)component).Id);
+                    project.RemoveRefs("ComponentRef", ((WiXComponent)component).Id);
                     component.Delete();
                 }
             }
@@ -219,24 +226,13 @@ namespace ObroVik.Installer.WiXDesigner
                     values.Entities.Add(entity);
                     continue;
                 }
-                VSComponent component = FindComponent(project.FileSystem, (WiXComponent)entity.Parent);
+                VSComponent component = project.FileSystem.FindInFolders(folder => folder.Components.Find(c => c.WiXElement == entity.Parent));
                 WiXRegistryValue registryValue = (WiXRegistryValue)entity;
                 values.Add(entity.GetAttributeValue("Type") == "integer"
                     ? new VSRegistryValueInteger(project, registryValue, component, values)
                     : new VSRegistryValueBase(project, registryValue, component, values));
             }
             return keys;
-        }
-
-        private static VSComponent FindComponent(VSFolders folders, WiXComponent entity)
-        {
-            foreach (VSBaseFolder folder in folders)
-            {
-                VSComponent component = folder.Components.Find(c => c.WiXElement == entity) ?? FindComponent(folder.Folders, entity);
-                if (component != null)
-                    return component;
-            }
-            return null;
         }
     }
 }

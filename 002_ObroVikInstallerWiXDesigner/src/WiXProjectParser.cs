@@ -35,12 +35,15 @@ namespace ObroVik.Installer.WiXDesigner
         public event ToolWindowCreatedEventHandler ToolWindowCreated;
         public event ToolWindowBeforeCloseEventHandler ToolWindowBeforeClose;
         public event BeforeShowErrorEventHandler BeforeShowError;
+        // The views listen for a change of Visual Studio's colour theme; nothing here changes it.
+#pragma warning disable 0067
         public event ThemeChangedEventHandler ThemeChanged;
+#pragma warning restore 0067
 
         internal WiXProjectParser(VsWiXProject projectManager)
         {
             this.projectManager = projectManager;
-            this.fileSystem = new VSFolders(this, null);
+            this.fileSystem = new VSFolders(this);
             this.customActions = new VSCustomActions(this);
             this.searches = new VSSearches(this);
             this.userInterface = new VSUserInterface(this);
@@ -188,14 +191,19 @@ namespace ObroVik.Installer.WiXDesigner
             }
         }
 
+        /// <summary>
+        /// An element's text or CDATA (a Property's value, a Custom's condition) is a child entity
+        /// of the element, which the project properties read as its FirstChild, but no supported
+        /// entity.
+        /// </summary>
         private void ParseChildren(WiXProjectItem owner, WiXEntity parent)
         {
             foreach (XmlNode node in parent.XmlNode.ChildNodes)
             {
-                if (node.NodeType != XmlNodeType.Element)
-                    continue;
-                WiXEntity entity = AddEntity(CreateEntity(owner, parent, node));
-                ParseChildren(owner, entity);
+                if (node.NodeType == XmlNodeType.Text || node.NodeType == XmlNodeType.CDATA)
+                    new WiXEntity(this, owner, parent, node);
+                else if (node.NodeType == XmlNodeType.Element)
+                    ParseChildren(owner, AddEntity(CreateEntity(owner, parent, node)));
             }
         }
 
@@ -270,8 +278,7 @@ namespace ObroVik.Installer.WiXDesigner
             {
                 if (!(child is WiXDirectory) || IsProjectOutput(child))
                     continue;
-                SpecialFolderType type;
-                if (Enum.TryParse<SpecialFolderType>(child.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type))
+                if (IsSpecialFolder(child))
                 {
                     VSSpecialFolder special = new VSSpecialFolder(this, child, fileSystem);
                     fileSystem.Add(special);
@@ -287,12 +294,20 @@ namespace ObroVik.Installer.WiXDesigner
             }
         }
 
+        /// <summary>
+        /// A directory whose Id names a special folder.
+        /// </summary>
+        private static bool IsSpecialFolder(WiXEntity directory)
+        {
+            SpecialFolderType type;
+            return Enum.TryParse<SpecialFolderType>(directory.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type);
+        }
+
         private static bool IsProjectOutput(WiXEntity directory)
         {
             string id = directory.Id;
-            OutputGroup group;
             return directory.GetAttributeValue("Name") == null && id != null && id.IndexOf('.') > 0 &&
-                   Enum.TryParse<OutputGroup>(id.Substring(id.LastIndexOf('.') + 1), out group) && group > OutputGroup.None;
+                   VSProjectOutputVDProj.GroupOf(id) > OutputGroup.None;
         }
 
         private void FillFolder(VSBaseFolder folder, bool web)
@@ -312,8 +327,7 @@ namespace ObroVik.Installer.WiXDesigner
                         folder.ProjectOutputs.Add(CreateProjectOutput(folder, child));
                         continue;
                     }
-                    SpecialFolderType type;
-                    if (root && ((Enum.TryParse<SpecialFolderType>(child.Id, out type) && Enum.IsDefined(typeof(SpecialFolderType), type)) || Common.GetDesignerName(child) != null))
+                    if (root && (IsSpecialFolder(child) || Common.GetDesignerName(child) != null))
                         continue;
                     VSBaseFolder sub = web ? (VSBaseFolder)new VSWebFolder(this, child, folder.Folders) : new VSFolder(this, child, folder.Folders);
                     folder.Folders.Add(sub);
@@ -326,10 +340,9 @@ namespace ObroVik.Installer.WiXDesigner
         {
             string id = directory.Id;
             string prefix = id.Substring(0, id.LastIndexOf('.') + 1);
-            if (projectManager != null)
-                foreach (VsWiXProject.ReferenceDescriptor reference in projectManager.References.Values)
-                    if (reference.IsXSLTOutputsSupported && reference.DirectoryIDPrefix == prefix)
-                        return new VSProjectOutputVDProj(this, directory, folder, reference);
+            foreach (VsWiXProject.ReferenceDescriptor reference in projectManager.References.Values)
+                if (reference.IsXSLTOutputsSupported && reference.DirectoryIDPrefix == prefix)
+                    return new VSProjectOutputVDProj(this, directory, folder, reference);
             return new VSProjectOutputUnknown(this, directory, folder);
         }
 
@@ -345,7 +358,7 @@ namespace ObroVik.Installer.WiXDesigner
                 {
                     string source = child.GetAttributeValue("Source");
                     bool assembly = child.GetAttributeValue("Assembly") != null ||
-                        (source != null && Common.IsAssembly(CommonUtilities.AbsolutePathIfPossible(source, projectManager != null ? projectManager.RootDirectory : null)));
+                        (source != null && Common.IsAssembly(CommonUtilities.AbsolutePathIfPossible(source, projectManager.RootDirectory)));
                     file = assembly ? new VSAssembly(this, child, component) : new VSFile(this, child, component);
                 }
                 else if (child.Name == "Shortcut")
@@ -372,20 +385,13 @@ namespace ObroVik.Installer.WiXDesigner
             XmlDocument document = entity.XmlNode as XmlDocument ?? entity.XmlNode.OwnerDocument;
             if (document != null && !changedDocuments.Contains(document))
                 changedDocuments.Add(document);
-            if (!parsing && projectManager != null)
+            if (!parsing)
                 projectManager.CommitXmlChanges();
         }
 
-        internal void RemoveComponentRefs(string componentId)
-        {
-            RemoveRefs("ComponentRef", componentId);
-        }
-
-        internal void RemoveComponentGroupRefs(string groupId)
-        {
-            RemoveRefs("ComponentGroupRef", groupId);
-        }
-
+        /// <summary>
+        /// Deletes the references (ComponentRef, ComponentGroupRef, MergeRef) to that Id.
+        /// </summary>
         internal void RemoveRefs(string elementName, string id)
         {
             RemoveElements(elementName, "Id", id);
@@ -412,7 +418,7 @@ namespace ObroVik.Installer.WiXDesigner
                 return null;
             string id = "_" + Common.GenerateId(ProjectType);
             XmlElement merge = VSComponentBase.NewElement(targetDir, "Merge", new string[] { "Id", "SourceFile", "DiskId", "Language" },
-                new string[] { id, CommonUtilities.RelativizePathIfPossible(filePath, projectManager != null ? projectManager.RootDirectory : null), "1", "0" });
+                new string[] { id, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory), "1", "0" });
             targetDir.XmlNode.AppendChild(merge);
             VSMergeModule module = new VSMergeModule(this, AddEntity(new WiXEntity(this, targetDir.Owner, targetDir, merge)));
             WiXEntity feature = FirstFeature;
@@ -443,7 +449,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlElement dependency = VSComponentBase.NewElement(module, "Dependency", new string[] { "RequiredId", "RequiredLanguage", "RequiredVersion" },
                 new string[] { signature.RequiredID, signature.RequiredLanguage, signature.RequiredVersion });
             WiXEntity entity = AddEntity(new WiXEntity(this, module.Owner, module, dependency));
-            Common.SetDesignerName(entity, CommonUtilities.RelativizePathIfPossible(filePath, projectManager != null ? projectManager.RootDirectory : null));
+            Common.SetDesignerName(entity, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory));
             module.XmlNode.AppendChild(dependency);
             VSMergeModuleReference reference = new VSMergeModuleReference(this, entity);
             mergeModuleReferences.Add(reference);
@@ -454,8 +460,8 @@ namespace ObroVik.Installer.WiXDesigner
 
         #region Events and errors
         /// <summary>
-        /// A reference whose harvested output changed turns the project outputs that name it
-        /// into outputs of that reference (or back into unknown ones).
+        /// A reference's harvested output changed: the model is parsed again before it is read,
+        /// which binds the project outputs that name the reference to it (or leaves them unknown).
         /// </summary>
         internal void OnReferenceRefreshed(VsWiXProject.ReferenceDescriptor reference)
         {
@@ -490,12 +496,6 @@ namespace ObroVik.Installer.WiXDesigner
         {
             if (ToolWindowBeforeClose != null)
                 ToolWindowBeforeClose(paneId, userAction);
-        }
-
-        internal void OnThemeChanged()
-        {
-            if (ThemeChanged != null)
-                ThemeChanged();
         }
         #endregion
     }
