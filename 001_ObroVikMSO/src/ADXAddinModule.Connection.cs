@@ -159,6 +159,8 @@ namespace ObroVik.MSO
                 sink = new ADXExcelAppEvents_SinkHelper(this, (ADXExcelAppEvents)component);
             else if (component is ADXPowerPointAppEvents && applicationType == ADXOfficeHostApp.ohaPowerPoint)
                 sink = new ADXPowerPointAppEvents_SinkHelper(this, (ADXPowerPointAppEvents)component);
+            else if (component is ADXProjectAppEvents && applicationType == ADXOfficeHostApp.ohaMSProject)
+                sink = new ADXProjectAppEvents_SinkHelper(this, (ADXProjectAppEvents)component);
             else if (component is ADXOneNoteAppEvents && applicationType == ADXOfficeHostApp.ohaOneNote)
                 sink = new ADXOneNoteAppEvents_SinkHelper(this, (ADXOneNoteAppEvents)component);
             else if (component is ADXVisioAppEvents && applicationType == ADXOfficeHostApp.ohaVisio)

@@ -8,7 +8,8 @@ namespace ObroVik.MSO
     /// <summary>
     /// Connects an ADXOutlookAppEvents component to Outlook: the application's events, the
     /// Explorers and Inspectors collections, and each explorer and inspector window, those open at
-    /// connection and those opened later, until the window closes.
+    /// connection and those opened later, until the window closes; the session's events, and the
+    /// Reminders and the session's Stores collections when the component handles their events.
     /// </summary>
     internal sealed class ADXOutlookEventsConnection : IDisposable
     {
@@ -31,6 +32,12 @@ namespace ObroVik.MSO
             int count = Convert.ToInt32(Globals.Get(explorers, "Count"));
             for (int index = 1; index <= count; index++)
                 Add(new ExplorerSink(this), Globals.Invoke(explorers, "Item", BindingFlags.InvokeMethod, index), true);
+            object session = Globals.Get(application, "Session");
+            Add(new NameSpaceSink(this), session, true);
+            if (events.HandleEvents.Reminders)
+                Add(new RemindersSink(this), Globals.Get(application, "Reminders"), true);
+            if (events.HandleEvents.Stores)
+                Add(new StoresSink(this), Globals.Get(session, "Stores"), true);
         }
 
         private void Add(ADXEventSink sink, object source, bool own)
@@ -107,6 +114,107 @@ namespace ObroVik.MSO
             {
                 connection.events.DoNewInspector(inspector, connection.GetFolderName(inspector));
                 connection.Add(new InspectorSink(connection, inspector), inspector, false);
+            }
+        }
+
+        [ClassInterface(ClassInterfaceType.None)]
+        private sealed class NameSpaceSink : ADXEventSink, IOutlookNameSpaceEvents
+        {
+            private readonly ADXOutlookAppEvents events;
+
+            internal NameSpaceSink(ADXOutlookEventsConnection connection)
+                : base(connection.module)
+            {
+                events = connection.events;
+            }
+
+            protected override string GetGUID()
+            {
+                return "0006308C-0000-0000-C000-000000000046";
+            }
+
+            void IOutlookNameSpaceEvents.OptionsPagesAdd(object pages, object folder)
+            {
+                events.DoNamespaceOptionPagesAdd(pages, folder);
+            }
+
+            void IOutlookNameSpaceEvents.AutoDiscoverComplete()
+            {
+                events.DoAutoDiscoverComplete();
+            }
+        }
+
+        [ClassInterface(ClassInterfaceType.None)]
+        private sealed class RemindersSink : ADXEventSink, IOutlookRemindersEvents
+        {
+            private readonly ADXOutlookAppEvents events;
+
+            internal RemindersSink(ADXOutlookEventsConnection connection)
+                : base(connection.module)
+            {
+                events = connection.events;
+            }
+
+            protected override string GetGUID()
+            {
+                return "000630B2-0000-0000-C000-000000000046";
+            }
+
+            void IOutlookRemindersEvents.BeforeReminderShow(ref bool cancel)
+            {
+                events.DoBeforeReminderShow(ref cancel);
+            }
+
+            void IOutlookRemindersEvents.ReminderAdd(object reminderObject)
+            {
+                events.DoReminderAdd(reminderObject);
+            }
+
+            void IOutlookRemindersEvents.ReminderChange(object reminderObject)
+            {
+                events.DoReminderChange(reminderObject);
+            }
+
+            void IOutlookRemindersEvents.ReminderFire(object reminderObject)
+            {
+                events.DoReminderFire(reminderObject);
+            }
+
+            void IOutlookRemindersEvents.ReminderRemove()
+            {
+                events.DoReminderRemove();
+            }
+
+            void IOutlookRemindersEvents.Snooze(object reminderObject)
+            {
+                events.DoSnooze(reminderObject);
+            }
+        }
+
+        [ClassInterface(ClassInterfaceType.None)]
+        private sealed class StoresSink : ADXEventSink, IOutlookStoresEvents
+        {
+            private readonly ADXOutlookAppEvents events;
+
+            internal StoresSink(ADXOutlookEventsConnection connection)
+                : base(connection.module)
+            {
+                events = connection.events;
+            }
+
+            protected override string GetGUID()
+            {
+                return "000630F6-0000-0000-C000-000000000046";
+            }
+
+            void IOutlookStoresEvents.BeforeStoreRemove(object store, ref bool cancel)
+            {
+                events.DoBeforeStoreRemove(store, ref cancel);
+            }
+
+            void IOutlookStoresEvents.StoreAdd(object store)
+            {
+                events.DoStoreAdd(store);
             }
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for Outlook's session and folder tree (Application.Session): the default store with its
-// root folder (and their MAPI objects), and the subfolders of a folder, which Folders.Add creates as
-// Outlook does: a new folder of the kind of a default folder (OlDefaultFolders), with its entry ID.
+// root folder (and their MAPI objects), the events of the session and its Stores (EventSource), and
+// the subfolders of a folder, which Folders.Add creates as Outlook does: a new folder of the kind of
+// a default folder (OlDefaultFolders), with its entry ID.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -9,13 +10,17 @@ namespace OfficeApp
 {
     /// <summary>Outlook's session (its MAPI namespace).</summary>
     [ComVisible(true)]
-    public class NameSpace
+    public class NameSpace : EventSource
     {
         public NameSpace()
         {
             DefaultStore = new Store(this, "Mailbox");
             MAPIOBJECT = new MapiSession(DefaultStore.MAPIOBJECT);
+            Stores = new EventSource();
         }
+
+        /// <summary>The session's stores, which raise their events.</summary>
+        public EventSource Stores { get; private set; }
 
         public Store DefaultStore { get; private set; }
 

@@ -3,7 +3,7 @@
 // the add-in through IDTExtensibility2 (reached by name, as COM reaches it by its IID), hands it its
 // task-pane factory when it is an ICustomTaskPaneConsumer, loads the
 // add-in's ribbon XML, answers the add-in's late-bound calls on its application object (Name,
-// Version, CommandBars, Explorers, Inspectors, ActiveExplorer, Session) and raises its events (EventSource).
+// Version, CommandBars, Explorers, Inspectors, ActiveExplorer, Session, Reminders) and raises its events (EventSource).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -27,6 +27,7 @@ namespace OfficeApp
             Explorers = new Windows<Explorer>("NewExplorer");
             Inspectors = new Windows<Inspector>("NewInspector");
             Session = new NameSpace();
+            Reminders = new EventSource();
             TaskPanes = new List<TaskPane>();
             ActiveWindow = new object();
         }
@@ -52,6 +53,9 @@ namespace OfficeApp
 
         /// <summary>Outlook's session: its stores and folders.</summary>
         public NameSpace Session { get; private set; }
+
+        /// <summary>Outlook's reminders, which raise their events.</summary>
+        public EventSource Reminders { get; private set; }
 
         /// <summary>Outlook's first explorer window, or null when none is open.</summary>
         public Explorer ActiveExplorer()

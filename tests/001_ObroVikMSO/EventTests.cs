@@ -17,6 +17,7 @@ namespace ObroVik.Tests.MSO
             public readonly ADXExcelAppEvents Excel;
             public readonly ADXOutlookAppEvents Outlook;
             public readonly ADXPowerPointAppEvents PowerPoint;
+            public readonly ADXProjectAppEvents Project;
             public readonly ADXOneNoteAppEvents OneNote;
             public readonly ADXVisioAppEvents Visio;
 
@@ -24,7 +25,9 @@ namespace ObroVik.Tests.MSO
             {
                 Excel = new ADXExcelAppEvents(components);
                 Outlook = new ADXOutlookAppEvents(components);
+                Outlook.HandleEvents = new ADXOutlookAppEvents.HandledOutlookEvents(false, true, true);
                 PowerPoint = new ADXPowerPointAppEvents(components);
+                Project = new ADXProjectAppEvents(components);
                 OneNote = new ADXOneNoteAppEvents(components);
                 Visio = new ADXVisioAppEvents(components);
             }
@@ -132,10 +135,16 @@ namespace ObroVik.Tests.MSO
             module.Outlook.ItemSend += (s, e) => e.Cancel = true;
             module.Outlook.NewInspector += (s, inspector, folder) => seen.Add("new " + folder);
             module.Outlook.InspectorClose += (s, inspector, folder) => seen.Add("close " + folder);
+            module.Outlook.NamespaceOptionPagesAdd += (s, pages, folder) => seen.Add("pages " + pages + " " + ((Folder)folder).Name);
+            module.Outlook.ReminderFire += (s, reminder) => seen.Add("fire " + reminder);
+            module.Outlook.BeforeStoreRemove += (s, store, e) => e.Cancel = store == outlook.Session.DefaultStore;
 
             Assert.True((bool)outlook.Raise("ItemSend", mail, false)[1]);
             outlook.Inspectors.Add(new Inspector(outlook, mail)).Close();
-            Assert.Equal(new[] { @"new Mailbox\Inbox", @"close Mailbox\Inbox" }, seen);
+            outlook.Session.Raise("OptionsPagesAdd", "Pages", inbox);
+            outlook.Reminders.Raise("ReminderFire", "Meeting");
+            Assert.True((bool)outlook.Session.Stores.Raise("BeforeStoreRemove", outlook.Session.DefaultStore, false)[1]);
+            Assert.Equal(new[] { @"new Mailbox\Inbox", @"close Mailbox\Inbox", "pages Pages Inbox", "fire Meeting" }, seen);
 
             MailEvents mailEvents = new MailEvents(module);
             Assert.True(mailEvents.ConnectTo(mail, false));
@@ -143,12 +152,16 @@ namespace ObroVik.Tests.MSO
         }
 
         [Fact]
-        public void PowerPointOneNoteAndVisioEventsReachTheirHandlers()
+        public void PowerPointProjectOneNoteAndVisioEventsReachTheirHandlers()
         {
             List<string> seen = new List<string>();
             OfficeApplication powerPoint = new OfficeApplication("Microsoft PowerPoint", "16.0");
             Connect(powerPoint).PowerPoint.PresentationBeforeClose += (s, e) => e.Cancel = true;
             Assert.True((bool)powerPoint.Raise("PresentationBeforeClose", "Deck", false)[1]);
+
+            OfficeApplication project = new OfficeApplication("Microsoft Project", "16.0");
+            Connect(project).Project.ProjectBeforeTaskDelete += (s, e) => e.Cancel = (string)e.HostObj == "Task 1";
+            Assert.True((bool)project.Raise("ProjectBeforeTaskDelete", "Task 1", false)[1]);
 
             OfficeApplication oneNote = new OfficeApplication("Microsoft OneNote", "16.0");
             Connect(oneNote).OneNote.OnHierarchyChange += (s, page) => seen.Add(page);

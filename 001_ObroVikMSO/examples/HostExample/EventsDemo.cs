@@ -61,8 +61,10 @@ namespace ObroVik.MSO.Examples
             MailItem mail = new MailItem(new Folder(new Folder(new object(), "Mailbox", "1"), "Inbox", "2"), "Hello");
             module.OutlookEvents.ItemSend += (s, e) => { Console.WriteLine("  ItemSend {0}: cancel", ((MailItem)e.Item).Subject); e.Cancel = true; };
             module.OutlookEvents.NewInspector += (s, inspector, folder) => Console.WriteLine("  NewInspector in " + folder);
+            module.OutlookEvents.ReminderFire += (s, reminder) => Console.WriteLine("  ReminderFire " + reminder);
             Console.WriteLine("  the host got cancel = " + outlook.Raise("ItemSend", mail, false)[1]);
             outlook.Inspectors.Add(new Inspector(outlook, mail));
+            outlook.Reminders.Raise("ReminderFire", "Meeting at 10:00");
             outlook.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
 
             OfficeApplication powerPoint = new OfficeApplication("Microsoft PowerPoint", "16.0");
@@ -73,7 +75,8 @@ namespace ObroVik.MSO.Examples
 
             OfficeApplication project = new OfficeApplication("Microsoft Project", "16.0");
             module = Connect(project);
-            Console.WriteLine("  event sinks advised: {0} (the library declares no interface for Project's application events)", project.SinkCount);
+            module.ProjectEvents.ProjectBeforeTaskDelete += (s, e) => { Console.WriteLine("  ProjectBeforeTaskDelete {0}: cancel", e.HostObj); e.Cancel = true; };
+            Console.WriteLine("  the host got cancel = " + project.Raise("ProjectBeforeTaskDelete", "Task 1", false)[1]);
             project.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);
 
             OfficeApplication oneNote = new OfficeApplication("Microsoft OneNote", "16.0");
