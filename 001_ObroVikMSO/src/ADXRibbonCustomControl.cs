@@ -80,49 +80,49 @@ namespace ObroVik.MSO
         public virtual string Label
         {
             get { return label; }
-            set { label = value ?? string.Empty; }
+            set { SetProperty(ref label, value ?? string.Empty, "getLabel"); }
         }
 
         [DefaultValue(true)]
         public virtual bool ShowLabel
         {
             get { return showLabel; }
-            set { showLabel = value; }
+            set { SetProperty(ref showLabel, value, "getShowLabel"); }
         }
 
         [DefaultValue(true)]
         public virtual bool Enabled
         {
             get { return enabled; }
-            set { enabled = value; }
+            set { SetProperty(ref enabled, value, "getEnabled"); }
         }
 
         [DefaultValue(true)]
         public virtual bool Visible
         {
             get { return visible; }
-            set { visible = value; }
+            set { SetProperty(ref visible, value, "getVisible"); }
         }
 
         [DefaultValue(""), Localizable(true)]
         public virtual string KeyTip
         {
             get { return keyTip; }
-            set { keyTip = value ?? string.Empty; }
+            set { SetProperty(ref keyTip, value ?? string.Empty, "getKeytip"); }
         }
 
         [DefaultValue(""), Localizable(true)]
         public virtual string ScreenTip
         {
             get { return screenTip; }
-            set { screenTip = value ?? string.Empty; }
+            set { SetProperty(ref screenTip, value ?? string.Empty, "getScreentip"); }
         }
 
         [DefaultValue(""), Localizable(true)]
         public virtual string SuperTip
         {
             get { return superTip; }
-            set { superTip = value ?? string.Empty; }
+            set { SetProperty(ref superTip, value ?? string.Empty, "getSupertip"); }
         }
 
         [DefaultValue("")]
@@ -251,6 +251,31 @@ namespace ObroVik.MSO
                 attributes["id"] = id + "_adx_context_menu_" + uniqueId.ToString();
             else
                 attributes["id"] = id;
+        }
+
+        /// <summary>
+        /// Stores a property's value. When it changes while the module is connected and its ribbon loaded,
+        /// and the control's XML reads the property through the callback attribute given (getLabel,
+        /// getEnabled, ...), the host is told through the module's IRibbonUI to ask the control again,
+        /// by the id the XML gave it (an idQ's own part). The host's ribbon may not hold the control
+        /// (it is written for the ribbons its Ribbons names): what the host answers is let go.
+        /// </summary>
+        private void SetProperty<T>(ref T field, T value, string callback)
+        {
+            bool changed = !Equals(field, value);
+            field = value;
+            if (!changed || module == null || module.RibbonUI == null)
+                return;
+            try
+            {
+                SortedList attributes = GetAttributes();
+                string controlId = attributes == null || !attributes.Contains(callback) ? null : (string)attributes["id"] ?? (string)attributes["idQ"];
+                if (controlId != null)
+                    module.RibbonUI.InvalidateControl(controlId.Substring(controlId.IndexOf(':') + 1));
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
@@ -427,7 +452,7 @@ namespace ObroVik.MSO
         string IADXRibbonComponent.Description
         {
             get { return description; }
-            set { description = value ?? string.Empty; }
+            set { SetProperty(ref description, value ?? string.Empty, "getDescription"); }
         }
 
         string IADXRibbonComponent.ScreenTip
@@ -451,13 +476,13 @@ namespace ObroVik.MSO
         string IADXRibbonComponent.Title
         {
             get { return title; }
-            set { title = value ?? string.Empty; }
+            set { SetProperty(ref title, value ?? string.Empty, "getTitle"); }
         }
 
         string IADXRibbonComponent.Text
         {
             get { return text; }
-            set { text = value ?? string.Empty; }
+            set { SetProperty(ref text, value ?? string.Empty, "getText"); }
         }
 
         bool IADXRibbonComponent.Enabled
@@ -475,43 +500,43 @@ namespace ObroVik.MSO
         bool IADXRibbonComponent.Pressed
         {
             get { return pressed; }
-            set { pressed = value; }
+            set { SetProperty(ref pressed, value, "getPressed"); }
         }
 
         bool IADXRibbonComponent.ShowImage
         {
             get { return showImage; }
-            set { showImage = value; }
+            set { SetProperty(ref showImage, value, "getShowImage"); }
         }
 
         ADXRibbonXControlSize IADXRibbonComponent.Size
         {
             get { return size; }
-            set { size = value; }
+            set { SetProperty(ref size, value, "getSize"); }
         }
 
         int IADXRibbonComponent.Image
         {
             get { return image; }
-            set { image = value; }
+            set { SetProperty(ref image, value, "getImage"); }
         }
 
         ImageList IADXRibbonComponent.ImageList
         {
             get { return imageList; }
-            set { imageList = value; }
+            set { SetProperty(ref imageList, value, "getImage"); }
         }
 
         Color IADXRibbonComponent.ImageTransparentColor
         {
             get { return imageTransparentColor; }
-            set { imageTransparentColor = value; }
+            set { SetProperty(ref imageTransparentColor, value, "getImage"); }
         }
 
         object IADXRibbonComponent.Glyph
         {
             get { return glyph; }
-            set { glyph = value; }
+            set { SetProperty(ref glyph, value, "getImage"); }
         }
 
         string IADXRibbonComponent.ImageMso

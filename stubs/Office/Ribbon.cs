@@ -23,6 +23,7 @@ namespace Microsoft.Office.Core
     [ComVisible(true), Guid("000C03A7-0000-0000-C000-000000000046")]
     public interface IRibbonUI
     {
+        void InvalidateControl(string ControlID);
         void ActivateTab(string ControlID);
         void ActivateTabMso(string ControlID);
         void ActivateTabQ(string ControlID, string Namespace);

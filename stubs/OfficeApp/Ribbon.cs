@@ -1,7 +1,9 @@
 // Stand-in for Office's ribbon: it asks the add-in for its customUI XML, parses it, calls the onLoad
 // callback with itself as IRibbonUI, and calls the callbacks the XML names for a control (by name, as
-// Office calls them through IDispatch), with an IRibbonControl for the control and the window.
+// Office calls them through IDispatch), with an IRibbonControl for the control and the window. It keeps
+// what each get* callback answered, as Office shows it, until the add-in invalidates the control.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -13,6 +15,7 @@ namespace OfficeApp
     {
         private readonly object addin;
         private readonly object context;
+        private readonly Dictionary<string, object> shown = new Dictionary<string, object>();
 
         public Ribbon(object addin, string ribbonID, object context)
         {
@@ -64,6 +67,18 @@ namespace OfficeApp
             return Call(callback, args);
         }
 
+        /// <summary>
+        /// What the ribbon shows of the control through a get* attribute (getLabel, getEnabled, ...): the
+        /// callback's answer, asked as the control is first shown and again when the add-in invalidates it.
+        /// </summary>
+        public object Shown(string id, string attribute)
+        {
+            object value;
+            if (!shown.TryGetValue(id + "/" + attribute, out value))
+                shown[id + "/" + attribute] = value = Invoke(id, attribute);
+            return value;
+        }
+
         /// <summary>The user clicks a button (or a command's control).</summary>
         public void Click(string id)
         {
@@ -79,6 +94,20 @@ namespace OfficeApp
             catch (TargetInvocationException e)
             {
                 throw e.InnerException;
+            }
+        }
+
+        /// <summary>Asks the control's get* callbacks again (not the item ones, which Office asks per item).</summary>
+        public void InvalidateControl(string ControlID)
+        {
+            XElement element = FindControl(ControlID);
+            if (element == null)
+                throw new ArgumentException("The ribbon has no control " + ControlID + ".");
+            foreach (XAttribute attribute in element.Attributes())
+            {
+                string name = attribute.Name.LocalName;
+                if (name.StartsWith("get") && !name.StartsWith("getItem"))
+                    shown[ControlID + "/" + name] = Invoke(ControlID, name);
             }
         }
 
