@@ -29,6 +29,8 @@ namespace ObroVik.MSO.Examples
             excel.Connect(module, ProgID, ext_ConnectMode.ext_cm_Startup);
             Ribbon ribbon = excel.LoadRibbon("Microsoft.Excel.Workbook", new object());
             PrintRibbon(ribbon);
+            module.HelloButton.Caption = "Hello again";
+            Console.WriteLine("HelloButton.Caption = \"Hello again\": the host shows getLabel(helloButton) = " + ribbon.Shown("helloButton", "getLabel"));
             ribbon.Click("helloButton");
             ribbon.Invoke("nameBox", "onChange", "Ada");
             Console.WriteLine("ActivateRibbonTab(sampleTab) = " + module.ActivateRibbonTab("sampleTab") + ", active tab " + ribbon.ActiveTab);
@@ -75,7 +77,7 @@ namespace ObroVik.MSO.Examples
             module.AfterTaskPaneAdd += (sender, control) => Console.WriteLine("AfterTaskPaneAdd: {0} shows a {1}", ((ADXTaskPane)sender).Title, control.GetType().Name);
         }
 
-        /// <summary>The ribbon's XML (parsed by the stand-in, so well-formed), then each control's caption as its getLabel gives it.</summary>
+        /// <summary>The ribbon's XML (parsed by the stand-in, so well-formed), then each control's caption as the host shows it (its getLabel).</summary>
         private static void PrintRibbon(Ribbon ribbon)
         {
             Console.WriteLine("GetCustomUI(" + ribbon.RibbonID + "):");
@@ -84,7 +86,7 @@ namespace ObroVik.MSO.Examples
             {
                 string id = (string)control.Attribute("id");
                 if (id != null && control.Attribute("getLabel") != null)
-                    Console.WriteLine("getLabel({0}) = {1}", id, ribbon.Invoke(id, "getLabel"));
+                    Console.WriteLine("getLabel({0}) = {1}", id, ribbon.Shown(id, "getLabel"));
             }
         }
 

@@ -134,7 +134,7 @@ namespace ObroVik.MSO.Examples
     }
 
     /// <summary>The control the sample's task pane shows: a COM-visible UserControl, registered with the module.</summary>
-    [ComVisible(true)]
+    [ComVisible(true), Guid("A3CE5951-88AE-44DE-8D69-58C9365EC7AA")]
     public class NotesControl : UserControl
     {
         public NotesControl()
