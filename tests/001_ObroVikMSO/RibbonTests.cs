@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -74,6 +75,20 @@ namespace ObroVik.Tests.MSO
             module.onActionCommonRepurposed_Callback(new RibbonControl("FileSave", null), ref cancelDefault);
             Assert.True(cancelDefault);
             Assert.Equal(new[] { "loaded", "click button", "change typed", "click made" }, events);
+        }
+
+        [Fact]
+        public void ControlsChangedAfterTheRibbonLoadedAreShownAnewByTheHost()
+        {
+            OfficeApplication excel = new OfficeApplication("Microsoft Excel", "16.0");
+            TestModule module = Connect(excel);
+            Ribbon ribbon = excel.LoadRibbon("Microsoft.Excel.Workbook", null);
+            Func<object[]> shown = () => new[] { ribbon.Shown("button", "getLabel"), ribbon.Shown("button", "getEnabled"), ribbon.Shown("edit", "getLabel"), ribbon.Shown("edit", "getEnabled") };
+            Assert.Equal(new object[] { "Button", true, "Edit", true }, shown());
+
+            module.Button.Caption = "Renamed";
+            module.EditBox.Enabled = false;
+            Assert.Equal(new object[] { "Renamed", true, "Edit", false }, shown());
         }
 
         [Fact]
