@@ -258,7 +258,7 @@ namespace FILEminimizer
             this.MessagePanel.Controls.Add(this.Message);
             this.MessagePanel.Location = new Point(41, 12);
             this.MessagePanel.Name = "MessagePanel";
-            this.MessagePanel.Size = new Size(0, 13);
+            this.MessagePanel.Size = new Size(211, 26);
             this.MessagePanel.TabIndex = 3;
             // 
             // pictureBox1
@@ -275,7 +275,7 @@ namespace FILEminimizer
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.AutoSize = true;
-            this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            this.AutoSizeMode = AutoSizeMode.GrowOnly;
             this.ClientSize = new Size(255, 68);
             this.Controls.Add(this.pictureBox1);
             this.Controls.Add(this.MessagePanel);
