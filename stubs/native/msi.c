@@ -340,16 +340,24 @@ uint32_t MsiViewModify(MSIHANDLE hView, int32_t mode, MSIHANDLE hRecord)
     return ok ? ERROR_SUCCESS : ERROR_FUNCTION_FAILED;
 }
 
-static void copy_storage(GsfInfile *in, GsfOutfile *out, GHashTable *replaced);
+static void copy_storage(GsfInfile *in, GsfOutfile *out, GHashTable *replaced, GHashTable *class_ids);
 
-static void copy_child(GsfInput *child, const char *name, GsfOutfile *out)
+static gboolean is_storage(GsfInput *child)
 {
-    gboolean dir = GSF_IS_INFILE(child) && gsf_infile_num_children(GSF_INFILE(child)) >= 0;
+    return GSF_IS_INFILE(child) && gsf_infile_num_children(GSF_INFILE(child)) >= 0;
+}
+
+/* Copies child as name into out; a storage gets clsid when given, else its own class id. */
+static void copy_child(GsfInput *child, const char *name, GsfOutfile *out, const guint8 *clsid)
+{
+    gboolean dir = is_storage(child);
     GsfOutput *o = gsf_outfile_new_child(out, name, dir);
     if (dir) {
-        guint8 clsid[16];
-        copy_storage(GSF_INFILE(child), GSF_OUTFILE(o), NULL);
-        if (gsf_infile_msole_get_class_id(GSF_INFILE_MSOLE(child), clsid))
+        guint8 own[16];
+        copy_storage(GSF_INFILE(child), GSF_OUTFILE(o), NULL, NULL);
+        if (!clsid && gsf_infile_msole_get_class_id(GSF_INFILE_MSOLE(child), own))
+            clsid = own;
+        if (clsid)
             gsf_outfile_msole_set_class_id(GSF_OUTFILE_MSOLE(o), clsid);
     } else
         gsf_input_copy(child, o);
@@ -357,21 +365,54 @@ static void copy_child(GsfInput *child, const char *name, GsfOutfile *out)
     g_object_unref(o);
 }
 
-/* Copies every stream and storage of in to out, leaving out those named in replaced. */
-static void copy_storage(GsfInfile *in, GsfOutfile *out, GHashTable *replaced)
+/* Copies every stream and storage of in to out, leaving out those named in replaced; a storage
+ * named in class_ids gets the class id found there. */
+static void copy_storage(GsfInfile *in, GsfOutfile *out, GHashTable *replaced, GHashTable *class_ids)
 {
     for (int i = 0; i < gsf_infile_num_children(in); i++) {
         const char *name = gsf_infile_name_by_index(in, i);
         if (replaced && g_hash_table_contains(replaced, name))
             continue;
         GsfInput *child = gsf_infile_child_by_index(in, i);
-        copy_child(child, name, out);
+        copy_child(child, name, out, class_ids ? g_hash_table_lookup(class_ids, name) : NULL);
         g_object_unref(child);
     }
 }
 
-/* Rewrites the committed package with the pending sub-storages, each a structured-storage file. */
-static gboolean write_storages(const char *path, GHashTable *storages)
+/* A pending sub-storage's data opened as a structured-storage file, NULL when it is none. */
+static GsfInfile *open_storage(GBytes *data)
+{
+    gsize size;
+    const guint8 *bytes = g_bytes_get_data(data, &size);
+    GsfInput *mem = gsf_input_memory_new(bytes, size, FALSE);
+    GsfInfile *sub = gsf_infile_msole_new(mem, NULL);
+    g_object_unref(mem);
+    return sub;
+}
+
+/* The class ids of the sub-storages of the package at path, name -> 16 bytes. */
+static GHashTable *read_class_ids(const char *path)
+{
+    GHashTable *ids = g_hash_table_new_full(g_str_hash, g_str_equal, g_free, g_free);
+    GsfInput *src = gsf_input_stdio_new(path, NULL);
+    GsfInfile *in = src ? gsf_infile_msole_new(src, NULL) : NULL;
+    for (int i = 0; in && i < gsf_infile_num_children(in); i++) {
+        GsfInput *child = gsf_infile_child_by_index(in, i);
+        guint8 clsid[16];
+        if (is_storage(child) && gsf_infile_msole_get_class_id(GSF_INFILE_MSOLE(child), clsid))
+            g_hash_table_insert(ids, g_strdup(gsf_infile_name_by_index(in, i)), g_memdup2(clsid, sizeof clsid));
+        g_object_unref(child);
+    }
+    if (in)
+        g_object_unref(in);
+    if (src)
+        g_object_unref(src);
+    return ids;
+}
+
+/* Rewrites the committed package with the pending sub-storages, each a structured-storage file;
+ * the storages already there get back the class ids read before the commit. */
+static gboolean write_storages(const char *path, GHashTable *storages, GHashTable *class_ids)
 {
     GsfInput *src = gsf_input_stdio_new(path, NULL);
     GsfInfile *in = src ? gsf_infile_msole_new(src, NULL) : NULL;
@@ -383,21 +424,17 @@ static gboolean write_storages(const char *path, GHashTable *storages)
         guint8 clsid[16];
         if (gsf_infile_msole_get_class_id(GSF_INFILE_MSOLE(in), clsid))
             gsf_outfile_msole_set_class_id(GSF_OUTFILE_MSOLE(out), clsid);
-        copy_storage(in, out, storages);
+        copy_storage(in, out, storages, class_ids);
         GHashTableIter it;
         gpointer name, data;
         g_hash_table_iter_init(&it, storages);
         while (ok && g_hash_table_iter_next(&it, &name, &data)) {
-            gsize size;
-            const guint8 *bytes = g_bytes_get_data(data, &size);
-            GsfInput *mem = gsf_input_memory_new(bytes, size, FALSE);
-            GsfInfile *sub = gsf_infile_msole_new(mem, NULL);
+            GsfInfile *sub = open_storage(data);
             ok = sub != NULL;
             if (ok) {
-                copy_child(GSF_INPUT(sub), name, out);
+                copy_child(GSF_INPUT(sub), name, out, NULL);
                 g_object_unref(sub);
             }
-            g_object_unref(mem);
         }
         ok = gsf_output_close(GSF_OUTPUT(out)) && ok; /* closes the sink too */
         g_object_unref(out);
@@ -419,12 +456,24 @@ uint32_t MsiDatabaseCommit(MSIHANDLE hDatabase)
     MsiObject *d = get(hDatabase, KIND_DATABASE);
     if (!d)
         return ERROR_INVALID_HANDLE;
-    if (!libmsi_database_commit((LibmsiDatabase *)d->obj, NULL))
-        return ERROR_FUNCTION_FAILED;
-    if (g_hash_table_size(d->storages) > 0) {
-        if (!write_storages(d->path, d->storages))
+    /* as on Windows, the summary and the storages are committed together: nothing is written
+     * when a pending storage is no structured-storage file */
+    GHashTableIter it;
+    gpointer data;
+    g_hash_table_iter_init(&it, d->storages);
+    while (g_hash_table_iter_next(&it, NULL, &data)) {
+        GsfInfile *sub = open_storage(data);
+        if (!sub)
             return ERROR_FUNCTION_FAILED;
-        g_hash_table_remove_all(d->storages);
+        g_object_unref(sub);
     }
+    /* libmsi's commit drops the class ids of the sub-storages, so they are read before it */
+    GHashTable *class_ids = read_class_ids(d->path);
+    gboolean ok = libmsi_database_commit((LibmsiDatabase *)d->obj, NULL) &&
+        (g_hash_table_size(d->storages) == 0 || write_storages(d->path, d->storages, class_ids));
+    g_hash_table_destroy(class_ids);
+    if (!ok)
+        return ERROR_FUNCTION_FAILED;
+    g_hash_table_remove_all(d->storages);
     return ERROR_SUCCESS;
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace ObroVik.Tests.VDWTool
@@ -23,6 +25,16 @@ namespace ObroVik.Tests.VDWTool
             return output;
         }
 
+        /// <summary>The class id of the storage called name: its 128-byte directory entry in the compound file.</summary>
+        string ClassId(string file, string name)
+        {
+            byte[] b = File.ReadAllBytes(Path.Combine(dir, file)), n = Encoding.Unicode.GetBytes(name + "\0");
+            for (int i = 512; i + 128 <= b.Length; i += 128)
+                if ((b[i + 0x42] == 1 || b[i + 0x42] == 5) && b[i + 0x40] == n.Length && b.Skip(i).Take(n.Length).SequenceEqual(n))
+                    return BitConverter.ToString(b, i + 0x50, 16);
+            return null;
+        }
+
         [Fact]
         public void EmbedsTheTransformAsSubStorageAndAddsItsLanguage()
         {
@@ -38,6 +50,28 @@ namespace ObroVik.Tests.VDWTool
             Assert.Contains("Template: x64;1033,1031,1036,0", Read("suminfo t.msi"));
             string storages = Read("export t.msi _Storages");
             Assert.Equal(storages.IndexOf("\n1036\t"), storages.LastIndexOf("\n1036\t"));
+        }
+
+        [Fact]
+        public void EmbeddedTransformsKeepTheirClassIdsAndAFailedCommitWritesNothing()
+        {
+            Msi("t.msi", "x64;1033");
+            Msi("de-DE.mst", "x64;1031");
+            Msi("fr-FR.mst", "x64;1036");
+            File.WriteAllText(Path.Combine(dir, "it-IT.mst"), "no transform");
+
+            Assert.Equal(0, Tool("-nologo t.msi de-DE.mst", out string output));
+            Assert.Equal(0, Tool("-nologo t.msi fr-FR.mst", out output));
+            Assert.Equal(ClassId("de-DE.mst", "Root Entry"), ClassId("t.msi", "1031"));
+            Assert.Equal(ClassId("fr-FR.mst", "Root Entry"), ClassId("t.msi", "1036"));
+
+            // a storage that is no structured-storage file fails the commit before anything is written
+            string Rows() => string.Concat(Read("export t.msi _Storages").Split('\n').Where(line => line.Contains("\t")));
+            string summary = Read("suminfo t.msi"), storages = Rows();
+            Assert.Equal(1, Tool("-nologo t.msi it-IT.mst", out output));
+            Assert.Contains("VDWTool error: Error while committing the database", output);
+            Assert.Equal(summary, Read("suminfo t.msi"));
+            Assert.Equal(storages, Rows());
         }
 
         [Theory]
