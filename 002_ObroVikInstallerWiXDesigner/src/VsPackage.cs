@@ -13,13 +13,15 @@ namespace ObroVik.Installer.WiXDesigner
     /// <summary>
     /// The designer's package: Visual Studio sites it with its service provider; it opens the
     /// designer of a WiX project (a VsWiXProject and its panes) and tells the code where and in
-    /// which version of Visual Studio it runs.
+    /// which version of Visual Studio it runs. It hands the running document table's saves on to
+    /// the open designers.
     /// </summary>
     [Guid(GuidList.guidWiXDesignerPkgString)]
-    internal sealed class VsPackage : IServiceProvider
+    internal sealed class VsPackage : IServiceProvider, IVsRunningDocTableEvents, IDisposable
     {
         private readonly IOleServiceProvider site;
         private readonly Dictionary<string, VsWiXProject> projects = new Dictionary<string, VsWiXProject>(StringComparer.OrdinalIgnoreCase);
+        private uint rdtEventsCookie;
 
         internal static VsPackage CurrentInstance { get; private set; }
 
@@ -27,6 +29,20 @@ namespace ObroVik.Installer.WiXDesigner
         {
             this.site = site;
             CurrentInstance = this;
+            IVsRunningDocumentTable rdt = GetService(typeof(SVsRunningDocumentTable)) as IVsRunningDocumentTable;
+            if (rdt != null)
+                rdt.AdviseRunningDocTableEvents(this, out rdtEventsCookie);
+        }
+
+        /// <summary>
+        /// The package goes: it stops listening to the running document table.
+        /// </summary>
+        public void Dispose()
+        {
+            IVsRunningDocumentTable rdt = GetService(typeof(SVsRunningDocumentTable)) as IVsRunningDocumentTable;
+            if (rdt != null && rdtEventsCookie != 0)
+                rdt.UnadviseRunningDocTableEvents(rdtEventsCookie);
+            rdtEventsCookie = 0;
         }
 
         /// <summary>
@@ -109,5 +125,42 @@ namespace ObroVik.Installer.WiXDesigner
                 wixProject.Dispose();
             }
         }
+
+        #region IVsRunningDocTableEvents
+        /// <summary>
+        /// A document was saved: each open designer resets the file that has that cookie.
+        /// </summary>
+        public int OnAfterSave(uint docCookie)
+        {
+            foreach (VsWiXProject wixProject in new List<VsWiXProject>(projects.Values))
+                wixProject.OnAfterSave(docCookie);
+            return VSConstants.S_OK;
+        }
+
+        public int OnAfterFirstDocumentLock(uint docCookie, uint dwRDTLockType, uint dwReadLocksRemaining, uint dwEditLocksRemaining)
+        {
+            return VSConstants.S_OK;
+        }
+
+        public int OnBeforeLastDocumentUnlock(uint docCookie, uint dwRDTLockType, uint dwReadLocksRemaining, uint dwEditLocksRemaining)
+        {
+            return VSConstants.S_OK;
+        }
+
+        public int OnAfterAttributeChange(uint docCookie, uint grfAttribs)
+        {
+            return VSConstants.S_OK;
+        }
+
+        public int OnBeforeDocumentWindowShow(uint docCookie, int fFirstShow, IVsWindowFrame pFrame)
+        {
+            return VSConstants.S_OK;
+        }
+
+        public int OnAfterDocumentWindowHide(uint docCookie, IVsWindowFrame pFrame)
+        {
+            return VSConstants.S_OK;
+        }
+        #endregion
     }
 }

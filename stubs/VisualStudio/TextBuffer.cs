@@ -1,5 +1,6 @@
 // Stand-in for Visual Studio (not the real product): a text buffer (IVsTextLines) backed by a file
-// on disk, with its change events, and the running document table that holds the open buffers.
+// on disk, with its change events, and the running document table that holds the open buffers
+// and tells its advised sinks of each save.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,7 +140,21 @@ namespace VisualStudioStandIn
         }
 
         private readonly Dictionary<uint, Document> documents = new Dictionary<uint, Document>();
+        private readonly Dictionary<uint, IVsRunningDocTableEvents> sinks = new Dictionary<uint, IVsRunningDocTableEvents>();
         private uint lastCookie;
+        private uint lastSinkCookie;
+
+        public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie)
+        {
+            pdwCookie = ++lastSinkCookie;
+            sinks.Add(pdwCookie, pSink);
+            return VSConstants.S_OK;
+        }
+
+        public int UnadviseRunningDocTableEvents(uint dwCookie)
+        {
+            return sinks.Remove(dwCookie) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
+        }
 
         public int FindAndLockDocument(uint grfRDTLockType, string pszMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData, out uint pdwCookie)
         {
@@ -211,8 +226,8 @@ namespace VisualStudioStandIn
         }
 
         /// <summary>
-        /// Saves the document when it is dirty; this shell asks no questions, so a prompt
-        /// saves as well.
+        /// Saves the document when it is dirty and tells the sinks; this shell asks no questions,
+        /// so a prompt saves as well.
         /// </summary>
         public int SaveDocuments(uint grfSaveOpts, IVsHierarchy pHier, uint itemid, uint docCookie)
         {
@@ -227,6 +242,8 @@ namespace VisualStudioStandIn
                 string newName;
                 int canceled;
                 ErrorHandler.ThrowOnFailure(data.SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out newName, out canceled));
+                foreach (IVsRunningDocTableEvents sink in new List<IVsRunningDocTableEvents>(sinks.Values))
+                    sink.OnAfterSave(docCookie);
             }
             if ((grfSaveOpts & (uint)__VSRDTSAVEOPTIONS.RDTSAVEOPT_DocClose) != 0)
                 documents.Remove(docCookie);

@@ -167,6 +167,7 @@ namespace ObroVik.Tests.WiXDesigner
         {
             dialogCatcher.Dispose();
             Package.CloseDesigner(Project.Automation);
+            Package.Dispose();
             form.Dispose();
             Directory.Delete(root, true);
         }

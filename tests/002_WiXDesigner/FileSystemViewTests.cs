@@ -28,5 +28,20 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal(new[] { "Read Me|Shortcut" }, designer.List.Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[1].Text));
             }
         }
+
+        [Fact]
+        public void SaveAllClearsThePanesUnsavedMark()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.ShowPane<Control>(CustomActionsPane.PaneName);
+                designer.Select("Application Folder");
+                designer.Click("folderToolStripMenuItem");
+                Assert.Contains(designer.Shell.Frames, f => f.Caption.EndsWith(" *"));
+
+                Assert.Contains("New Folder #1", designer.SaveAndRead());
+                Assert.Equal(new[] { FileSystemPane.PaneName, CustomActionsPane.PaneName }, designer.Shell.Frames.Select(f => f.Caption));
+            }
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace WiXDesignerHost
                         if (node.Text == select)
                             tree.SelectedNode = node;
             }
-            form.FormClosed += delegate { package.CloseDesigner(project.Automation); };
+            form.FormClosed += delegate { package.CloseDesigner(project.Automation); package.Dispose(); };
             Application.Run(form);
             return 0;
         }
