@@ -94,6 +94,9 @@ namespace ObroVik.Installer.WiXDesigner
         internal static string GetDesignerName(IWiXEntity entity)
         {
             XmlElement element = entity.XmlNode as XmlElement;
+            string name;
+            if (element != null && IsSessionNamed(element))
+                return entity.Project.SessionNames.TryGetValue(SessionKey(element), out name) ? name : null;
             if (element == null || !element.HasAttribute("VSName", WiXProjectParser.AdxNamespace))
                 return null;
             return element.GetAttribute("VSName", WiXProjectParser.AdxNamespace);
@@ -101,18 +104,38 @@ namespace ObroVik.Installer.WiXDesigner
 
         /// <summary>
         /// Sets adx:VSName, declaring the adx prefix on the document root when it is missing.
+        /// WiX takes no extension attribute on a Dialog or a Dependency (candle's CNDL0202): their
+        /// names are kept in the model for the session instead.
         /// </summary>
         internal static void SetDesignerName(IWiXEntity entity, string value)
         {
             XmlElement element = entity.XmlNode as XmlElement;
             if (element == null)
                 return;
+            if (IsSessionNamed(element))
+            {
+                entity.Project.SessionNames[SessionKey(element)] = value;
+                return;
+            }
             XmlElement root = element.OwnerDocument.DocumentElement;
             if (root.GetPrefixOfNamespace(WiXProjectParser.AdxNamespace) != "adx")
                 root.SetAttribute("xmlns:adx", WiXProjectParser.AdxNamespace);
             XmlAttribute attr = element.OwnerDocument.CreateAttribute("adx", "VSName", WiXProjectParser.AdxNamespace);
             attr.Value = value;
             element.Attributes.SetNamedItem(attr);
+        }
+
+        private static bool IsSessionNamed(XmlElement element)
+        {
+            return element.LocalName == "Dialog" || element.LocalName == "Dependency";
+        }
+
+        /// <summary>
+        /// A Dialog by its Id, a Dependency by the module it requires.
+        /// </summary>
+        private static string SessionKey(XmlElement element)
+        {
+            return element.LocalName + "|" + element.GetAttribute("Id") + element.GetAttribute("RequiredId");
         }
 
         /// <summary>

@@ -1094,7 +1094,8 @@ namespace ObroVik.Installer.WiXDesigner
 
     /// <summary>
     /// A Dependency element of a module: another module that this one needs. The module file
-    /// that it was added from is kept as the designer's name.
+    /// that it was added from is kept as the designer's name for the session; a reference read
+    /// from the source is named by the module's Id, whose name comes before the dot and GUID.
     /// </summary>
     internal class VSMergeModuleReference : VSMergeModuleBase
     {
@@ -1103,7 +1104,14 @@ namespace ObroVik.Installer.WiXDesigner
 
         public override string Name
         {
-            get { return ModuleFile != null ? Path.GetFileNameWithoutExtension(ModuleFile) : WiXElement.RequiredId; }
+            get
+            {
+                if (ModuleFile != null)
+                    return Path.GetFileNameWithoutExtension(ModuleFile);
+                string id = WiXElement.RequiredId;
+                int dot = id.LastIndexOf('.');
+                return dot > 0 ? id.Substring(0, dot) : id;
+            }
             set { }
         }
 

@@ -24,6 +24,7 @@ namespace ObroVik.Installer.WiXDesigner
         private readonly VSFolders fileSystem;
         private readonly List<VSMergeModule> mergeModules = new List<VSMergeModule>();
         private readonly List<VSMergeModuleReference> mergeModuleReferences = new List<VSMergeModuleReference>();
+        private readonly Dictionary<string, string> sessionNames = new Dictionary<string, string>();
         private readonly List<WiXLocalization> languages = new List<WiXLocalization>();
         private readonly List<WiXIcon> icons = new List<WiXIcon>();
         private readonly VSCustomActions customActions;
@@ -68,6 +69,13 @@ namespace ObroVik.Installer.WiXDesigner
         internal VSFolders FileSystem { get { return fileSystem; } }
         internal List<VSMergeModule> MergeModules { get { return mergeModules; } }
         internal List<VSMergeModuleReference> MergeModuleReferences { get { return mergeModuleReferences; } }
+
+        /// <summary>
+        /// The designer's names of the elements that WiX takes no adx:VSName on (Common.SetDesignerName),
+        /// kept across the parses of the session.
+        /// </summary>
+        internal Dictionary<string, string> SessionNames { get { return sessionNames; } }
+
         internal List<WiXLocalization> Languages { get { return languages; } }
         internal List<WiXIcon> Icons { get { return icons; } }
         internal VSCustomActions CustomActions { get { return customActions; } }

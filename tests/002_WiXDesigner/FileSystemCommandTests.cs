@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using ObroVik.Installer.WiXDesigner;
@@ -183,20 +184,28 @@ namespace ObroVik.Tests.WiXDesigner
             }
         }
 
+        /// <summary>
+        /// Builds the README's SampleModule.msm in the project folder and adds it through Add Merge Module...
+        /// </summary>
+        private static void AddSampleModule(Designer designer)
+        {
+            string idt = Path.Combine(Designer.ExamplesFolder(), "SampleModule");
+            // Mono's file dialog opens on the Desktop folder and stops with a message box where there is none.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", designer.Folder);
+            Assert.Equal(0, Run.Program("msibuild", "SampleModule.msm -i \"" + Path.Combine(idt, "ModuleSignature.idt") + "\" \"" + Path.Combine(idt, "ModuleDependency.idt") + "\"", designer.Folder, out string output));
+            designer.WithDialog(form =>
+            {
+                form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(designer.Folder, "SampleModule.msm");
+                form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            }, () => designer.Click("addMergeModuleToolStripMenuItem"));
+        }
+
         [Fact]
         public void AddingAMergeModuleWritesTheMergeAndShowsItsDependencies()
         {
             using (Designer designer = new Designer())
             {
-                string idt = Path.Combine(Designer.ExamplesFolder(), "SampleModule");
-                // Mono's file dialog opens on the Desktop folder and stops with a message box where there is none.
-                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", designer.Folder);
-                Assert.Equal(0, Run.Program("msibuild", "SampleModule.msm -i \"" + Path.Combine(idt, "ModuleSignature.idt") + "\" \"" + Path.Combine(idt, "ModuleDependency.idt") + "\"", designer.Folder, out string output));
-                designer.WithDialog(form =>
-                {
-                    form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(designer.Folder, "SampleModule.msm");
-                    form.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-                }, () => designer.Click("addMergeModuleToolStripMenuItem"));
+                AddSampleModule(designer);
 
                 VSMergeModule module = (VSMergeModule)designer.Tree.SelectedNode.Tag;
                 Assert.Equal("SampleModule", designer.Tree.SelectedNode.Text);
@@ -214,6 +223,37 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal(new[] { "SampleRuntime.8E6D3B3A_1C2D_4E5F_8A9B_0C1D2E3F4A5B 2.0.0.0", "SharedHelper.11111111_2222_3333_4444_555555555555 " }, shown);
                 Assert.Empty(designer.Messages);
             }
+        }
+
+        [Fact]
+        public void AModuleThatReferencesAMergeModuleCompilesInCandleAndShowsTheReferenceReopened()
+        {
+            const string module = @"<?xml version='1.0' encoding='utf-8'?>
+<Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'>
+  <Module Id='SampleLib' Language='0' Version='1.0.0.0'>
+    <Package Id='{6A2C8E14-3B5D-4F7A-9C1E-2D4B6F8A0C13}' Manufacturer='Sample Company' InstallerVersion='200' />
+    <Directory Id='TARGETDIR' Name='SourceDir'>
+      <Component Id='ReadMeComponent' Guid='{5B0B7C7E-8A0E-4C4B-A2D4-60B1E6B4A001}'><File Id='ReadMe' Name='ReadMe.txt' Source='Files\ReadMe.txt' KeyPath='yes' /></Component>
+    </Directory>
+  </Module>
+</Wix>";
+            string saved;
+            using (Designer designer = new Designer(module))
+            {
+                AddSampleModule(designer);
+                Assert.IsType<VSMergeModuleReference>(designer.Tree.SelectedNode.Tag);
+                Assert.Equal("SampleModule", designer.Tree.SelectedNode.Text);
+                saved = designer.SaveAndRead();
+                XmlDocument wxs = Read(saved);
+                Assert.NotNull(wxs.SelectSingleNode("//w:Module/w:Dependency[@RequiredId='SampleModule.4F1A2B3C_5D6E_4F70_8192_A3B4C5D6E7F8']", Ns(wxs)));
+
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VDWExtension.dll"), Path.Combine(designer.Folder, "VDWExtension.dll"));
+                string tools = typeof(Designer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "WixTools").Value;
+                Assert.True(0 == Run.Program(Path.Combine(tools, "candle.exe"), "-nologo -ext ./VDWExtension.dll Product.wxs -out Product.wixobj", designer.Folder, out string candle), candle);
+                Assert.Empty(designer.Messages);
+            }
+            using (Designer reopened = new Designer(saved))
+                Assert.IsType<VSMergeModuleReference>(Designer.Find(reopened.Tree.Nodes, "SampleModule").Tag);
         }
 
         [Fact]
