@@ -122,6 +122,7 @@ namespace ObroVik.Installer.WiXDesigner
     internal class VSCustomActions
     {
         internal const string FirstAction = "StartServices";
+        internal const string FirstUninstallAction = "MsiUnpublishAssemblies";
         private static readonly string[] Executes = { "deferred", "commit", "rollback", "deferred" };
         private static readonly string[] Stages = { "install", "commit", "rollback", "uninstall" };
         private readonly WiXProjectParser project;
@@ -151,7 +152,8 @@ namespace ObroVik.Installer.WiXDesigner
 
         /// <summary>
         /// Reads the actions: every deferred, commit or rollback CustomAction scheduled in
-        /// InstallExecuteSequence, in the order of the After chain that starts at StartServices.
+        /// InstallExecuteSequence, in the order of the After chains that start at StartServices
+        /// and, for the uninstall stage, at MsiUnpublishAssemblies.
         /// </summary>
         internal void Parse()
         {
@@ -161,14 +163,17 @@ namespace ObroVik.Installer.WiXDesigner
                 if (entity is WiXCustom && entity.Parent is WiXInstallExecuteSequence)
                     customs.Add((WiXCustom)entity);
             List<WiXCustom> ordered = new List<WiXCustom>();
-            for (string after = FirstAction; ;)
+            foreach (string first in new string[] { FirstAction, FirstUninstallAction })
             {
-                string previous = after;
-                WiXCustom next = customs.Find(c => c.After == previous && !ordered.Contains(c));
-                if (next == null)
-                    break;
-                ordered.Add(next);
-                after = next.Action;
+                for (string after = first; ;)
+                {
+                    string previous = after;
+                    WiXCustom next = customs.Find(c => c.After == previous && !ordered.Contains(c));
+                    if (next == null)
+                        break;
+                    ordered.Add(next);
+                    after = next.Action;
+                }
             }
             ordered.AddRange(customs.FindAll(c => !ordered.Contains(c)));
 
@@ -276,7 +281,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlElement actionElement = VSComponentBase.NewElement(product, "CustomAction", names.ToArray(), values.ToArray());
             product.XmlNode.InsertBefore(actionElement, sequence.XmlNode);
             WiXCustomAction action = project.AddEntity(new WiXCustomAction(project, product.Owner, product, actionElement));
-            Common.SetDesignerName(action, Path.GetFileName(file.SourcePath));
+            Common.SetDesignerName(action, file.Name);
 
             string condition;
             if (file.ParentComponent != null)
@@ -325,15 +330,18 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
-        /// Chains the actions' Custom elements after StartServices in the view's order (install,
-        /// commit, rollback, uninstall); an installer class's data is set just before it runs.
+        /// Chains the actions' Custom elements in the view's order, as its RebuildSequences does:
+        /// install, commit and rollback after StartServices, uninstall after MsiUnpublishAssemblies;
+        /// an installer class's data is set just before it runs.
         /// </summary>
         internal void Resequence()
         {
             string after = FirstAction;
-            foreach (List<VSCustomActionBase> list in lists)
+            for (int stage = 0; stage < lists.Length; stage++)
             {
-                foreach (VSCustomActionBase action in list)
+                if (stage == 3)
+                    after = FirstUninstallAction;
+                foreach (VSCustomActionBase action in lists[stage])
                 {
                     if (action.WiXCustomSetProperty != null)
                     {

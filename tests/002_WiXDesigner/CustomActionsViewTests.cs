@@ -70,6 +70,32 @@ namespace ObroVik.Tests.WiXDesigner
         }
 
         [Fact]
+        public void AnUninstallActionIsChainedAfterMsiUnpublishAssembliesBeforeAndAfterAMoveAndNamedAsTheFileShows()
+        {
+            using (Designer designer = new Designer())
+            {
+                designer.Model.FileSystem[0].Files.Single(f => f.Name == "ReadMe.txt").Name = "Notes.txt";
+                CustomActionsView view = designer.ShowPane<CustomActionsView>(CustomActionsPane.PaneName);
+                TreeViewEditor tree = Designer.Field<TreeViewEditor>(view, "treeCustomActionsEditor");
+                Add(designer, view, "Install", "Docs", "License.txt");
+                Add(designer, view, "Install", "Application Folder", "Notes.txt");
+                Add(designer, view, "Uninstall", "Application Folder", "Notes.txt");
+                XmlDocument wxs = new XmlDocument();
+                wxs.LoadXml(designer.SaveAndRead());
+                Assert.Contains("MsiUnpublishAssemblies>deferred:$ReadMeComponent=2", Chain(wxs));
+                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
+                ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
+                Assert.Equal(new[] { "License.txt", "Notes.txt", "Notes.txt" }, wxs.SelectNodes("//@adx:VSName", ns).Cast<XmlAttribute>().Select(a => a.Value).OrderBy(n => n));
+
+                tree.SelectedNode = Designer.Find(Designer.Find(tree.Nodes, "Install").Nodes, "Notes.txt");
+                Designer.Call(view, "moveUpToolStripMenuItem_Click", null, System.EventArgs.Empty);
+                wxs.LoadXml(designer.SaveAndRead());
+                Assert.Contains("MsiUnpublishAssemblies>deferred:$ReadMeComponent=2", Chain(wxs));
+                Assert.Contains("StartServices>deferred:$ReadMeComponent>2", Chain(wxs));
+            }
+        }
+
+        [Fact]
         public void DraggingToUninstallRewritesTheConditionAndTheChain()
         {
             using (Designer designer = new Designer())
