@@ -4,25 +4,51 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace VisualStudioStandIn
 {
     public class PropertiesWindow : PropertyGrid
     {
+        private static readonly ConditionalWeakTable<object, object> named = new ConditionalWeakTable<object, object>();
+
+        /// <summary>
+        /// Shows the objects; each gets, once, a type description provider whose properties carry
+        /// a readable display name, so that the grid reads the same names wherever it asks.
+        /// </summary>
         public void Show(object[] objects)
         {
-            SelectedObjects = Array.ConvertAll(objects, o => (object)new Shown(o));
+            foreach (object o in objects)
+            {
+                object done;
+                if (!named.TryGetValue(o, out done))
+                {
+                    named.Add(o, o);
+                    TypeDescriptor.AddProvider(new Provider(TypeDescriptor.GetProvider(o)), o);
+                }
+            }
+            SelectedObjects = objects;
+        }
+
+        private class Provider : TypeDescriptionProvider
+        {
+            internal Provider(TypeDescriptionProvider parent)
+                : base(parent)
+            {
+            }
+
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+            {
+                return new Shown(base.GetTypeDescriptor(objectType, instance));
+            }
         }
 
         private class Shown : CustomTypeDescriptor
         {
-            internal readonly object target;
-
-            internal Shown(object target)
-                : base(TypeDescriptor.GetProvider(target).GetTypeDescriptor(target))
+            internal Shown(ICustomTypeDescriptor parent)
+                : base(parent)
             {
-                this.target = target;
             }
 
             public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
@@ -37,11 +63,6 @@ namespace VisualStudioStandIn
             public override PropertyDescriptorCollection GetProperties()
             {
                 return GetProperties(null);
-            }
-
-            public override object GetPropertyOwner(PropertyDescriptor pd)
-            {
-                return target;
             }
         }
 
@@ -87,17 +108,11 @@ namespace VisualStudioStandIn
             public override bool IsReadOnly { get { return inner.IsReadOnly; } }
             public override Type PropertyType { get { return inner.PropertyType; } }
             public override object GetEditor(Type editorBaseType) { return inner.GetEditor(editorBaseType); }
-            public override bool CanResetValue(object component) { return inner.CanResetValue(Owner(component)); }
-            public override object GetValue(object component) { return inner.GetValue(Owner(component)); }
-            public override void ResetValue(object component) { inner.ResetValue(Owner(component)); }
-            public override void SetValue(object component, object value) { inner.SetValue(Owner(component), value); }
-            public override bool ShouldSerializeValue(object component) { return inner.ShouldSerializeValue(Owner(component)); }
-
-            private static object Owner(object component)
-            {
-                Shown shown = component as Shown;
-                return shown != null ? shown.target : component;
-            }
+            public override bool CanResetValue(object component) { return inner.CanResetValue(component); }
+            public override object GetValue(object component) { return inner.GetValue(component); }
+            public override void ResetValue(object component) { inner.ResetValue(component); }
+            public override void SetValue(object component, object value) { inner.SetValue(component, value); }
+            public override bool ShouldSerializeValue(object component) { return inner.ShouldSerializeValue(component); }
         }
     }
 }
