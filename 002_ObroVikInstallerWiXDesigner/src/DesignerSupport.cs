@@ -8,6 +8,8 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using System.Xml;
+using Microsoft.Win32;
 
 namespace ObroVik.Installer.WiXDesigner
 {
@@ -169,7 +171,8 @@ namespace ObroVik.Installer.WiXDesigner
     }
 
     /// <summary>
-    /// Opens the bootstrapper prerequisites of the project.
+    /// Opens the Prerequisites dialog box of the project; OK writes what it shows, for the active
+    /// configuration, through the Prerequisites setter.
     /// </summary>
     internal class InstallerPrerequisitesEditor : InstallerModalEditor
     {
@@ -178,23 +181,188 @@ namespace ObroVik.Installer.WiXDesigner
             VsWiXProject.ProjectPropertiesObject properties = context != null ? context.Instance as VsWiXProject.ProjectPropertiesObject : null;
             if (properties == null)
                 return value;
-            using (Form form = new Form())
+            string bootstrapperDir = properties.RootBootstrapperDir;
+            if (bootstrapperDir.Length == 0)
+                bootstrapperDir = FormPrerequisites.RegisteredBootstrapperDir();
+            using (FormPrerequisites form = new FormPrerequisites(properties.Prerequisites, bootstrapperDir))
             {
-                TextBox text = new TextBox { Multiline = true, Dock = DockStyle.Fill, Text = string.Join(Environment.NewLine, new List<string>(properties.Prerequisites.Keys).ToArray()) };
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-                form.Text = "Prerequisites (one product code a line)";
-                form.Controls.Add(text);
-                form.Controls.Add(ok);
                 if (form.ShowDialog() == DialogResult.OK)
                 {
-                    Dictionary<string, Dictionary<string, string>> prerequisites = new Dictionary<string, Dictionary<string, string>>();
-                    foreach (string line in text.Lines)
-                        if (line.Trim().Length > 0 && !prerequisites.ContainsKey(line.Trim()))
-                            prerequisites.Add(line.Trim(), properties.Prerequisites.ContainsKey(line.Trim()) ? properties.Prerequisites[line.Trim()] : new Dictionary<string, string>());
-                    properties.Prerequisites = prerequisites;
+                    EnvDTE.Configuration configuration = properties.Project.VsProject.ConfigurationManager.ActiveConfiguration;
+                    properties.Prerequisites = form.GetPrerequisites(properties.ProductName ?? string.Empty, bootstrapperDir, configuration.ConfigurationName + "|" + configuration.PlatformName);
                 }
             }
             return value;
+        }
+    }
+
+    /// <summary>
+    /// The Prerequisites dialog box: whether a setup program (the GenerateBootstrapper task)
+    /// installs prerequisite components, which ones (the packages of the bootstrapper's Packages
+    /// folder and those the project names), and where they install from.
+    /// </summary>
+    internal class FormPrerequisites : Form
+    {
+        private const string TaskKey = "GenerateBootstrapper";
+        private readonly CheckBox createSetup = new CheckBox { Text = "Create setup program to install prerequisite components", Dock = DockStyle.Top, Height = 28 };
+        private readonly CheckedListBox packages = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+        private readonly RadioButton homeSite = new RadioButton { Text = "Download prerequisites from the component vendor's web site", Dock = DockStyle.Top };
+        private readonly RadioButton relative = new RadioButton { Text = "Download prerequisites from the same location as my application", Dock = DockStyle.Top };
+        private readonly RadioButton absolute = new RadioButton { Text = "Download prerequisites from the following location:", Dock = DockStyle.Top };
+        private readonly TextBox url = new TextBox { Dock = DockStyle.Top };
+        private readonly Dictionary<string, string> task;
+
+        internal FormPrerequisites(Dictionary<string, Dictionary<string, string>> prerequisites, string bootstrapperDir)
+        {
+            Text = "Prerequisites";
+            Size = new System.Drawing.Size(480, 440);
+            createSetup.Checked = prerequisites.ContainsKey(TaskKey);
+            task = createSetup.Checked ? new Dictionary<string, string>(prerequisites[TaskKey]) : new Dictionary<string, string>();
+            string location, componentsUrl;
+            task.TryGetValue("ComponentsLocation", out location);
+            absolute.Checked = location == "Absolute";
+            relative.Checked = location == "Relative";
+            homeSite.Checked = !absolute.Checked && !relative.Checked;
+            url.Text = task.TryGetValue("ComponentsUrl", out componentsUrl) ? componentsUrl : string.Empty;
+
+            string packagesDir = Path.Combine(bootstrapperDir, "Packages");
+            if (bootstrapperDir.Length > 0 && Directory.Exists(packagesDir))
+            {
+                foreach (string dir in Directory.GetDirectories(packagesDir))
+                {
+                    string code = ReadProductCode(dir);
+                    if (!string.IsNullOrEmpty(code) && !prerequisites.ContainsKey(code))
+                        packages.Items.Add(new Prerequisite(code, new Dictionary<string, string> { { "ProductName", ReadDisplayName(dir) ?? code } }), false);
+                }
+            }
+            foreach (KeyValuePair<string, Dictionary<string, string>> prerequisite in prerequisites)
+                if (prerequisite.Key != TaskKey)
+                    packages.Items.Add(new Prerequisite(prerequisite.Key, prerequisite.Value), true);
+
+            GroupBox locationBox = new GroupBox { Text = "Specify the install location for prerequisites", Dock = DockStyle.Bottom, Height = 140 };
+            locationBox.Controls.Add(url);
+            locationBox.Controls.Add(absolute);
+            locationBox.Controls.Add(relative);
+            locationBox.Controls.Add(homeSite);
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
+            Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            buttons.Controls.Add(cancel);
+            buttons.Controls.Add(ok);
+            Controls.Add(packages);
+            Controls.Add(new Label { Text = "Choose which prerequisites to install:", Dock = DockStyle.Top });
+            Controls.Add(createSetup);
+            Controls.Add(locationBox);
+            Controls.Add(buttons);
+            AcceptButton = ok;
+            CancelButton = cancel;
+        }
+
+        /// <summary>
+        /// The checked prerequisites as BootstrapperFile items and, when the setup program is to be
+        /// created, the GenerateBootstrapper task's parameters (those it had beside them are kept)
+        /// with the configuration's condition.
+        /// </summary>
+        internal Dictionary<string, Dictionary<string, string>> GetPrerequisites(string applicationName, string bootstrapperDir, string configName)
+        {
+            Dictionary<string, Dictionary<string, string>> prerequisites = new Dictionary<string, Dictionary<string, string>>();
+            foreach (Prerequisite prerequisite in packages.CheckedItems)
+                prerequisites[prerequisite.Code] = prerequisite.Metadata;
+            if (!createSetup.Checked)
+                return prerequisites;
+            Dictionary<string, string> parameters = new Dictionary<string, string>(task);
+            parameters["ApplicationFile"] = "$(TargetFileName)";
+            parameters["ApplicationName"] = applicationName;
+            parameters["BootstrapperItems"] = "@(BootstrapperFile)";
+            parameters["ComponentsLocation"] = absolute.Checked ? "Absolute" : (relative.Checked ? "Relative" : "HomeSite");
+            parameters.Remove("ComponentsUrl");
+            if (absolute.Checked)
+                parameters["ComponentsUrl"] = url.Text.Trim();
+            parameters["CopyComponents"] = "True";
+            parameters["OutputPath"] = "$(OutputPath)";
+            parameters["Path"] = bootstrapperDir;
+            parameters["Condition"] = " '$(Configuration)|$(Platform)' == '" + configName + "' ";
+            prerequisites[TaskKey] = parameters;
+            return prerequisites;
+        }
+
+        /// <summary>
+        /// The Path of the latest bootstrapper that Visual Studio registers (GenericBootstrapper),
+        /// or an empty string.
+        /// </summary>
+        internal static string RegisteredBootstrapperDir()
+        {
+            string path = string.Empty;
+            Version latest = new Version();
+            using (RegistryKey hive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry32))
+            using (RegistryKey root = hive.OpenSubKey(@"SOFTWARE\Microsoft\GenericBootstrapper"))
+            {
+                if (root == null)
+                    return path;
+                foreach (string name in root.GetSubKeyNames())
+                {
+                    Version version;
+                    using (RegistryKey key = root.OpenSubKey(name))
+                        if (Version.TryParse(name, out version) && version > latest && key.GetValue("Path") is string)
+                        {
+                            latest = version;
+                            path = (string)key.GetValue("Path");
+                        }
+                }
+            }
+            return path;
+        }
+
+        private static string ReadProductCode(string packageDir)
+        {
+            string product = Path.Combine(packageDir, "product.xml");
+            if (!File.Exists(product))
+                return null;
+            XmlDocument document = new XmlDocument();
+            document.Load(product);
+            return document.DocumentElement != null ? document.DocumentElement.GetAttribute("ProductCode") : null;
+        }
+
+        /// <summary>
+        /// The package's display name: the string that package.xml's Name names, for the user's
+        /// language or else English.
+        /// </summary>
+        private static string ReadDisplayName(string packageDir)
+        {
+            foreach (string culture in new[] { CultureInfo.CurrentUICulture.TwoLetterISOLanguageName, "en" })
+            {
+                string package = Path.Combine(Path.Combine(packageDir, culture), "package.xml");
+                if (!File.Exists(package))
+                    continue;
+                XmlDocument document = new XmlDocument();
+                document.Load(package);
+                string name = document.DocumentElement.GetAttribute("Name");
+                foreach (XmlElement text in document.GetElementsByTagName("String", document.DocumentElement.NamespaceURI))
+                    if (text.GetAttribute("Name") == name)
+                        return text.InnerText;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A prerequisite of the list: its product code (the item's Include) and metadata.
+        /// </summary>
+        private class Prerequisite
+        {
+            internal Prerequisite(string code, Dictionary<string, string> metadata)
+            {
+                Code = code;
+                Metadata = metadata;
+            }
+
+            internal string Code { get; private set; }
+            internal Dictionary<string, string> Metadata { get; private set; }
+
+            public override string ToString()
+            {
+                string name;
+                return Metadata.TryGetValue("ProductName", out name) ? name : Code;
+            }
         }
     }
 

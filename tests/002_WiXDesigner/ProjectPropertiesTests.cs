@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using ObroVik.Installer.WiXDesigner;
 using Xunit;
@@ -121,6 +122,52 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal(" '$(Configuration)|$(Platform)' == 'Debug|x86' ", group.GetAttribute("Condition"));
                 Assert.Equal(".NET Framework 4.8", group.SelectSingleNode("m:BootstrapperFile[@Include='.NETFramework,Version=v4.8']/m:ProductName", ns).InnerText);
                 Assert.NotNull(wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:GenerateBootstrapper[@ApplicationFile='$(OutputName).msi']", ns));
+                Assert.Empty(designer.Messages);
+            }
+        }
+
+        [Fact]
+        public void ThePrerequisitesDialogTurnsTheSetupProgramOnWithAUrlAndOffAgain()
+        {
+            using (Designer designer = new Designer())
+            {
+                VsWiXProject.ProjectPropertiesObject properties = designer.WiXProject.ProjectProperties;
+                properties.Prerequisites = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, string>>
+                {
+                    { ".NETFramework,Version=v4.8", new System.Collections.Generic.Dictionary<string, string> { { "ProductName", ".NET Framework 4.8" } } },
+                    { "Microsoft.Windows.Installer.4.5", new System.Collections.Generic.Dictionary<string, string>() }
+                };
+                DependenciesTests.Context context = new DependenciesTests.Context(properties, "PrerequisitesDummy");
+                string reopened = null;
+                designer.WithDialog(form =>
+                {
+                    Designer.Field<CheckBox>(form, "createSetup").Checked = true;
+                    Designer.Field<RadioButton>(form, "absolute").Checked = true;
+                    Designer.Field<TextBox>(form, "url").Text = "http://example.invalid/prerequisites/";
+                    form.DialogResult = DialogResult.OK;
+                }, () => new InstallerPrerequisitesEditor().EditValue(context, context, null));
+
+                XmlDocument wixproj = new XmlDocument();
+                wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
+                XmlNamespaceManager ns = new XmlNamespaceManager(wixproj.NameTable);
+                ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlElement task = (XmlElement)wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:GenerateBootstrapper", ns);
+                Assert.Equal(" '$(Configuration)|$(Platform)' == 'Debug|x86' |Absolute|http://example.invalid/prerequisites/|@(BootstrapperFile)",
+                    task.GetAttribute("Condition") + "|" + task.GetAttribute("ComponentsLocation") + "|" + task.GetAttribute("ComponentsUrl") + "|" + task.GetAttribute("BootstrapperItems"));
+                Assert.Equal(2, wixproj.SelectNodes("//m:Target[@Name='AfterBuild']/m:ItemGroup/m:BootstrapperFile", ns).Count);
+
+                designer.WithDialog(form =>
+                {
+                    reopened = Designer.Field<CheckBox>(form, "createSetup").Checked + " " + Designer.Field<CheckedListBox>(form, "packages").CheckedItems.Count + " " + Designer.Field<TextBox>(form, "url").Text;
+                    Designer.Field<CheckBox>(form, "createSetup").Checked = false;
+                    form.DialogResult = DialogResult.OK;
+                }, () => new InstallerPrerequisitesEditor().EditValue(context, context, null));
+
+                Assert.Equal("True 2 http://example.invalid/prerequisites/", reopened);
+                string saved = File.ReadAllText(Path.Combine(designer.Folder, "Sample.wixproj"));
+                Assert.DoesNotContain("GenerateBootstrapper", saved);
+                Assert.Contains("<BootstrapperFile Include=\"Microsoft.Windows.Installer.4.5\" />", saved);
+                Assert.Contains("<ProductName>.NET Framework 4.8</ProductName>", saved);
                 Assert.Empty(designer.Messages);
             }
         }
