@@ -65,7 +65,7 @@ namespace ObroVik.MSO
                         return null;
                     }
                     string codeBase = server.GetValue("CodeBase") as string;
-                    Assembly assembly = codeBase != null ? Assembly.LoadFrom(new Uri(codeBase).LocalPath) : Assembly.Load((string)server.GetValue("Assembly"));
+                    Assembly assembly = codeBase != null ? Assembly.LoadFrom(ObroVik.Projects.Common.Utilities.GetLocalPathFromCodeBase(codeBase)) : Assembly.Load((string)server.GetValue("Assembly"));
                     return assembly.GetType((string)server.GetValue("Class"), throwOnError);
                 }
             }
