@@ -43,7 +43,7 @@ namespace ObroVik.MSO
                     bool adminRegistration = userClasses == null;
                     if (userClasses != null)
                         userClasses.Dispose();
-                    using (ADXRegistryKey hkcr = adminRegistration ? (x86 ? ADXRegistry.ClassesRoot32 : ADXRegistry.ClassesRoot64) : hkcu.CreateSubKey("Software\\Classes"))
+                    using (ADXRegistryKey hkcr = Utilities.OpenClassesRoot(adminRegistration, x86 ? ADXTargetRegistryHive.trh32Bits : ADXTargetRegistryHive.trh64Bits))
                     {
                         module.CheckRunningHosts(hkcr);
                         module.AddinUnregister(hkcr, hklm, hkcu, progID, t, adminRegistration, false);

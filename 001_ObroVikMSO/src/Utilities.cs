@@ -207,7 +207,8 @@ namespace ObroVik.Projects.Common
             return false;
         }
 
-        private static ADXRegistryKey OpenClassesRoot(bool adminRegistration, ADXTargetRegistryHive hive)
+        /// <summary>Where a type's COM class is registered: the machine's classes for an administrator registration, else the user's.</summary>
+        internal static ADXRegistryKey OpenClassesRoot(bool adminRegistration, ADXTargetRegistryHive hive)
         {
             if (adminRegistration)
                 return hive == ADXTargetRegistryHive.trh64Bits ? ADXRegistry.ClassesRoot64 : ADXRegistry.ClassesRoot32;
