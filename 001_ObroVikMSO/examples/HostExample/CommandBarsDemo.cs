@@ -11,14 +11,12 @@ namespace ObroVik.MSO.Examples
     /// </summary>
     internal static class CommandBarsDemo
     {
-        private const string ProgID = "ObroVik.Sample.AddinModule";
-
         internal static void Run()
         {
             OfficeApplication excel = new OfficeApplication("Microsoft Excel", "16.0");
             SampleModule module = new SampleModule();
             module.HelloBarButton.Click += sender => Console.WriteLine("  {0} clicked", ((ADXCommandBarButton)sender).Caption);
-            excel.Connect(module, ProgID, ext_ConnectMode.ext_cm_Startup);
+            excel.Connect(module, Program.ProgID, ext_ConnectMode.ext_cm_Startup);
             CommandBar bar = (CommandBar)excel.CommandBars["Sample"];
             Console.WriteLine("Excel: bar {0} with button {1}", bar.Name, bar.Controls[1].Caption);
             ((CommandBarButton)bar.Controls[1]).Execute();
@@ -29,7 +27,7 @@ namespace ObroVik.MSO.Examples
             OfficeApplication outlook = new OfficeApplication("Outlook", "16.0");
             Explorer explorer = outlook.Explorers.Add(new Explorer(outlook));
             explorer.SelectFolder(inbox);
-            outlook.Connect(new SampleModule(), ProgID, ext_ConnectMode.ext_cm_Startup);
+            outlook.Connect(new SampleModule(), Program.ProgID, ext_ConnectMode.ext_cm_Startup);
             bar = (CommandBar)outlook.CommandBars["Sample mail"];
             Console.WriteLine("Outlook: bar {0} in the Inbox, visible {1}", bar.Name, bar.Visible);
             explorer.SelectFolder(new Folder(new object(), "Calendar", "3") { DefaultItemType = 1 });
@@ -43,7 +41,7 @@ namespace ObroVik.MSO.Examples
 
             outlook = new OfficeApplication("Outlook", "16.0");
             outlook.Explorers.Add(new Explorer(outlook)).SelectFolder(inbox);
-            outlook.Connect(new SampleModule(), ProgID, ext_ConnectMode.ext_cm_Startup);
+            outlook.Connect(new SampleModule(), Program.ProgID, ext_ConnectMode.ext_cm_Startup);
             bar = (CommandBar)outlook.CommandBars["Sample mail"];
             Console.WriteLine("  next session: position {0} at ({1}, {2})", bar.Position, bar.Left, bar.Top);
             outlook.Disconnect(ext_DisconnectMode.ext_dm_HostShutdown);

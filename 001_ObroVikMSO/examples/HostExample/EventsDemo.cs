@@ -36,7 +36,7 @@ namespace ObroVik.MSO.Examples
         private static SampleModule Connect(OfficeApplication host)
         {
             SampleModule module = new SampleModule();
-            host.Connect(module, "ObroVik.Sample.AddinModule", ext_ConnectMode.ext_cm_Startup);
+            host.Connect(module, Program.ProgID, ext_ConnectMode.ext_cm_Startup);
             Console.WriteLine("{0}:", host.Name);
             return module;
         }

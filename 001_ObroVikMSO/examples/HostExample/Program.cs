@@ -13,7 +13,7 @@ namespace ObroVik.MSO.Examples
     /// </summary>
     internal static class Program
     {
-        private const string ProgID = "ObroVik.Sample.AddinModule";
+        internal const string ProgID = "ObroVik.Sample.AddinModule";
 
         private static void Main()
         {

@@ -21,7 +21,7 @@ namespace ObroVik.MSO.Examples
                 module.OnUpdaterInstallationCancelled += (sender, e) => Console.WriteLine("OnUpdaterInstallationCancelled: " + e.Reason);
                 module.OnError += (sender, e) => Console.WriteLine("OnError: " + e.ADXError.Message);
                 OfficeApplication excel = new OfficeApplication("Microsoft Excel", "16.0");
-                excel.Connect(module, "ObroVik.Sample.AddinModule", ext_ConnectMode.ext_cm_Startup);
+                excel.Connect(module, Program.ProgID, ext_ConnectMode.ext_cm_Startup);
                 Console.WriteLine("IsUpdaterConnected = " + module.IsUpdaterConnected);
                 Console.WriteLine("DisableAutomaticUpdates() = {0}; the updater's automatic updates: {1}", module.DisableAutomaticUpdates(), updater.AutomaticUpdates);
                 ADXClickTwiceVersionInfo version = new ADXClickTwiceVersionInfo { Version = "2.0", Language = "en-US", UpdateType = "Full" };
