@@ -257,8 +257,7 @@ namespace ObroVik.Installer.WiXDesigner
             if (sequence == null)
             {
                 XmlElement element = VSComponentBase.NewElement(product, "InstallExecuteSequence", null, null);
-                product.XmlNode.AppendChild(element);
-                sequence = project.AddEntity(new WiXInstallExecuteSequence(project, product.Owner, product, element));
+                sequence = project.AppendEntity(product, element);
             }
             string fileId = file.WiXElement.Id;
             string id = "_" + Common.GenerateId(project.ProjectType);
@@ -309,8 +308,7 @@ namespace ObroVik.Installer.WiXDesigner
         {
             XmlElement element = VSComponentBase.NewElement(sequence, "Custom", new string[] { "Action", "After" }, new string[] { action, FirstAction });
             element.InnerText = condition;
-            sequence.XmlNode.AppendChild(element);
-            return project.AddEntity(new WiXCustom(project, sequence.Owner, sequence, element));
+            return (WiXCustom)project.AppendEntity(sequence, element);
         }
 
         /// <summary>
@@ -323,8 +321,7 @@ namespace ObroVik.Installer.WiXDesigner
             {
                 XmlElement binary = VSComponentBase.NewElement(product, "Binary", new string[] { "Id", "SourceFile" },
                     new string[] { binaryId, @"$(env.windir)\Microsoft.NET\Framework\v4.0.30319\InstallUtilLib.dll" });
-                product.XmlNode.AppendChild(binary);
-                project.AddEntity(new WiXEntity(project, product.Owner, product, binary));
+                project.AppendEntity(product, binary);
             }
             return binaryId;
         }

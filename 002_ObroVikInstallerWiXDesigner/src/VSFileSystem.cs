@@ -168,8 +168,7 @@ namespace ObroVik.Installer.WiXDesigner
             string name = folders.NextName("New Folder #");
             XmlElement dir = NewElement(wixElement, "Directory", new string[] { "Id", "Name" },
                 new string[] { "_" + Common.GenerateId(_project.ProjectType), name });
-            wixElement.XmlNode.AppendChild(dir);
-            WiXDirectory entity = _project.AddEntity(new WiXDirectory(_project, wixElement.Owner, wixElement, dir));
+            WiXEntity entity = _project.AppendEntity(wixElement, dir);
             VSBaseFolder folder = web ? (VSBaseFolder)new VSWebFolder(_project, entity, folders) : new VSFolder(_project, entity, folders);
             folders.Add(folder);
             wixElement.SetDirty();
@@ -185,8 +184,7 @@ namespace ObroVik.Installer.WiXDesigner
                 return AddAssembly(path, null);
             VSComponent component = CreateComponent();
             XmlElement file = CreateFileElement(path, true);
-            component.WiXElement.XmlNode.AppendChild(file);
-            VSFile vsFile = new VSFile(_project, _project.AddEntity(new WiXEntity(_project, component.WiXElement.Owner, component.WiXElement, file)), component);
+            VSFile vsFile = new VSFile(_project, _project.AppendEntity(component.WiXElement, file), component);
             component.Files.Add(vsFile);
             files.Add(vsFile);
             component.WiXElement.SetDirty();
@@ -205,8 +203,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlElement file = CreateFileElement(path, ownComponent);
             if (Property == SpecialFolderType.GAC.ToString())
                 file.SetAttribute("Assembly", ".net");
-            component.WiXElement.XmlNode.AppendChild(file);
-            VSAssembly assembly = new VSAssembly(_project, _project.AddEntity(new WiXEntity(_project, component.WiXElement.Owner, component.WiXElement, file)), component);
+            VSAssembly assembly = new VSAssembly(_project, _project.AppendEntity(component.WiXElement, file), component);
             if (ownComponent)
                 component.Files.Add(assembly);
             files.Add(assembly);
@@ -221,16 +218,15 @@ namespace ObroVik.Installer.WiXDesigner
         public virtual VSProjectOutputVDProj AddProjectOutput(string outputName, VsWiXProject.ReferenceDescriptor reference)
         {
             XmlElement dir = NewElement(wixElement, "Directory", new string[] { "Id" }, new string[] { outputName });
-            wixElement.XmlNode.AppendChild(dir);
+            WiXEntity directory = _project.AppendEntity(wixElement, dir);
             WiXEntity feature = _project.FirstFeature;
             if (feature != null)
             {
                 XmlElement groupRef = NewElement(feature, "ComponentGroupRef", new string[] { "Id" }, new string[] { outputName });
-                feature.XmlNode.AppendChild(groupRef);
-                _project.AddEntity(new WiXEntity(_project, feature.Owner, feature, groupRef));
+                _project.AppendEntity(feature, groupRef);
                 feature.SetDirty();
             }
-            VSProjectOutputVDProj output = new VSProjectOutputVDProj(_project, _project.AddEntity(new WiXDirectory(_project, wixElement.Owner, wixElement, dir)), this, reference);
+            VSProjectOutputVDProj output = new VSProjectOutputVDProj(_project, directory, this, reference);
             projectOutputs.Add(output);
             wixElement.SetDirty();
             return output;
@@ -269,12 +265,10 @@ namespace ObroVik.Installer.WiXDesigner
             string id = "_" + Common.GenerateId(_project.ProjectType);
             XmlElement shortcut = NewElement(wixElement, "Shortcut", new string[] { "Id", "Name", "Target", "WorkingDirectory" },
                 new string[] { id, name, target, workingDirectory });
-            component.WiXElement.XmlNode.AppendChild(shortcut);
             XmlElement registry = NewElement(wixElement, "RegistryValue", new string[] { "Root", "Key", "Name", "Type", "Value", "KeyPath" },
                 new string[] { "HKCU", @"Software\[Manufacturer]\[ProductName]", id, "integer", "1", "yes" });
-            component.WiXElement.XmlNode.AppendChild(registry);
-            VSShortcut vsShortcut = new VSShortcut(_project, _project.AddEntity(new WiXEntity(_project, component.WiXElement.Owner, component.WiXElement, shortcut)), component);
-            _project.AddEntity(new WiXRegistryValue(_project, component.WiXElement.Owner, component.WiXElement, registry));
+            VSShortcut vsShortcut = new VSShortcut(_project, _project.AppendEntity(component.WiXElement, shortcut), component);
+            _project.AppendEntity(component.WiXElement, registry);
             component.Files.Add(vsShortcut);
             files.Add(vsShortcut);
             component.WiXElement.SetDirty();
@@ -288,15 +282,13 @@ namespace ObroVik.Installer.WiXDesigner
         {
             XmlElement element = NewElement(wixElement, "Component", new string[] { "Id", "Guid" },
                 new string[] { "_" + Common.GenerateId(_project.ProjectType), Common.GenerateGuid() });
-            wixElement.XmlNode.AppendChild(element);
-            WiXComponent entity = _project.AddEntity(new WiXComponent(_project, wixElement.Owner, wixElement, element));
+            WiXComponent entity = (WiXComponent)_project.AppendEntity(wixElement, element);
             VSComponent component = new VSComponent(_project, entity, this);
             WiXEntity feature = _project.FirstFeature;
             if (feature != null)
             {
                 XmlElement componentRef = NewElement(feature, "ComponentRef", new string[] { "Id" }, new string[] { entity.Id });
-                feature.XmlNode.AppendChild(componentRef);
-                component.ComponentRefs.Add(_project.AddEntity(new WiXComponentRef(_project, feature.Owner, feature, componentRef)));
+                component.ComponentRefs.Add(_project.AppendEntity(feature, componentRef));
                 feature.SetDirty();
             }
             components.Add(component);
@@ -463,8 +455,7 @@ namespace ObroVik.Installer.WiXDesigner
             VSComponent component = CreateComponent();
             component.WiXElement.SetAttributeValue("KeyPath", "yes");
             XmlElement createFolder = NewElement(WiXElement, "CreateFolder", null, null);
-            component.WiXElement.XmlNode.AppendChild(createFolder);
-            _project.AddEntity(new WiXEntity(_project, component.WiXElement.Owner, component.WiXElement, createFolder));
+            _project.AppendEntity(component.WiXElement, createFolder);
             component.WiXElement.SetDirty();
             return component;
         }
@@ -526,8 +517,7 @@ namespace ObroVik.Installer.WiXDesigner
             XmlElement dir = VSComponentBase.NewElement(root, "Directory", new string[] { "Id" }, new string[] { folderType.ToString() });
             if (folderType == SpecialFolderType.GAC)
                 dir.SetAttribute("Name", "GAC");
-            root.XmlNode.AppendChild(dir);
-            VSSpecialFolder folder = new VSSpecialFolder(project, project.AddEntity(new WiXDirectory(project, root.Owner, root, dir)), this);
+            VSSpecialFolder folder = new VSSpecialFolder(project, project.AppendEntity(root, dir), this);
             Add(folder);
             root.SetDirty();
             return folder;
@@ -555,8 +545,7 @@ namespace ObroVik.Installer.WiXDesigner
             string name = NextName(baseName);
             string id = "_" + Common.GenerateId(project.ProjectType);
             XmlElement dir = VSComponentBase.NewElement(root, "Directory", new string[] { "Id", "Name" }, new string[] { id, name });
-            root.XmlNode.AppendChild(dir);
-            WiXDirectory entity = project.AddEntity(new WiXDirectory(project, root.Owner, root, dir));
+            WiXEntity entity = project.AppendEntity(root, dir);
             Common.SetDesignerName(entity, name);
             VSBaseFolder folder = web ? (VSBaseFolder)new VSWebFolder(project, entity, this) : new VSFolder(project, entity, this);
             if (web)
@@ -564,9 +553,8 @@ namespace ObroVik.Installer.WiXDesigner
                 VSComponent component = folder.CreateComponent();
                 XmlElement vdir = Common.CreateXmlElementWithAttributes(dir.OwnerDocument, "WebVirtualDir", IISSchema.TargetNamespace,
                     new string[] { "Id", "Alias", "Directory", "WebSite" }, new string[] { "webdir" + id, name, id, "TARGETSITE" }, "iis", false);
-                component.WiXElement.XmlNode.AppendChild(vdir);
+                project.AppendEntity(component.WiXElement, vdir);
                 component.WiXElement.SetAttributeValue("KeyPath", "yes");
-                project.AddEntity(new WiXEntity(project, root.Owner, component.WiXElement, vdir));
             }
             Add(folder);
             root.SetDirty();

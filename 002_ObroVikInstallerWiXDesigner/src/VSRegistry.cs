@@ -132,8 +132,7 @@ namespace ObroVik.Installer.WiXDesigner
                 return null;
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryValue", new string[] { "Root", "Key", "Name", "Type", "Value", "KeyPath" },
                 new string[] { Root, Key, name, integer ? "integer" : "string", integer ? "0" : string.Empty, "yes" });
-            component.WiXElement.XmlNode.AppendChild(element);
-            WiXRegistryValue entity = project.AddEntity(new WiXRegistryValue(project, component.WiXElement.Owner, component.WiXElement, element));
+            WiXRegistryValue entity = (WiXRegistryValue)project.AppendEntity(component.WiXElement, element);
             VSRegistryValueBase value = integer ? new VSRegistryValueInteger(project, entity, component, this) : new VSRegistryValueBase(project, entity, component, this);
             Add(value);
             component.WiXElement.SetDirty();
@@ -151,8 +150,7 @@ namespace ObroVik.Installer.WiXDesigner
             component.WiXElement.SetAttributeValue("KeyPath", "yes");
             XmlElement element = VSComponentBase.NewElement(component.WiXElement, "RegistryKey", new string[] { "Root", "Key", "ForceCreateOnInstall" },
                 new string[] { Root, Key, "yes" });
-            component.WiXElement.XmlNode.AppendChild(element);
-            Entities.Add(project.AddEntity(new WiXEntity(project, component.WiXElement.Owner, component.WiXElement, element)));
+            Entities.Add(project.AppendEntity(component.WiXElement, element));
             component.WiXElement.SetDirty();
         }
 

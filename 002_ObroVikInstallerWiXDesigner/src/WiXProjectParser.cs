@@ -250,6 +250,16 @@ namespace ObroVik.Installer.WiXDesigner
         }
 
         /// <summary>
+        /// Appends a new element to the parent's element and adds its entity, of the class that
+        /// a parse gives that element.
+        /// </summary>
+        internal WiXEntity AppendEntity(WiXEntity parent, XmlElement element)
+        {
+            parent.XmlNode.AppendChild(element);
+            return AddEntity(CreateEntity(parent.Owner, parent, element));
+        }
+
+        /// <summary>
         /// The TARGETDIR directory, created under the Product or Module when asked for.
         /// </summary>
         internal WiXEntity GetTargetDir(bool create)
@@ -261,8 +271,7 @@ namespace ObroVik.Installer.WiXDesigner
                 if (container == null)
                     return null;
                 XmlElement dir = VSComponentBase.NewElement(container, "Directory", new string[] { "Id", "Name" }, new string[] { VSApplicationFolder.DirectoryId, "SourceDir" });
-                container.XmlNode.AppendChild(dir);
-                targetDir = AddEntity(new WiXDirectory(this, container.Owner, container, dir));
+                targetDir = AppendEntity(container, dir);
                 container.SetDirty();
             }
             return targetDir;
@@ -427,14 +436,12 @@ namespace ObroVik.Installer.WiXDesigner
             string id = "_" + Common.GenerateId(ProjectType);
             XmlElement merge = VSComponentBase.NewElement(targetDir, "Merge", new string[] { "Id", "SourceFile", "DiskId", "Language" },
                 new string[] { id, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory), "1", "0" });
-            targetDir.XmlNode.AppendChild(merge);
-            VSMergeModule module = new VSMergeModule(this, AddEntity(new WiXEntity(this, targetDir.Owner, targetDir, merge)));
+            VSMergeModule module = new VSMergeModule(this, AppendEntity(targetDir, merge));
             WiXEntity feature = FirstFeature;
             if (feature != null)
             {
                 XmlElement mergeRef = VSComponentBase.NewElement(feature, "MergeRef", new string[] { "Id" }, new string[] { id });
-                feature.XmlNode.AppendChild(mergeRef);
-                AddEntity(new WiXEntity(this, feature.Owner, feature, mergeRef));
+                AppendEntity(feature, mergeRef);
             }
             mergeModules.Add(module);
             targetDir.SetDirty();
@@ -456,9 +463,8 @@ namespace ObroVik.Installer.WiXDesigner
                 return null;
             XmlElement dependency = VSComponentBase.NewElement(module, "Dependency", new string[] { "RequiredId", "RequiredLanguage", "RequiredVersion" },
                 new string[] { signature.RequiredID, signature.RequiredLanguage, signature.RequiredVersion });
-            WiXEntity entity = AddEntity(new WiXEntity(this, module.Owner, module, dependency));
+            WiXEntity entity = AppendEntity(module, dependency);
             Common.SetDesignerName(entity, CommonUtilities.RelativizePathIfPossible(filePath, projectManager.RootDirectory));
-            module.XmlNode.AppendChild(dependency);
             VSMergeModuleReference reference = new VSMergeModuleReference(this, entity);
             mergeModuleReferences.Add(reference);
             module.SetDirty();
