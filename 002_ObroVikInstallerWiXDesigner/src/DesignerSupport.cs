@@ -313,7 +313,10 @@ namespace ObroVik.Installer.WiXDesigner
             return path;
         }
 
-        private static string ReadProductCode(string packageDir)
+        /// <summary>
+        /// The ProductCode of the package's product.xml, or null without one.
+        /// </summary>
+        internal static string ReadProductCode(string packageDir)
         {
             string product = Path.Combine(packageDir, "product.xml");
             if (!File.Exists(product))

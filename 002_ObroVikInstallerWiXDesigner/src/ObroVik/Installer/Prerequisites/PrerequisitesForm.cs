@@ -164,9 +164,7 @@ namespace ObroVik.Installer.Prerequisites
                 return products;
             foreach (string productFile in Directory.GetFiles(folder, "product.xml", SearchOption.AllDirectories))
             {
-                XmlDocument product = new XmlDocument();
-                product.Load(productFile);
-                string code = product.DocumentElement != null ? product.DocumentElement.GetAttribute("ProductCode") : null;
+                string code = FormPrerequisites.ReadProductCode(Path.GetDirectoryName(productFile));
                 if (!string.IsNullOrEmpty(code))
                     products.Add(code);
             }
