@@ -37,7 +37,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal Designer(string wxs = null)
         {
-            root = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
+            root = Run.TempDir("wixdesigner-");
             Folder = Path.Combine(root, "Sample");
             CopyDirectory(Path.Combine(ExamplesFolder(), "Sample"), Folder);
             CopyDirectory(Path.Combine(ExamplesFolder(), "SampleLibrary"), Path.Combine(root, "SampleLibrary"));
@@ -174,10 +174,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal static string ExamplesFolder()
         {
-            string dir = Path.GetDirectoryName(typeof(Designer).Assembly.Location);
-            while (!Directory.Exists(Path.Combine(dir, "002_ObroVikInstallerWiXDesigner")))
-                dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "002_ObroVikInstallerWiXDesigner", "examples");
+            return Path.Combine(Run.Root, "002_ObroVikInstallerWiXDesigner", "examples");
         }
 
         private static void CopyDirectory(string from, string to)
