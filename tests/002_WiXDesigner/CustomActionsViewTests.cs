@@ -35,8 +35,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         private static string[] Chain(XmlDocument wxs)
         {
-            XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
-            ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+            XmlNamespaceManager ns = Designer.Ns(wxs);
             return wxs.SelectNodes("//w:InstallExecuteSequence/w:Custom", ns).Cast<XmlElement>()
                 .Select(c => c.GetAttribute("After") + ">" + ((XmlElement)wxs.SelectSingleNode("//w:CustomAction[@Id='" + c.GetAttribute("Action") + "']", ns)).GetAttribute("Execute") + ":" + c.InnerText).ToArray();
         }
@@ -58,8 +57,7 @@ namespace ObroVik.Tests.WiXDesigner
                 tree.SelectedNode = Designer.Find(tree.Nodes, "Commit").Nodes[0];
                 Designer.Call(view, "deleteToolStripMenuItem_Click", null, System.EventArgs.Empty);
 
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
                 string[] chain = Chain(wxs);
                 Assert.Equal(2, chain.Length);
                 Assert.Equal("StartServices>deferred:$LicenseComponent>2", chain.Single(c => c.StartsWith("StartServices")));
@@ -80,11 +78,9 @@ namespace ObroVik.Tests.WiXDesigner
                 Add(designer, view, "Install", "Docs", "License.txt");
                 Add(designer, view, "Install", "Application Folder", "Notes.txt");
                 Add(designer, view, "Uninstall", "Application Folder", "Notes.txt");
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
                 Assert.Contains("MsiUnpublishAssemblies>deferred:$ReadMeComponent=2", Chain(wxs));
-                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
-                ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 Assert.Equal(new[] { "License.txt", "Notes.txt", "Notes.txt" }, wxs.SelectNodes("//@adx:VSName", ns).Cast<XmlAttribute>().Select(a => a.Value).OrderBy(n => n));
 
                 tree.SelectedNode = Designer.Find(Designer.Find(tree.Nodes, "Install").Nodes, "Notes.txt");
@@ -112,8 +108,7 @@ namespace ObroVik.Tests.WiXDesigner
                     new DragEventArgs(new DataObject(Designer.Find(tree.Nodes, "ReadMe.txt")), 0, point.X, point.Y, DragDropEffects.Move, DragDropEffects.Move));
 
                 Assert.Equal("ReadMe.txt", Assert.Single(uninstall.Nodes.Cast<TreeNode>()).Text);
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
                 string[] chain = Chain(wxs);
                 Assert.Equal("StartServices>rollback:$LicenseComponent>2", chain.Single(c => c.StartsWith("StartServices")));
                 Assert.EndsWith(">deferred:$ReadMeComponent=2 AND VersionNT", chain.Single(c => !c.StartsWith("StartServices")));

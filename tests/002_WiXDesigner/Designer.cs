@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using ObroVik.Installer.WiXDesigner;
 using VisualStudioStandIn;
 
@@ -175,6 +176,26 @@ namespace ObroVik.Tests.WiXDesigner
         internal static string ExamplesFolder()
         {
             return Path.Combine(Run.Root, "002_ObroVikInstallerWiXDesigner", "examples");
+        }
+
+        internal static XmlDocument Read(string xml)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            return document;
+        }
+
+        /// <summary>
+        /// The prefixes the tests query by: w (WiX), adx (the designer's), iis and m (MSBuild).
+        /// </summary>
+        internal static XmlNamespaceManager Ns(XmlDocument document)
+        {
+            XmlNamespaceManager ns = new XmlNamespaceManager(document.NameTable);
+            ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+            ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
+            ns.AddNamespace("iis", IISSchema.TargetNamespace);
+            ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+            return ns;
         }
 
         private static void CopyDirectory(string from, string to)

@@ -18,22 +18,6 @@ namespace ObroVik.Tests.WiXDesigner
     [Collection("WiXDesigner")]
     public class FileSystemCommandTests
     {
-        private static XmlDocument Read(string xml)
-        {
-            XmlDocument document = new XmlDocument();
-            document.LoadXml(xml);
-            return document;
-        }
-
-        private static XmlNamespaceManager Ns(XmlDocument document)
-        {
-            XmlNamespaceManager ns = new XmlNamespaceManager(document.NameTable);
-            ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
-            ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
-            ns.AddNamespace("iis", IISSchema.TargetNamespace);
-            return ns;
-        }
-
         [Fact]
         public void RootMenuAddsSpecialAndCustomFolders()
         {
@@ -42,9 +26,9 @@ namespace ObroVik.Tests.WiXDesigner
                 designer.Click("fontsFolderToolStripMenuItem");
                 designer.Click("customFolderToolStripMenuItem");
 
-                XmlDocument wxs = Read(designer.SaveAndRead());
-                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Id='FontsFolder']", Ns(wxs)));
-                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@adx:VSName='Custom Folder #1']", Ns(wxs)));
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Id='FontsFolder']", Designer.Ns(wxs)));
+                Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@adx:VSName='Custom Folder #1']", Designer.Ns(wxs)));
                 Assert.NotNull(Designer.Find(designer.Tree.Nodes, "Fonts Folder"));
                 Assert.NotNull(Designer.Find(designer.Tree.Nodes, "Custom Folder #1"));
                 Assert.Empty(designer.Messages);
@@ -66,8 +50,8 @@ namespace ObroVik.Tests.WiXDesigner
                 designer.Select("Docs");
                 designer.Click("deleteToolStripMenuItem");
 
-                XmlDocument wxs = Read(designer.SaveAndRead());
-                XmlNamespaceManager ns = Ns(wxs);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 XmlNode newFolder = wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Name='New Folder #1']", ns);
                 Assert.NotNull(newFolder.SelectSingleNode("w:Directory[@Name='Images']", ns));
                 XmlNode shortcut = wxs.SelectSingleNode("//w:Directory[@Name='Images']/w:Component/w:Shortcut", ns);
@@ -97,8 +81,8 @@ namespace ObroVik.Tests.WiXDesigner
                 Drop(designer, new DataObject(designer.List.SelectedItems), Designer.Find(designer.Tree.Nodes, "Docs"));
                 Drop(designer, new DataObject(Designer.Find(designer.Tree.Nodes, "Docs")), desktop);
 
-                XmlDocument wxs = Read(designer.SaveAndRead());
-                XmlNamespaceManager ns = Ns(wxs);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 XmlNode desktopDir = wxs.SelectSingleNode("//w:Directory[@Id='DesktopFolder']", ns);
                 Assert.NotNull(desktopDir.SelectSingleNode("w:Component/w:File[@Name='b.txt' and @Source='Dropped\\b.txt']", ns));
                 Assert.NotNull(desktopDir.SelectSingleNode("w:Directory[@Name='Sub']/w:Component/w:File[@Name='a.txt']", ns));
@@ -130,8 +114,8 @@ namespace ObroVik.Tests.WiXDesigner
                 designer.Select("Application Folder");
                 designer.Call("CommonFolderMenuItemClick", designer.Field<ToolStripMenuItem>("convertToWebStripMenuItem"), System.EventArgs.Empty);
 
-                XmlDocument saved = Read(designer.SaveAndRead());
-                XmlNamespaceManager ns = Ns(saved);
+                XmlDocument saved = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(saved);
                 Assert.Equal("Web Application Folder", designer.Tree.Nodes[0].Nodes[0].Text);
                 Assert.NotNull(saved.SelectSingleNode("//w:Product/iis:WebSite[@Id='TARGETSITE']", ns));
                 Assert.NotNull(saved.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Component/iis:WebVirtualDir", ns));
@@ -158,14 +142,13 @@ namespace ObroVik.Tests.WiXDesigner
                 }, () => designer.Click("projectOutputToolStripMenuItem"));
 
                 Assert.Contains(designer.List.Items.Cast<ListViewItem>(), i => i.Text == "Binaries from SampleLibrary" && i.Tag is VSProjectOutputVDProj);
-                XmlDocument wxs = Read(designer.SaveAndRead());
-                XmlNamespaceManager ns = Ns(wxs);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Directory[@Id='SampleLibrary.Binaries']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Feature/w:ComponentGroupRef[@Id='SampleLibrary.Binaries']", ns));
                 XmlDocument wixproj = new XmlDocument();
                 wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
-                XmlNamespaceManager msbuild = new XmlNamespaceManager(wixproj.NameTable);
-                msbuild.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlNamespaceManager msbuild = Designer.Ns(wixproj);
                 XmlElement reference = (XmlElement)wixproj.SelectSingleNode("//m:ProjectReference", msbuild);
                 Assert.Equal(@"..\SampleLibrary\SampleLibrary.csproj", reference.GetAttribute("Include").Replace('/', '\\'));
                 Assert.Equal("SampleLibrary|Binaries|{3D5E8C21-7B4A-4F0E-9A61-5C2B8E7F1D30}",
@@ -175,10 +158,10 @@ namespace ObroVik.Tests.WiXDesigner
                 // The harvest's transforms: the project output passes heat's fragment on unchanged.
                 System.Xml.Xsl.XslCompiledTransform transform = new System.Xml.Xsl.XslCompiledTransform();
                 transform.Load(Path.Combine(designer.Folder, "XSLT", "XslProjectOutput.xslt"));
-                XmlDocument heat = Read("<Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'><Fragment><ComponentGroup Id='SampleLibrary.Binaries' /></Fragment></Wix>");
+                XmlDocument heat = Designer.Read("<Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'><Fragment><ComponentGroup Id='SampleLibrary.Binaries' /></Fragment></Wix>");
                 StringWriter harvested = new StringWriter();
                 transform.Transform(heat, null, harvested);
-                Assert.Equal(heat.DocumentElement.OuterXml, Read(harvested.ToString()).DocumentElement.OuterXml);
+                Assert.Equal(heat.DocumentElement.OuterXml, Designer.Read(harvested.ToString()).DocumentElement.OuterXml);
                 Assert.Contains(@"<Content Include=""XSLT\XslRegisterForCOM.xslt"" />", File.ReadAllText(Path.Combine(designer.Folder, "Sample.wixproj")));
                 Assert.Empty(designer.Messages);
             }
@@ -209,8 +192,8 @@ namespace ObroVik.Tests.WiXDesigner
 
                 VSMergeModule module = (VSMergeModule)designer.Tree.SelectedNode.Tag;
                 Assert.Equal("SampleModule", designer.Tree.SelectedNode.Text);
-                XmlDocument wxs = Read(designer.SaveAndRead());
-                XmlNamespaceManager ns = Ns(wxs);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 Assert.NotNull(wxs.SelectSingleNode("//w:Directory[@Id='TARGETDIR']/w:Merge[@Id='" + module.WiXElement.Id + "' and @SourceFile='SampleModule.msm']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Feature/w:MergeRef[@Id='" + module.WiXElement.Id + "']", ns));
 
@@ -244,8 +227,8 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.IsType<VSMergeModuleReference>(designer.Tree.SelectedNode.Tag);
                 Assert.Equal("SampleModule", designer.Tree.SelectedNode.Text);
                 saved = designer.SaveAndRead();
-                XmlDocument wxs = Read(saved);
-                Assert.NotNull(wxs.SelectSingleNode("//w:Module/w:Dependency[@RequiredId='SampleModule.4F1A2B3C_5D6E_4F70_8192_A3B4C5D6E7F8']", Ns(wxs)));
+                XmlDocument wxs = Designer.Read(saved);
+                Assert.NotNull(wxs.SelectSingleNode("//w:Module/w:Dependency[@RequiredId='SampleModule.4F1A2B3C_5D6E_4F70_8192_A3B4C5D6E7F8']", Designer.Ns(wxs)));
 
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VDWExtension.dll"), Path.Combine(designer.Folder, "VDWExtension.dll"));
                 string tools = typeof(Designer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "WixTools").Value;

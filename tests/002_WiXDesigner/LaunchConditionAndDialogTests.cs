@@ -49,10 +49,8 @@ namespace ObroVik.Tests.WiXDesigner
                 Assert.Equal("Installation Address|ReadMe.txt", dialog.Name + "|" + dialog.BannerBitmap.Name);
                 dialog.BannerBitmap = (VSBaseFile)designer.Model.FileSystem[0].Files.Single(f => f.Name == "License.txt");
 
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
-                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
-                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 Assert.NotNull(wxs.SelectSingleNode(@"//w:RegistrySearch[@Id='IISMajor' and @Root='HKCU' and @Key='Software\IIS']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:DirectorySearchRef[@Path='Documents']", ns));
                 Assert.Equal(@"Files\License.txt", ((XmlElement)wxs.SelectSingleNode("//w:Binary[@Id='Banner']", ns)).GetAttribute("SourceFile"));

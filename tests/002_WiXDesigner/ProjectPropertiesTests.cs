@@ -31,10 +31,8 @@ namespace ObroVik.Tests.WiXDesigner
                 Set(properties, "RemovePreviousVersions", true);
                 Set(properties, "AddRemoveProgramsIcon", Path.Combine(designer.Folder, "Files", "ReadMe.txt"));
 
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
-                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
-                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 XmlElement package = (XmlElement)wxs.SelectSingleNode("//w:Package", ns);
                 Assert.Equal("Sample Setup|Sample Author", package.GetAttribute("Description") + "|" + package.GetAttribute("Manufacturer"));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Property[@Id='ARPHELPLINK' and @Value='http://example.invalid/sample']", ns));
@@ -67,10 +65,8 @@ namespace ObroVik.Tests.WiXDesigner
                 properties.DetectNewerInstalledVersion = false;
                 properties.DetectNewerInstalledVersion = true;
 
-                XmlDocument saved = new XmlDocument();
-                saved.LoadXml(designer.SaveAndRead());
-                XmlNamespaceManager ns = new XmlNamespaceManager(saved.NameTable);
-                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                XmlDocument saved = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(saved);
                 Assert.EndsWith("License.txt", ((XmlElement)Assert.Single(saved.SelectNodes("//w:Icon", ns).Cast<XmlNode>())).GetAttribute("SourceFile"));
                 Assert.Equal(2, saved.SelectNodes("//w:Custom[@Action='PreventDowngrading']", ns).Count);
             }
@@ -116,8 +112,7 @@ namespace ObroVik.Tests.WiXDesigner
 
                 XmlDocument wixproj = new XmlDocument();
                 wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
-                XmlNamespaceManager ns = new XmlNamespaceManager(wixproj.NameTable);
-                ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlNamespaceManager ns = Designer.Ns(wixproj);
                 XmlElement group = (XmlElement)wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:ItemGroup", ns);
                 Assert.Equal(" '$(Configuration)|$(Platform)' == 'Debug|x86' ", group.GetAttribute("Condition"));
                 Assert.Equal(".NET Framework 4.8", group.SelectSingleNode("m:BootstrapperFile[@Include='.NETFramework,Version=v4.8']/m:ProductName", ns).InnerText);
@@ -149,8 +144,7 @@ namespace ObroVik.Tests.WiXDesigner
 
                 XmlDocument wixproj = new XmlDocument();
                 wixproj.Load(Path.Combine(designer.Folder, "Sample.wixproj"));
-                XmlNamespaceManager ns = new XmlNamespaceManager(wixproj.NameTable);
-                ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+                XmlNamespaceManager ns = Designer.Ns(wixproj);
                 XmlElement task = (XmlElement)wixproj.SelectSingleNode("//m:Target[@Name='AfterBuild']/m:GenerateBootstrapper", ns);
                 Assert.Equal(" '$(Configuration)|$(Platform)' == 'Debug|x86' |Absolute|http://example.invalid/prerequisites/|@(BootstrapperFile)",
                     task.GetAttribute("Condition") + "|" + task.GetAttribute("ComponentsLocation") + "|" + task.GetAttribute("ComponentsUrl") + "|" + task.GetAttribute("BootstrapperItems"));

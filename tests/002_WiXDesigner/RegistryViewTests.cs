@@ -31,10 +31,8 @@ namespace ObroVik.Tests.WiXDesigner
                 added.Value = "[TARGETDIR]";
                 Assert.Equal("InstallDir", list.Items[0].Text);
 
-                XmlDocument wxs = new XmlDocument();
-                wxs.LoadXml(designer.SaveAndRead());
-                XmlNamespaceManager ns = new XmlNamespaceManager(wxs.NameTable);
-                ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+                XmlDocument wxs = Designer.Read(designer.SaveAndRead());
+                XmlNamespaceManager ns = Designer.Ns(wxs);
                 Assert.NotNull(wxs.SelectSingleNode("//w:RegistryValue[@Name='ReadMeShortcut' and @Value='5']", ns));
                 Assert.NotNull(wxs.SelectSingleNode("//w:Component/w:RegistryKey[@Root='HKLM' and @Key='New Key #1' and @ForceCreateOnInstall='yes']", ns));
                 XmlElement value = (XmlElement)wxs.SelectSingleNode("//w:Component/w:RegistryValue[@Root='HKLM' and @Key='New Key #1']", ns);
