@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using ObroVik.Installer.WiXDesigner;
 using VisualStudioStandIn;
 
@@ -37,7 +38,7 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal Designer(string wxs = null)
         {
-            root = Path.Combine(Path.GetTempPath(), "wixdesigner-" + Guid.NewGuid().ToString("N"));
+            root = Run.TempDir("wixdesigner-");
             Folder = Path.Combine(root, "Sample");
             CopyDirectory(Path.Combine(ExamplesFolder(), "Sample"), Folder);
             CopyDirectory(Path.Combine(ExamplesFolder(), "SampleLibrary"), Path.Combine(root, "SampleLibrary"));
@@ -174,10 +175,27 @@ namespace ObroVik.Tests.WiXDesigner
 
         internal static string ExamplesFolder()
         {
-            string dir = Path.GetDirectoryName(typeof(Designer).Assembly.Location);
-            while (!Directory.Exists(Path.Combine(dir, "002_ObroVikInstallerWiXDesigner")))
-                dir = Path.GetDirectoryName(dir);
-            return Path.Combine(dir, "002_ObroVikInstallerWiXDesigner", "examples");
+            return Path.Combine(Run.Root, "002_ObroVikInstallerWiXDesigner", "examples");
+        }
+
+        internal static XmlDocument Read(string xml)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            return document;
+        }
+
+        /// <summary>
+        /// The prefixes the tests query by: w (WiX), adx (the designer's), iis and m (MSBuild).
+        /// </summary>
+        internal static XmlNamespaceManager Ns(XmlDocument document)
+        {
+            XmlNamespaceManager ns = new XmlNamespaceManager(document.NameTable);
+            ns.AddNamespace("w", VsWiXProject.WixNamespaceUri_V3);
+            ns.AddNamespace("adx", "http://schemas.obrovik.com/wixdesigner");
+            ns.AddNamespace("iis", IISSchema.TargetNamespace);
+            ns.AddNamespace("m", "http://schemas.microsoft.com/developer/msbuild/2003");
+            return ns;
         }
 
         private static void CopyDirectory(string from, string to)
