@@ -112,8 +112,9 @@ namespace ObroVik.MSO
 
             void IOutlookInspectorsEvents.NewInspector(object inspector)
             {
-                connection.events.DoNewInspector(inspector, connection.GetFolderName(inspector));
-                connection.Add(new InspectorSink(connection, inspector), inspector, false);
+                string folderName = connection.GetFolderName(inspector);
+                connection.events.DoNewInspector(inspector, folderName);
+                connection.Add(new InspectorSink(connection, folderName), inspector, false);
             }
         }
 
@@ -351,12 +352,12 @@ namespace ObroVik.MSO
             private readonly ADXOutlookAppEvents events;
             private readonly string folderName;
 
-            internal InspectorSink(ADXOutlookEventsConnection connection, object inspector)
+            internal InspectorSink(ADXOutlookEventsConnection connection, string folderName)
                 : base(connection.module)
             {
                 this.connection = connection;
                 events = connection.events;
-                folderName = connection.GetFolderName(inspector);
+                this.folderName = folderName;
             }
 
             protected override string GetGUID()
