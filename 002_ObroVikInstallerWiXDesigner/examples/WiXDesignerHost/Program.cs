@@ -33,7 +33,7 @@ namespace WiXDesignerHost
             split.Panel2.Controls.Add(properties);
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
-            file.DropDownItems.Add(new ToolStripMenuItem("Save &All", null, delegate { shell.Documents.SaveAll(); }, Keys.Control | Keys.S));
+            file.DropDownItems.Add(new ToolStripMenuItem("Save &All", null, delegate { shell.Documents.SaveAll(); }) { ShortcutKeys = Keys.Control | Keys.S });
             file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, delegate { form.Close(); }));
             menu.Items.Add(file);
             ToolStripMenuItem view = new ToolStripMenuItem("&View");
