@@ -326,14 +326,14 @@ namespace ObroVik.MSO
                 using (MemoryStream stream = new MemoryStream((byte[])imageObj))
                 using (Image image = Image.FromStream(stream))
                 {
-                    // Only icon data is resized. Other encoded formats are cloned at their stored
-                    // size, and the clone is taken before the stream and image are disposed.
+                    // Only icon data is resized. Other encoded formats are copied at their stored
+                    // size into a bitmap that no longer needs the stream and image disposed here.
                     if (image.RawFormat.Equals(ImageFormat.Icon))
                     {
                         return new Bitmap(image, size, size);
                     }
 
-                    return image.Clone() as Bitmap;
+                    return new Bitmap(image);
                 }
             }
 
