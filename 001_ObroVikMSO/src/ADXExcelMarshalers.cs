@@ -114,8 +114,8 @@ namespace ObroVik.MSO
                 if (rank == 1)
                 {
                     // Output is clipped to the sheet limits of 16384 columns and 1048576 rows.
-                    // columnsCount keeps the source width so that flat indices can be mapped back
-                    // to the managed array.
+                    // columnsCount keeps the width used to map flat indices back to the managed
+                    // array.
                     object[] oo = (object[])ManagedObj;
                     rows = 1;
                     columnsCount = (UInt32)oo.Length;
@@ -125,7 +125,7 @@ namespace ObroVik.MSO
                 {
                     object[,] oo = (object[,])ManagedObj;
                     rows = (UInt32)Math.Min(oo.GetLength(0), 1048576);
-                    columnsCount = (UInt32)oo.GetLength(1);
+                    columnsCount = (UInt32)Math.Min(oo.GetLength(1), 16384);
                     columns = (UInt32)Math.Min(oo.GetLength(1), 16384);
                 }
                 else
@@ -145,7 +145,7 @@ namespace ObroVik.MSO
 
                 // In a flat rank-2 index i, row = i / columnsCount and column = i % columnsCount;
                 // with 3 columns, i = 7 is row 2, column 1. When the output is clipped to 16384
-                // columns but the source is wider, the loop still divides by the source width.
+                // columns, the loop divides by the clipped width.
                 for (UInt32 i = 0; i < rows*columns; ++i)
 				{
 					object ValueObj;
@@ -190,14 +190,14 @@ namespace ObroVik.MSO
                         // On a fresh block, strings are only sized here and written in the second
                         // pass, into one shared buffer. Before version 12, each non-empty string
                         // reserves 256 bytes: a count byte plus up to 255 characters. From 12 on,
-                        // it takes two bytes per character, capped at 32767 bytes, plus a two-byte
+                        // it takes two bytes per character, capped at 32767 characters, plus a two-byte
                         // count; "abc" needs 8.
                         if (pExcelNative == IntPtr.Zero)
                         {
                             if (ADXXLLModule._Version < 12)
                                 bigDataSize += (myString.Length > 0) ? 256 : (long)0;
                             else
-                                bigDataSize += (Math.Min(myString.Length*2, 32767) + 2);
+                                bigDataSize += (Math.Min(myString.Length, 32767)*2 + 2);
                         }
                         else
                         {
@@ -453,8 +453,8 @@ namespace ObroVik.MSO
 			}
             catch (Exception exc)
             {
-                // Any failure is turned into a #NULL! error result further down, so no exception
-                // escapes back to the native caller.
+                // Outside the Excel4v form, any failure is turned into a #NULL! error result
+                // further down, so no exception escapes back to the native caller.
                 ee = new Exception(exc.Message, exc);
             }
 
@@ -480,6 +480,8 @@ namespace ObroVik.MSO
                 // In the Excel4v form, the result is an array of pointers to the elements of the
                 // first row. It holds one pointer per column, and element addresses use the same
                 // header offset as above.
+                if (ee != null)
+                    throw ee;
                 Int32 ptrSize = Marshal.SizeOf(typeof(IntPtr));
                 IntPtr pxlOpers = ADXXLLModule.AllocUnmanagedMemory((UInt64)columns * (UInt64)ptrSize);
                 if (ADXXLLModule._Version < 12)

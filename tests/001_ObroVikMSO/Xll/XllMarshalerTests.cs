@@ -40,6 +40,12 @@ namespace ObroVik.Tests.MSO.Xll
             var back = (object[,])m.MarshalNativeToManaged(p);
             Assert.Equal(new[] { 2, 3 }, new[] { back.GetLength(0), back.GetLength(1) });
             Assert.Equal(values, back);
+
+            var wide = new object[2, 16385];
+            wide[0, 16384] = "past the last column";
+            wide[1, 0] = "second row";
+            var clipped = (object[,])m.MarshalNativeToManaged(m.MarshalManagedToNative(wide));
+            Assert.Equal(new object[] { 16384, "second row" }, new object[] { clipped.GetLength(1), clipped[1, 0] });
         }
 
         [Fact]
