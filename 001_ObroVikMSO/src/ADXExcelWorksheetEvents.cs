@@ -73,8 +73,14 @@ namespace ObroVik.MSO
 			if (!disposed)
 			{
 				this.disposed = true;
-				this.sheetSinkHelper.Dispose();
-				this.chartSinkHelper.Dispose();
+				if (this.sheetSinkHelper != null)
+				{
+					this.sheetSinkHelper.Dispose();
+				}
+				if (this.chartSinkHelper != null)
+				{
+					this.chartSinkHelper.Dispose();
+				}
 			}
 		}
 
