@@ -129,11 +129,14 @@ namespace ObroVik.MSO {
     /// </summary>
     public new void Clear()
     {
-      // Disposing a folder removes it from its owner collection, which shrinks this list. The loop
-      // only ends if every item's Dispose removes it from this list.
+      // Disposing a folder removes it from its owner collection, which shrinks this list. A folder
+      // whose owner is another collection is also removed here, so the loop always ends.
       while(this.List.Count > 0)
       {
-        this[0].Dispose();
+        ADXOLSolutionFolder folder = this[0];
+        folder.Dispose();
+        if (this.List.Contains(folder))
+          this.List.Remove(folder);
       }
     }
 
