@@ -34,21 +34,25 @@ namespace ObroVik.MSO
 		/// </summary>
 		~ADXTaskPaneCollection()
 		{
-			Dispose();
+			Dispose(false);
 		}
 		/// <summary>
 		/// Releases the resources used by the ADXTaskPaneCollection.
 		/// </summary>
 		public void Dispose()
 		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+		private void Dispose(bool disposing)
+		{
 			if (!this.disposed)
 			{
 				this.disposed = true;
 				// Clear ends only because each pane's Dispose takes it out of this list. A pane
 				// that stayed listed after Dispose would keep the loop running forever.
-				this.Clear();
+				if (disposing) this.Clear();
 			}
-			GC.SuppressFinalize(this);
 		}
 		/// <summary>
 		/// Returns theADXAddinModule object which owns the collection.
