@@ -243,13 +243,13 @@ namespace ObroVik.MSO {
         }
 
         /// <summary>
-        /// PostMessage queues the message and returns at once. The window therefore receives the
-        /// notification count as wParam and the lpNotifications pointer as lParam only after
-        /// OnNotify has returned.
+        /// SendMessage waits until the window has handled the message. The window therefore receives the
+        /// notification count as wParam and the lpNotifications pointer as lParam before
+        /// OnNotify returns, while the pointer is still valid.
         /// </summary>
         uint IMAPIAdviseSink.OnNotify(int cNotif, IntPtr lpNotifications) {
-            Win32.PostMessage(this.handle, 2024u, new IntPtr(cNotif), lpNotifications);
-            // Returns 0 whether or not the post succeeded.
+            Win32.SendMessage(this.handle, 2024u, new IntPtr(cNotif), lpNotifications);
+            // Returns 0 whether or not the send succeeded.
             return 0;
         }
     }

@@ -22,6 +22,9 @@ namespace ObroVik.MSO
         [DllImport("user32.dll")]
         internal static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
 
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        internal static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
         internal const int WM_COPYDATA = 0x004A;
 
         /// <summary>The parent of a window that only gets messages.</summary>

@@ -12,7 +12,7 @@ namespace ObroVik.Tests.MSO
         private const int fnevObjectCreated = 0x4;
 
         [Fact]
-        public void AStoreOpenedThroughTheSessionPostsItsNotificationsToTheWindowUntilDisposed()
+        public void AStoreOpenedThroughTheSessionSendsItsNotificationsToTheWindowUntilDisposed()
         {
             OfficeApplication outlook = new OfficeApplication("Outlook", "16.0");
             MsgStore store = outlook.Session.DefaultStore.MAPIOBJECT;
@@ -26,8 +26,6 @@ namespace ObroVik.Tests.MSO
 
                 Assert.Equal(0, store.Notify(fnevObjectCreated));
                 Assert.Equal(1, store.Notify(fnevNewMail));
-                Assert.Empty(window.Messages);
-                window.Pump();
                 Window.Message message = Assert.Single(window.Messages);
                 Assert.Equal(2024, message.Msg);
                 Assert.Equal(new IntPtr(1), message.WParam);
