@@ -292,6 +292,7 @@ namespace ObroVik.MSO {
             else if (converter != null)
               newValue = converter.NewValue;
             if (newValue != String.Empty) {
+              newValueIsNull = false;
               // Only the file name is compared; for example "C:\x\Report.doc" gives "Report.doc",
               // which passes the extension check.
               newValue = Path.GetFileName(newValue);
@@ -305,6 +306,7 @@ namespace ObroVik.MSO {
                 if (ItemFullName == String.Empty)
                   throw new ApplicationException("Error: The '" + newValue + "' document is not found.");
               }
+              newValueIsNull = true;
             }
           }
           finally {
