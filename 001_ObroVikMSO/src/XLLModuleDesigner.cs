@@ -536,6 +536,8 @@ namespace ObroVik.MSO
 				for(res = 1; res <= count; ++res)
 				{
 					projectItem = null;
+					_object = null;
+					elements = null;
 					try
 					{
 						projectItem = projectItems.GetType().InvokeMember("Item",
@@ -583,9 +585,8 @@ namespace ObroVik.MSO
 					}
 					finally
 					{
-						// The release in this finally block runs on every item. The earlier ones
-						// stay non-null across iterations, so clear them before reuse if this
-						// block is edited.
+						// The release in this finally block runs on every item. These variables
+						// are cleared at the start of each iteration before reuse.
 						if (elements != null)
 							Marshal.ReleaseComObject(elements);
 						if (_object != null)
