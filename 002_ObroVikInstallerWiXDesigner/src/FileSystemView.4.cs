@@ -960,6 +960,15 @@ namespace ObroVik.Installer.WiXDesigner
 								}
 							}
 
+							// Then - project outputs
+							foreach (ListViewItem item in draggedItems)
+							{
+								if (item.Tag is VSProjectOutputUnknown)
+								{
+									(item.Tag as VSProjectOutputUnknown).MoveTo(destinationFolder);
+								}
+							}
+
 							List<ListViewItem> files = null;
 							List<VSComponent> cps = CheckComponents(draggedItems, ref files);
 
