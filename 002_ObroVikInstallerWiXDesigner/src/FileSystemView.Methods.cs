@@ -36,14 +36,19 @@ namespace ObroVik.Installer.WiXDesigner
                     targetComponents.Add(key);
                 }
             }
-            foreach (VSComponent component in targetComponents)
+            for (int i = 0; i < sourceListViewItems.Count; i++)
             {
-                for (int i = 0; i < sourceListViewItems.Count; i++)
+                bool inTarget = false;
+                foreach (VSComponent component in targetComponents)
                 {
-                    if (!component.Files.Contains(sourceListViewItems[i].Tag as VSBaseFile))
+                    if (component.Files.Contains(sourceListViewItems[i].Tag as VSBaseFile))
                     {
-                        restItems.Add(sourceListViewItems[i]);
+                        inTarget = true;
                     }
+                }
+                if (!inTarget)
+                {
+                    restItems.Add(sourceListViewItems[i]);
                 }
             }
             return targetComponents;
