@@ -522,28 +522,36 @@ namespace ObroVik.Installer.WiXDesigner {
         }
 
         /// <summary>
-        /// The sender is assumed to be the object behind the focused item. The text property is
-        /// picked by the focused item's type: TargetName for files, Name for shortcuts and
+        /// The row updated is the one whose Tag is the sender. The text property is
+        /// picked by that row's type: TargetName for files, Name for shortcuts and
         /// everything else.
         /// </summary>
         private void ListComponentPropertyChanged(object sender, System.EventArgs e) {
-            if (listFileSystemEditor.FocusedItem != null) {
-                if (listFileSystemEditor.FocusedItem.Tag is VSFile) {
-                    listFileSystemEditor.FocusedItem.Text = (sender as VSFile).TargetName;
-                } else if (listFileSystemEditor.FocusedItem.Tag is VSShortcut) {
-                    listFileSystemEditor.FocusedItem.Text = (sender as VSShortcut).Name;
+            ListViewItem senderItem = FindListItemByTag(sender);
+            if (senderItem != null) {
+                if (senderItem.Tag is VSFile) {
+                    senderItem.Text = (sender as VSFile).TargetName;
+                } else if (senderItem.Tag is VSShortcut) {
+                    senderItem.Text = (sender as VSShortcut).Name;
                 } else {
-                    listFileSystemEditor.FocusedItem.Text = (sender as VSComponentBase).Name;
+                    senderItem.Text = (sender as VSComponentBase).Name;
                     // A folder renamed in the list is renamed in the tree too. The Tag check skips
                     // trial placeholder nodes.
                     if (sender is VSBaseFolder) {
                         TreeNode treeNode = treeFileSystemEditor.FindNode(treeFileSystemEditor.Nodes, "Node" + (sender as VSBaseFolder).WiXElement.Id);
                         if (treeNode != null && treeNode.Tag != null) {
-                            treeNode.Text = listFileSystemEditor.FocusedItem.Text;
+                            treeNode.Text = senderItem.Text;
                         }
                     }
                 }
             }
+        }
+
+        private ListViewItem FindListItemByTag(object tag) {
+            foreach (ListViewItem item in listFileSystemEditor.Items) {
+                if (item.Tag == tag) return item;
+            }
+            return null;
         }
 
         /// <summary>
