@@ -217,8 +217,11 @@ namespace ObroVik.Installer.Prerequisites
             // Clearing DisplayMember and then setting it back makes the ListBox read DisplayText
             // again, so the entry shows the new name. Setting the same value once would not
             // refresh it.
-            this.m_OwnerList.DisplayMember = "";
-            this.m_OwnerList.DisplayMember = "DisplayText";
+            if (this.m_OwnerList != null)
+            {
+                this.m_OwnerList.DisplayMember = "";
+                this.m_OwnerList.DisplayMember = "DisplayText";
+            }
         }
 
 		public bool IsDirty
