@@ -87,7 +87,7 @@ namespace ObroVik.Installer.WiXDesigner
             public string GetPrimaryOutput()
             {
                 string result = string.Empty;
-                object projectReference = ReferencedProject.GetReferenceNodeById(ID);
+                object projectReference = (ReferencedProject != null) ? ReferencedProject.GetReferenceNodeById(ID) : null;
                 if (projectReference != null)
                 {
                     try
@@ -712,7 +712,7 @@ namespace ObroVik.Installer.WiXDesigner
                             string primaryOutput = this.GetPrimaryOutput();
                             // With a culture, the file is placed in a culture subfolder. For
                             // example C:\out\a.dll with "de" gives C:\out\de\a.dll.
-                            if (!string.IsNullOrEmpty(culture))
+                            if (!string.IsNullOrEmpty(culture) && !string.IsNullOrEmpty(primaryOutput))
                                 return (Path.Combine(Path.Combine(Path.GetDirectoryName(primaryOutput),
                                     culture), Path.GetFileName(primaryOutput)));
                             return primaryOutput;
