@@ -657,8 +657,7 @@ namespace ObroVik.Installer.WiXDesigner
                             isInSaveMode = true;
                             try
                             {
-                                // SaveIfDirty saves without prompting. This method returns false
-                                // even when the save succeeds.
+                                // SaveIfDirty saves without prompting.
                                 ErrorHandler.ThrowOnFailure(rdt.SaveDocuments((uint)(__VSRDTSAVEOPTIONS.RDTSAVEOPT_SaveIfDirty),
                                                                               hierarchy, itemid, docCookie));
                             }
@@ -675,6 +674,10 @@ namespace ObroVik.Installer.WiXDesigner
                             }
                             catch (ArgumentNullException){}
                             catch (NullReferenceException){}
+                            if (closeAfterSave)
+                                Close(designerId);
+
+                            return true;
                         }
                         finally
                         {
