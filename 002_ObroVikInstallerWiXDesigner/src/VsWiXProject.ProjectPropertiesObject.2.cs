@@ -601,10 +601,9 @@ namespace ObroVik.Installer.WiXDesigner {
                                 customAction.SetAttributeValue("Value", value ? "2" : string.Empty, true);
                                 customAction.SetDirty();
                                 success = true;
-                            } else {
-                                // This branch dereferences product without a null check. It relies
-                                // on a product element being present whenever no VSDCA_AllUsers
-                                // action exists.
+                            } else if (product != null) {
+                                // This branch needs a product element to hold a new VSDCA_AllUsers
+                                // action, so it runs only when one is present.
                                 var customActionXml = product.XmlNode.OwnerDocument;
                                 var elem = Common.CreateXmlElementWithAttributes(customActionXml, "CustomAction", product.XmlNode.NamespaceURI, new string[] {
                                     "Id",
@@ -652,7 +651,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                 }
                             }
 
-                            if (customExecute == null) {
+                            if (customExecute == null && product != null) {
                                 var customExecuteSequence = product.ChildEntities.Find(item => item is WiXInstallExecuteSequence) as WiXInstallExecuteSequence;
                                 if (customExecuteSequence == null) {
                                     var elem = Common.CreateXmlElementWithAttributes(product.XmlNode.OwnerDocument, "InstallExecuteSequence", product.XmlNode.NamespaceURI, null, null, string.Empty, false);
@@ -685,7 +684,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                 success = true;
                             }
 
-                            if (customUI == null) {
+                            if (customUI == null && product != null) {
                                 var customUISequence = product.ChildEntities.Find(item => item is WiXInstallUISequence) as WiXInstallUISequence;
                                 if (customUISequence == null) {
                                     var elem = Common.CreateXmlElementWithAttributes(product.XmlNode.OwnerDocument, "InstallUISequence", product.XmlNode.NamespaceURI, null, null, string.Empty, false);

@@ -48,6 +48,20 @@ namespace ObroVik.Tests.WiXDesigner
         }
 
         [Fact]
+        public void InstallAllUsersInAMergeModuleWritesNoProductAction()
+        {
+            string wxs = "<?xml version='1.0' encoding='utf-8'?><Wix xmlns='http://schemas.microsoft.com/wix/2006/wi'>" +
+                "<Module Id='SampleModule' Language='1033' Version='1.0.0.0'>" +
+                "<Package Id='{5D8E2C1A-7B3F-4E6A-9C2D-1F0B8A7E6D54}' Manufacturer='M' InstallerVersion='200' />" +
+                "<Directory Id='TARGETDIR' Name='SourceDir' /></Module></Wix>";
+            using (Designer designer = new Designer(wxs))
+            {
+                Set(designer.WiXProject.ProjectProperties, "InstallAllUsers", true);
+                Assert.DoesNotContain("VSDCA_AllUsers", designer.SaveAndRead());
+            }
+        }
+
+        [Fact]
         public void AReopenedProjectReadsItsIconAndNewerVersionCheckFromTheElementsText()
         {
             string wxs;
