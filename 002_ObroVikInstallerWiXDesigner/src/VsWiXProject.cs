@@ -88,18 +88,19 @@ namespace ObroVik.Installer.WiXDesigner {
                 if (firstPos != -1 && firstPos != pos) {
                     projectName = variableName.Substring(firstPos + 1, pos - firstPos - 1);
                     // A trailing ".xx" on the project name is treated as a culture only when
-                    // GetCultureInfo accepts it. The suffix is removed from the name even when it
-                    // is not a valid culture, so "Proj.Foo" looks up "Proj".
+                    // GetCultureInfo accepts it. The suffix is removed from the name only when it
+                    // is a valid culture, so "Proj.Foo" looks up "Proj.Foo".
                     pos = projectName.LastIndexOf('.');
                     if (pos != -1) {
                         string currentCulture = projectName.Substring(pos + 1);
                         if (!string.IsNullOrEmpty(currentCulture)) {
                             try {
                                 CultureInfo ci = ProjectUtilities.GetCultureInfo(currentCulture);
-                                if (ci != null)
+                                if (ci != null) {
                                     culture = currentCulture;
+                                    projectName = projectName.Substring(0, pos);
+                                }
                             } catch (Exception) { }
-                            projectName = projectName.Substring(0, pos);
                         }
                     }
                 }
