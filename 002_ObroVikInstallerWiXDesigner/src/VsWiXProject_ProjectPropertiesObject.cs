@@ -545,7 +545,7 @@ namespace ObroVik.Installer.WiXDesigner
 										string source = newLanguages.Substring(0, newLanguages.IndexOf("1033"));
 										newLanguages = source + newLanguages.Substring(newLanguages.IndexOf("1033") + 4);
 										newLanguages = "1033," + newLanguages;
-										newLanguages = newLanguages.Replace(",,", ",");
+										newLanguages = newLanguages.Replace(",,", ",").TrimEnd(',');
 									}
 
 									// A "0" is always put first in the Languages attribute written

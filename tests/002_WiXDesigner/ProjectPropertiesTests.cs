@@ -108,6 +108,8 @@ namespace ObroVik.Tests.WiXDesigner
                 }
                 Assert.True(File.Exists(Path.Combine(designer.Folder, "StandardUI_neutral.wxl")));
                 Assert.Contains("Languages=\"0,1031,1036\"", designer.SaveAndRead());
+                Set(designer.WiXProject.ProjectProperties, "Languages", new System.Collections.Generic.List<string> { "1031", "1033" });
+                Assert.Contains("Languages=\"0,1033,1031\"", designer.SaveAndRead());
                 Assert.Empty(designer.Messages);
             }
         }
