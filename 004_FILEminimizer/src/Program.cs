@@ -622,13 +622,20 @@ namespace FILEminimizer
             string FILEminimizerPath = StartPath + @"FILEminimizer.exe";
             if (File.Exists(FILEminimizerPath))
             {
-                ShellExecute(System.IntPtr.Zero, "open", FILEminimizerPath, @"/OUTLOOK /NFOLEVEL=" + optimization, null, ShowCommands.SW_SHOWDEFAULT);
-                // This polls every 200 ms until the receiving window exists, with no time limit.
+                Process proc = null;
+                try
+                {
+                    proc = Process.Start(new ProcessStartInfo(FILEminimizerPath, @"/OUTLOOK /NFOLEVEL=" + optimization));
+                }
+                catch (Win32Exception)
+                {
+                }
+                // This polls every 200 ms until the receiving window exists or the started process has ended.
                 do
                 {
                     System.Threading.Thread.Sleep(200);
-                } while (FindWindow(null, "TDGPPTCopyDataForm") == IntPtr.Zero);
-                return true;
+                } while (FindWindow(null, "TDGPPTCopyDataForm") == IntPtr.Zero && proc != null && !proc.HasExited);
+                return FindWindow(null, "TDGPPTCopyDataForm") != IntPtr.Zero;
             }
             else
                 return false;

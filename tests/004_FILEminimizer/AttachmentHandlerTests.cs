@@ -188,5 +188,17 @@ namespace ObroVik.Tests.FILEminimizer
             Assert.Equal(new[] { InTemp("huge_TMP.pdf") }, Received());
             Assert.Empty(Left());
         }
+
+        [Fact]
+        public void EndsWhenTheOptimizerStopsWithoutOpeningItsWindow()
+        {
+            config["SoftQuota"] = "0";
+            File.WriteAllText(Path.Combine(Optimizer, "FILEminimizer.exe"), "not a program");
+            Attach("huge.pdf", 1100000);
+
+            Minimize(new[] { "huge.pdf" }, "Return", "^OK$");
+
+            Assert.Empty(Left());
+        }
     }
 }
