@@ -518,6 +518,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 				// Typed text goes through the converter. Only the file name part is kept, and it
 				// must end in .xls or .xlt, for example "Book1.xls".
 				if (newValue != String.Empty) {					
+					cancelDescriptor = false;
 					newValue = Path.GetFileName(newValue);					
 					if (!Globals.CompareADXStrings(Path.GetExtension(newValue), ".XLT") && !Globals.CompareADXStrings(Path.GetExtension(newValue), ".XLS"))
 						throw new ApplicationException("Error: The '" + newValue + "' document doesn't match format of this property.");
@@ -531,12 +532,13 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 						if (ItemFullName == String.Empty)
 							throw new ApplicationException("Error: The '" + newValue + "' workbook is not found.");				
 					}					
+					cancelDescriptor = true;
 				}
 			}
 			finally {
 				// A different document invalidates the selected property, its value and the
-				// worksheet, so all three are cleared. This runs on both the success path and the
-				// exception path.
+				// worksheet, so all three are cleared. A typed name that fails the checks above
+				// keeps them.
 				if (cancelDescriptor) {					
 					PropertyDescriptor descriptor = TypeDescriptor.GetProperties(e.Component)["PropertyId"];
 					if (descriptor != null)
