@@ -563,9 +563,7 @@ namespace FILEminimizer
 
             // WM_COPYDATA is sent synchronously. The receiver has handled the buffer before
             // SendMessage returns.
-            int res = SendMessage(hWnd, WM_COPYDATA, 0, ref cpd);
-
-            return res;
+            return SendMessage(hWnd, WM_COPYDATA, 0, ref cpd);
         }
         private byte[] StrToByteArray(string str)
         {
@@ -602,7 +600,7 @@ namespace FILEminimizer
             cds.dwData = IntPtr.Zero;
             cds.cbData = len;
             cds.lpData = ptrCopyData;
-            int result = SendData(cds);
+            SendData(cds);
 
             // Freeing the buffer here is possible because SendData has already returned from the
             // synchronous send.
