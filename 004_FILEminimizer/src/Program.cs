@@ -108,12 +108,12 @@ namespace FILEminimizer
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 StringBuilder sb = new StringBuilder(256);
-                IntPtr userdlldll = LoadLibrary(System.Environment.SystemDirectory + @"\User32.dll");
-                LoadString(userdlldll, 805, sb, sb.Capacity);
+                IntPtr user32 = LoadLibrary(System.Environment.SystemDirectory + @"\User32.dll");
+                LoadString(user32, 805, sb, sb.Capacity);
                 // The first character of each loaded string is dropped. YES and NO are read by
                 // MessageWindow for its button captions.
                 YES = sb.ToString().Substring(1);
-                LoadString(userdlldll, 806, sb, sb.Capacity);
+                LoadString(user32, 806, sb, sb.Capacity);
                 NO = sb.ToString().Substring(1);
                 Application.Run(new AttachmentHandler(args[0]));
 

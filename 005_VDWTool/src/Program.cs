@@ -234,8 +234,8 @@ namespace VDWTool
             bool bNoConsole = false;
             bool bHelp = false;
             string sLCID = string.Empty;
-            string sInputFiles = string.Empty;
-            string sOutputFiles = string.Empty;
+            string sMsiFile = string.Empty;
+            string sMstFile = string.Empty;
             Program.Mode mode = Program.Mode.Unknown;
             bool hasConsole = false;
 
@@ -297,11 +297,11 @@ namespace VDWTool
                             // silently.
                             if (Path.GetExtension(arg).ToLower() == ".msi")
                             {
-                                sInputFiles = arg;
+                                sMsiFile = arg;
                             }
                             else if (Path.GetExtension(arg).ToLower() == ".mst")
                             {
-                                sOutputFiles = arg;
+                                sMstFile = arg;
                             }
                         }
                     }
@@ -339,7 +339,7 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
 
                 // The tool needs both an .msi and an .mst argument; anything else is reported as
                 // unknown arguments.
-                if (!string.IsNullOrEmpty(sInputFiles) && !string.IsNullOrEmpty(sOutputFiles))
+                if (!string.IsNullOrEmpty(sMsiFile) && !string.IsNullOrEmpty(sMstFile))
                 {
                     // this is a mst/msi call
                     mode = Program.Mode.Transforms;
@@ -348,21 +348,21 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
 
                     // Relative paths are resolved against the current directory, because the
                     // Windows Installer calls below are given these strings as they are.
-                    if (!Path.IsPathRooted(sInputFiles))
+                    if (!Path.IsPathRooted(sMsiFile))
                     {
-                        sInputFiles = Path.GetFullPath(Path.Combine(sCurrentDir, sInputFiles));
+                        sMsiFile = Path.GetFullPath(Path.Combine(sCurrentDir, sMsiFile));
                     }
 
-                    if (!Path.IsPathRooted(sOutputFiles))
+                    if (!Path.IsPathRooted(sMstFile))
                     {
-                        sOutputFiles = Path.GetFullPath(Path.Combine(sCurrentDir, sOutputFiles));
+                        sMstFile = Path.GetFullPath(Path.Combine(sCurrentDir, sMstFile));
                     }
 
                     // The transform's file name without its extension must be a culture name; for
                     // example "de-DE.mst" gives the LCID of de-DE. An unknown name makes
                     // GetCultureInfo throw, which reaches the generic handler and prints a stack
                     // trace.
-                    CultureInfo cultInfo = CultureInfo.GetCultureInfo(Path.GetFileNameWithoutExtension(sOutputFiles));
+                    CultureInfo cultInfo = CultureInfo.GetCultureInfo(Path.GetFileNameWithoutExtension(sMstFile));
                     // This decimal LCID string becomes the name of the sub-storage written into
                     // _Storages.
                     sLCID = cultInfo.LCID.ToString();
@@ -373,12 +373,12 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
                 }
                 if (mode == Program.Mode.Transforms)
                 {
-                    if (!File.Exists(sInputFiles))
+                    if (!File.Exists(sMsiFile))
                         throw new ApplicationException(
-                            string.Format("MSI file \"{0}\" cannot be found", sInputFiles));
-                    if (!File.Exists(sOutputFiles))
+                            string.Format("MSI file \"{0}\" cannot be found", sMsiFile));
+                    if (!File.Exists(sMstFile))
                         throw new ApplicationException(
-                            string.Format("MST file \"{0}\" cannot be found", sOutputFiles));
+                            string.Format("MST file \"{0}\" cannot be found", sMstFile));
 
                     IntPtr hDatabase = IntPtr.Zero;
                     IntPtr dwOpenMode = new IntPtr(1);
@@ -397,7 +397,7 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
                     valueSize = value.Capacity;
                     try
                     {
-                        if (Program.MsiOpenDatabase(sInputFiles, dwOpenMode, ref hDatabase) != Program.SUCCESS)
+                        if (Program.MsiOpenDatabase(sMsiFile, dwOpenMode, ref hDatabase) != Program.SUCCESS)
                             throw new ApplicationException("Error opening database file");
 
                         // An update count of 1 allows exactly one property to be changed. Only
@@ -440,8 +440,8 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
                             }
                         }
 
-                        string lcid = Path.GetFileNameWithoutExtension(sOutputFiles);
-                        CultureInfo cult = CultureInfo.GetCultureInfo(lcid);
+                        string cultureName = Path.GetFileNameWithoutExtension(sMstFile);
+                        CultureInfo cult = CultureInfo.GetCultureInfo(cultureName);
 
                         // The new language is added only if it is not already listed, so running
                         // the tool twice with the same transform leaves the list unchanged.
@@ -500,7 +500,7 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
 
                         // MsiRecordSetStream reads from the file path given here, so the .mst must
                         // still exist on disk at this point.
-                        if (Program.MsiRecordSetStream(hRec, 2, sOutputFiles) != Program.SUCCESS)
+                        if (Program.MsiRecordSetStream(hRec, 2, sMstFile) != Program.SUCCESS)
                             throw new ApplicationException("Error while storing the substorage");
 
                         // The view has to be executed before MsiViewModify can be used on it.
