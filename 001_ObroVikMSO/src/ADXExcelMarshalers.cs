@@ -93,7 +93,7 @@ namespace ObroVik.MSO
         public unsafe IntPtr MarshalManagedToNative(object ManagedObj)
 		{
             UInt32 rows = 0, columns = 0, columnsCount = 0;
-            Exception ee = null;
+            Exception error = null;
             IntPtr pRange = IntPtr.Zero;
 
             // When enabled, unmanaged memory from the previous call is released before new memory
@@ -116,17 +116,17 @@ namespace ObroVik.MSO
                     // Output is clipped to the sheet limits of 16384 columns and 1048576 rows.
                     // columnsCount keeps the width used to map flat indices back to the managed
                     // array.
-                    object[] oo = (object[])ManagedObj;
+                    object[] values = (object[])ManagedObj;
                     rows = 1;
-                    columnsCount = (UInt32)oo.Length;
-                    columns = (UInt32)Math.Min(oo.Length, 16384);
+                    columnsCount = (UInt32)values.Length;
+                    columns = (UInt32)Math.Min(values.Length, 16384);
                 }
                 else if (rank == 2)
                 {
-                    object[,] oo = (object[,])ManagedObj;
-                    rows = (UInt32)Math.Min(oo.GetLength(0), 1048576);
-                    columnsCount = (UInt32)Math.Min(oo.GetLength(1), 16384);
-                    columns = (UInt32)Math.Min(oo.GetLength(1), 16384);
+                    object[,] values = (object[,])ManagedObj;
+                    rows = (UInt32)Math.Min(values.GetLength(0), 1048576);
+                    columnsCount = (UInt32)Math.Min(values.GetLength(1), 16384);
+                    columns = (UInt32)Math.Min(values.GetLength(1), 16384);
                 }
                 else
                     throw new InvalidOperationException("Broken ADXExcelObjectArrayMarshaler rank");
@@ -218,13 +218,13 @@ namespace ObroVik.MSO
 					}					
 					else if (ValueObj is ADXExcelAsyncCallObject)
 					{
-						ADXExcelAsyncCallObject oObj = (ADXExcelAsyncCallObject)ValueObj;
+						ADXExcelAsyncCallObject asyncCall = (ADXExcelAsyncCallObject)ValueObj;
 						
 						// The async handle is stored as the buffer with a count of zero. The
 						// second pass excludes these cells, so they never receive space in the
 						// shared buffer.
 						XLOPER.create_XLtypeBigData(pXLOPER);
-                        XLtypeBigData.set_Buffer((XLtypeBigData*)pXLOPER, oObj.Handle); 
+                        XLtypeBigData.set_Buffer((XLtypeBigData*)pXLOPER, asyncCall.Handle); 
                         XLtypeBigData.set_Count((XLtypeBigData*)pXLOPER, 0); 
 					}
                     else if (ValueObj is Boolean)
@@ -375,19 +375,19 @@ namespace ObroVik.MSO
                             && !(rank == 1 && ((object[])ManagedObj)[i] is ADXExcelAsyncCallObject)
                             && !(rank == 2 && ((object[,])ManagedObj)[i / columnsCount, i % columnsCount] is ADXExcelAsyncCallObject))
                         {
-                            Byte[] bb; 
+                            Byte[] bytes; 
                             if (rank == 1)
-                                bb = (Byte[])((object[])ManagedObj)[i];
+                                bytes = (Byte[])((object[])ManagedObj)[i];
                             else
                             {
                                 UInt32 row = i / columnsCount;
                                 UInt32 column = i % columnsCount;
-                                bb = (Byte[])((object[,])ManagedObj)[row, column];
+                                bytes = (Byte[])((object[,])ManagedObj)[row, column];
                             }
                             XLtypeBigData.set_Buffer((XLtypeBigData*)pXLOPER, (IntPtr)xls);
-                            XLtypeBigData.set_Count((XLtypeBigData*)pXLOPER, bb.Length);
-                            System.Runtime.InteropServices.Marshal.Copy(bb, 0, (IntPtr)xls, bb.Length); 
-                            xls += bb.Length; 
+                            XLtypeBigData.set_Count((XLtypeBigData*)pXLOPER, bytes.Length);
+                            System.Runtime.InteropServices.Marshal.Copy(bytes, 0, (IntPtr)xls, bytes.Length); 
+                            xls += bytes.Length; 
                         }
                     }
                 }
@@ -455,12 +455,12 @@ namespace ObroVik.MSO
             {
                 // Outside the Excel4v form, any failure is turned into a #NULL! error result
                 // further down, so no exception escapes back to the native caller.
-                ee = new Exception(exc.Message, exc);
+                error = new Exception(exc.Message, exc);
             }
 
             if (!isExcel4v)
             {
-                if (ee != null)
+                if (error != null)
                 {
                     XLtypeErr* xe = XLOPER.create_XLtypeErr(ExcelAPI.CREATE_NEW);
                     XLtypeErr.set_Value(xe, ADXExcelError.xlErrorNull);
@@ -480,8 +480,8 @@ namespace ObroVik.MSO
                 // In the Excel4v form, the result is an array of pointers to the elements of the
                 // first row. It holds one pointer per column, and element addresses use the same
                 // header offset as above.
-                if (ee != null)
-                    throw ee;
+                if (error != null)
+                    throw error;
                 Int32 ptrSize = Marshal.SizeOf(typeof(IntPtr));
                 IntPtr pxlOpers = ADXXLLModule.AllocUnmanagedMemory((UInt64)columns * (UInt64)ptrSize);
                 if (ADXXLLModule._Version < 12)
@@ -518,22 +518,22 @@ namespace ObroVik.MSO
 		                return new object[] {obj};
 		            int width = ((object[,]) obj).GetLength(0);
 		            int height = ((object[,]) obj).GetLength(1);
-		            object[] oo;
+		            object[] values;
 		            // A single-column two-dimensional value becomes a vector down its rows.
 		            // Otherwise the first row is taken and any further rows are dropped.
 		            if (height == 1)
 		            {
-		                oo = new object[width];
+		                values = new object[width];
 		                for (int i = 0; i < width; ++i)
-		                    oo[i] = ((object[,]) obj)[i, 0];
+		                    values[i] = ((object[,]) obj)[i, 0];
 		            }
 		            else
 		            {
-		                oo = new object[height];
+		                values = new object[height];
 		                for (int i = 0; i < height; ++i)
-		                    oo[i] = ((object[,]) obj)[0, i];
+		                    values[i] = ((object[,]) obj)[0, i];
 		            }
-		            return oo;
+		            return values;
 		        case 2:
 		            if (obj == null || !(obj is object[,]))
 		                return new object[,] {{obj}};
