@@ -58,36 +58,36 @@ namespace ObroVik.MSO
             // SortedList keeps the attribute names in ordinal key order, so the generated XML has
             // a stable attribute order.
             SortedList Attributes = new SortedList();
-            IADXRibbonComponent tmp = AsRibbon;
+            IADXRibbonComponent ribbon = AsRibbon;
             // A non-empty IdMso means the button reuses a built-in control, so only idMso and
             // static overrides are written; the custom branch gets an id and callbacks instead.
             if (IdMso != string.Empty)
             {
-                Attributes["idMso"] = tmp.IdMso;
+                Attributes["idMso"] = ribbon.IdMso;
                 // When the owning parent is itself a built-in control, only idMso is returned,
                 // with no label, tips, state or insert position.
                 if (AsRibbon.Collection.Owner.AsRibbon.IdMso != string.Empty)
                     return Attributes;
-                if (tmp.Caption != string.Empty)
-                    Attributes["label"] = tmp.Caption;
-                if (tmp.SuperTip != string.Empty)
-                    Attributes["supertip"] = tmp.SuperTip;
-                if (tmp.ScreenTip != string.Empty)
-                    Attributes["screentip"] = tmp.ScreenTip;
+                if (ribbon.Caption != string.Empty)
+                    Attributes["label"] = ribbon.Caption;
+                if (ribbon.SuperTip != string.Empty)
+                    Attributes["supertip"] = ribbon.SuperTip;
+                if (ribbon.ScreenTip != string.Empty)
+                    Attributes["screentip"] = ribbon.ScreenTip;
                 // Enabled and Visible are always written for a built-in button, even when they
                 // hold their defaults.
-                Attributes["enabled"] = tmp.Enabled ? "true" : "false";
-                Attributes["visible"] = tmp.Visible ? "true" : "false";
+                Attributes["enabled"] = ribbon.Enabled ? "true" : "false";
+                Attributes["visible"] = ribbon.Visible ? "true" : "false";
             }
             else
             {
-                Attributes["id"] = tmp.Id;
+                Attributes["id"] = ribbon.Id;
                 // getImage takes precedence over imageMso, so ImageMso is ignored whenever Image
                 // is 0 or more or a Glyph is set.
-                if (tmp.Image >= 0 || tmp.Glyph != null)
+                if (ribbon.Image >= 0 || ribbon.Glyph != null)
                     Attributes["getImage"] = "getImage_Callback";
-                else if (tmp.ImageMso != string.Empty)
-                    Attributes["imageMso"] = tmp.ImageMso;
+                else if (ribbon.ImageMso != string.Empty)
+                    Attributes["imageMso"] = ribbon.ImageMso;
                 Attributes["isDefinitive"] = IsDefinitive ? "true" : "false";
                 // Custom buttons get their keytip, label, enabled state and visibility through
                 // callbacks, so these can change at run time without rebuilding the XML.
@@ -101,14 +101,14 @@ namespace ObroVik.MSO
             // Only one position attribute is emitted, tried in this order: after built-in, after
             // custom, before built-in, before custom; later settings are dropped once an earlier
             // one is non-empty.
-            if (tmp.InsertAfterIdMso != string.Empty)
-                Attributes["insertAfterMso"] = tmp.InsertAfterIdMso;
-            else if (tmp.InsertAfterId != string.Empty)
-                Attributes["insertAfterQ"] = tmp.InsertAfterId;
-            else if (tmp.InsertBeforeIdMso != string.Empty)
-                Attributes["insertBeforeMso"] = tmp.InsertBeforeIdMso;
-            else if (tmp.InsertBeforeId != string.Empty)
-                Attributes["insertBeforeQ"] = tmp.InsertBeforeId;
+            if (ribbon.InsertAfterIdMso != string.Empty)
+                Attributes["insertAfterMso"] = ribbon.InsertAfterIdMso;
+            else if (ribbon.InsertAfterId != string.Empty)
+                Attributes["insertAfterQ"] = ribbon.InsertAfterId;
+            else if (ribbon.InsertBeforeIdMso != string.Empty)
+                Attributes["insertBeforeMso"] = ribbon.InsertBeforeIdMso;
+            else if (ribbon.InsertBeforeId != string.Empty)
+                Attributes["insertBeforeQ"] = ribbon.InsertBeforeId;
 
             return Attributes;
         }
