@@ -169,7 +169,7 @@ namespace ObroVik.MSO {
           //If pNative == NULL allocate memory for new xlMRef, else - don't try to reallocate existing memory
           //Allocate memory for Count * size of SRef + count
           pNative = ADXXLLModule.AllocUnmanagedMemory((UInt32)(count * 6 + 2));
-          *((UInt16*)pNative.ToPointer()) = (UInt16)count;//xlMRef.count
+          *((UInt16*)pNative.ToPointer()) = count;//xlMRef.count
         }
       } else {
         if ((pNative == System.IntPtr.Zero) && (count > 0)) {
@@ -200,8 +200,8 @@ namespace ObroVik.MSO {
         }
         Marshal.WriteIntPtr(pNative, new System.IntPtr(pNative.ToInt64() + 32));
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeMulti;
-        *((UInt32*)(pNative.ToInt64() + iPointerSize)) = (UInt32)rows;
-        *((UInt32*)(pNative.ToInt64() + iPointerSize + 4)) = (UInt32)columns;
+        *((UInt32*)(pNative.ToInt64() + iPointerSize)) = rows;
+        *((UInt32*)(pNative.ToInt64() + iPointerSize + 4)) = columns;
       }
       return (XLtypeMulti*)pNative.ToPointer();
     }
@@ -218,8 +218,8 @@ namespace ObroVik.MSO {
         *((UInt16*)pNative.ToPointer()) = (UInt16)rows;
         *((UInt16*)(pNative.ToInt32() + 2)) = (UInt16)columns;
       } else {
-        *((UInt32*)pNative.ToPointer()) = (UInt32)rows;
-        *((UInt32*)(pNative.ToInt64() + 4)) = (UInt32)columns;
+        *((UInt32*)pNative.ToPointer()) = rows;
+        *((UInt32*)(pNative.ToInt64() + 4)) = columns;
       }
       return (XLFP*)pNative.ToPointer();
     }

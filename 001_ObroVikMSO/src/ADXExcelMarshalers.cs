@@ -230,7 +230,7 @@ namespace ObroVik.MSO
                     else if (ValueObj is Boolean)
                     {
                         XLOPER.create_XLtypeBool(pXLOPER);
-                        XLtypeBool.set_Value((XLtypeBool*)pXLOPER, (bool)ValueObj ? (Int32)1 : (Int32)0);
+                        XLtypeBool.set_Value((XLtypeBool*)pXLOPER, (bool)ValueObj ? 1 : 0);
                     }
                     else if (ValueObj is UInt16)
                     {
@@ -349,7 +349,7 @@ namespace ObroVik.MSO
                                 Int32 count = Math.Min(value.Length, 255); 
                                 fixed(Char *ns = value)
                                 {
-                                    Byte* buff = (Byte*)(xls + 1);
+                                    Byte* buff = xls + 1;
                                     Int32 c = Encoding.Default.GetBytes(ns, count, buff, 255);
                                     *xls = (Byte)c; 
                                     xls += c + 1; 
@@ -365,7 +365,7 @@ namespace ObroVik.MSO
                                 fixed(Char *ns = value)
                                 {
                                     *(UInt16*)xls = (UInt16)count; 
-                                    Byte* buff = (Byte*)(xls + 2);
+                                    Byte* buff = xls + 2;
                                     Int32 c = Encoding.Unicode.GetBytes(ns, count, buff, byteCount);
                                     xls += c + 2; 
                                 }
