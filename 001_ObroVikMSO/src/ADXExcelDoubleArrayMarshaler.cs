@@ -52,11 +52,11 @@ namespace ObroVik.MSO {
     public  static unsafe XLOPER* create_XLOPER(IntPtr pNative, ADXExcelType type) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((ADXExcelType*)(IntPtr)((short*)pNative.ToPointer() + 4)) = type;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)type;
       }
       return (XLOPER*)pNative.ToPointer();
@@ -64,11 +64,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeNum* create_XLtypeNum(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeNum;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeNum;
       }
       return (XLtypeNum*)pNative.ToPointer();
@@ -76,11 +76,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeStr* create_XLtypeStr(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeStr;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeStr;
       }
       return (XLtypeStr*)pNative.ToPointer();
@@ -88,11 +88,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeBool* create_XLtypeBool(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeBool;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeBool;
       }
       return (XLtypeBool*)pNative.ToPointer();
@@ -100,12 +100,12 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeErr* create_XLtypeErr(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero) {
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         }
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeErr;
       } else {
         if (pNative == IntPtr.Zero) {
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         }
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeErr;
       }
@@ -114,11 +114,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeInt* create_XLtypeInt(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeInt;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeInt;
       }
       return (XLtypeInt*)pNative.ToPointer();
@@ -126,11 +126,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeSRef* create_XLtypeSRef(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeSRef;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeSRef;
       }
       return (XLtypeSRef*)pNative.ToPointer();
@@ -138,11 +138,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeBigData* create_XLtypeBigData(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeBigData;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeBigData;
       }
       return (XLtypeBigData*)pNative.ToPointer();
@@ -150,11 +150,11 @@ namespace ObroVik.MSO {
     public static unsafe XLtypeRef* create_XLtypeRef(IntPtr pNative) {
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(16);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER_size);
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeRef;
       } else {
         if (pNative == IntPtr.Zero)
-          pNative = ADXXLLModule.AllocUnmanagedMemory(32);
+          pNative = ADXXLLModule.AllocUnmanagedMemory(XLOPER12_size);
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeRef;
       }
       return (XLtypeRef*)pNative.ToPointer();
@@ -188,17 +188,17 @@ namespace ObroVik.MSO {
       int iPointerSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(System.IntPtr));
       if (ADXXLLModule._Version < 12.0) {
         if (pNative == System.IntPtr.Zero) {
-          pNative = ADXXLLModule.AllocUnmanagedMemory((UInt32)(16 + 16 * (rows * columns)));
+          pNative = ADXXLLModule.AllocUnmanagedMemory((UInt32)(XLOPER_size + XLOPER_size * (rows * columns)));
         }
-        Marshal.WriteIntPtr(pNative, new System.IntPtr(pNative.ToInt32() + 16));
+        Marshal.WriteIntPtr(pNative, new System.IntPtr(pNative.ToInt32() + XLOPER_size));
         *((UInt16*)pNative.ToPointer() + 4) = (UInt16)ADXExcelType.xltypeMulti;
         *((UInt16*)(pNative.ToInt32() + iPointerSize)) = (UInt16)rows;
         *((UInt16*)(pNative.ToInt32() + iPointerSize + 2)) = (UInt16)columns;
       } else {
         if (pNative == System.IntPtr.Zero) {
-          pNative = ADXXLLModule.AllocUnmanagedMemory((UInt32)(32 + 32 * (rows * columns)));
+          pNative = ADXXLLModule.AllocUnmanagedMemory((UInt32)(XLOPER12_size + XLOPER12_size * (rows * columns)));
         }
-        Marshal.WriteIntPtr(pNative, new System.IntPtr(pNative.ToInt64() + 32));
+        Marshal.WriteIntPtr(pNative, new System.IntPtr(pNative.ToInt64() + XLOPER12_size));
         *((UInt32*)pNative.ToPointer() + 6) = (UInt32)ADXExcelType.xltypeMulti;
         *((UInt32*)(pNative.ToInt64() + iPointerSize)) = rows;
         *((UInt32*)(pNative.ToInt64() + iPointerSize + 4)) = columns;

@@ -168,9 +168,9 @@ namespace ObroVik.MSO
                     if (pExcelNative == IntPtr.Zero)
                     {
                         if (ADXXLLModule._Version < 12)
-                            pXLOPER = (IntPtr)(pRange.ToInt32() + (i + 1) * 16);
+                            pXLOPER = (IntPtr)(pRange.ToInt32() + (i + 1) * XLOPER.XLOPER_size);
                         else
-                            pXLOPER = (IntPtr)(pRange.ToInt64() + (i + 1) * 32);
+                            pXLOPER = (IntPtr)(pRange.ToInt64() + (i + 1) * XLOPER.XLOPER12_size);
                     }
                     else
                         pXLOPER = (IntPtr)XLtypeMulti.get_XLOPER((XLtypeMulti*)pRange, i);
@@ -488,14 +488,14 @@ namespace ObroVik.MSO
                 {
                     for (Int32 i = 0; i < (Int64)columns; ++i)
                     {
-                        Marshal.WriteIntPtr((IntPtr)(pxlOpers.ToInt32() + ptrSize * i), (IntPtr)(pRange.ToInt32() + (i + 1) * 16));
+                        Marshal.WriteIntPtr((IntPtr)(pxlOpers.ToInt32() + ptrSize * i), (IntPtr)(pRange.ToInt32() + (i + 1) * XLOPER.XLOPER_size));
                     }
                 }
                 else
                 {
                     for (Int32 i = 0; i < (Int64)columns; ++i)
                     {
-                        Marshal.WriteIntPtr((IntPtr)(pxlOpers.ToInt64() + ptrSize * i), (IntPtr)(pRange.ToInt64() + (i + 1) * 32));
+                        Marshal.WriteIntPtr((IntPtr)(pxlOpers.ToInt64() + ptrSize * i), (IntPtr)(pRange.ToInt64() + (i + 1) * XLOPER.XLOPER12_size));
                     }
                 }
                 return pxlOpers; 
