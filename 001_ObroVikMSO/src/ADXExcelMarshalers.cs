@@ -444,7 +444,7 @@ namespace ObroVik.MSO
                                 XLMRef.set_Rectangle((XLMRef*)ptr, ixr, rec); 
                             }
                             // Moves to the next reference's slot, using the same per-reference
-                            // size that pSize reserved.
+                            // size that pRefSize reserved.
                             ptr = IntPtr.Add(ptr, refSize); 
                             ++itRef;
                         }
