@@ -209,7 +209,6 @@ namespace ObroVik.Installer.WiXDesigner {
                                 if (upgradeVersionElement != null) {
                                     // create stuffs
                                     var caId = "PreventDowngrading";
-                                    var damns = new List<WiXEntity>();
                                     WiXInstallUISequence customUI = null;
                                     var customUIElement = null as WiXEntity;
                                     WiXInstallExecuteSequence customExecute = null;
@@ -244,9 +243,6 @@ namespace ObroVik.Installer.WiXDesigner {
                                             product.SetDirty();
                                             customExecute = new WiXInstallExecuteSequence(this.Project.WiXModel, product.Owner, product, elem);
                                             this.Project.WiXModel.SupportedEntities.Add(customExecute);
-                                            // The sequences created here are collected in damns,
-                                            // but nothing below reads that list.
-                                            damns.Add(customExecute);
                                         }
 
                                         var customXmlDoc = customExecute.XmlNode.OwnerDocument;
@@ -269,7 +265,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                         // This wraps the CDATA node so the model's child tree
                                         // mirrors the XML. The wrapper is not added to
                                         // SupportedEntities.
-                                        var xx = new WiXEntity(this.Project.WiXModel, customExecuteElement.Owner, customExecuteElement, cdata);
+                                        new WiXEntity(this.Project.WiXModel, customExecuteElement.Owner, customExecuteElement, cdata);
                                         this.Project.WiXModel.SupportedEntities.Add(customExecuteElement);
                                     }
 
@@ -286,7 +282,6 @@ namespace ObroVik.Installer.WiXDesigner {
                                             product.SetDirty();
                                             customUI = new WiXInstallUISequence(this.Project.WiXModel, product.Owner, product, elem);
                                             this.Project.WiXModel.SupportedEntities.Add(customUI);
-                                            damns.Add(customUI);
                                         }
 
                                         var customXmlDoc = customUI.XmlNode.OwnerDocument;
@@ -300,7 +295,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                         customUI.XmlNode.AppendChild(elem2);
                                         customUI.SetDirty();
                                         customUIElement = new WiXCustom(this.Project.WiXModel, customUI.Owner, customUI, elem2);
-                                        var xx = new WiXEntity(this.Project.WiXModel, customUIElement.Owner, customUIElement, cdata);
+                                        new WiXEntity(this.Project.WiXModel, customUIElement.Owner, customUIElement, cdata);
                                         this.Project.WiXModel.SupportedEntities.Add(customUIElement);
                                     }
 
@@ -316,7 +311,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                                 "200"
                                             }, string.Empty, false);
                                             customUI.XmlNode.AppendChild(elem);
-                                            var xx = new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, elem);
+                                            new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, elem);
                                         }
                                     }
 
@@ -571,7 +566,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                 customUISequence.XmlNode.AppendChild(elem2);
                                 customUISequence.SetDirty();
                                 customUI = new WiXCustom(this.Project.WiXModel, customUISequence.Owner, customUISequence, elem2);
-                                var xx = new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, cdata);
+                                new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, cdata);
                                 this.Project.WiXModel.SupportedEntities.Add(customUI);
                                 success = true;
                             }
@@ -679,7 +674,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                 customExecuteSequence.XmlNode.AppendChild(elem2);
                                 customExecuteSequence.SetDirty();
                                 customExecute = new WiXCustom(this.Project.WiXModel, customExecuteSequence.Owner, customExecuteSequence, elem2);
-                                var xx = new WiXEntity(this.Project.WiXModel, customExecute.Owner, customExecute, cdata);
+                                new WiXEntity(this.Project.WiXModel, customExecute.Owner, customExecute, cdata);
                                 this.Project.WiXModel.SupportedEntities.Add(customExecute);
                                 success = true;
                             }
@@ -710,7 +705,7 @@ namespace ObroVik.Installer.WiXDesigner {
                                 customUISequence.XmlNode.AppendChild(elem2);
                                 customUISequence.SetDirty();
                                 customUI = new WiXCustom(this.Project.WiXModel, customUISequence.Owner, customUISequence, elem2);
-                                var xx = new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, cdata);
+                                new WiXEntity(this.Project.WiXModel, customUI.Owner, customUI, cdata);
                                 this.Project.WiXModel.SupportedEntities.Add(customUI);
                                 success = true;
                             }
