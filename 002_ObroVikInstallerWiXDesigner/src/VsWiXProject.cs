@@ -337,7 +337,7 @@ namespace ObroVik.Installer.WiXDesigner {
                     string referenceName = ProjectUtilities.NormalizeProjectOutputName
                         (Path.GetFileNameWithoutExtension(projectDesc.VsProject.FullName));
 
-                    EnvDTE.ProjectItem xslItem = this.AddReferenceXML(referenceName);
+                    this.AddReferenceXML(referenceName);
                     PropertyInfo property = dObject.GetType().GetProperty("BuildProject", BindingFlags.Instance | BindingFlags.NonPublic);
                     if (property != null) {
                         object oBuildProject = property.GetValue(dObject, null);
