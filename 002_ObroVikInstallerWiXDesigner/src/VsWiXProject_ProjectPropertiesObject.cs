@@ -553,11 +553,11 @@ namespace ObroVik.Installer.WiXDesigner
 									// "1033,1031" as "0,1033,1031".
 									if (!String.IsNullOrEmpty(newLanguages))
 									{
-										newLanguages = "0".ToString() + "," + newLanguages;
+										newLanguages = "0" + "," + newLanguages;
 									}
 									else
 									{
-										newLanguages = "0".ToString();
+										newLanguages = "0";
 									}
 
 									package.SetAttributeValue("Languages", newLanguages);
