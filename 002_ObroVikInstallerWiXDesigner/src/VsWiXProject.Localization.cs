@@ -384,7 +384,7 @@ namespace ObroVik.Installer.WiXDesigner
 							Microsoft.Build.Construction.ProjectTargetElement afterBuildInfo = GetAfterBuildTarget(buildProj);
 							if (afterBuildInfo != null)
 							{
-								List<Microsoft.Build.Construction.ProjectElement> news = new List<Microsoft.Build.Construction.ProjectElement>();
+								List<Microsoft.Build.Construction.ProjectElement> generatedTasks = new List<Microsoft.Build.Construction.ProjectElement>();
 								foreach (Microsoft.Build.Construction.ProjectElement project in afterBuildInfo.Children)
 								{
 									if (project is Microsoft.Build.Construction.ProjectTaskElement)
@@ -399,28 +399,28 @@ namespace ObroVik.Installer.WiXDesigner
 											// AfterBuild tasks stay, so each call rebuilds its own
 											// block without touching steps the user wrote.
 											if (taskParamCommandValue.Contains(@"\vdwtool.exe") || (taskParamCommandValue.Contains(@"\torch.exe") && taskParamCommandValue.Contains(@"-o ""$(IntermediateOutputPath)Harvested MST\")))
-												news.Add(task);
+												generatedTasks.Add(task);
 										}
 										if (task.Name == "MakeDir")
 										{
 											string taskParamDirValue = task.Parameters["Directories"];
 											if (taskParamDirValue == @"$(IntermediateOutputPath)Harvested MST")
-												news.Add(task);
+												generatedTasks.Add(task);
 										}
 										if (task.Name == "RemoveDir")
 										{
 											string taskParamDirValue = task.Parameters["Directories"];
 											if (taskParamDirValue == @"$(IntermediateOutputPath)Harvested MST")
-												news.Add(task);
+												generatedTasks.Add(task);
 										}
 									}
 								}
-								if (news.Count > 0)
+								if (generatedTasks.Count > 0)
 								{
 									// Removal happens after the scan because removing children
 									// while enumerating afterBuildInfo.Children would change the
 									// collection being iterated.
-									foreach (Microsoft.Build.Construction.ProjectElement project in news)
+									foreach (Microsoft.Build.Construction.ProjectElement project in generatedTasks)
 										afterBuildInfo.RemoveChild(project);
 									projectUpdated = true;
 								}
@@ -673,7 +673,7 @@ namespace ObroVik.Installer.WiXDesigner
 				}
 
 				bool rescanModel = false;
-				WiXEntity retroSi = null;
+				WiXEntity foundLocalization = null;
 
 				if (checkLocUIFiles)
 					try
@@ -682,15 +682,15 @@ namespace ObroVik.Installer.WiXDesigner
 						#region Remove redundant loc files
 						foreach (string lang in toRemove)
 						{
-							retroSi = WiXModel.Languages.Find(delegate (WiXLocalization entity)
+							foundLocalization = WiXModel.Languages.Find(delegate (WiXLocalization entity)
 							{
 								return entity != null && entity.GetAttributeValue("Language") == lang;
 							});
-							if (retroSi != null && retroSi.Owner != null)
+							if (foundLocalization != null && foundLocalization.Owner != null)
 							{
 								// A localization file is deleted only when it is one of the known
 								// WiX files and is found in the project tree.
-								string theFileToBeRemoved = (retroSi.Owner as WiXProjectItem).SourceFile;
+								string theFileToBeRemoved = (foundLocalization.Owner as WiXProjectItem).SourceFile;
 								foreach (WiXFileDescriptor wfd in AllWiXFiles.Values)
 								{
 									if (wfd.FilePath.Equals(theFileToBeRemoved, StringComparison.OrdinalIgnoreCase))
@@ -717,11 +717,11 @@ namespace ObroVik.Installer.WiXDesigner
 				#region Add some localization files
 				foreach (string lang in toAdd)
 				{
-					retroSi = WiXModel.Languages.Find(delegate (WiXLocalization entity)
+					foundLocalization = WiXModel.Languages.Find(delegate (WiXLocalization entity)
 					{
 						return entity != null && entity.GetAttributeValue("Language") == lang;
 					});
-					if (retroSi == null)
+					if (foundLocalization == null)
 					{
 						string cultName = VSDialogBase.GetCultureByLCID(lang);
 						string fileName = "StandardUI_" + cultName + ".wxl";
@@ -733,11 +733,11 @@ namespace ObroVik.Installer.WiXDesigner
 					}
 				}
 				// A neutral StandardUI file is always ensured, whatever languages are chosen.
-				retroSi = WiXModel.Languages.Find(delegate (WiXLocalization entity)
+				foundLocalization = WiXModel.Languages.Find(delegate (WiXLocalization entity)
 				{
 					return entity != null && ProjectUtilities.IsNeutralLCID(entity.GetAttributeValue("Language"));
 				});
-				if (retroSi == null)
+				if (foundLocalization == null)
 				{
 					string cultName = "neutral"; // neutrals --> "0","","neutral","zh","iv","x-iv-mathan","x-iv-olam","x-iv-temp"
 					string fileName = "StandardUI_" + cultName + ".wxl";
