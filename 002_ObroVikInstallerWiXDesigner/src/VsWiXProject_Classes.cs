@@ -79,7 +79,7 @@ namespace ObroVik.Installer.WiXDesigner
                 return retList;
             }
             /// <summary>
-            /// Returns a list of "detect new version" Upgrade/UpgradeVersion elements
+            /// Returns the Upgrade/UpgradeVersion elements that detect a newer version or remove previous ones
             /// </summary>
             private List<WiXEntity> GetUpgradeVersionElements()
             {
