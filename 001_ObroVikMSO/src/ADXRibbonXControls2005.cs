@@ -471,8 +471,7 @@ namespace ObroVik.MSO
 		protected override SortedList GetAttributes()
 		{
 			// The element is written with no attributes, so only its children carry markup data.
-			SortedList al = new SortedList();
-			return al;
+			return new SortedList();
 		}
 		/// <summary>
 		/// Only for internal use by ObroVik.
@@ -743,8 +742,7 @@ namespace ObroVik.MSO
 		protected override SortedList GetAttributes()
 		{
 			// The element is written without attributes.
-			SortedList al = new SortedList();
-			return al;
+			return new SortedList();
 		}
 		/// <summary>
 		/// Only for internal use by ObroVik.
@@ -1043,8 +1041,7 @@ namespace ObroVik.MSO
 		protected override SortedList GetAttributes()
 		{
 			// The element is written without attributes.
-			SortedList al = new SortedList();
-			return al;
+			return new SortedList();
 		}
 		/// <summary>
 		/// Only for internal use by ObroVik.
@@ -1492,8 +1489,7 @@ namespace ObroVik.MSO
 		/// </summary>
 		protected override SortedList GetAttributes()
 		{
-			SortedList al = new SortedList();
-			return al;
+			return new SortedList();
 		}
 		/// <summary>
 		/// Only for internal use by ObroVik.

@@ -106,7 +106,6 @@ namespace ObroVik.MSO
 
         public static unsafe UInt32 get_ColumnsCount(XLFP* pNative)
         {
-            Int32 pointerSize = Marshal.SizeOf(typeof(IntPtr));
             if (ADXXLLModule._Version < 12)
                 return (UInt16)Marshal.ReadInt16(new IntPtr(((IntPtr)pNative).ToInt32() + 2));
             else
@@ -123,7 +122,6 @@ namespace ObroVik.MSO
 
         public static unsafe void set_ColumnsCount(XLFP* pNative, UInt32 count)
         {
-            Int32 pointerSize = Marshal.SizeOf(typeof(IntPtr));
             if (ADXXLLModule._Version < 12)
                 Marshal.WriteInt16(new IntPtr(((IntPtr)pNative).ToInt32() + 2), (Int16)count);
             else
