@@ -354,7 +354,7 @@ namespace ObroVik.MSO
                             // double so it can pass through Application.Run as a numeric argument.
                             // A zero pointer means nothing was prepared, and the method returns
                             // false without calling the macro.
-                            Int64 bits = ((IntPtr)ExcelAPI.PrepareExcelCall(this, value)).ToInt64();
+                            Int64 bits = ExcelAPI.PrepareExcelCall(this, value).ToInt64();
                             if (bits != 0)
                             {
                                 double ndfv = BitConverter.Int64BitsToDouble(bits);

@@ -74,10 +74,10 @@ namespace ObroVik.MSO
 			else
 			{
 				curPtr = (IntPtr)((Int64)ptr + index*16);
-				*(int*)curPtr = (int)value.RowFirst;
-				*(int*)((Int64)curPtr + 4) = (int)value.RowLast;
-				*(int*)((Int64)curPtr + 8) = (int)value.ColumnFirst;
-				*(int*)((Int64)curPtr + 12) = (int)value.ColumnLast;
+				*(int*)curPtr = value.RowFirst;
+				*(int*)((Int64)curPtr + 4) = value.RowLast;
+				*(int*)((Int64)curPtr + 8) = value.ColumnFirst;
+				*(int*)((Int64)curPtr + 12) = value.ColumnLast;
 			}
 		}
 		public static void combine_Type(XLtypeSRef* pNative, ADXExcelType type)
