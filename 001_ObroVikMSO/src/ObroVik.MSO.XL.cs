@@ -56,9 +56,9 @@ namespace ObroVik.MSO
             // Element stride is 16 bytes per cell for engine versions below 12 and 32 bytes from
             // 12 on, e.g. row 2, column 3 in a 5-column array gives index 13, offset 208 or 416.
             if (ADXXLLModule._Version < 12)
-                return (XLOPER*)(array.ToInt32() + (index * 16));
+                return (XLOPER*)(array.ToInt32() + (index * XLOPER.XLOPER_size));
             else
-                return (XLOPER*)(array.ToInt64() + (index * 32));   
+                return (XLOPER*)(array.ToInt64() + (index * XLOPER.XLOPER12_size));   
         }
 
         /// <summary>
@@ -70,9 +70,9 @@ namespace ObroVik.MSO
             IntPtr array = get_array(pNative);
 
             if (ADXXLLModule._Version < 12)
-                return (XLOPER*)(array.ToInt32() + (index * 16));
+                return (XLOPER*)(array.ToInt32() + (index * XLOPER.XLOPER_size));
             else
-                return (XLOPER*)(array.ToInt64() + (index * 32));
+                return (XLOPER*)(array.ToInt64() + (index * XLOPER.XLOPER12_size));
         }
 
         public static unsafe void combine_Type(XLtypeMulti* pNative, ADXExcelType type)
