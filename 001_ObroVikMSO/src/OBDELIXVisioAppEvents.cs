@@ -1638,14 +1638,14 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 					// invocation list share this one instance. The value read back is whatever the
 					// last handler left in Cancel, so a later handler can undo an earlier one's
 					// cancel.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(app, lpboolRet);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(app, lpboolRet);
 					// A multicast invocation stops at the first handler that throws, so any
 					// handlers after it in the list do not see this quit request at all.
-					QueryCancelQuit(this, target);
+					QueryCancelQuit(this, args);
 					// Cancel is copied back only after every handler has returned. If one throws,
 					// control jumps to the catch and lpboolRet keeps the value the caller passed
 					// in, so a failing handler never sets the quit-cancel flag by itself.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1721,11 +1721,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The window object and the caller's flag go into the shared args, so handlers
 					// can see whether an earlier decision already requested a cancel.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(window, lpboolRet);
-					QueryCancelWindowClose(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(window, lpboolRet);
+					QueryCancelWindowClose(this, args);
 					// Copied back only after all handlers return. A throwing handler leaves the
 					// window-close flag as the caller passed it.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1761,11 +1761,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				try
 				{
 					// Same round trip as QueryCancelQuit, with the document as the subject object.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(doc, lpboolRet);
-					QueryCancelDocumentClose(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(doc, lpboolRet);
+					QueryCancelDocumentClose(this, args);
 					// An exception in any handler skips this, so a broken handler cannot veto the
 					// document close.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1802,10 +1802,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The style object and the caller's flag are shared by all
 					// QueryCancelStyleDelete handlers in order.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(style, lpboolRet);
-					QueryCancelStyleDelete(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(style, lpboolRet);
+					QueryCancelStyleDelete(this, args);
 					// The last handler's Cancel wins. On error the incoming flag is kept.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1842,10 +1842,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The master object is the subject here. The caller's flag is passed in and
 					// read back through Cancel.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(master, lpboolRet);
-					QueryCancelMasterDelete(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(master, lpboolRet);
+					QueryCancelMasterDelete(this, args);
 					// Not reached when a handler throws, so the incoming flag survives.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1881,11 +1881,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				try
 				{
 					// The page object and the current flag go into one shared args instance.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(page, lpboolRet);
-					QueryCancelPageDelete(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(page, lpboolRet);
+					QueryCancelPageDelete(this, args);
 					// A later handler can clear a cancel set by an earlier one, since only the
 					// final Cancel is copied back.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -1976,10 +1976,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The selection object is the subject, and the caller's flag is handed to the
 					// args.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
-					QueryCancelSelectionDelete(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
+					QueryCancelSelectionDelete(this, args);
 					// Copied back only on a normal return from every handler.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2017,10 +2017,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 					// Shares the args type with the other before-action events, so a handler must
 					// rely on which event it is attached to, not on the args, to know this is an
 					// ungroup.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
-					QueryCancelUngroup(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
+					QueryCancelUngroup(this, args);
 					// Skipped on error, leaving the caller's flag as it was.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2057,10 +2057,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The selection about to become a group is the subject. The caller's flag goes
 					// in with it.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
-					QueryCancelConvertToGroup(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(selection, lpboolRet);
+					QueryCancelConvertToGroup(this, args);
 					// The final Cancel replaces the caller's value only when no handler throws.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2097,11 +2097,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The application object and the caller's flag are shared by all suspend
 					// handlers.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(app, lpboolRet);
-					QueryCancelSuspend(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(app, lpboolRet);
+					QueryCancelSuspend(this, args);
 					// On error the incoming flag is kept, so a failing handler does not deny the
 					// suspend request.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2176,11 +2176,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// msg is passed through as received. This method does not inspect or convert
 					// it.
-					ADXHostBeforeActionEventArgs target = new ADXHostBeforeActionEventArgs(msg, lpboolRet);
-					OnKeystrokeMessageForAddon(this, target);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(msg, lpboolRet);
+					OnKeystrokeMessageForAddon(this, args);
 					// lpboolRet becomes the final Cancel after all handlers, or stays as passed in
 					// on error, when disabled, or with no subscribers.
-					lpboolRet = target.Cancel;
+					lpboolRet = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2399,12 +2399,12 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 					// The key code, modifier state and the caller's cancelDefault go into one args
 					// object shared by every KeyDown handler. The CancelDefault left by the last
 					// handler is what gets returned.
-					ADXVisioKeyUpDownEventArgs target = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
-					KeyDown(this, target);
+					ADXVisioKeyUpDownEventArgs args = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
+					KeyDown(this, args);
 					// Written back only when no handler throws. A failing handler leaves
 					// cancelDefault as the caller supplied it, and later handlers in the list do
 					// not run.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2424,11 +2424,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 					// keyAscii and the incoming cancelDefault are handed to one shared args
 					// object. Handlers see each other's changes to CancelDefault in invocation
 					// order.
-					ADXVisioKeyPressEventArgs target = new ADXVisioKeyPressEventArgs(keyAscii, cancelDefault);
-					KeyPress(this, target);
+					ADXVisioKeyPressEventArgs args = new ADXVisioKeyPressEventArgs(keyAscii, cancelDefault);
+					KeyPress(this, args);
 					// Skipped when a handler throws, so the caller's cancelDefault survives a
 					// handler error unchanged.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2447,11 +2447,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// Uses the same args type as KeyDown, so a handler shared between KeyDown and
 					// KeyUp cannot tell them apart from the args alone.
-					ADXVisioKeyUpDownEventArgs target = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
-					KeyUp(this, target);
+					ADXVisioKeyUpDownEventArgs args = new ADXVisioKeyUpDownEventArgs(keyCode, keyButtonState, cancelDefault);
+					KeyUp(this, args);
 					// Only reached when every KeyUp handler returns normally. On error the
 					// caller's flag is left as it was.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2470,11 +2470,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// Button, modifier state and the x, y coordinates are passed through as
 					// received, with no range check. The caller's cancelDefault goes in with them.
-					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
-					MouseDown(this, target);
+					ADXVisioMouseEventArgs args = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					MouseDown(this, args);
 					// The last handler's CancelDefault becomes the caller's value. An exception
 					// skips this line and keeps the incoming value.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2493,10 +2493,10 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// Builds a new args object for every call, since each mouse move is reported
 					// separately. The coordinates are not validated or converted.
-					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
-					MouseMove(this, target);
+					ADXVisioMouseEventArgs args = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					MouseMove(this, args);
 					// Written back only on a normal return from all MouseMove handlers.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2515,11 +2515,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// MouseUp shares the args type with MouseDown and MouseMove, so handlers
 					// distinguish them only by which event they are attached to.
-					ADXVisioMouseEventArgs target = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
-					MouseUp(this, target);
+					ADXVisioMouseEventArgs args = new ADXVisioMouseEventArgs(button, keyButtonState, x, y, cancelDefault);
+					MouseUp(this, args);
 					// An exception in a MouseUp handler leaves cancelDefault as the caller passed
 					// it.
-					cancelDefault = target.CancelDefault;
+					cancelDefault = args.CancelDefault;
 				}
 				catch(Exception ex)
 				{
@@ -2539,13 +2539,13 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 					// Unlike the query-cancel methods that take lpboolRet, this one does not pass
 					// the incoming retValue to the args, so handlers cannot see what the caller
 					// already decided.
-					ADXVisioQueryCancelGroupEventArgs target = new ADXVisioQueryCancelGroupEventArgs(selection);
-					QueryCancelGroup(this, target);
+					ADXVisioQueryCancelGroupEventArgs args = new ADXVisioQueryCancelGroupEventArgs(selection);
+					QueryCancelGroup(this, args);
 					// When the handlers finish normally, retValue is replaced by Cancel regardless
 					// of what the caller passed in. When a handler throws, or the component is
 					// disabled or has no subscribers, this write never happens and the caller's
 					// value stands.
-					retValue = target.Cancel;
+					retValue = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2564,11 +2564,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// As with QueryCancelGroup, the incoming retValue is not passed to the args,
 					// so handlers start without knowledge of the caller's value.
-					ADXVisioQueryCancelSuspendEventsEventArgs target = new ADXVisioQueryCancelSuspendEventsEventArgs(app);
-					QueryCancelSuspendEvents(this, target);
+					ADXVisioQueryCancelSuspendEventsEventArgs args = new ADXVisioQueryCancelSuspendEventsEventArgs(app);
+					QueryCancelSuspendEvents(this, args);
 					// Overwrites retValue only on a normal return from the handlers. An exception
 					// or an early return leaves the caller's value in place.
-					retValue = target.Cancel;
+					retValue = args.Cancel;
 				}
 				catch(Exception ex)
 				{
@@ -2678,11 +2678,11 @@ public class ADXVisioAppEvents : ObroVik.MSO.ADXBaseAppEvents
 				{
 					// The incoming retValue is not given to the args here either. Only the
 					// replaceShapes object reaches the handlers.
-					ADXVisioQueryCancelReplaceShapesEventArgs target = new ADXVisioQueryCancelReplaceShapesEventArgs(replaceShapes);
-					QueryCancelReplaceShapes(this, target);
+					ADXVisioQueryCancelReplaceShapesEventArgs args = new ADXVisioQueryCancelReplaceShapesEventArgs(replaceShapes);
+					QueryCancelReplaceShapes(this, args);
 					// The caller's retValue is replaced by Cancel only after all handlers return
 					// without throwing. Otherwise it is left as passed in.
-					retValue = target.Cancel;
+					retValue = args.Cancel;
 				}
 				catch(Exception ex)
 				{
