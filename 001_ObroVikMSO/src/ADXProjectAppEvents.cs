@@ -363,14 +363,14 @@ namespace ObroVik.MSO {
 					// action was already cancelled. A handler that leaves Cancel alone keeps that
 					// value. For example, if the host passes true and no handler writes to Cancel,
 					// true is returned.
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(task, cancel);
-					ProjectBeforeTaskDelete(this, ee);
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(task, cancel);
+					ProjectBeforeTaskDelete(this, args);
 					// Cancel is copied back only after every handler has returned normally. If any
 					// handler throws, this line is skipped and the caller gets its original value,
 					// even when an earlier handler set Cancel before the exception. All handlers
 					// share the one args object, so the last handler to write Cancel decides the
 					// result.
-					cancel = ee.Cancel;
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -380,9 +380,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeResourceDelete != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(resource, cancel);
-					ProjectBeforeResourceDelete(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(resource, cancel);
+					ProjectBeforeResourceDelete(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -392,9 +392,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeAssignmentDelete != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(assignment, cancel);
-					ProjectBeforeAssignmentDelete(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(assignment, cancel);
+					ProjectBeforeAssignmentDelete(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -406,9 +406,9 @@ namespace ObroVik.MSO {
                 try {
 					// Field and new value go to handlers through the same shared args. Only Cancel
 					// is read back; this method returns no changed new value to the caller.
-					ADXProjectBeforeChangeEventArgs ee = new ADXProjectBeforeChangeEventArgs(task, pjField, newVal, cancel);
-					ProjectBeforeTaskChange(this, ee);
-					cancel = ee.Cancel;
+					ADXProjectBeforeChangeEventArgs args = new ADXProjectBeforeChangeEventArgs(task, pjField, newVal, cancel);
+					ProjectBeforeTaskChange(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -418,9 +418,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeResourceChange != null) {
                 if (!Enabled) return;
                 try {
-					ADXProjectBeforeChangeEventArgs ee = new ADXProjectBeforeChangeEventArgs(resource, pjField, newVal, cancel);
-					ProjectBeforeResourceChange(this, ee);
-					cancel = ee.Cancel;
+					ADXProjectBeforeChangeEventArgs args = new ADXProjectBeforeChangeEventArgs(resource, pjField, newVal, cancel);
+					ProjectBeforeResourceChange(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -432,9 +432,9 @@ namespace ObroVik.MSO {
                 try {
 					// This takes the assignment-specific field type rather than ADXField, matching
 					// the separate assignment event args. Only Cancel flows back to the caller.
-					ADXProjectBeforeAssignmentChangeEventArgs ee = new ADXProjectBeforeAssignmentChangeEventArgs(assignment, pjAssignmentField, newVal, cancel);
-					ProjectBeforeAssignmentChange(this, ee);
-					cancel = ee.Cancel;
+					ADXProjectBeforeAssignmentChangeEventArgs args = new ADXProjectBeforeAssignmentChangeEventArgs(assignment, pjAssignmentField, newVal, cancel);
+					ProjectBeforeAssignmentChange(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -446,9 +446,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeTaskNew != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(project, cancel);
-					ProjectBeforeTaskNew(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(project, cancel);
+					ProjectBeforeTaskNew(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -458,9 +458,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeResourceNew != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(project, cancel);
-					ProjectBeforeResourceNew(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(project, cancel);
+					ProjectBeforeResourceNew(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -470,9 +470,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeAssignmentNew != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(project, cancel);
-					ProjectBeforeAssignmentNew(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(project, cancel);
+					ProjectBeforeAssignmentNew(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -484,9 +484,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforeClose != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(project, cancel);
-					ProjectBeforeClose(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(project, cancel);
+					ProjectBeforeClose(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -496,9 +496,9 @@ namespace ObroVik.MSO {
 			if (ProjectBeforePrint != null) {
                 if (!Enabled) return;
                 try {
-					ADXHostBeforeActionEventArgs ee = new ADXHostBeforeActionEventArgs(project, cancel);
-					ProjectBeforePrint(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeActionEventArgs args = new ADXHostBeforeActionEventArgs(project, cancel);
+					ProjectBeforePrint(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -510,9 +510,9 @@ namespace ObroVik.MSO {
                 try {
 					// saveAsUi goes to handlers as a read-only fact about the save. Only Cancel is
 					// returned through the ref parameter.
-					ADXHostBeforeSaveEventArgs ee = new ADXHostBeforeSaveEventArgs(project, saveAsUi, cancel);
-					ProjectBeforeSave(this, ee);
-					cancel = ee.Cancel;
+					ADXHostBeforeSaveEventArgs args = new ADXHostBeforeSaveEventArgs(project, saveAsUi, cancel);
+					ProjectBeforeSave(this, args);
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -637,11 +637,11 @@ namespace ObroVik.MSO {
 					// The current target page seeds the args. Whatever TargetPage holds after the
 					// last handler returns is written back, so a handler may redirect the page.
 					// When no handler changes it, the original string comes back as it was.
-					ADXProjectLoadWebPageEventArgs ee = new ADXProjectLoadWebPageEventArgs(window, targetPage);
-					LoadWebPage(this, ee);
+					ADXProjectLoadWebPageEventArgs args = new ADXProjectLoadWebPageEventArgs(window, targetPage);
+					LoadWebPage(this, args);
 					// This is skipped if a handler throws, which leaves targetPage exactly as the
 					// caller passed it.
-					targetPage = ee.TargetPage;
+					targetPage = args.TargetPage;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -867,11 +867,11 @@ namespace ObroVik.MSO {
                 try {
 					// The cube file name goes to handlers through args, and whatever name they
 					// leave there is returned to the caller.
-					ADXProjectAfterCubeBuiltEventArgs ee = new ADXProjectAfterCubeBuiltEventArgs(cubeFileName);
-					AfterCubeBuilt(this, ee);
+					ADXProjectAfterCubeBuiltEventArgs args = new ADXProjectAfterCubeBuiltEventArgs(cubeFileName);
+					AfterCubeBuilt(this, args);
 					// This is skipped on a handler exception, so cubeFileName keeps its incoming
 					// value in that case.
-					cubeFileName = ee.CubeFileName;
+					cubeFileName = args.CubeFileName;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -932,11 +932,11 @@ namespace ObroVik.MSO {
                 try {
 					// This mirrors DoLoadWebPage. The target page can be replaced by a handler,
 					// and it is written back only when every handler returns without an exception.
-					ADXProjectLoadWebPaneEventArgs ee = new ADXProjectLoadWebPaneEventArgs(window, targetPage);
-					LoadWebPane(this, ee);
+					ADXProjectLoadWebPaneEventArgs args = new ADXProjectLoadWebPaneEventArgs(window, targetPage);
+					LoadWebPane(this, args);
 					// When the component is disabled, has no subscribers, or a handler fails, the
 					// caller's targetPage is left unchanged.
-					targetPage = ee.TargetPage;
+					targetPage = args.TargetPage;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
@@ -970,11 +970,11 @@ namespace ObroVik.MSO {
 			if (ProjectBeforePublish != null) {
                 if (!Enabled) return;
                 try {
-					ADXProjectBeforePublishEventArgs ee = new ADXProjectBeforePublishEventArgs(pj, cancel);
-					ProjectBeforePublish(this, ee);
+					ADXProjectBeforePublishEventArgs args = new ADXProjectBeforePublishEventArgs(pj, cancel);
+					ProjectBeforePublish(this, args);
 					// The last handler to write Cancel wins, and the value is kept only when no
 					// handler threw.
-					cancel = ee.Cancel;
+					cancel = args.Cancel;
 				} catch(System.Exception e) {
 					AddinModule.DoError(this, ADXExternalException.Wrap(e));
 				}
