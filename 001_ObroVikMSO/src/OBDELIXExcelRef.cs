@@ -357,12 +357,12 @@ namespace ObroVik.MSO
                             Int64 bits = ExcelAPI.PrepareExcelCall(this, value).ToInt64();
                             if (bits != 0)
                             {
-                                double ndfv = BitConverter.Int64BitsToDouble(bits);
+                                double pointerAsDouble = BitConverter.Int64BitsToDouble(bits);
                                 // The macro name is built from the current instance's uniqueName.
                                 // A result that is not a bool is treated as failure.
                                 object res = app.GetType().InvokeMember("Run",
                                             System.Reflection.BindingFlags.InvokeMethod, null,
-                                            app, new object[] { "set_range_value_" + ADXXLLModule.CurrentInstance.uniqueName, ndfv });
+                                            app, new object[] { "set_range_value_" + ADXXLLModule.CurrentInstance.uniqueName, pointerAsDouble });
                                 if (res is bool)
                                     return (bool)res;
                             }

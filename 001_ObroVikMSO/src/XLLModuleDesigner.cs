@@ -918,12 +918,12 @@ namespace ObroVik.MSO
 			IDesignerHost host = (IDesignerHost)this.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
 			if (host != null)
 			{
-				Type tof = host.GetType("ObroVik.MSO.ADXExcelFunctionCategory");
-				if (tof != null)
+				Type categoryType = host.GetType("ObroVik.MSO.ADXExcelFunctionCategory");
+				if (categoryType != null)
 				{
 					using (DesignerTransaction t = host.CreateTransaction("Creating a new ObroVik.MSO.ADXExcelFunctionCategory..."))
 					{
-						IComponent comp = host.CreateComponent(tof);
+						IComponent comp = host.CreateComponent(categoryType);
 						t.Commit();
 						ISelectionService selectionService = (ISelectionService)this.GetService(typeof(System.ComponentModel.Design.ISelectionService));
 						if (selectionService != null)
