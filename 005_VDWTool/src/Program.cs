@@ -230,7 +230,7 @@ namespace VDWTool
         [STAThread]
         private static int Main(string[] args)
         {
-            bool bLogo = false;
+            bool bNoLogo = false;
             bool bNoConsole = false;
             bool bHelp = false;
             string sLCID = string.Empty;
@@ -271,7 +271,7 @@ namespace VDWTool
                      arg == "-?" || arg == "/?" || arg == "?" ||
                             arg.Equals("-h", StringComparison.OrdinalIgnoreCase))
                         {
-                            bLogo = false;
+                            bNoLogo = false;
                             bHelp = true;
                             // Help clears bNoConsole so a console is always allocated to show the
                             // usage text. The break means any arguments after the help switch are
@@ -281,10 +281,10 @@ namespace VDWTool
                         }
                         else if (arg.Equals("-nologo", StringComparison.OrdinalIgnoreCase))
                         {
-                            // bLogo is inverted. True means the logo must not be printed, either
+                            // True means the logo must not be printed, either
                             // because -nologo was given or because it has already been shown. The
                             // error handlers rely on this to avoid printing it twice.
-                            bLogo = true;
+                            bNoLogo = true;
                         }
                         else if (arg.Equals("-noconsole", StringComparison.OrdinalIgnoreCase))
                         {
@@ -314,9 +314,9 @@ namespace VDWTool
                     if (AllocConsole())
                         hasConsole = true;
                 }
-                if (!bLogo)
+                if (!bNoLogo)
                 {
-                    bLogo = true;
+                    bNoLogo = true;
                     Program.ShowLogo();
                 }
 
@@ -536,7 +536,7 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
                 if (!hasConsole && !bNoConsole)
                     if (AllocConsole())
                         hasConsole = true;
-                if (!bLogo)
+                if (!bNoLogo)
                     Program.ShowLogo();
                 // Expected failures raised as ApplicationException print only their message. Any
                 // other exception also prints a stack trace.
@@ -554,7 +554,7 @@ Usage: vdwtool.exe ""<msi file path>"" ""<mst file path>""");
                 if (!hasConsole && !bNoConsole)
                     if (AllocConsole())
                         hasConsole = true;
-                if (!bLogo)
+                if (!bNoLogo)
                     Program.ShowLogo();
                 Console.Error.WriteLine("\r\nVDWTool error: {0}\r\n\r\nStack Trace:\r\n{1}", ex.Message, ex.StackTrace);
                 if (hasConsole)
