@@ -108,7 +108,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 			throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 		int i, n;
-		string element, shpProgID;
+		string element, excelProgID;
 		object shp, ctrl, wk, oleFormat, application, wbs, wks, shps, ms, host;
 		bool fNewInstance, fOpen;
 		
@@ -125,13 +125,13 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		oleFormat = null;	
 		ms = null;
 		host = null;			
-		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			// Attaching to a running Excel is tried first. GetActiveObject throws when no instance
 			// is registered, and that case falls through to creating a new one.
 			try {
-				application = Marshal.GetActiveObject(shpProgID);
+				application = Marshal.GetActiveObject(excelProgID);
 			}
 			catch {}
 
@@ -143,7 +143,7 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 			else {
 				// With throwOnError false, a missing ProgID yields a null type, and CreateInstance
 				// then throws. That exception still passes through the outer finally.
-				Type type = Type.GetTypeFromProgID(shpProgID, false);
+				Type type = Type.GetTypeFromProgID(excelProgID, false);
 				application = Activator.CreateInstance(type);
 			}
 													
@@ -272,23 +272,23 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 			throw new ApplicationException("Error: Microsoft Excel application is not installed.");		
 		
 		int i, n;
-		string element, shpProgID;
-		object shps, wk, oleFormat, application, wks, host;
+		string element, excelProgID;
+		object properties, wk, value, application, workbooks, property;
 		bool fNewInstance, fOpen;
 		
 		fNewInstance = true;
 		fOpen = false;
 		application = null;
 		wk = null;
-		wks = null;
-		shps = null;
-		host = null;
-		oleFormat = null;	
-		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		workbooks = null;
+		properties = null;
+		property = null;
+		value = null;	
+		excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 		try {						
 			try {
-				application = Marshal.GetActiveObject(shpProgID);
+				application = Marshal.GetActiveObject(excelProgID);
 			}
 			catch {}
 
@@ -296,43 +296,43 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 				fNewInstance = false;						
 			}
 			else {
-				Type type = Type.GetTypeFromProgID(shpProgID);
+				Type type = Type.GetTypeFromProgID(excelProgID);
 				application = Activator.CreateInstance(type);
 			}
 				
 			n = 0;
 			try {
-				wks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
-				wk = FindDocument(wks, ItemFullName);
+				workbooks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
+				wk = FindDocument(workbooks, ItemFullName);
 				if (wk == null) {
 					fOpen = true;
-					wk = wks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, wks, new object[] { ItemFullName });
+					wk = workbooks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, workbooks, new object[] { ItemFullName });
 				}
 
 				// Every COM failure from here through the loop is swallowed by the catch below, so
 				// a partly filled list can come back without any error.
-				shps = wk.GetType().InvokeMember("CustomDocumentProperties", BindingFlags.GetProperty, null, wk, null);								
-				n = Convert.ToInt32(shps.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, shps, null));
+				properties = wk.GetType().InvokeMember("CustomDocumentProperties", BindingFlags.GetProperty, null, wk, null);								
+				n = Convert.ToInt32(properties.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, properties, null));
 		
 				listBox.BeginUpdate();
 				for (i = 1; i <= n; i++) {
-					oleFormat = null;
-					host = null;
+					value = null;
+					property = null;
 					element = String.Empty;
 					try {
 						// Each property's Name and Value are read before anything is added. If
 						// Value throws, neither list gets an entry, which keeps them aligned.
-						host = shps.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, shps, new object[] { i }); 
-						element = Convert.ToString(host.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, host, null));
-						oleFormat = host.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, host, null);
+						property = properties.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, properties, new object[] { i }); 
+						element = Convert.ToString(property.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, property, null));
+						value = property.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, property, null);
 						if (element != String.Empty && element != null) {
 							listBox.Items.Add(element);
-							values.Add(oleFormat);
+							values.Add(value);
 						}							
 					}
 					finally {
-						if (host != null)
-							Marshal.ReleaseComObject(host);
+						if (property != null)
+							Marshal.ReleaseComObject(property);
 					}
 				}
 			}
@@ -340,15 +340,15 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		}
 		finally {
 			listBox.EndUpdate();
-			if (shps != null)
-			 	Marshal.ReleaseComObject(shps);
+			if (properties != null)
+			 	Marshal.ReleaseComObject(properties);
 			if (wk != null) {
 				if (fOpen)
 					wk.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, wk, new object[] { Type.Missing, Type.Missing , Type.Missing });
 				Marshal.ReleaseComObject(wk);
 			}
-			if (wks != null)			
-				Marshal.ReleaseComObject(wks);
+			if (workbooks != null)			
+				Marshal.ReleaseComObject(workbooks);
 			if (application != null) {
 				if (fNewInstance)
 					application.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, application, null);
@@ -383,21 +383,21 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 		string element;			
 		int i, n;		
 		bool fNewInstance, fOpen;
-		object application, wk, ws, wks, wss;
-		string shpProgID;
+		object application, wk, ws, workbooks, wss;
+		string excelProgID;
 		
 		fNewInstance = true;
 		fOpen = false;
 		application = null;
 		wk = null;
-		wks = null;
+		workbooks = null;
 		ws = null;
 		wss = null;		
-		shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+		excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 				
 		try {						
 			try {
-				application = Marshal.GetActiveObject(shpProgID);
+				application = Marshal.GetActiveObject(excelProgID);
 			}
 			catch {}
 
@@ -405,17 +405,17 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 				fNewInstance = false;						
 			}
 			else {
-				Type type = Type.GetTypeFromProgID(shpProgID);
+				Type type = Type.GetTypeFromProgID(excelProgID);
 				application = Activator.CreateInstance(type);
 			}
 				
 			n = 0;
 			try {
-				wks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
-				wk = FindDocument(wks, ItemFullName);
+				workbooks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
+				wk = FindDocument(workbooks, ItemFullName);
 				if (wk == null) {
 					fOpen = true;
-					wk = wks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, wks, new object[] { ItemFullName });
+					wk = workbooks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, workbooks, new object[] { ItemFullName });
 				}
 
 				wss = wk.GetType().InvokeMember("Worksheets", BindingFlags.GetProperty, null, wk, null);
@@ -459,8 +459,8 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 			}
 			if (wss != null)
 			 	Marshal.ReleaseComObject(wss);
-			if (wks != null)			
-				Marshal.ReleaseComObject(wks);
+			if (workbooks != null)			
+				Marshal.ReleaseComObject(workbooks);
 			if (application != null) {
 				if (fNewInstance)
 					application.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, application, null);
@@ -601,31 +601,31 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							bool fOpen = false;
 							object application = null;
 							object wk = null;
-							object wks = null;
-							object shps = null;
-							object host = null;
+							object workbooks = null;
+							object properties = null;
+							object property = null;
 							object val = null;													
-							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
-									application = Marshal.GetActiveObject(shpProgID);
+									application = Marshal.GetActiveObject(excelProgID);
 								}
 								catch {}
 			
 								if (application != null)
 									fNewInstance = false;												
 								else {
-									Type type = Type.GetTypeFromProgID(shpProgID);
+									Type type = Type.GetTypeFromProgID(excelProgID);
 									application = Activator.CreateInstance(type);
 								}
 			
 								try {
-									wks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
-									wk = FindDocument(wks, ItemFullName);
+									workbooks = application.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, application, null);
+									wk = FindDocument(workbooks, ItemFullName);
 									if (wk == null) {
 										fOpen = true;
-										wk = wks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, wks, new object[] { ItemFullName });
+										wk = workbooks.GetType().InvokeMember("Open", BindingFlags.InvokeMethod, null, workbooks, new object[] { ItemFullName });
 									}
 								}
 								catch (Exception exc) {
@@ -640,19 +640,19 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 								string propName = String.Empty;
 								
 								try {
-									shps = wk.GetType().InvokeMember("CustomDocumentProperties", BindingFlags.GetProperty, null, wk, null);								
+									properties = wk.GetType().InvokeMember("CustomDocumentProperties", BindingFlags.GetProperty, null, wk, null);								
 									// The custom property is looked up by name. A missing name
 									// throws inside the swallowed catch and leaves propName empty.
-									host = shps.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, shps, new object[] { newValue });
-									propName = Convert.ToString(host.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, host, null));
-									val = host.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, host, null);
+									property = properties.GetType().InvokeMember("Item", BindingFlags.GetProperty, null, properties, new object[] { newValue });
+									propName = Convert.ToString(property.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, property, null));
+									val = property.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, property, null);
 								}
 								catch {}
 								finally {
-									if (host != null)
-										Marshal.ReleaseComObject(host);
-									if (shps != null)
-										Marshal.ReleaseComObject(shps);
+									if (property != null)
+										Marshal.ReleaseComObject(property);
+									if (properties != null)
+										Marshal.ReleaseComObject(properties);
 								}
 			
 								if (propName != String.Empty) {
@@ -670,8 +670,8 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 										wk.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, wk, new object[] { Type.Missing, Type.Missing , Type.Missing });
 									Marshal.ReleaseComObject(wk);
 								}
-								if (wks != null)
-									Marshal.ReleaseComObject(wks);
+								if (workbooks != null)
+									Marshal.ReleaseComObject(workbooks);
 								if (application != null) {
 									if (fNewInstance)
 										application.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, application, null);
@@ -732,18 +732,18 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object shps = null;
 							object host = null;
 							object val = null;													
-							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
-									application = Marshal.GetActiveObject(shpProgID);
+									application = Marshal.GetActiveObject(excelProgID);
 								}
 								catch {}
 			
 								if (application != null)
 									fNewInstance = false;												
 								else {
-									Type type = Type.GetTypeFromProgID(shpProgID);
+									Type type = Type.GetTypeFromProgID(excelProgID);
 									application = Activator.CreateInstance(type);
 								}
 			
@@ -847,18 +847,18 @@ internal class MSFormsExcelDesigner : MSFormsDesigner {
 							object wks = null;
 							object host = null;
 							object ws = null;													
-							string shpProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
+							string excelProgID = ADXConstants.adxOfficeProgIDs[Globals.IndexOfApp(ADXOfficeHostApp.ohaExcel)];
 
 							try {						
 								try {
-									application = Marshal.GetActiveObject(shpProgID);
+									application = Marshal.GetActiveObject(excelProgID);
 								}
 								catch {}
 			
 								if (application != null)
 									fNewInstance = false;												
 								else {
-									Type type = Type.GetTypeFromProgID(shpProgID);
+									Type type = Type.GetTypeFromProgID(excelProgID);
 									application = Activator.CreateInstance(type);
 								}
 			
