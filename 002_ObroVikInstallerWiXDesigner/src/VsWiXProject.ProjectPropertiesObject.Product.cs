@@ -871,9 +871,9 @@ namespace ObroVik.Installer.WiXDesigner {
                     // it is missing or of another type, nothing is changed.
                     PropertyInfo buildProjectProp = VsConfig.GetType().GetProperty("BuildProject", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (buildProjectProp != null) {
-                        object buildRrojObject = buildProjectProp.GetValue(VsConfig, null);
-                        if (buildRrojObject is Microsoft.Build.Evaluation.Project) {
-                            buildProject = (Microsoft.Build.Evaluation.Project)buildRrojObject;
+                        object buildProjectObject = buildProjectProp.GetValue(VsConfig, null);
+                        if (buildProjectObject is Microsoft.Build.Evaluation.Project) {
+                            buildProject = (Microsoft.Build.Evaluation.Project)buildProjectObject;
 
                             ProjectTaskElement pte;
                             ProjectTargetElement pte_after_build = GetAfterBuildTarget(buildProject);

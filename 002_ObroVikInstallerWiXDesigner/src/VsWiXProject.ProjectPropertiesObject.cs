@@ -34,7 +34,7 @@ namespace ObroVik.Installer.WiXDesigner
         /// </summary>
         public partial class ProjectPropertiesObject : Component
         {
-            private const string CategotyName = "Properties";
+            private const string CategoryName = "Properties";
             private object wixPropertiesObject = null;
 
             private string author = string.Empty;

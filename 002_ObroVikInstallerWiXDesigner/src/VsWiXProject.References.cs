@@ -462,9 +462,9 @@ namespace ObroVik.Installer.WiXDesigner {
 							break;
 						}
 						case OutputGroupProperties.DiskId: {
-							XmlElement diskIdfNode = (XmlElement) opgNode["DiskId"];
-							if (diskIdfNode != null && diskIdfNode.FirstChild != null && !string.IsNullOrEmpty(diskIdfNode.FirstChild.Value)) {
-								return diskIdfNode.FirstChild.Value;
+							XmlElement diskIdNode = (XmlElement) opgNode["DiskId"];
+							if (diskIdNode != null && diskIdNode.FirstChild != null && !string.IsNullOrEmpty(diskIdNode.FirstChild.Value)) {
+								return diskIdNode.FirstChild.Value;
 							}
 							break;
 						}

@@ -97,16 +97,16 @@ namespace ObroVik.Installer.WiXDesigner
                 {
                     if (upgradeEnt.HasChildEntities)
                     {
-                        foreach (WiXEntity enityEnt in upgradeEnt.ChildEntities)
+                        foreach (WiXEntity childEntity in upgradeEnt.ChildEntities)
                         {
-                            retVal = enityEnt.GetAttributeValue("Property");
-                            if (enityEnt.Name == "UpgradeVersion")
+                            retVal = childEntity.GetAttributeValue("Property");
+                            if (childEntity.Name == "UpgradeVersion")
                             {
                                 // Both property names must match exactly, including case. Other
                                 // UpgradeVersion entries are left out.
                                 if (retVal == "NEWPRODUCTFOUND" || retVal == "OLDPRODUCTFOUND")
                                 {
-                                    retList.Add(enityEnt);
+                                    retList.Add(childEntity);
                                 }
                             }
                         }
@@ -132,11 +132,11 @@ namespace ObroVik.Installer.WiXDesigner
                 {
                     if (elem.HasChildEntities)
                     {
-                        foreach (WiXEntity entit in elem.ChildEntities)
+                        foreach (WiXEntity childEntity in elem.ChildEntities)
                         {
-                            if (entit.Name == "RemoveExistingProducts")
+                            if (childEntity.Name == "RemoveExistingProducts")
                             {
-                                return entit;
+                                return childEntity;
                             }
                         }
                     }
@@ -239,13 +239,13 @@ namespace ObroVik.Installer.WiXDesigner
                         // GUID that differs only in letter case or braces does not match.
                         if (upgradeEnt.HasChildEntities && upgradeEnt.GetAttributeValue("Id") == productEnt.UpgradeCode)
                         {
-                            foreach (WiXEntity enityEnt in upgradeEnt.ChildEntities)
+                            foreach (WiXEntity childEntity in upgradeEnt.ChildEntities)
                             {
-                                if (enityEnt.Name == "UpgradeVersion" && enityEnt.GetAttributeValue("Property") == "OLDPRODUCTFOUND")
+                                if (childEntity.Name == "UpgradeVersion" && childEntity.GetAttributeValue("Property") == "OLDPRODUCTFOUND")
                                 {
                                     // The first OLDPRODUCTFOUND entry wins, and the outer break
                                     // below also stops at the first matching Upgrade.
-                                    retEnt = enityEnt;
+                                    retEnt = childEntity;
                                     break;
                                 }
                             }
