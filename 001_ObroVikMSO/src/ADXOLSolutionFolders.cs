@@ -65,7 +65,7 @@ namespace ObroVik.MSO {
 
     ~ADXOLSolutionFolders()
     {
-      this.Dispose();
+      this.Dispose(false);
     }
 
     /// <summary>
@@ -73,15 +73,19 @@ namespace ObroVik.MSO {
     /// </summary>
     public void Dispose()
     {
+      Dispose(true);
+      // Runs even when already disposed, so an explicit Dispose always cancels the finalizer.
+      GC.SuppressFinalize(this);
+    }
+    private void Dispose(bool disposing)
+    {
       if (!disposed)
       {
         disposed = true;
         // Disposes every folder in the list, and each one disposes its own subfolders, so the
-        // whole tree below is torn down.
-        this.Clear();
+        // whole tree below is torn down. The finalizer leaves the folders alone.
+        if (disposing) this.Clear();
       }
-      // Runs even when already disposed, so an explicit Dispose always cancels the finalizer.
-      GC.SuppressFinalize(this);
     }
 
     /// <summary>
