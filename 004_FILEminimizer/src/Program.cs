@@ -638,24 +638,5 @@ namespace FILEminimizer
             else
                 return false;
         }
-
-        /// <summary>
-        /// Uruchamia program
-        /// </summary>
-        /// <param name="hwnd">nullptr</param>
-        /// <param name="lpOperation">open</param>
-        /// <param name="lpFile">our program path</param>
-        /// <param name="lpParameters">your params</param>
-        /// <param name="lpDirectory">nullptr</param>
-        /// <param name="nShowCmd">ShowCommands</param>
-        /// <returns></returns>
-        [DllImport("shell32.dll")]
-        private static extern IntPtr ShellExecute(
-            IntPtr hwnd,
-            string lpOperation,
-            string lpFile,
-            string lpParameters,
-            string lpDirectory,
-            ShowCommands nShowCmd);
     }
 }

@@ -1,5 +1,5 @@
 /* Shared by the files of libwinstub.so, the native stand-in for the Windows DLLs the project's
- * code P/Invokes (msi.dll, kernel32, user32, shell32); see Native.targets. */
+ * code P/Invokes (msi.dll, kernel32, user32); see Native.targets. */
 #ifndef WINSTUB_H
 #define WINSTUB_H
 #include <glib.h>
